@@ -1,0 +1,7 @@
+using UnityEngine;
+
+namespace BRINOLIO.Database.Input {
+    public class InputInfo : InputPlatformInfo<InputInfo> {
+
+    }
+}

@@ -1,0 +1,147 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using BRINOLIO.Database.EnergySkills.Modificators;
+using BRINOLIO.Extensions;
+using UnityEngine;
+
+namespace BRINOLIO.Gameplay.Modules.Gameplay.PointModules
+{
+	public class HouseModule : PointInfo.Module
+	{
+		public HouseModule(PointInfo p) : base(p)
+		{
+		}
+
+		public HouseModule.Values values
+		{
+			get
+			{
+				return Battle.current.currentState.points.Get(this.pointInfo.index).houseValues;
+			}
+		}
+
+		public void Init(Database.Map.MapPointsModule.PointInfo info)
+		{
+		}
+
+		/// <summary>
+		/// Adds fractional production each tick, scaled by owner rate, point coefficient, battle
+		/// multiplier and any plague modifier.
+		/// </summary>
+		public override void AdvanceTick(float deltaTime)
+		{
+			Battle battle = this.GetBattle();
+			Player owner = this.GetOwner();
+			BaseModule baseModule = this.pointInfo.baseModule;
+			BRINOLIO.Database.BuildingInfo buildingInfo = baseModule.buildingInfo;
+			if (buildingInfo.parameters.increaseTime > 0f && this.CanIncreaseCount())
+			{
+				PointsPlague.Modificator firstOrDefaultModificator = this.pointInfo.GetFirstOrDefaultModificator<PointsPlague.Modificator>(null);
+				float num = (firstOrDefaultModificator != null) ? firstOrDefaultModificator.info.productionSpeedCoefficient : 1f;
+				float num2 = owner.GetIncreaseRate() * this.values.productionSpeedCoefficient * battle.parameters.buildings.productionSpeedMultiplier;
+				num2 *= num;
+				// Example: increaseTime 2, rate 1, deltaTime 0.5 adds 0.25 units.
+				float num3 = deltaTime / buildingInfo.parameters.increaseTime * num2;
+				if (owner == this.GetBattle().players.neutral)
+				{
+					// Neutral houses stop at maxValueNeutral; other owners are capped by their
+					// total unit limit, never below zero.
+					num3 = Mathf.Min(num3, baseModule.values.maxValueNeutral - baseModule.value);
+				}
+				else if ((float)owner.currentUnitsCount + num3 > (float)owner.GetUnitsMaxCount())
+				{
+					num3 = Mathf.Max((float)owner.GetUnitsMaxCount() - (float)owner.currentUnitsCount, 0f);
+				}
+				if (num3 > 0f)
+				{
+					// Compares integer parts before and after so whole units produced this tick
+					// are reported, e.g. 3.8 to 4.1 reports one.
+					int value = (int)baseModule.value;
+					baseModule.value += num3;
+					int num4 = (int)baseModule.value;
+					int num5 = num4 - value;
+					if (num5 > 0)
+					{
+						this.OnUnitsProduced(num5);
+					}
+					HouseModule.Values values = this.values;
+					values.producedUnits += num3;
+				}
+			}
+		}
+
+		private void OnUnitsProduced(int count)
+		{
+            BRINOLIO.Database.EnergySkills.Modificators.PointsDefector2.Modificator firstOrDefaultModificator = this.pointInfo.GetFirstOrDefaultModificator<BRINOLIO.Database.EnergySkills.Modificators.PointsDefector2.Modificator>(null);
+			if (firstOrDefaultModificator == null)
+			{
+				return;
+			}
+			firstOrDefaultModificator.OnUnitsProduced(this.pointInfo, count);
+		}
+
+		public int maxProductionValue
+		{
+			get
+			{
+				Battle battle = this.GetBattle();
+				BaseModule baseModule = this.pointInfo.baseModule;
+				// A negative maxValueNeutral means no neutral cap, so the scaled building maximum
+				// is used.
+				if (this.GetOwner() == this.GetBattle().players.neutral && baseModule.values.maxValueNeutral >= 0)
+				{
+					return baseModule.values.maxValueNeutral;
+				}
+				// Rounds up, e.g. maxValue 10 with multiplier 1.25 gives 13.
+				return Mathf.CeilToInt((float)baseModule.maxValue * battle.parameters.buildings.productionLimitMultiplier);
+			}
+		}
+
+		public bool CanIncreaseCount()
+		{
+			BaseModule baseModule = this.pointInfo.baseModule;
+			if (baseModule.values.isDisabled)
+			{
+				return false;
+			}
+			if (this.pointInfo.ContainsModificator<BRINOLIO.Database.EnergySkills.Modificators.PointsInvulnerability.Modificator>())
+			{
+				return false;
+			}
+			if (baseModule.IsUpgrading() && baseModule.values.upgradeResult.parameters.increaseTime <= 0f)
+			{
+				return false;
+			}
+			this.pointInfo.GetModificators<PointsProductionLimit.Modificator>(this.productionLimitModificators, null);
+			// The smallest limit among production-limit modifiers wins; zero or less, or none,
+			// means no extra limit.
+			int num = (this.productionLimitModificators.Count <= 0) ? -1 : this.productionLimitModificators.Min((PointsProductionLimit.Modificator x) => x.info.maxUnitProductionLimit);
+			int num2 = this.maxProductionValue;
+			num2 = ((num <= 0) ? num2 : Mathf.Min(num, num2));
+            return baseModule.value < num2;
+		}
+
+		public override void OnOwnerChanged(Player oldOwner, Player newOwner)
+		{
+			base.OnOwnerChanged(oldOwner, newOwner);
+			// Produced count restarts for each new owner.
+			this.values.producedUnits = 0f;
+		}
+
+		private readonly List<PointsProductionLimit.Modificator> productionLimitModificators = new List<PointsProductionLimit.Modificator>();
+
+		public class Values : ValuesBase
+		{
+			public void CopyFrom(HouseModule.Values values)
+			{
+				this.productionSpeedCoefficient = values.productionSpeedCoefficient;
+				this.producedUnits = values.producedUnits;
+			}
+
+			public float producedUnits;
+
+			public float productionSpeedCoefficient = 1f;
+		}
+	}
+}

@@ -1,0 +1,10 @@
+using UnityEngine.UI.Windows.Components;
+
+namespace BRINOLIO.Menu.CampaignTab.Components.Map {
+    /// <summary>
+    /// Adds nothing to CarouselComponent.
+    /// </summary>
+    public class MoviesComponent : CarouselComponent {
+
+    }
+}

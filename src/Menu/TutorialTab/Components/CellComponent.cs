@@ -1,0 +1,45 @@
+using UnityEngine.UI.Windows.Components;
+using UnityEngine.UI.Windows.Extensions;
+using BRINOLIO.UI.Interfaces;
+using BRINOLIO.Database;
+using UnityEngine.UI.Windows;
+using BRINOLIO.Level.Configs;
+using System;
+using BRINOLIO.Managers;
+using BRINOLIO.Managers.Asset;
+using BRINOLIO.Managers.Audio;
+using BRINOLIO.Managers.Category;
+using XInputDotNetPure;
+using BRINOLIO.Managers.Category.Shop;
+using BRINOLIO.Managers.Data;
+using BRINOLIO.Managers.DLC;
+using BRINOLIO.Managers.HackAndExpansion;
+using BRINOLIO.Managers.Internationalization;
+using BRINOLIO.Managers.Mission;
+using BRINOLIO.Managers.Navigation;
+using BRINOLIO.Managers.Platform;
+using BRINOLIO.Managers.Shop;
+
+
+namespace BRINOLIO.Menu.TutorialTab.Components {
+
+    /// <summary>
+    /// Cell for one tutorial map; the three images mark its not-done, current and done states, and
+    /// it carries the race-changed highlight behaviour of its base.
+    /// </summary>
+    public class CellComponent : BRINOLIO.UI.Components.RaceChangedHighlightedButtonComponent {
+        public CellComponent() {
+        }
+        [UnityEngine.HeaderAttribute("Tutorial Cell Component")]
+        public UnityEngine.UI.Windows.Components.ImageComponent notCompleted;
+        public UnityEngine.UI.Windows.Components.ImageComponent current;
+        public UnityEngine.UI.Windows.Components.ImageComponent completed;
+        /// <summary>
+        /// Takes the map, its position in the list and the callback that receives both when the
+        /// cell is chosen.
+        /// </summary>
+        public void SetInfo(BRINOLIO.Database.MapBaseInfo map, int index, System.Action<BRINOLIO.Database.MapBaseInfo, int> onSelect) {
+        }
+    }
+    
+}

@@ -1,0 +1,43 @@
+using System;
+using UnityEngine.UI;
+using UnityEngine;
+using UnityEngine.UI.Windows.Components;
+using UnityEngine.UI.Windows.Components.Types;
+using UnityEngine.UI.Windows.Extensions;
+using BRINOLIO.UI.Interfaces;
+using BRINOLIO.Database;
+using UnityEngine.UI.Windows;
+using BRINOLIO.Level.Configs;
+using BRINOLIO.Managers;
+using BRINOLIO.Managers.Asset;
+using BRINOLIO.Managers.Audio;
+using BRINOLIO.Managers.Category;
+using XInputDotNetPure;
+using BRINOLIO.Managers.Category.Shop;
+using BRINOLIO.Managers.Data;
+using BRINOLIO.Managers.DLC;
+using BRINOLIO.Managers.HackAndExpansion;
+using BRINOLIO.Managers.Internationalization;
+using BRINOLIO.Managers.Mission;
+using BRINOLIO.Managers.Navigation;
+using BRINOLIO.Managers.Platform;
+using BRINOLIO.Managers.Shop;
+
+
+namespace BRINOLIO.Menu.TutorialTab.Components {
+    public class ListComponent : UnityEngine.UI.Windows.Components.ListViewComponent {
+        public ListComponent() {
+        }
+        /// <summary>
+        /// Builds one cell per map, passing each its index and the shared onSelect, then shows the
+        /// list; an empty array gives a list with no cells.
+        /// </summary>
+        public void SetData(BRINOLIO.Database.MapBaseInfo[] maps, System.Action<BRINOLIO.Database.MapBaseInfo, int> onSelect) {
+            // The lambda reads maps[index], so the item count must equal maps.Length; a null array
+            // throws here.
+            this.SetItems<CellComponent>(maps.Length, (item, index) => { item.SetInfo(maps[index], index, onSelect); });
+            this.Show();
+        }
+    }
+    
+}

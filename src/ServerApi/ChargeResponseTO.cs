@@ -1,0 +1,9 @@
+namespace BRINOLIO.ServerApi
+{
+    /// <summary>
+    /// Carries no data.
+    /// </summary>
+    public class ChargeResponseTO : ModelTO
+    {
+    }
+}

@@ -1,0 +1,18 @@
+using System;
+using BRINOLIO.ServerApi.Data;
+
+namespace BRINOLIO.ServerApi.Chat
+{
+    /// <summary>
+    /// Sets the local user's location and state.
+    /// </summary>
+    [Serializable]
+	public class ChatSetState : ChatTO
+	{
+	    public byte whereIs;
+
+        public byte state;
+
+        public ChatSetState() : base(Type.SetState) { }
+	}
+}

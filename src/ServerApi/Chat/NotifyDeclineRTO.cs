@@ -1,0 +1,17 @@
+using System;
+using BRINOLIO.ServerApi.Data;
+using BRINOLIO.ServerApi.Notify;
+
+using BRINOLIO.ServerApi.Chat;
+
+namespace BRINOLIO.ServerApi.Chat
+{
+    /// <summary>
+    /// Declines a notification.
+    /// </summary>
+    [Serializable]
+	public class NotifyDeclineRTO : NotifyRTO
+    {
+        public NotifyDeclineRTO() : base(Type.DoNotifyDecline) { }
+	}
+}

@@ -1,0 +1,17 @@
+using System;
+using BRINOLIO.ServerApi.Data;
+using BRINOLIO.ServerApi.Notify;
+
+using BRINOLIO.ServerApi.Chat;
+
+namespace BRINOLIO.ServerApi.Chat
+{
+    /// <summary>
+    /// Friend request accepted.
+    /// </summary>
+    [Serializable]
+	public class NotifyFriendAcceptTO : NotifyFriendTO
+	{
+        public NotifyFriendAcceptTO() : base(Type.OnNotifyFriendAccept) { }
+	}
+}

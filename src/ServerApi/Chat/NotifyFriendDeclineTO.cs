@@ -1,0 +1,17 @@
+using System;
+using BRINOLIO.ServerApi.Data;
+using BRINOLIO.ServerApi.Notify;
+
+using BRINOLIO.ServerApi.Chat;
+
+namespace BRINOLIO.ServerApi.Chat
+{
+    /// <summary>
+    /// Friend request declined.
+    /// </summary>
+    [Serializable]
+	public class NotifyFriendDeclineTO : NotifyFriendTO
+	{
+        public NotifyFriendDeclineTO() : base(Type.OnNotifyFriendDecline) { }
+	}
+}

@@ -1,0 +1,16 @@
+using System;
+using BRINOLIO.ServerApi.Data;
+
+using BRINOLIO.ServerApi.Chat;
+
+namespace BRINOLIO.ServerApi.Chat
+{
+    /// <summary>
+    /// Friend request from senderId.
+    /// </summary>
+    [Serializable]
+	public class NotifyFriendRequestTO : NotifyFriendTO
+	{
+        public NotifyFriendRequestTO() : base(Type.OnNotifyFriendRequest) { }
+	}
+}

@@ -1,0 +1,16 @@
+using System;
+using BRINOLIO.ServerApi.Data;
+
+using BRINOLIO.ServerApi.Chat;
+
+namespace BRINOLIO.ServerApi.Chat
+{
+    /// <summary>
+    /// Marks a notification read.
+    /// </summary>
+    [Serializable]
+	public class NotifyReadRTO : NotifyRTO
+	{
+        public NotifyReadRTO() : base(Type.DoNotifyRead) { }
+	}
+}

@@ -1,0 +1,15 @@
+using BRINOLIO.ServerApi.Data;
+using BRINOLIO.ServerApi.Notify;
+
+namespace BRINOLIO.ServerApi.Chat
+{
+	/// <summary>
+	/// Base for notifications with their id.
+	/// </summary>
+	public abstract class NotifyTO : ChatTO
+	{
+        public long id;
+
+		protected NotifyTO(Type type) : base(type) { }
+	}
+}

@@ -1,0 +1,10 @@
+namespace BRINOLIO.ServerApi
+{
+    /// <summary>
+    /// Carries no data; only success or error matters.
+    /// </summary>
+    public class CheckServerResponseTO : ModelTO
+    {
+
+    }
+}

@@ -1,0 +1,13 @@
+namespace BRINOLIO.ServerApi {
+    /// <summary>
+    /// A server response that carries an optional Error, tested through WithError.
+    /// </summary>
+    public interface IResponse {
+
+        Error error { get; set; }
+
+        bool WithError();
+
+    } // IResponse
+
+}

@@ -1,0 +1,12 @@
+namespace BRINOLIO.UI.Functions.AreYouSureFunction
+{
+    using UnityEngine.UI.Windows;
+
+    /// <summary>
+    /// Per-function container layer kept empty for extension.
+    /// </summary>
+    public class AreYouSureFunctionContainer : AreYouSureFunctionContainerBase
+    {
+        
+    }
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+using UnityEngine.UI.Extensions;
+using UnityEngine.UI.Windows;
+using UnityEngine.UI.Windows.WindowSystemBackend;
+
+namespace BRINOLIO.UI.Gameplay.TheEndGame {
+    /// <summary>
+    /// Adds nothing to its base. Match end screens derive from it.
+    /// </summary>
+    public class TheEndGameContainer : TheEndGameContainerBase {
+        
+    }
+
+}

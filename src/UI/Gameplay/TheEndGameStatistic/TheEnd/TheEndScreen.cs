@@ -1,0 +1,3 @@
+namespace BRINOLIO.UI.Gameplay.TheEndGameStatistic.TheEnd
+{
+}

@@ -1,0 +1,5 @@
+namespace BRINOLIO.UI.Menu.CampaignToMultiplayer {
+
+    public class CampaignToMultiplayerScreenBase : MenuContainer {}
+
+}

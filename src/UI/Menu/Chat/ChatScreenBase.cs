@@ -1,0 +1,4 @@
+namespace BRINOLIO.UI.Menu.Chat {
+    public class ChatScreenBase : MenuContainer {}
+
+}

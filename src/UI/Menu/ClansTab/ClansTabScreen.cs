@@ -1,0 +1,9 @@
+namespace BRINOLIO.UI.Menu.ClansTab {
+
+    public class ClansTabScreen : ClansTabScreenBase {
+        
+        public ClansTabScreen() {}
+
+    }
+
+}

@@ -1,0 +1,4 @@
+namespace BRINOLIO.UI.Menu.ClansTab {
+    public class ClansTabScreenBase : MenuContainer {}
+
+}

@@ -1,0 +1,15 @@
+using BRINOLIO.Database;
+using UnityEngine.UI.Windows.Components;
+using BRINOLIO.Database.Spec;
+
+namespace BRINOLIO.UI.Menu.Components {
+    public interface IHeroInfoSet : IComponent {
+        
+        /// <summary>
+        /// A component filled from a HeroInfo record.
+        /// </summary>
+        void SetInfo(HeroInfo info);
+        
+    } // IHeroInfoSet
+
+}

@@ -1,0 +1,4 @@
+namespace BRINOLIO.UI.Menu.FriendsPopup {
+    public class FriendsPopupScreenBase : MenuContainer {}
+
+}

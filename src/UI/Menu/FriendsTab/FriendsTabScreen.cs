@@ -1,0 +1,8 @@
+namespace BRINOLIO.UI.Menu.FriendsTab {
+    public class FriendsTabScreen : FriendsTabScreenBase {
+        
+        public FriendsTabScreen() {}
+
+    }
+
+}

@@ -1,0 +1,4 @@
+namespace BRINOLIO.UI.Menu.FriendsTab {
+    public class FriendsTabScreenBase : MenuContainer {}
+
+}

@@ -1,0 +1,8 @@
+namespace BRINOLIO.UI.Menu.LibraryTab {
+    public class LibraryTabScreen : LibraryTabScreenBase {
+        
+        public LibraryTabScreen() {}
+
+    }
+
+}

@@ -1,0 +1,4 @@
+namespace BRINOLIO.UI.Menu.LibraryTab {
+    public class LibraryTabScreenBase : MenuContainer {}
+
+}

@@ -1,0 +1,34 @@
+using UnityEngine.UI.Windows.Components;
+
+namespace BRINOLIO.UI.Menu.TopMenu.Components
+{
+    using UnityEngine;
+    using UnityEngine.UI;
+    using UnityEngine.UI.Windows;
+    using UnityEngine.UI.Windows.Components;
+    using BRINOLIO.UI.Text;
+    using BRINOLIO.UI.NormalizationData.List;
+    using UnityEngine.UI.Windows.Plugins.Localization;
+    using UnityEngine.UI.Windows.Plugins.Services;
+    using BRINOLIO.UI.NormalizationData.Components;
+    using BRINOLIO.UI.NormalizationData;
+    using BRINOLIO.UI.NormalizationData.Items;
+    using BRINOLIO.UI.NormalizationData.Richs;
+    using BRINOLIO.UI.NormalizationData.Attributes;
+    using ME;
+    using UnityEngine.Events;
+    using UnityEngine.UI.Windows.Extensions;
+    using UnityEngine.UI.Windows.Animations;
+	using UnityEngine.UI.Windows.Types;
+	using UnityEngine.UI.Windows.Types.ExtDataContainer.Types;
+	using BRINOLIO.UI.Menu.TopMenu.Components;
+
+	/// <summary>
+	/// Parameter type for tab buttons; it declares no members and uses the button parameters
+	/// unchanged.
+	/// </summary>
+	public class TabButtonComponentParameters : ButtonComponentParameters
+	{
+
+	}
+}

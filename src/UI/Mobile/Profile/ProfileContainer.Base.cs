@@ -1,0 +1,21 @@
+using UI = UnityEngine.UI;
+using UI_W = UnityEngine.UI.Windows;
+using UI_WP = UnityEngine.UI.Windows.Plugins;
+using UI_WT = UnityEngine.UI.Windows.Types;
+using UI_WC = UnityEngine.UI.Windows.Components;
+using UI_WE = UnityEngine.UI.Windows.Extensions;
+using UI_A = UnityEngine.Animations;
+using UnityEngine;
+
+namespace BRINOLIO.UI.Mobile.Profile
+{
+    using BRINOLIO.UI.Mobile.Components.Containers;
+
+    /// <summary>
+    /// Generated base for profile screens.
+    /// </summary>
+    public class ProfileContainerBase : MobileContainer
+    {
+        
+    }
+}

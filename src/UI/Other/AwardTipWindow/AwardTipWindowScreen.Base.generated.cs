@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.UI.Windows;
+using UnityEngine.UI.Windows.Types;
+
+namespace BRINOLIO.UI.Other.AwardTipWindow
+{
+    public class AwardTipWindowScreenBase : Container
+    {
+    }
+}

@@ -1,0 +1,24 @@
+namespace BRINOLIO.UI.Other.TextTipWindow {
+	using UnityEngine;
+	using Localization = UnityEngine.UI.Windows.Plugins.Localization.LocalizationUtilities;
+	using Localization_Key = UnityEngine.UI.Windows.Plugins.Localization.LocalizationKey;
+	using UnityEngine.UI.Windows;
+	using UnityEngine.UI.Windows.Components;
+	using UnityEngine.UI.Windows.Plugins.Notifications;
+	using BRINOLIO.Managers;
+	using BRINOLIO.UI.Menu;
+	using BRINOLIO.Tags;
+	using BRINOLIO.Database;
+	using BRINOLIO.Database.Popups;
+	using System.Runtime.CompilerServices;
+	using TMPro;
+	using UnityEngine.UI.Windows.Plugins.MessageBox;
+
+	/// <summary>
+	/// Text tip popup; all behaviour comes from its base.
+	/// </summary>
+	public class TextTipWindowScreen : TextTipWindowScreenBase {
+		
+	}
+
+}
