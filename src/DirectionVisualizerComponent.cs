@@ -8,7 +8,6 @@ using BRINOLIO.Gameplay.Modules.Middleware;
 using BRINOLIO.Gameplay.Modules.Middleware.Effects;
 using UnityEngine;
 using UnityEngine.Extensions;
-using UnityEngine.Assertions;
 using BRINOLIO.Gameplay;
 using ME;
 using BRINOLIO.Gameplay.Scene;

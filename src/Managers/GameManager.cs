@@ -12,7 +12,6 @@ using BRINOLIO.ServerApi;
 using BRINOLIO.UI.Functions.InfoFunction.Info;
 using BRINOLIO.UI.Social.Login;
 using UnityEngine;
-using UnityEngine.Rendering;
 using UnityEngine.UI.Windows;
 using UnityEngine.UI.Windows.Plugins.Localization;
 using Manager = BRINOLIO.Managers.SaveLoad.Manager;

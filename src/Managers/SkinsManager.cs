@@ -6,7 +6,6 @@ using BRINOLIO.Gameplay.Scene.Tilemaps;
 using BRINOLIO.SpriteRender.Utilities;
 using ME;
 using UnityEngine;
-using UnityEngine.Assertions;
 using Rect = BRINOLIO.SpriteRender.Utilities.Rect;
 
 namespace BRINOLIO.Managers

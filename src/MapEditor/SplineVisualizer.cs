@@ -7,7 +7,6 @@ namespace BRINOLIO.MapEditor
 	using Extensions;
 	using Gameplay;
 	using Gameplay.Modules.Routes;
-	using TMPro;
 	using UI.EditorTools.Components;
 	using UI.EditorTools.EditorHUD;
 	using UI.Gameplay.Gameplay;

@@ -3,7 +3,6 @@ namespace BRINOLIO.Gameplay.Modules
     using System;
     using UI.Gameplay.Gameplay;
     using UnityEngine;
-    using UnityEngine.UI.CoreUtils;
     using Database;
     using Tools;
     using Task;

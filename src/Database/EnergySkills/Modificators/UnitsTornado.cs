@@ -8,7 +8,6 @@ using BRINOLIO.Gameplay.Scene;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.Profiling;
 using UnityEngine.UI;
 
 namespace BRINOLIO.Database.EnergySkills.Modificators {

@@ -1,7 +1,6 @@
 using BRINOLIO.Extensions;
 using BRINOLIO.Gameplay.Modules;
 using BRINOLIO.Gameplay.Modules.Gameplay;
-using TMPro;
 using UnityEngine;
 
 namespace BRINOLIO.Gameplay.Modules.Gameplay

@@ -1,5 +1,4 @@
 using BRINOLIO.Managers.SocialPlatforms;
-using TMPro;
 using UnityEngine;
 using UnityEngine.Extensions;
 using UnityEngine.UI.Windows;

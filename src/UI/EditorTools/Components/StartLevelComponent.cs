@@ -18,7 +18,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.UI.Windows;
 using UnityEngine.UI.Windows.Components;
-using UnityEngine.WSA;
 using Random = UnityEngine.Random;
 
 namespace BRINOLIO.UI.EditorTools.Components

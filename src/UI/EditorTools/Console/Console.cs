@@ -7,7 +7,6 @@ using BRINOLIO.Managers;
 using BRINOLIO.UI.EditorTools.Console.Components;
 using BRINOLIO.UI.EditorTools.EditorHUD;
 using UnityEngine.UI.Windows.Components;
-using TMPro;
 using Windows = UnityEngine.UI.Windows;
 
 namespace BRINOLIO.UI.EditorTools.Console

@@ -11,7 +11,6 @@ namespace BRINOLIO.UI.Other.UserTipWindow {
 	using BRINOLIO.Database;
 	using BRINOLIO.Database.Popups;
 	using System.Runtime.CompilerServices;
-	using TMPro;
 	using UnityEngine.UI.Windows.Plugins.MessageBox;
 
 	/// <summary>

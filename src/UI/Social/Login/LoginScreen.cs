@@ -13,7 +13,6 @@ namespace BRINOLIO.UI.Social.Login {
 	using BRINOLIO.UI.Menu.Components;
 	using UnityEngine.EventSystems;
 	using UnityEngine.UI;
-	using TMPro;
 	using BRINOLIO.Database.Preferences.Preself;
 	using BRINOLIO.Database.Preferences;
 	using System.Collections.Generic;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.Events;
-using UnityEngine.Timeline;
 using UnityEngine.UI;
 using UnityEngine.UI.Extensions;
 using UnityEngine.UI.Windows;
@@ -9,7 +8,6 @@ using UnityEngine.UI.Windows.Plugins;
 using UnityEngine.UI.Windows.Plugins.Flow;
 using UnityEngine.UI.Windows.WindowSystemBackend;
 using UnityEngine.UI.Windows.Plugins.Localization;
-using UnityEngine.Playables;
 using ME;
 using BRINOLIO.Gameplay.Battle;
 using BRINOLIO.Gameplay.Modules.Mods;

@@ -10,7 +10,6 @@ namespace BRINOLIO.UI.Other.TutorialWaitForClick.Components {
 	using BRINOLIO.Gameplay.Skill.Grenade;
 
 
-	using TMPro;
 
 	using ME;
 	using BRINOLIO.Gameplay;

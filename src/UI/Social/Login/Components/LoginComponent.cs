@@ -12,7 +12,6 @@ namespace BRINOLIO.UI.Social.Login.Components {
 	using BRINOLIO.UI.Menu.Components;
 	using UnityEngine.EventSystems;
 	using UnityEngine.UI;
-	using TMPro;
 	using BRINOLIO.Database.Preferences.Preself;
 	using BRINOLIO.Database.Preferences;
 	using BRINOLIO.Gameplay;
