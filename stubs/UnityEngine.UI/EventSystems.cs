@@ -260,9 +260,9 @@ namespace UnityEngine.EventSystems
     public class EventSystem : UIBehaviour
     {
         private static EventSystem s_Current;
-        private GameObject m_CurrentSelected;
-        private BaseInputModule m_CurrentInputModule;
-        private bool m_SelectionGuard;
+        [NonSerialized] private GameObject m_CurrentSelected;
+        [NonSerialized] private BaseInputModule m_CurrentInputModule;
+        [NonSerialized] private bool m_SelectionGuard;
 
         public GameObject firstSelectedGameObject;
         public bool sendNavigationEvents { get; set; } = true;
@@ -433,8 +433,8 @@ namespace UnityEngine.EventSystems
     public abstract class BaseInputModule : UIBehaviour
     {
         protected List<RaycastResult> m_RaycastResultCache = new List<RaycastResult>();
-        private AxisEventData m_AxisEventData;
-        private BaseEventData m_BaseEventData;
+        [NonSerialized] private AxisEventData m_AxisEventData;
+        [NonSerialized] private BaseEventData m_BaseEventData;
         private BaseInput m_DefaultInput;
         protected BaseInput m_InputOverride;
 
@@ -545,7 +545,7 @@ namespace UnityEngine.EventSystems
         public const int kMouseMiddleId = -3;
         public const int kFakeTouchesId = -4;
 
-        protected Dictionary<int, PointerEventData> m_PointerData = new Dictionary<int, PointerEventData>();
+        [NonSerialized] protected Dictionary<int, PointerEventData> m_PointerData = new Dictionary<int, PointerEventData>();
 
         protected bool GetPointerData(int id, out PointerEventData data, bool create)
         {

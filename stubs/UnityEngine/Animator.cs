@@ -95,9 +95,9 @@ namespace UnityEngine
             public float weight = 1f;
         }
 
-        private readonly Dictionary<int, Param> m_Params = new Dictionary<int, Param>();
-        private readonly Dictionary<int, string> m_Names = new Dictionary<int, string>();
-        private readonly Dictionary<int, LayerState> m_Layers = new Dictionary<int, LayerState>();
+        [NonSerialized] private readonly Dictionary<int, Param> m_Params = new Dictionary<int, Param>();
+        [NonSerialized] private readonly Dictionary<int, string> m_Names = new Dictionary<int, string>();
+        [NonSerialized] private readonly Dictionary<int, LayerState> m_Layers = new Dictionary<int, LayerState>();
         private float m_PlaybackStop = -1f;
 
         public float speed { get; set; } = 1f;

@@ -151,6 +151,7 @@ namespace UnityEngine
 
         // ---- the settings, held by the system; the modules read and write them ----
 
+        [Serializable]
         internal sealed class Settings
         {
             public float duration = 5f;
@@ -187,7 +188,7 @@ namespace UnityEngine
         }
 
         internal readonly Settings m_Settings = new Settings();
-        private readonly List<Particle> m_Particles = new List<Particle>();
+        [NonSerialized] private readonly List<Particle> m_Particles = new List<Particle>();
         private bool m_Playing;
         private bool m_Paused;
         private bool m_Emitting;

@@ -14,7 +14,7 @@ namespace UnityEngine
     public class Renderer : Component
     {
         private Material[] m_Materials = new Material[0];
-        private bool m_MaterialsInstanced;
+        [NonSerialized] private bool m_MaterialsInstanced;
 
         public bool enabled { get; set; } = true;
         public bool isVisible { get { return false; } }
@@ -206,8 +206,17 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        private readonly Dictionary<int, object> m_Props = new Dictionary<int, object>();
-        private readonly HashSet<string> m_Keywords = new HashSet<string>();
+        // Kept as lists of plain entries, so a copied material (Instantiate) gets its own.
+        [Serializable] private sealed class Prop { public int id; public object value; }
+        private List<Prop> m_Props = new List<Prop>();
+        private List<string> m_Keywords = new List<string>();
+
+        private void Set(int id, object value)
+        {
+            var p = this.m_Props.Find(x => x.id == id);
+            if (p == null) this.m_Props.Add(new Prop { id = id, value = value });
+            else p.value = value;
+        }
         private int m_RenderQueue = -1;
 
         public Material(Shader shader) { this.shader = shader; }
@@ -235,11 +244,11 @@ namespace UnityEngine
 
         public string[] shaderKeywords
         {
-            get { var a = new string[this.m_Keywords.Count]; this.m_Keywords.CopyTo(a); return a; }
-            set { this.m_Keywords.Clear(); if (value != null) foreach (var k in value) this.m_Keywords.Add(k); }
+            get { return this.m_Keywords.ToArray(); }
+            set { this.m_Keywords.Clear(); if (value != null) foreach (var k in value) this.EnableKeyword(k); }
         }
 
-        public void EnableKeyword(string keyword) { this.m_Keywords.Add(keyword); }
+        public void EnableKeyword(string keyword) { if (!this.m_Keywords.Contains(keyword)) this.m_Keywords.Add(keyword); }
         public void DisableKeyword(string keyword) { this.m_Keywords.Remove(keyword); }
         public bool IsKeywordEnabled(string keyword) { return this.m_Keywords.Contains(keyword); }
 
@@ -253,14 +262,14 @@ namespace UnityEngine
         {
             if (mat == null) throw new ArgumentNullException("mat");
             this.m_Props.Clear();
-            foreach (var kv in mat.m_Props) this.m_Props[kv.Key] = kv.Value;
+            foreach (var p in mat.m_Props) this.Set(p.id, p.value);
             this.shaderKeywords = mat.shaderKeywords;
         }
 
-        private T Get<T>(int id, T fallback) { object v; return this.m_Props.TryGetValue(id, out v) && v is T ? (T)v : fallback; }
+        private T Get<T>(int id, T fallback) { var p = this.m_Props.Find(x => x.id == id); return p != null && p.value is T ? (T)p.value : fallback; }
 
-        public void SetFloat(string name, float value) { this.m_Props[Shader.PropertyToID(name)] = value; }
-        public void SetFloat(int nameID, float value) { this.m_Props[nameID] = value; }
+        public void SetFloat(string name, float value) { this.Set(Shader.PropertyToID(name), value); }
+        public void SetFloat(int nameID, float value) { this.Set(nameID, value); }
         public float GetFloat(string name) { return this.Get(Shader.PropertyToID(name), 0f); }
         public float GetFloat(int nameID) { return this.Get(nameID, 0f); }
 
@@ -269,28 +278,28 @@ namespace UnityEngine
         public int GetInt(string name) { return (int)this.GetFloat(name); }
         public int GetInt(int nameID) { return (int)this.GetFloat(nameID); }
 
-        public void SetColor(string name, Color value) { this.m_Props[Shader.PropertyToID(name)] = value; }
-        public void SetColor(int nameID, Color value) { this.m_Props[nameID] = value; }
+        public void SetColor(string name, Color value) { this.Set(Shader.PropertyToID(name), value); }
+        public void SetColor(int nameID, Color value) { this.Set(nameID, value); }
         public Color GetColor(string name) { return this.GetColor(Shader.PropertyToID(name)); }
         public Color GetColor(int nameID) { return this.Get(nameID, nameID == Shader.PropertyToID("_Color") ? Color.white : new Color(0f, 0f, 0f, 0f)); }
 
-        public void SetVector(string name, Vector4 value) { this.m_Props[Shader.PropertyToID(name)] = value; }
-        public void SetVector(int nameID, Vector4 value) { this.m_Props[nameID] = value; }
+        public void SetVector(string name, Vector4 value) { this.Set(Shader.PropertyToID(name), value); }
+        public void SetVector(int nameID, Vector4 value) { this.Set(nameID, value); }
         public Vector4 GetVector(string name) { return this.Get(Shader.PropertyToID(name), Vector4.zero); }
         public Vector4 GetVector(int nameID) { return this.Get(nameID, Vector4.zero); }
 
-        public void SetMatrix(string name, Matrix4x4 value) { this.m_Props[Shader.PropertyToID(name)] = value; }
-        public void SetMatrix(int nameID, Matrix4x4 value) { this.m_Props[nameID] = value; }
+        public void SetMatrix(string name, Matrix4x4 value) { this.Set(Shader.PropertyToID(name), value); }
+        public void SetMatrix(int nameID, Matrix4x4 value) { this.Set(nameID, value); }
         public Matrix4x4 GetMatrix(string name) { return this.Get(Shader.PropertyToID(name), Matrix4x4.identity); }
 
-        public void SetTexture(string name, Texture value) { this.m_Props[Shader.PropertyToID(name)] = value; }
-        public void SetTexture(int nameID, Texture value) { this.m_Props[nameID] = value; }
+        public void SetTexture(string name, Texture value) { this.Set(Shader.PropertyToID(name), value); }
+        public void SetTexture(int nameID, Texture value) { this.Set(nameID, value); }
         public Texture GetTexture(string name) { return this.Get<Texture>(Shader.PropertyToID(name), null); }
         public Texture GetTexture(int nameID) { return this.Get<Texture>(nameID, null); }
 
-        public void SetTextureOffset(string name, Vector2 value) { this.m_Props[Shader.PropertyToID(name + "_ST.offset")] = value; }
+        public void SetTextureOffset(string name, Vector2 value) { this.Set(Shader.PropertyToID(name + "_ST.offset"), value); }
         public Vector2 GetTextureOffset(string name) { return this.Get(Shader.PropertyToID(name + "_ST.offset"), Vector2.zero); }
-        public void SetTextureScale(string name, Vector2 value) { this.m_Props[Shader.PropertyToID(name + "_ST.scale")] = value; }
+        public void SetTextureScale(string name, Vector2 value) { this.Set(Shader.PropertyToID(name + "_ST.scale"), value); }
         public Vector2 GetTextureScale(string name) { return this.Get(Shader.PropertyToID(name + "_ST.scale"), Vector2.one); }
     }
 
@@ -417,7 +426,7 @@ namespace UnityEngine
     public class MeshFilter : Component
     {
         private Mesh m_Mesh;
-        private bool m_Instanced;
+        [NonSerialized] private bool m_Instanced;
 
         public Mesh sharedMesh { get { return this.m_Mesh; } set { this.m_Mesh = value; this.m_Instanced = false; } }
 
