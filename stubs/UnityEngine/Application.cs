@@ -1,0 +1,437 @@
+// Stand-in for the Unity engine (UnityEngine): written from the game's calls; not Unity's code.
+// Debug and its logger, Application, Screen, SystemInfo, QualitySettings, Cursor and their enums.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Runtime.InteropServices;
+using System.Security.Cryptography;
+using System.Text;
+using Diag = System.Diagnostics;
+
+namespace UnityEngine
+{
+    public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
+    public enum LogOption { None = 0, NoStacktrace = 1 }
+
+    public interface ILogHandler
+    {
+        void LogFormat(LogType logType, Object context, string format, params object[] args);
+        void LogException(Exception exception, Object context);
+    }
+
+    public interface ILogger : ILogHandler
+    {
+        ILogHandler logHandler { get; set; }
+        bool logEnabled { get; set; }
+        LogType filterLogType { get; set; }
+        bool IsLogTypeAllowed(LogType logType);
+        void Log(LogType logType, object message);
+        void Log(LogType logType, object message, Object context);
+        void Log(LogType logType, string tag, object message);
+        void Log(LogType logType, string tag, object message, Object context);
+        void Log(object message);
+        void Log(string tag, object message);
+        void Log(string tag, object message, Object context);
+        void LogWarning(string tag, object message);
+        void LogWarning(string tag, object message, Object context);
+        void LogError(string tag, object message);
+        void LogError(string tag, object message, Object context);
+        void LogFormat(LogType logType, string format, params object[] args);
+        void LogException(Exception exception);
+    }
+
+    /// <summary>Writes to stderr (when EngineLoop.logToConsole) and raises Application.logMessageReceived(Threaded).</summary>
+    internal sealed class ConsoleLogHandler : ILogHandler
+    {
+        public void LogFormat(LogType logType, Object context, string format, params object[] args)
+        {
+            string message = args == null || args.Length == 0 ? format : string.Format(CultureInfo.InvariantCulture, format ?? "", args);
+            Application.Emit(message, logType == LogType.Log ? "" : new Diag.StackTrace(3, false).ToString(), logType);
+        }
+        public void LogException(Exception exception, Object context)
+        {
+            if (exception == null) return;
+            Application.Emit(exception.GetType().Name + ": " + exception.Message, exception.StackTrace ?? "", LogType.Exception);
+        }
+    }
+
+    public class Logger : ILogger
+    {
+        public Logger(ILogHandler logHandler) { this.logHandler = logHandler; logEnabled = true; filterLogType = LogType.Log; }
+        public ILogHandler logHandler { get; set; }
+        public bool logEnabled { get; set; }
+        public LogType filterLogType { get; set; }
+        public bool IsLogTypeAllowed(LogType logType)
+        {
+            if (!logEnabled) return false;
+            if (logType == LogType.Exception) return true;
+            if (filterLogType != LogType.Exception) return logType <= filterLogType;
+            return false;
+        }
+        static string Text(object message) => message == null ? "Null" : message is Object o && !o ? "null" : message.ToString();
+        public void Log(LogType logType, object message) { if (IsLogTypeAllowed(logType)) logHandler.LogFormat(logType, null, "{0}", Text(message)); }
+        public void Log(LogType logType, object message, Object context) { if (IsLogTypeAllowed(logType)) logHandler.LogFormat(logType, context, "{0}", Text(message)); }
+        public void Log(LogType logType, string tag, object message) { if (IsLogTypeAllowed(logType)) logHandler.LogFormat(logType, null, "{0}: {1}", tag, Text(message)); }
+        public void Log(LogType logType, string tag, object message, Object context) { if (IsLogTypeAllowed(logType)) logHandler.LogFormat(logType, context, "{0}: {1}", tag, Text(message)); }
+        public void Log(object message) => Log(LogType.Log, message);
+        public void Log(string tag, object message) => Log(LogType.Log, tag, message);
+        public void Log(string tag, object message, Object context) => Log(LogType.Log, tag, message, context);
+        public void LogWarning(string tag, object message) => Log(LogType.Warning, tag, message);
+        public void LogWarning(string tag, object message, Object context) => Log(LogType.Warning, tag, message, context);
+        public void LogError(string tag, object message) => Log(LogType.Error, tag, message);
+        public void LogError(string tag, object message, Object context) => Log(LogType.Error, tag, message, context);
+        public void LogFormat(LogType logType, string format, params object[] args) { if (IsLogTypeAllowed(logType)) logHandler.LogFormat(logType, null, format, args); }
+        public void LogFormat(LogType logType, Object context, string format, params object[] args) { if (IsLogTypeAllowed(logType)) logHandler.LogFormat(logType, context, format, args); }
+        public void LogException(Exception exception) { if (logEnabled) logHandler.LogException(exception, null); }
+        public void LogException(Exception exception, Object context) { if (logEnabled) logHandler.LogException(exception, context); }
+    }
+
+    public static class Debug
+    {
+        static readonly ILogger s_Logger = new Logger(new ConsoleLogHandler());
+        public static ILogger unityLogger => s_Logger;
+        [Obsolete("Debug.logger is obsolete. Please use Debug.unityLogger instead (UnityUpgradable) -> unityLogger")]
+        public static ILogger logger => s_Logger;
+        public static bool isDebugBuild => true;
+        public static bool developerConsoleVisible { get; set; }
+
+        public static void Log(object message) => s_Logger.Log(LogType.Log, message);
+        public static void Log(object message, Object context) => s_Logger.Log(LogType.Log, message, context);
+        public static void LogFormat(string format, params object[] args) => s_Logger.LogFormat(LogType.Log, format, args);
+        public static void LogFormat(Object context, string format, params object[] args) => ((Logger)s_Logger).LogFormat(LogType.Log, context, format, args);
+        public static void LogFormat(LogType logType, LogOption logOptions, Object context, string format, params object[] args) => ((Logger)s_Logger).LogFormat(logType, context, format, args);
+        public static void LogError(object message) => s_Logger.Log(LogType.Error, message);
+        public static void LogError(object message, Object context) => s_Logger.Log(LogType.Error, message, context);
+        public static void LogErrorFormat(string format, params object[] args) => s_Logger.LogFormat(LogType.Error, format, args);
+        public static void LogErrorFormat(Object context, string format, params object[] args) => ((Logger)s_Logger).LogFormat(LogType.Error, context, format, args);
+        public static void LogWarning(object message) => s_Logger.Log(LogType.Warning, message);
+        public static void LogWarning(object message, Object context) => s_Logger.Log(LogType.Warning, message, context);
+        public static void LogWarningFormat(string format, params object[] args) => s_Logger.LogFormat(LogType.Warning, format, args);
+        public static void LogWarningFormat(Object context, string format, params object[] args) => ((Logger)s_Logger).LogFormat(LogType.Warning, context, format, args);
+        public static void LogException(Exception exception) => s_Logger.LogException(exception);
+        public static void LogException(Exception exception, Object context) => ((Logger)s_Logger).LogException(exception, context);
+        public static void LogAssertion(object message) => s_Logger.Log(LogType.Assert, message);
+        public static void LogAssertion(object message, Object context) => s_Logger.Log(LogType.Assert, message, context);
+        public static void LogAssertionFormat(string format, params object[] args) => s_Logger.LogFormat(LogType.Assert, format, args);
+
+        public static void Assert(bool condition) { if (!condition) s_Logger.Log(LogType.Assert, "Assertion failed"); }
+        public static void Assert(bool condition, object message) { if (!condition) s_Logger.Log(LogType.Assert, message); }
+        public static void Assert(bool condition, string message) { if (!condition) s_Logger.Log(LogType.Assert, message); }
+        public static void Assert(bool condition, Object context) { if (!condition) s_Logger.Log(LogType.Assert, (object)"Assertion failed", context); }
+        public static void Assert(bool condition, object message, Object context) { if (!condition) s_Logger.Log(LogType.Assert, message, context); }
+        public static void AssertFormat(bool condition, string format, params object[] args) { if (!condition) s_Logger.LogFormat(LogType.Assert, format, args); }
+
+        public static void Break() { }
+        public static void ClearDeveloperConsole() { }
+        public static void DebugBreak() { }
+        public static void DrawLine(Vector3 start, Vector3 end) { }
+        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
+        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
+        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration, bool depthTest) { }
+        public static void DrawRay(Vector3 start, Vector3 dir) { }
+        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
+        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
+        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration, bool depthTest) { }
+    }
+
+    public enum RuntimePlatform
+    {
+        OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13,
+        LinuxEditor = 16, WebGLPlayer = 17, WSAPlayerX86 = 18, WSAPlayerX64 = 19, WSAPlayerARM = 20, PS4 = 25, XboxOne = 27,
+        tvOS = 31, Switch = 32, Lumin = 33, Stadia = 34, CloudRendering = 35, PS5 = 38,
+    }
+
+    public enum SystemLanguage
+    {
+        Afrikaans = 0, Arabic = 1, Basque = 2, Belarusian = 3, Bulgarian = 4, Catalan = 5, Chinese = 6, Czech = 7, Danish = 8,
+        Dutch = 9, English = 10, Estonian = 11, Faroese = 12, Finnish = 13, French = 14, German = 15, Greek = 16, Hebrew = 17,
+        Hugarian = 18, Icelandic = 19, Indonesian = 20, Italian = 21, Japanese = 22, Korean = 23, Latvian = 24, Lithuanian = 25,
+        Norwegian = 26, Polish = 27, Portuguese = 28, Romanian = 29, Russian = 30, SerboCroatian = 31, Slovak = 32, Slovenian = 33,
+        Spanish = 34, Swedish = 35, Thai = 36, Turkish = 37, Ukrainian = 38, Vietnamese = 39, ChineseSimplified = 40,
+        ChineseTraditional = 41, Unknown = 42, Hungarian = 18,
+    }
+
+    public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
+    public enum ApplicationInstallMode { Unknown = 0, Store = 1, DeveloperBuild = 2, Adhoc = 3, Enterprise = 4, Editor = 5 }
+    public enum ApplicationSandboxType { Unknown = 0, NotSandboxed = 1, Sandboxed = 2, SandboxBroken = 3 }
+    public enum ThreadPriority { Low = 0, BelowNormal = 1, Normal = 2, High = 4 }
+
+    public static class Application
+    {
+        public delegate void LogCallback(string condition, string stackTrace, LogType type);
+        public delegate void LowMemoryCallback();
+        public delegate void AdvertisingIdentifierCallback(string advertisingId, bool trackingEnabled, string errorMsg);
+
+        public static event LogCallback logMessageReceived;
+        public static event LogCallback logMessageReceivedThreaded;
+        public static event LowMemoryCallback lowMemory;
+        public static event Action<bool> focusChanged;
+        public static event Func<bool> wantsToQuit;
+        public static event Action quitting;
+
+        internal static bool __focused = true;
+        static readonly object logGate = new object();
+
+        internal static void Emit(string message, string stackTrace, LogType type)
+        {
+            if (EngineLoop.logToConsole)
+            {
+                string prefix = type == LogType.Log ? "" : type == LogType.Warning ? "Warning: " : type == LogType.Exception ? "Exception: " : type == LogType.Assert ? "Assert: " : "Error: ";
+                lock (logGate)
+                {
+                    Console.Error.WriteLine(prefix + message);
+                    if (type == LogType.Exception && !string.IsNullOrEmpty(stackTrace)) Console.Error.WriteLine(stackTrace);
+                }
+            }
+            try { logMessageReceivedThreaded?.Invoke(message, stackTrace, type); } catch (Exception) { }
+            if (EngineLoop.IsMainThread)
+            {
+                try { logMessageReceived?.Invoke(message, stackTrace, type); } catch (Exception) { }
+            }
+        }
+
+        /// <summary>Asks the loop to stop: sets EngineLoop.quitRequested (Run stops after the frame; OnApplicationQuit is sent).</summary>
+        public static void Quit() => Quit(0);
+        public static void Quit(int exitCode)
+        {
+            if (wantsToQuit != null)
+                foreach (Func<bool> f in wantsToQuit.GetInvocationList()) if (!f()) return;
+            EngineLoop.quitRequested = true;
+            quitting?.Invoke();
+        }
+        public static void Unload() => Quit();
+
+        /// <summary>No browser is opened here: the URL is logged.</summary>
+        public static void OpenURL(string url) => Debug.Log("Application.OpenURL: " + url);
+
+        public static bool isPlaying => true;
+        public static bool isEditor => false;
+        public static bool isFocused => __focused;
+        public static bool isBatchMode => true;
+        public static bool isMobilePlatform => false;
+        public static bool isConsolePlatform => false;
+        public static bool genuine => true;
+        public static bool genuineCheckAvailable => false;
+        public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
+        public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
+        public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
+        public static ApplicationInstallMode installMode => ApplicationInstallMode.DeveloperBuild;
+        public static ApplicationSandboxType sandboxType => ApplicationSandboxType.NotSandboxed;
+        public static string version { get; set; } = "1.0";
+        public static string unityVersion => "2017.4.40f1";
+        public static string productName { get; set; } = "Game";
+        public static string companyName { get; set; } = "Company";
+        public static string identifier { get; set; } = "com.company.game";
+        [Obsolete("bundleIdentifier is deprecated. Please use identifier instead (UnityUpgradable) -> identifier", true)]
+        public static string bundleIdentifier => identifier;
+        public static string buildGUID => "00000000000000000000000000000000";
+        public static string cloudProjectId => "";
+        public static string absoluteURL => "";
+        public static int targetFrameRate { get; set; } = -1;
+        public static bool runInBackground { get; set; } = true;
+        public static ThreadPriority backgroundLoadingPriority { get; set; } = ThreadPriority.Normal;
+        public static bool isShowingSplashScreen => false;
+        [Obsolete("Application.isLoadingLevel is obsolete. Use SceneManager.GetActiveScene().isLoaded")]
+        public static bool isLoadingLevel => false;
+        [Obsolete("This property is deprecated, please use LoadLevelAsync to detect if a specific scene is currently loading.")]
+        public static int loadedLevel => SceneManagement.SceneManager.GetActiveScene().buildIndex;
+        [Obsolete("Use SceneManager.GetActiveScene().name")]
+        public static string loadedLevelName => SceneManagement.SceneManager.GetActiveScene().name;
+
+        /// <summary>EngineLoop.persistentDataPath, or ./userdata under the working directory (created on first use).</summary>
+        public static string persistentDataPath
+        {
+            get
+            {
+                var p = EngineLoop.persistentDataPath;
+                if (string.IsNullOrEmpty(p)) p = Path.Combine(Directory.GetCurrentDirectory(), "userdata");
+                p = Path.GetFullPath(p);
+                Directory.CreateDirectory(p);
+                return p;
+            }
+        }
+        public static string temporaryCachePath
+        {
+            get
+            {
+                var p = Path.Combine(persistentDataPath, "cache");
+                Directory.CreateDirectory(p);
+                return p;
+            }
+        }
+        public static string dataPath => AppContext.BaseDirectory.TrimEnd('/', '\\');
+        public static string streamingAssetsPath => Path.Combine(dataPath, "StreamingAssets");
+        public static string consoleLogPath => "";
+
+        public static bool HasUserAuthorization(UserAuthorization mode) => false;
+        public static AsyncOperation RequestUserAuthorization(UserAuthorization mode) { var op = new AsyncOperation(); op.Schedule(); return op; }
+        /// <summary>No advertising identifier on this platform: answers false.</summary>
+        public static bool RequestAdvertisingIdentifierAsync(AdvertisingIdentifierCallback delegateMethod) => false;
+        public static bool CanStreamedLevelBeLoaded(int levelIndex) => true;
+        public static bool CanStreamedLevelBeLoaded(string levelName) => true;
+        public static bool HasProLicense() => true;
+        [Obsolete("Use SceneManager.LoadScene")]
+        public static void LoadLevel(string name) => SceneManagement.SceneManager.LoadScene(name);
+        [Obsolete("Use SceneManager.LoadScene")]
+        public static void LoadLevel(int index) => SceneManagement.SceneManager.LoadScene(index);
+        [Obsolete("Application.RegisterLogCallback is deprecated. Use Application.logMessageReceived instead.")]
+        public static void RegisterLogCallback(LogCallback handler) { logMessageReceived += handler; }
+        public static StackTraceLogType GetStackTraceLogType(LogType logType) => StackTraceLogType.ScriptOnly;
+        public static void SetStackTraceLogType(LogType logType, StackTraceLogType stackTraceType) { }
+        internal static void RaiseLowMemory() => lowMemory?.Invoke();
+        internal static void RaiseFocus(bool f) => focusChanged?.Invoke(f);
+    }
+
+    public enum UserAuthorization { WebCam = 1, Microphone = 2 }
+    public enum StackTraceLogType { None = 0, ScriptOnly = 1, Full = 2 }
+
+    public enum ScreenOrientation { Unknown = 0, Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5, Landscape = 3 }
+    public enum FullScreenMode { ExclusiveFullScreen = 0, FullScreenWindow = 1, MaximizedWindow = 2, Windowed = 3 }
+
+    public struct Resolution
+    {
+        public int width { get; set; }
+        public int height { get; set; }
+        public int refreshRate { get; set; }
+        public override string ToString() => string.Format(CultureInfo.InvariantCulture, "{0} x {1} @ {2}Hz", width, height, refreshRate);
+    }
+
+    public sealed class SleepTimeout
+    {
+        public const int NeverSleep = -1;
+        public const int SystemSetting = -2;
+    }
+
+    public static class Screen
+    {
+        static int s_Width = 1920, s_Height = 1080;
+        public static int width => s_Width;
+        public static int height => s_Height;
+        public static float dpi { get; set; } = 96f;
+        public static bool fullScreen { get; set; }
+        public static FullScreenMode fullScreenMode { get; set; } = FullScreenMode.Windowed;
+        public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
+        public static bool autorotateToPortrait { get; set; }
+        public static bool autorotateToPortraitUpsideDown { get; set; }
+        public static bool autorotateToLandscapeLeft { get; set; } = true;
+        public static bool autorotateToLandscapeRight { get; set; } = true;
+        public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
+        public static float brightness { get; set; } = 1f;
+        public static Rect safeArea => new Rect(0, 0, s_Width, s_Height);
+        public static Rect[] cutouts => new Rect[0];
+        public static Resolution currentResolution => new Resolution { width = s_Width, height = s_Height, refreshRate = 60 };
+        public static Resolution[] resolutions => new[]
+        {
+            new Resolution { width = 1280, height = 720, refreshRate = 60 },
+            new Resolution { width = 1600, height = 900, refreshRate = 60 },
+            new Resolution { width = 1920, height = 1080, refreshRate = 60 },
+        };
+        [Obsolete("Property showCursor has been deprecated. Use Cursor.visible instead (UnityUpgradable) -> UnityEngine.Cursor.visible", true)]
+        public static bool showCursor { get => Cursor.visible; set => Cursor.visible = value; }
+        public static void SetResolution(int width, int height, bool fullscreen) => SetResolution(width, height, fullscreen, 0);
+        public static void SetResolution(int width, int height, bool fullscreen, int preferredRefreshRate)
+        {
+            s_Width = Math.Max(1, width);
+            s_Height = Math.Max(1, height);
+            fullScreen = fullscreen;
+        }
+        public static void SetResolution(int width, int height, FullScreenMode fullscreenMode) => SetResolution(width, height, fullscreenMode != FullScreenMode.Windowed, 0);
+        public static void SetResolution(int width, int height, FullScreenMode fullscreenMode, int preferredRefreshRate) => SetResolution(width, height, fullscreenMode != FullScreenMode.Windowed, preferredRefreshRate);
+    }
+
+    public enum DeviceType { Unknown = 0, Handheld = 1, Console = 2, Desktop = 3 }
+    public enum OperatingSystemFamily { Other = 0, MacOSX = 1, Windows = 2, Linux = 3 }
+    public enum BatteryStatus { Unknown = 0, Charging = 1, Discharging = 2, NotCharging = 3, Full = 4 }
+
+    public static class SystemInfo
+    {
+        public const string unsupportedIdentifier = "n/a";
+        static string s_DeviceId;
+
+        /// <summary>Stable per machine: a hash of /etc/machine-id (else of the machine and user names).</summary>
+        public static string deviceUniqueIdentifier
+        {
+            get
+            {
+                if (s_DeviceId != null) return s_DeviceId;
+                string seed = null;
+                foreach (var f in new[] { "/etc/machine-id", "/var/lib/dbus/machine-id" })
+                    try { if (File.Exists(f)) { seed = File.ReadAllText(f).Trim(); break; } } catch (Exception) { }
+                if (string.IsNullOrEmpty(seed)) seed = Environment.MachineName + "/" + Environment.UserName;
+                using (var sha = SHA1.Create())
+                {
+                    var hash = sha.ComputeHash(Encoding.UTF8.GetBytes(seed));
+                    var sb = new StringBuilder();
+                    foreach (var b in hash) sb.Append(b.ToString("x2"));
+                    s_DeviceId = sb.ToString();
+                }
+                return s_DeviceId;
+            }
+        }
+        public static string deviceName => Environment.MachineName;
+        public static string deviceModel => "PC";
+        public static DeviceType deviceType => DeviceType.Desktop;
+        public static string operatingSystem => RuntimeInformation.OSDescription;
+        public static OperatingSystemFamily operatingSystemFamily =>
+            RuntimeInformation.IsOSPlatform(OSPlatform.Windows) ? OperatingSystemFamily.Windows : RuntimeInformation.IsOSPlatform(OSPlatform.OSX) ? OperatingSystemFamily.MacOSX : OperatingSystemFamily.Linux;
+        public static string processorType => RuntimeInformation.ProcessArchitecture.ToString();
+        public static int processorCount => Environment.ProcessorCount;
+        public static int processorFrequency => 0;
+        public static int systemMemorySize => (int)(GC.GetGCMemoryInfo().TotalAvailableMemoryBytes / (1024 * 1024));
+        public static int graphicsMemorySize => 1024;
+        public static string graphicsDeviceName => "Null Device";
+        public static string graphicsDeviceVendor => "Unity";
+        public static int graphicsDeviceVendorID => 0;
+        public static int graphicsDeviceID => 0;
+        public static string graphicsDeviceVersion => "NULL 1.0 [1.0]";
+        public static int graphicsShaderLevel => 50;
+        public static bool graphicsMultiThreaded => false;
+        public static int maxTextureSize => 8192;
+        public static bool supportsAccelerometer => false;
+        public static bool supportsGyroscope => false;
+        public static bool supportsLocationService => false;
+        public static bool supportsVibration => false;
+        public static bool supportsAudio => false;
+        public static bool supportsImageEffects => true;
+        public static bool supportsRenderTextures => true;
+        public static bool supportsInstancing => true;
+        public static bool supportsComputeShaders => false;
+        public static bool supportsShadows => true;
+        public static float batteryLevel => -1f;
+        public static BatteryStatus batteryStatus => BatteryStatus.Unknown;
+    }
+
+    public static class QualitySettings
+    {
+        static int s_Level = 5;
+        public static string[] names => new[] { "Very Low", "Low", "Medium", "High", "Very High", "Ultra" };
+        public static int GetQualityLevel() => s_Level;
+        public static void SetQualityLevel(int index) => SetQualityLevel(index, true);
+        public static void SetQualityLevel(int index, bool applyExpensiveChanges) => s_Level = Mathf.Clamp(index, 0, names.Length - 1);
+        public static void IncreaseLevel(bool applyExpensiveChanges = false) => SetQualityLevel(s_Level + 1);
+        public static void DecreaseLevel(bool applyExpensiveChanges = false) => SetQualityLevel(s_Level - 1);
+        public static int vSyncCount { get; set; } = 1;
+        public static int antiAliasing { get; set; }
+        public static int pixelLightCount { get; set; } = 4;
+        public static int masterTextureLimit { get; set; }
+        public static float lodBias { get; set; } = 1f;
+        public static int maximumLODLevel { get; set; }
+        public static float shadowDistance { get; set; } = 150f;
+        public static bool softParticles { get; set; }
+        public static bool realtimeReflectionProbes { get; set; }
+        public static bool billboardsFaceCameraPosition { get; set; }
+        public static int particleRaycastBudget { get; set; } = 4096;
+        public static int asyncUploadTimeSlice { get; set; } = 2;
+        public static int asyncUploadBufferSize { get; set; } = 16;
+    }
+
+    public enum CursorLockMode { None = 0, Locked = 1, Confined = 2 }
+    public enum CursorMode { Auto = 0, ForceSoftware = 1 }
+
+    public static class Cursor
+    {
+        public static bool visible { get; set; } = true;
+        public static CursorLockMode lockState { get; set; } = CursorLockMode.None;
+    }
+}

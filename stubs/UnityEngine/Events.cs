@@ -1,0 +1,87 @@
+// Stand-in for the Unity engine (UnityEngine.Events): written from the game's calls; not Unity's code.
+// UnityAction and UnityEvent with runtime listeners (no persistent listeners: no scenes or prefabs are written).
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+    public delegate void UnityAction<T0>(T0 arg0);
+    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
+    public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
+    public delegate void UnityAction<T0, T1, T2, T3>(T0 arg0, T1 arg1, T2 arg2, T3 arg3);
+
+    public enum PersistentListenerMode { EventDefined = 0, Void = 1, Object = 2, Int = 3, Float = 4, String = 5, Bool = 6 }
+    public enum UnityEventCallState { Off = 0, EditorAndRuntime = 1, RuntimeOnly = 2 }
+
+    [Serializable]
+    public abstract class UnityEventBase
+    {
+        [NonSerialized] internal List<Delegate> m_Calls = new List<Delegate>();
+
+        internal List<Delegate> Calls => m_Calls ?? (m_Calls = new List<Delegate>());
+        internal void Add(Delegate d) { if (d != null) Calls.Add(d); }
+        internal void Remove(Delegate d)
+        {
+            var calls = Calls;
+            for (int i = calls.Count - 1; i >= 0; i--)
+                if (Equals(calls[i], d)) { calls.RemoveAt(i); return; }
+        }
+        internal Delegate[] Snapshot() => Calls.ToArray();
+
+        public int GetPersistentEventCount() => 0;
+        public Object GetPersistentTarget(int index) => null;
+        public string GetPersistentMethodName(int index) => "";
+        public void SetPersistentListenerState(int index, UnityEventCallState state) { }
+        public void RemoveAllListeners() => Calls.Clear();
+        public override string ToString() => base.ToString() + " " + GetType().FullName;
+        public static MethodInfo GetValidMethodInfo(object obj, string functionName, Type[] argumentTypes)
+            => obj?.GetType().GetMethod(functionName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, argumentTypes, null);
+    }
+
+    [Serializable]
+    public class UnityEvent : UnityEventBase
+    {
+        public UnityEvent() { }
+        public void AddListener(UnityAction call) => Add(call);
+        public void RemoveListener(UnityAction call) => Remove(call);
+        public void Invoke() { foreach (UnityAction c in Snapshot()) c(); }
+    }
+
+    [Serializable]
+    public class UnityEvent<T0> : UnityEventBase
+    {
+        public UnityEvent() { }
+        public void AddListener(UnityAction<T0> call) => Add(call);
+        public void RemoveListener(UnityAction<T0> call) => Remove(call);
+        public void Invoke(T0 arg0) { foreach (UnityAction<T0> c in Snapshot()) c(arg0); }
+    }
+
+    [Serializable]
+    public class UnityEvent<T0, T1> : UnityEventBase
+    {
+        public UnityEvent() { }
+        public void AddListener(UnityAction<T0, T1> call) => Add(call);
+        public void RemoveListener(UnityAction<T0, T1> call) => Remove(call);
+        public void Invoke(T0 arg0, T1 arg1) { foreach (UnityAction<T0, T1> c in Snapshot()) c(arg0, arg1); }
+    }
+
+    [Serializable]
+    public class UnityEvent<T0, T1, T2> : UnityEventBase
+    {
+        public UnityEvent() { }
+        public void AddListener(UnityAction<T0, T1, T2> call) => Add(call);
+        public void RemoveListener(UnityAction<T0, T1, T2> call) => Remove(call);
+        public void Invoke(T0 arg0, T1 arg1, T2 arg2) { foreach (UnityAction<T0, T1, T2> c in Snapshot()) c(arg0, arg1, arg2); }
+    }
+
+    [Serializable]
+    public class UnityEvent<T0, T1, T2, T3> : UnityEventBase
+    {
+        public UnityEvent() { }
+        public void AddListener(UnityAction<T0, T1, T2, T3> call) => Add(call);
+        public void RemoveListener(UnityAction<T0, T1, T2, T3> call) => Remove(call);
+        public void Invoke(T0 arg0, T1 arg1, T2 arg2, T3 arg3) { foreach (UnityAction<T0, T1, T2, T3> c in Snapshot()) c(arg0, arg1, arg2, arg3); }
+    }
+}

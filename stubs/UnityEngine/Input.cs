@@ -1,0 +1,265 @@
+// Stand-in for the Unity engine (UnityEngine): written from the game's calls; not Unity's code.
+// Input as state that the player program (or a test) sets through the Set*/Tap* methods below; the per-frame
+// Down/Up state and inputString last one frame. Also KeyCode, Touch and their enums.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
+    public enum TouchType { Direct = 0, Indirect = 1, Stylus = 2 }
+    public enum IMECompositionMode { Auto = 0, On = 1, Off = 2 }
+    public enum DeviceOrientation { Unknown = 0, Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, FaceUp = 5, FaceDown = 6 }
+
+    public struct Touch
+    {
+        public int fingerId { get; set; }
+        public Vector2 position { get; set; }
+        public Vector2 rawPosition { get; set; }
+        public Vector2 deltaPosition { get; set; }
+        public float deltaTime { get; set; }
+        public int tapCount { get; set; }
+        public TouchPhase phase { get; set; }
+        public float pressure { get; set; }
+        public float maximumPossiblePressure { get; set; }
+        public TouchType type { get; set; }
+        public float altitudeAngle { get; set; }
+        public float azimuthAngle { get; set; }
+        public float radius { get; set; }
+        public float radiusVariance { get; set; }
+    }
+
+    public static class Input
+    {
+        static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> up = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> tapped = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> releaseNext = new HashSet<KeyCode>();
+        static readonly List<Touch> touchList = new List<Touch>();
+        static string text = "";
+        static string pendingText = "";
+        static Vector3 mouse;
+        static Vector3 frameStartMouse;
+        static Vector3 mouseDelta;
+        static Vector2 scroll;
+        static Vector2 pendingScroll;
+
+        // ---------------- setters for the player program and tests ----------------
+
+        /// <summary>Presses or releases a key (mouse buttons are KeyCode.Mouse0...). A press is "Down" for the next frame, a release "Up".</summary>
+        public static void SetKey(KeyCode key, bool pressed)
+        {
+            lock (held)
+            {
+                if (pressed) { if (held.Add(key)) down.Add(key); }
+                else if (held.Remove(key)) up.Add(key);
+            }
+        }
+
+        /// <summary>Presses a key for one frame: down in the next frame, released (Up) in the frame after.</summary>
+        public static void TapKey(KeyCode key)
+        {
+            SetKey(key, true);
+            lock (held) tapped.Add(key);
+        }
+
+        /// <summary>Moves the mouse (screen pixels, origin bottom-left).</summary>
+        public static void SetMousePosition(Vector3 position) { mouse = position; }
+        public static void SetMouseButton(int button, bool pressed) => SetKey(KeyCode.Mouse0 + button, pressed);
+        public static void TapMouseButton(int button) => TapKey(KeyCode.Mouse0 + button);
+        /// <summary>Scroll wheel movement for the next frame.</summary>
+        public static void SetMouseScroll(Vector2 delta) { pendingScroll += delta; }
+        /// <summary>Characters typed for the next frame (Input.inputString; "\b" is backspace, "\n" return).</summary>
+        public static void SetText(string typed) { lock (held) pendingText += typed ?? ""; }
+        /// <summary>The touches of the next frames (until set again).</summary>
+        public static void SetTouches(params Touch[] touches)
+        {
+            lock (touchList)
+            {
+                touchList.Clear();
+                if (touches != null) touchList.AddRange(touches);
+            }
+        }
+        /// <summary>Releases everything and clears all input state.</summary>
+        public static void ResetAll()
+        {
+            lock (held)
+            {
+                held.Clear(); down.Clear(); up.Clear(); tapped.Clear(); releaseNext.Clear();
+                text = ""; pendingText = "";
+            }
+            lock (touchList) touchList.Clear();
+            mouse = frameStartMouse = mouseDelta = Vector3.zero;
+            scroll = pendingScroll = Vector2.zero;
+        }
+
+        internal static void BeginFrame()
+        {
+            lock (held)
+            {
+                foreach (var k in releaseNext) if (held.Remove(k)) up.Add(k);
+                releaseNext.Clear();
+                text = pendingText;
+                pendingText = "";
+            }
+            scroll = pendingScroll;
+            pendingScroll = Vector2.zero;
+            mouseDelta = mouse - frameStartMouse;
+            frameStartMouse = mouse;
+        }
+
+        internal static void EndFrame()
+        {
+            lock (held)
+            {
+                down.Clear();
+                up.Clear();
+                foreach (var k in tapped) releaseNext.Add(k);
+                tapped.Clear();
+                text = "";
+            }
+            scroll = Vector2.zero;
+        }
+
+        // ---------------- Unity's API ----------------
+
+        public static bool GetKey(KeyCode key) { lock (held) return held.Contains(key); }
+        public static bool GetKeyDown(KeyCode key) { lock (held) return down.Contains(key); }
+        public static bool GetKeyUp(KeyCode key) { lock (held) return up.Contains(key); }
+        public static bool GetKey(string name) => GetKey(KeyFromName(name));
+        public static bool GetKeyDown(string name) => GetKeyDown(KeyFromName(name));
+        public static bool GetKeyUp(string name) => GetKeyUp(KeyFromName(name));
+
+        static KeyCode KeyFromName(string name)
+        {
+            if (string.IsNullOrEmpty(name)) throw new ArgumentException("Input Key named: " + name + " is unknown");
+            var n = name.Trim().ToLowerInvariant();
+            switch (n)
+            {
+                case "space": return KeyCode.Space;
+                case "return": case "enter": return KeyCode.Return;
+                case "escape": return KeyCode.Escape;
+                case "backspace": return KeyCode.Backspace;
+                case "tab": return KeyCode.Tab;
+                case "delete": return KeyCode.Delete;
+                case "up": return KeyCode.UpArrow;
+                case "down": return KeyCode.DownArrow;
+                case "left": return KeyCode.LeftArrow;
+                case "right": return KeyCode.RightArrow;
+                case "left shift": return KeyCode.LeftShift;
+                case "right shift": return KeyCode.RightShift;
+                case "left ctrl": return KeyCode.LeftControl;
+                case "right ctrl": return KeyCode.RightControl;
+                case "left alt": return KeyCode.LeftAlt;
+                case "right alt": return KeyCode.RightAlt;
+                case "mouse 0": return KeyCode.Mouse0;
+                case "mouse 1": return KeyCode.Mouse1;
+                case "mouse 2": return KeyCode.Mouse2;
+            }
+            if (n.Length == 1 && n[0] >= 'a' && n[0] <= 'z') return KeyCode.A + (n[0] - 'a');
+            if (n.Length == 1 && n[0] >= '0' && n[0] <= '9') return KeyCode.Alpha0 + (n[0] - '0');
+            if (n.StartsWith("[") && n.EndsWith("]") && n.Length == 3 && char.IsDigit(n[1])) return KeyCode.Keypad0 + (n[1] - '0');
+            if (n.StartsWith("f") && int.TryParse(n.Substring(1), out int f) && f >= 1 && f <= 15) return KeyCode.F1 + (f - 1);
+            if (Enum.TryParse(name.Replace(" ", ""), true, out KeyCode k)) return k;
+            throw new ArgumentException("Input Key named: " + name + " is unknown");
+        }
+
+        public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
+        public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
+        public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
+        public static Vector3 mousePosition => mouse;
+        public static Vector2 mouseScrollDelta => scroll;
+        public static bool mousePresent => true;
+        public static bool anyKey { get { lock (held) return held.Count > 0; } }
+        public static bool anyKeyDown { get { lock (held) return down.Count > 0; } }
+        public static string inputString { get { lock (held) return text; } }
+
+        static readonly Dictionary<string, KeyCode[][]> buttons = new Dictionary<string, KeyCode[][]>(StringComparer.Ordinal)
+        {
+            ["Fire1"] = new[] { new[] { KeyCode.Mouse0, KeyCode.LeftControl } },
+            ["Fire2"] = new[] { new[] { KeyCode.Mouse1, KeyCode.LeftAlt } },
+            ["Fire3"] = new[] { new[] { KeyCode.Mouse2, KeyCode.LeftShift } },
+            ["Jump"] = new[] { new[] { KeyCode.Space } },
+            ["Submit"] = new[] { new[] { KeyCode.Return, KeyCode.KeypadEnter, KeyCode.Space } },
+            ["Cancel"] = new[] { new[] { KeyCode.Escape } },
+            ["Horizontal"] = new[] { new[] { KeyCode.RightArrow, KeyCode.D }, new[] { KeyCode.LeftArrow, KeyCode.A } },
+            ["Vertical"] = new[] { new[] { KeyCode.UpArrow, KeyCode.W }, new[] { KeyCode.DownArrow, KeyCode.S } },
+        };
+
+        public static float GetAxis(string axisName) => GetAxisRaw(axisName);
+        public static float GetAxisRaw(string axisName)
+        {
+            switch (axisName)
+            {
+                case "Mouse X": return mouseDelta.x * 0.1f;
+                case "Mouse Y": return mouseDelta.y * 0.1f;
+                case "Mouse ScrollWheel": return scroll.y * 0.1f;
+            }
+            if (!buttons.TryGetValue(axisName ?? "", out var keys)) throw new ArgumentException("Input Axis " + axisName + " is not setup.");
+            float v = 0;
+            foreach (var k in keys[0]) if (GetKey(k)) { v += 1; break; }
+            if (keys.Length > 1) foreach (var k in keys[1]) if (GetKey(k)) { v -= 1; break; }
+            return v;
+        }
+        static bool AnyOf(string buttonName, Func<KeyCode, bool> test)
+        {
+            if (!buttons.TryGetValue(buttonName ?? "", out var keys)) throw new ArgumentException("Input Button " + buttonName + " is not setup.");
+            foreach (var group in keys) foreach (var k in group) if (test(k)) return true;
+            return false;
+        }
+        public static bool GetButton(string buttonName) => AnyOf(buttonName, GetKey);
+        public static bool GetButtonDown(string buttonName) => AnyOf(buttonName, GetKeyDown);
+        public static bool GetButtonUp(string buttonName) => AnyOf(buttonName, GetKeyUp);
+        public static void ResetInputAxes() { lock (held) { held.Clear(); down.Clear(); up.Clear(); } }
+
+        public static int touchCount { get { lock (touchList) return touchList.Count; } }
+        public static Touch[] touches { get { lock (touchList) return touchList.ToArray(); } }
+        public static Touch GetTouch(int index)
+        {
+            lock (touchList)
+            {
+                if (index < 0 || index >= touchList.Count) throw new ArgumentException("Index out of bounds.");
+                return touchList[index];
+            }
+        }
+        public static bool touchSupported => false;
+        public static bool multiTouchEnabled { get; set; } = true;
+        public static bool simulateMouseWithTouches { get; set; } = true;
+        public static bool stylusTouchSupported => false;
+        public static bool touchPressureSupported => false;
+        public static Vector3 acceleration => Vector3.zero;
+        public static DeviceOrientation deviceOrientation => DeviceOrientation.Unknown;
+        public static string compositionString => "";
+        public static IMECompositionMode imeCompositionMode { get; set; }
+        public static Vector2 compositionCursorPos { get; set; }
+        public static bool imeIsSelected => false;
+        public static bool backButtonLeavesApp { get; set; }
+    }
+
+    public enum KeyCode
+    {
+        None = 0, Backspace = 8, Delete = 127, Tab = 9, Clear = 12, Return = 13, Pause = 19, Escape = 27, Space = 32,
+        Keypad0 = 256, Keypad1 = 257, Keypad2 = 258, Keypad3 = 259, Keypad4 = 260, Keypad5 = 261, Keypad6 = 262, Keypad7 = 263,
+        Keypad8 = 264, Keypad9 = 265, KeypadPeriod = 266, KeypadDivide = 267, KeypadMultiply = 268, KeypadMinus = 269,
+        KeypadPlus = 270, KeypadEnter = 271, KeypadEquals = 272,
+        UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276, Insert = 277, Home = 278, End = 279, PageUp = 280, PageDown = 281,
+        F1 = 282, F2 = 283, F3 = 284, F4 = 285, F5 = 286, F6 = 287, F7 = 288, F8 = 289, F9 = 290, F10 = 291, F11 = 292, F12 = 293,
+        F13 = 294, F14 = 295, F15 = 296,
+        Alpha0 = 48, Alpha1 = 49, Alpha2 = 50, Alpha3 = 51, Alpha4 = 52, Alpha5 = 53, Alpha6 = 54, Alpha7 = 55, Alpha8 = 56, Alpha9 = 57,
+        Exclaim = 33, DoubleQuote = 34, Hash = 35, Dollar = 36, Percent = 37, Ampersand = 38, Quote = 39, LeftParen = 40, RightParen = 41,
+        Asterisk = 42, Plus = 43, Comma = 44, Minus = 45, Period = 46, Slash = 47, Colon = 58, Semicolon = 59, Less = 60, Equals = 61,
+        Greater = 62, Question = 63, At = 64, LeftBracket = 91, Backslash = 92, RightBracket = 93, Caret = 94, Underscore = 95, BackQuote = 96,
+        A = 97, B = 98, C = 99, D = 100, E = 101, F = 102, G = 103, H = 104, I = 105, J = 106, K = 107, L = 108, M = 109, N = 110, O = 111,
+        P = 112, Q = 113, R = 114, S = 115, T = 116, U = 117, V = 118, W = 119, X = 120, Y = 121, Z = 122,
+        LeftCurlyBracket = 123, Pipe = 124, RightCurlyBracket = 125, Tilde = 126,
+        Numlock = 300, CapsLock = 301, ScrollLock = 302, RightShift = 303, LeftShift = 304, RightControl = 305, LeftControl = 306,
+        RightAlt = 307, LeftAlt = 308, RightCommand = 309, RightApple = 309, LeftCommand = 310, LeftApple = 310, LeftWindows = 311,
+        RightWindows = 312, AltGr = 313, Help = 315, Print = 316, SysReq = 317, Break = 318, Menu = 319,
+        Mouse0 = 323, Mouse1 = 324, Mouse2 = 325, Mouse3 = 326, Mouse4 = 327, Mouse5 = 328, Mouse6 = 329,
+        JoystickButton0 = 330, JoystickButton1 = 331, JoystickButton2 = 332, JoystickButton3 = 333, JoystickButton4 = 334,
+        JoystickButton5 = 335, JoystickButton6 = 336, JoystickButton7 = 337, JoystickButton8 = 338, JoystickButton9 = 339,
+        JoystickButton10 = 340, JoystickButton11 = 341, JoystickButton12 = 342, JoystickButton13 = 343, JoystickButton14 = 344,
+        JoystickButton15 = 345, JoystickButton16 = 346, JoystickButton17 = 347, JoystickButton18 = 348, JoystickButton19 = 349,
+    }
+}
