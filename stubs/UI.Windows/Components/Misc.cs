@@ -1,0 +1,254 @@
+// Stand-in for the UI.Windows window framework: written from the game's calls; not the framework's code.
+// ProgressComponent, InputFieldComponent, DecoratorComponent, BackgroundCloseable, CanvasLinker,
+// CanvasUpdater and the component events.
+using System;
+using System.Collections.Generic;
+using UnityEngine.UI.Windows.Plugins.Localization;
+
+namespace UnityEngine.UI.Windows.Components {
+
+	/// <summary>A list of callbacks.</summary>
+	public class ComponentEvent {
+
+		private readonly List<Action> listeners = new List<Action>();
+
+		public virtual void AddListener(Action callback) { if (callback != null) this.listeners.Add(callback); }
+		public virtual void RemoveListener(Action callback) { this.listeners.Remove(callback); }
+		public virtual void RemoveAllListeners() { this.listeners.Clear(); }
+		public int Count() { return this.listeners.Count; }
+
+		public virtual void Invoke() {
+			var arr = this.listeners.ToArray();
+			for (int i = 0; i < arr.Length; ++i) arr[i].Invoke();
+		}
+
+	}
+
+	/// <summary>A list of callbacks taking a value.</summary>
+	public class ComponentEvent<T> {
+
+		private readonly List<Action<T>> listeners = new List<Action<T>>();
+
+		public virtual void AddListener(Action<T> callback) { if (callback != null) this.listeners.Add(callback); }
+		public virtual void RemoveListener(Action<T> callback) { this.listeners.Remove(callback); }
+		public virtual void RemoveAllListeners() { this.listeners.Clear(); }
+		public int Count() { return this.listeners.Count; }
+
+		public virtual void Invoke(T value) {
+			var arr = this.listeners.ToArray();
+			for (int i = 0; i < arr.Length; ++i) arr[i].Invoke(value);
+		}
+
+	}
+
+	/// <summary>A progress bar: a value in [min, max], a normalized value, callbacks on change.</summary>
+	public class ProgressComponent : WindowComponent {
+
+		[Header("Progress Component")]
+		public Slider bar;
+		public float duration = 0.5f;
+		public bool continious;
+		public float continiousWidth = 0.2f;
+		public float continiousAngleStep = 0f;
+		public float minNormalizedValue = 0f;
+
+		[NonSerialized] private float value;
+		[NonSerialized] private float minValue = 0f;
+		[NonSerialized] private float maxValue = 1f;
+		[NonSerialized] private int progressMax;
+		[NonSerialized] private int progressCurrent;
+		[NonSerialized] private Func<float> valueGetter;
+		[NonSerialized] private Action<float> callback;
+		[NonSerialized] private Action<ProgressComponent, float> callbackWithComponent;
+		[NonSerialized] private Color color = Color.white;
+		[NonSerialized] private float continiousDirection = 1f;
+
+		public virtual void SetValue(float value, bool immediately = false, Action callback = null) {
+			this.valueGetter = null;
+			this.SetValueInternal(value);
+			if (callback != null) callback.Invoke();
+		}
+
+		/// <summary>The value is read from the getter every frame.</summary>
+		public virtual void SetValue(Func<float> valueGetter) {
+			this.valueGetter = valueGetter;
+			if (valueGetter != null) this.SetValueInternal(valueGetter());
+		}
+
+		private void SetValueInternal(float value) {
+			if (this.continious == true && value != this.value) this.continiousDirection = value >= this.value ? 1f : -1f;
+			this.value = value;
+			var normalized = this.GetValueNormalized();
+			if (this.bar != null) this.bar.value = normalized;
+			if (this.callback != null) this.callback.Invoke(normalized);
+			if (this.callbackWithComponent != null) this.callbackWithComponent.Invoke(this, normalized);
+		}
+
+		public virtual float GetValue() { return this.value; }
+
+		public virtual float GetValueNormalized() {
+			var range = this.maxValue - this.minValue;
+			var n = range <= 0f ? 0f : Mathf.Clamp01((this.value - this.minValue) / range);
+			return Mathf.Max(n, this.minNormalizedValue);
+		}
+
+		public virtual void SetStep(float minValue, float maxValue, bool immediately = false) {
+			this.minValue = minValue;
+			this.maxValue = maxValue;
+		}
+
+		public virtual void SetCallback(Action<float> callback) { this.callback = callback; }
+		public virtual void SetCallback(Action<ProgressComponent, float> callback) { this.callbackWithComponent = callback; }
+
+		public virtual void AddMaxProgress(int count) {
+			this.progressMax += count;
+			this.UpdateProgressValue();
+		}
+
+		public virtual void AddProgress() {
+			++this.progressCurrent;
+			this.UpdateProgressValue();
+		}
+
+		private void UpdateProgressValue() {
+			var v = this.progressMax <= 0 ? 0f : Mathf.Clamp01(this.progressCurrent / (float)this.progressMax);
+			this.SetValue(this.minValue + v * (this.maxValue - this.minValue));
+		}
+
+		public virtual void ResetProgressValues() {
+			this.progressMax = 0;
+			this.progressCurrent = 0;
+		}
+
+		public virtual float GetContiniousDirection() { return this.continiousDirection; }
+
+		public virtual void SetColor(Color color) { this.color = color; }
+		public virtual Color GetColor() { return this.color; }
+
+		public virtual void LateUpdate() {
+			if (this.valueGetter != null) this.SetValueInternal(this.valueGetter());
+		}
+
+		public override string ToString() {
+			return string.Format("{0} {1:0.##}", this.GetType().Name, this.GetValueNormalized());
+		}
+
+	}
+
+	public class ProgressWithParticlesComponent : ProgressComponent {
+		public ParticleSystem particles;
+		public virtual void SetValue(float value, bool immediately, Action callback, bool playParticles) { this.SetValue(value, immediately, callback); }
+	}
+
+	/// <summary>A text input: the text, its callbacks (change, edit end), its focus. Type/Submit are the player's typing.</summary>
+	public class InputFieldComponent : ButtonComponent {
+
+		[Header("Input Field Component")]
+		public InputField inputField;
+
+		[NonSerialized] private string inputText = string.Empty;
+		[NonSerialized] private string placeholder = string.Empty;
+		[NonSerialized] private bool focused;
+		[NonSerialized] private int caretPosition;
+		[NonSerialized] private Action<string> onChange;
+		[NonSerialized] private Action<string> onEditEnd;
+		[NonSerialized] private Action<bool> onFocusChanged;
+
+		public override void SetText(string text) {
+			this.inputText = text ?? string.Empty;
+			this.caretPosition = this.inputText.Length;
+			if (this.inputField != null) this.inputField.text = this.inputText;
+		}
+
+		public override void SetText(LocalizationKey key, params object[] parameters) { this.SetText(LocalizationSystem.Get(key, parameters)); }
+
+		public override string GetText() { return this.inputText; }
+
+		public virtual void SetPlaceholderText(string text) { this.placeholder = text ?? string.Empty; }
+		public virtual void SetPlaceholderText(LocalizationKey key) { this.placeholder = LocalizationSystem.Get(key); }
+		public string GetPlaceholderText() { return this.placeholder; }
+
+		public virtual void SetCallbacks(Action<string> onChange, Action<string> onEditEnd) {
+			this.onChange = onChange;
+			this.onEditEnd = onEditEnd;
+		}
+
+		public virtual void SetOnChangeCallback(Action<string> onChange) { this.onChange = onChange; }
+		public virtual void SetOnEditEndCallback(Action<string> onEditEnd) { this.onEditEnd = onEditEnd; }
+		public virtual void SetOnFocusChangedCallback(Action<bool> onFocusChanged) { this.onFocusChanged = onFocusChanged; }
+
+		public virtual bool HasFocus() { return this.focused; }
+
+		public virtual void SetFocus() { this.SetFocus(true); }
+
+		public virtual void SetFocus(bool state) {
+			if (this.focused == state) return;
+			this.focused = state;
+			if (this.onFocusChanged != null) this.onFocusChanged.Invoke(state);
+		}
+
+		public virtual void MoveCaretToEnd(bool selectAll = false) { this.caretPosition = this.inputText.Length; }
+		public virtual void SetCaretPosition(int position) { this.caretPosition = Mathf.Clamp(position, 0, this.inputText.Length); }
+
+		/// <summary>The player's typing: focuses the field, sets its text and runs the change callback (when the field is interactable).</summary>
+		public virtual bool Type(string text) {
+			if (this.IsInteractable() == false) return false;
+			this.SetFocus(true);
+			this.SetText(text);
+			if (this.onChange != null) this.onChange.Invoke(this.inputText);
+			return true;
+		}
+
+		/// <summary>The player's Enter: runs the edit-end callback with the text.</summary>
+		public virtual bool Submit() {
+			if (this.IsInteractable() == false) return false;
+			if (this.onEditEnd != null) this.onEditEnd.Invoke(this.inputText);
+			return true;
+		}
+
+		public override string ToString() {
+			return string.Format("{0} [{1}]{2}", this.GetType().Name, this.inputText, this.IsInteractable() == true ? string.Empty : " (disabled)");
+		}
+
+	}
+
+	/// <summary>A decoration (a border, a frame) shown or hidden with the window.</summary>
+	public class DecoratorComponent : WindowComponent { }
+
+	/// <summary>A window module that hides the window when its background is clicked.</summary>
+	public class BackgroundCloseable : WindowModule {
+
+		public virtual void OnBackgroundClick() {
+			if (this.GetEnableState() == false) return;
+			var window = this.GetWindow();
+			if (window != null) window.events.backButtonBehaviour.Call();
+		}
+
+	}
+
+	public static class CanvasUpdater {
+		public static void ForceUpdate(Canvas canvas = null) { }
+	}
+
+}
+
+namespace UnityEngine.UI.Windows {
+
+	/// <summary>Keeps a canvas' sorting order relative to the window's.</summary>
+	public class CanvasLinker : MonoBehaviour {
+
+		public Canvas canvas;
+		public int orderDelta;
+
+		public virtual void Init() { this.UpdateOrderDelta(); }
+
+		public virtual void UpdateOrderDelta() {
+			if (this.canvas == null) return;
+			var window = this.GetComponentInParent<WindowBase>();
+			var depth = window != null ? window.preferences.depth : 0;
+			this.canvas.sortingOrder = depth + this.orderDelta;
+		}
+
+	}
+
+}

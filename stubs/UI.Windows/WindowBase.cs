@@ -1,0 +1,432 @@
+// Stand-in for the UI.Windows window framework: written from the game's calls; not the framework's code.
+// WindowBase (the window, its states and life cycle), its events, preferences and layout.
+using System;
+using System.Collections.Generic;
+using UnityEngine.Events;
+using UnityEngine.UI.Windows.Components;
+
+namespace UnityEngine.UI.Windows {
+
+	/// <summary>Plain values the framework keeps per window (depth, fullscreen, history flags).</summary>
+	[Serializable]
+	public class WindowPreferences {
+		public int depth;
+		public bool fullScreen = true;
+		public bool addInHistory = true;
+		public bool singleInstance = false;
+		public bool dontDestroyOnClean = false;
+		public bool sendActiveState = true;
+	}
+
+	[Serializable]
+	public class WindowAudio {
+		public int id;
+		public Audio.ClipType clipType = Audio.ClipType.Music;
+		public virtual void Unload() { }
+	}
+
+	/// <summary>What the window does on its back action (back button, Escape).</summary>
+	[Serializable]
+	public class BackButtonBehaviour {
+
+		public bool hideWindow = true;
+		[NonSerialized] public Action backAction;
+		[NonSerialized] internal WindowBase window;
+
+		public void SetCallback(Action callback) { this.backAction = callback; }
+		public void Clear() { this.backAction = null; }
+
+		public void Call() {
+			if (this.backAction != null) {
+				this.backAction.Invoke();
+				return;
+			}
+			if (this.window != null) {
+				this.window.OnBackButtonAction();
+				if (this.hideWindow == true) this.window.Hide();
+			}
+		}
+
+	}
+
+	/// <summary>Callbacks per window event.</summary>
+	public class WindowEventsList {
+
+		private readonly Dictionary<WindowEventType, List<Action>> callbacks = new Dictionary<WindowEventType, List<Action>>();
+		private readonly Dictionary<WindowEventType, List<Action>> once = new Dictionary<WindowEventType, List<Action>>();
+
+		public void Register(WindowEventType eventType, Action callback) { Get(this.callbacks, eventType).Add(callback); }
+		public void Register(WindowEventType eventType, UnityAction callback) { if (callback != null) this.Register(eventType, new Action(callback)); }
+		public void RegisterOnce(WindowEventType eventType, Action callback) { Get(this.once, eventType).Add(callback); }
+		public void RegisterOnce(WindowEventType eventType, UnityAction callback) { if (callback != null) this.RegisterOnce(eventType, new Action(callback)); }
+
+		public void Unregister(WindowEventType eventType) {
+			this.callbacks.Remove(eventType);
+			this.once.Remove(eventType);
+		}
+
+		public void Unregister(WindowEventType eventType, Action callback) {
+			if (this.callbacks.TryGetValue(eventType, out var list) == true) list.Remove(callback);
+			if (this.once.TryGetValue(eventType, out var listOnce) == true) listOnce.Remove(callback);
+		}
+
+		public void Clear() { this.callbacks.Clear(); this.once.Clear(); }
+
+		internal void Raise(WindowEventType eventType) {
+			if (this.callbacks.TryGetValue(eventType, out var list) == true) {
+				var arr = list.ToArray();
+				for (int i = 0; i < arr.Length; ++i) if (arr[i] != null) arr[i].Invoke();
+			}
+			if (this.once.TryGetValue(eventType, out var listOnce) == true) {
+				this.once.Remove(eventType);
+				var arr = listOnce.ToArray();
+				for (int i = 0; i < arr.Length; ++i) if (arr[i] != null) arr[i].Invoke();
+			}
+		}
+
+		private static List<Action> Get(Dictionary<WindowEventType, List<Action>> dic, WindowEventType eventType) {
+			if (dic.TryGetValue(eventType, out var list) == false) {
+				list = new List<Action>();
+				dic.Add(eventType, list);
+			}
+			return list;
+		}
+
+	}
+
+	/// <summary>A window's events: its own, those of every instance of its type, and its back action.</summary>
+	[Serializable]
+	public class WindowEvents : WindowEventsList {
+
+		private static readonly Dictionary<Type, WindowEventsList> perType = new Dictionary<Type, WindowEventsList>();
+
+		public BackButtonBehaviour backButtonBehaviour = new BackButtonBehaviour();
+		[NonSerialized] internal Type windowType;
+
+		public WindowEventsList onEveryInstance {
+			get {
+				var type = this.windowType ?? typeof(WindowBase);
+				if (perType.TryGetValue(type, out var list) == false) {
+					list = new WindowEventsList();
+					perType.Add(type, list);
+				}
+				return list;
+			}
+		}
+
+		internal void RaiseAll(WindowEventType eventType) {
+			this.Raise(eventType);
+			if (this.windowType != null && perType.TryGetValue(this.windowType, out var list) == true) list.Raise(eventType);
+		}
+
+	}
+
+	/// <summary>
+	/// A window: created by type by WindowSystem, initialized once, shown and hidden any number of
+	/// times, passing its life-cycle events on to its elements (layout containers, components, modules).
+	/// </summary>
+	public class WindowBase : WindowObject, IWindow, IFunctionIteration {
+
+		public WindowPreferences preferences = new WindowPreferences();
+		public WindowEvents events = new WindowEvents();
+		public WindowAudio audio = new WindowAudio();
+		public Camera workCamera;
+
+		[NonSerialized] internal WindowObjectState currentState = WindowObjectState.NotInitialized;
+		[NonSerialized] internal ActiveState activeState = ActiveState.None;
+		[NonSerialized] internal bool initialized;
+		[NonSerialized] internal bool paused;
+		[NonSerialized] internal int showWaitCounter;
+		[NonSerialized] internal bool showBeginDone;
+		[NonSerialized] internal int showVersion;
+		[NonSerialized] internal int hideVersion;
+		[NonSerialized] internal AttachItem attachItem;
+		[NonSerialized] internal WindowBase sourcePrefab;
+		[NonSerialized] internal readonly List<WindowObjectElement> rootElements = new List<WindowObjectElement>();
+		[NonSerialized] internal readonly List<WindowModule> modules = new List<WindowModule>();
+		[NonSerialized] private List<Action> hideCallbacks = new List<Action>();
+
+		public string windowId { get { return this.GetType().Name; } }
+
+		public virtual WindowBase GetWindow() { return this; }
+		public virtual T GetWindow<T>() where T : WindowBase { return this as T; }
+
+		#region States
+		public virtual WindowObjectState GetState() { return this.currentState; }
+
+		public virtual ActiveState GetActiveState() {
+			if (this.currentState != WindowObjectState.Shown && this.currentState != WindowObjectState.Showing) return ActiveState.None;
+			return this.activeState == ActiveState.Inactive ? ActiveState.Inactive : ActiveState.Active;
+		}
+
+		public virtual bool IsVisible() {
+			var state = this.GetState();
+			return state == WindowObjectState.Shown || state == WindowObjectState.Showing;
+		}
+		#endregion
+
+		#region Life-cycle virtuals
+		public virtual void OnPreInit() { }
+		public virtual void OnInit() { }
+		public virtual void OnDeinit(Action callback) { if (callback != null) callback.Invoke(); }
+		public virtual void OnEmptyPass() { }
+		public virtual void OnShowBegin(AppearanceParameters parameters) { this.OnShowBegin(); }
+		public virtual void OnShowBegin() { }
+		public virtual void OnShowEnd() { }
+		public virtual void OnShowEndLate() { }
+		public virtual void OnHideBegin() { }
+		public virtual void OnHideEnd() { }
+		public virtual void OnHideEndLate() { }
+		public virtual void OnWindowActive() { }
+		public virtual void OnWindowInactive() { }
+		public virtual void OnLocalizationChanged() { }
+		public virtual void OnManualEvent<T>(T data) { }
+		public virtual void OnCameraReset() { }
+		public virtual void OnBackButtonAction() { }
+		public virtual void OnWindowLayoutComplete() { }
+		#endregion
+
+		#region Elements
+		/// <summary>Every element of the window (containers, components, modules and their sub-elements), in order.</summary>
+		public List<WindowObjectElement> GetComponentsForListing() {
+			var result = new List<WindowObjectElement>();
+			var roots = this.rootElements.ToArray();
+			for (int i = 0; i < roots.Length; ++i) AddWithSubs(roots[i], result);
+			return result;
+		}
+
+		private static void AddWithSubs(WindowObjectElement element, List<WindowObjectElement> result) {
+			if (element == null || result.Contains(element) == true) return;
+			result.Add(element);
+			if (element.subComponents == null) return;
+			var subs = element.subComponents.ToArray();
+			for (int i = 0; i < subs.Length; ++i) AddWithSubs(subs[i], result);
+		}
+
+		internal void RegisterRootElement(WindowObjectElement element) {
+			if (element == null || this.rootElements.Contains(element) == true) return;
+			this.rootElements.Add(element);
+			element.SetupInternal(this, null);
+			if (this.initialized == true && element.initialized == false) element.DoInit();
+			if (this.IsVisible() == true && element.visibleSelf != false) {
+				element.DoWindowShowBegin(AppearanceParameters.Default());
+				if (this.currentState == WindowObjectState.Shown) element.DoWindowShowEnd();
+			}
+		}
+
+		internal void ForEachRoot(Action<WindowObjectElement> action) {
+			var roots = this.rootElements.ToArray();
+			for (int i = 0; i < roots.Length; ++i) if (roots[i] != null) action(roots[i]);
+		}
+
+		public virtual T GetModule<T>() where T : WindowModule {
+			for (int i = 0; i < this.modules.Count; ++i) if (this.modules[i] is T found && found != null) return found;
+			var go = new GameObject(typeof(T).Name, typeof(RectTransform));
+			go.transform.SetParent(this.transform, false);
+			var module = go.AddComponent<T>();
+			var supported = false;
+			try { supported = module.IsSupported(); } catch (Exception) { supported = false; }
+			if (supported == false) {
+				Object.Destroy(go);
+				return null;
+			}
+			this.modules.Add(module);
+			this.RegisterRootElement(module);
+			return module;
+		}
+		#endregion
+
+		#region Show / Hide
+		public virtual void Show() { WindowSystem.ShowInstance(this, null, null, null, null, null); }
+		public virtual void Show(AppearanceParameters parameters) { WindowSystem.ShowInstance(this, null, null, null, null, null); parameters.Call(); }
+
+		public virtual bool Hide() { return this.HideInternal(null, AppearanceParameters.Default()); }
+		public virtual bool Hide(AttachItem target) { return this.HideInternal(null, AppearanceParameters.Default()); }
+		public virtual bool Hide(Action onComplete, AttachItem target = null) { return this.HideInternal(onComplete, AppearanceParameters.Default()); }
+		public virtual bool Hide(AppearanceParameters parameters) { return this.HideInternal(null, parameters); }
+		public virtual bool Hide(float delay) { return this.HideInternal(null, AppearanceParameters.Default().ReplaceDelay(delay)); }
+		public virtual bool Hide(bool immediately) { return this.HideInternal(null, AppearanceParameters.Default().ReplaceImmediately(immediately)); }
+
+		public virtual void Pause() { this.paused = true; }
+		public virtual void Resume() { this.paused = false; }
+
+		/// <summary>Show waits for one more AppearanceParameters.Call() before it ends.</summary>
+		public virtual void AddShowWaitCounter() { ++this.showWaitCounter; }
+
+		internal bool HideInternal(Action onComplete, AppearanceParameters parameters) {
+			if (this == null) return false;
+			if (this.currentState == WindowObjectState.Hidden || this.currentState == WindowObjectState.NotInitialized) {
+				if (onComplete != null) onComplete.Invoke();
+				parameters.Call();
+				return false;
+			}
+			if (onComplete != null) this.hideCallbacks.Add(onComplete);
+			if (this.currentState == WindowObjectState.Hiding) return true;
+			WindowSystem.HideInstance(this, parameters);
+			return true;
+		}
+
+		internal void RunHideCallbacks() {
+			var callbacks = this.hideCallbacks.ToArray();
+			this.hideCallbacks.Clear();
+			for (int i = 0; i < callbacks.Length; ++i) callbacks[i].Invoke();
+		}
+		#endregion
+
+		/// <summary>Camera mode helpers: the stand-in keeps the camera's projection flag.</summary>
+		public virtual void SetAsOrthoraphic() { if (this.workCamera != null) this.workCamera.orthographic = true; }
+		public virtual void SetAsPerspective() { if (this.workCamera != null) this.workCamera.orthographic = false; }
+
+		public virtual Vector2 GetSize() { return new Vector2(Screen.width, Screen.height); }
+
+		public virtual T DoFlow<T>(int from, int to, bool hide, bool hideWait, Action<T> onParametersPassCall = null, Action<T> onInstance = null, bool async = false) where T : WindowBase {
+			return WindowSystemFlow.DoFlow<T>(this, from, to, hide, hideWait, onParametersPassCall, onInstance, async);
+		}
+
+	}
+
+}
+
+namespace UnityEngine.UI.Windows.Types {
+
+	using UnityEngine.UI.Windows.Components;
+
+	/// <summary>A window layout as the layout window type holds them.</summary>
+	[Serializable]
+	public class Layout {
+		public bool enabled = true;
+		public WindowLayout layout;
+	}
+
+	/// <summary>The window type every screen derives from: a window built of a layout with tagged containers.</summary>
+	public class LayoutWindowType : WindowBase {
+
+		[NonSerialized] private WindowLayout currentLayout;
+		[NonSerialized] private readonly Dictionary<LayoutTag, WindowLayoutElement> containers = new Dictionary<LayoutTag, WindowLayoutElement>();
+		[NonSerialized] private readonly List<KeyValuePair<LayoutTag, WindowComponent>> layoutComponents = new List<KeyValuePair<LayoutTag, WindowComponent>>();
+
+		public virtual WindowLayout GetCurrentLayout() {
+			if (this.currentLayout == null) {
+				var go = new GameObject("Layout", typeof(RectTransform));
+				go.transform.SetParent(this.transform, false);
+				this.currentLayout = go.AddComponent<WindowLayout>();
+				this.currentLayout.SetupInternal(this, null);
+			}
+			return this.currentLayout;
+		}
+
+		/// <summary>The layout container with the tag (made once and kept).</summary>
+		public virtual WindowLayoutElement GetLayoutContainer(LayoutTag tag) {
+			if (this.containers.TryGetValue(tag, out var container) == true && container != null) return container;
+			var root = this.GetCurrentLayout().GetLayoutInstance().root;
+			var go = new GameObject("Container " + tag, typeof(RectTransform));
+			go.transform.SetParent(root.transform, false);
+			container = go.AddComponent<WindowLayoutElement>();
+			container.tag = tag;
+			this.containers[tag] = container;
+			this.RegisterRootElement(container);
+			return container;
+		}
+
+		/// <summary>The component of type T with the tag: found among those already given, else made once under the tag's container and kept.</summary>
+		public virtual T GetLayoutComponent<T>(LayoutTag tag = LayoutTag.None) where T : class {
+			for (int i = 0; i < this.layoutComponents.Count; ++i) {
+				var item = this.layoutComponents[i];
+				if (item.Key == tag && item.Value != null && item.Value is T found) return found;
+			}
+			var componentType = typeof(T);
+			if (componentType.IsInterface == true || componentType.IsAbstract == true || typeof(WindowComponent).IsAssignableFrom(componentType) == false) {
+				// An interface or abstract request takes the first matching component of any tag, else a plain component.
+				for (int i = 0; i < this.layoutComponents.Count; ++i) {
+					if (this.layoutComponents[i].Value is T any) return any;
+				}
+				componentType = typeof(WindowComponent);
+				if (typeof(T).IsAssignableFrom(componentType) == false) return null;
+			}
+			var container = this.GetLayoutContainer(tag);
+			var go = new GameObject(componentType.Name, typeof(RectTransform));
+			go.transform.SetParent(container.transform, false);
+			var component = (WindowComponent)go.AddComponent(componentType);
+			this.layoutComponents.Add(new KeyValuePair<LayoutTag, WindowComponent>(tag, component));
+			container.RegisterSubComponent(component);
+			return component as T;
+		}
+
+		public virtual T GetLayoutComponent<T>(out T component, LayoutTag tag = LayoutTag.None, bool useCache = true, int index = -1) where T : class {
+			component = this.GetLayoutComponent<T>(tag);
+			return component;
+		}
+
+		public virtual void ApplyInnerCameras(Camera[] cameras, bool front) {
+			if (cameras == null || this.workCamera == null) return;
+			for (int i = 0; i < cameras.Length; ++i) {
+				var c = cameras[i];
+				if (c == null) continue;
+				c.depth = this.workCamera.depth + (front == true ? 0.5f : -0.5f);
+			}
+		}
+
+	}
+
+	/// <summary>A flow container: the base the generated screens derive from.</summary>
+	public class Container : LayoutWindowType { }
+
+	/// <summary>A tip window: a small window shown next to a hovered button.</summary>
+	public class TipWindowType : LayoutWindowType {
+
+		public override void OnInit() { base.OnInit(); }
+		public override void OnShowBegin() { base.OnShowBegin(); }
+
+	}
+
+}
+
+namespace UnityEngine.UI.Windows {
+
+	using UnityEngine.UI.Windows.Types;
+
+	/// <summary>The root of a layout instance (its rect and transform).</summary>
+	public class WindowLayoutRoot : MonoBehaviour {
+		public RectTransform rectTransform { get { return this.transform as RectTransform; } }
+		public virtual void Reset() { }
+	}
+
+	/// <summary>Layout sizes for a window's layout (reference resolution).</summary>
+	[Serializable]
+	public class WindowLayoutPreferences {
+		public Vector2 fixedScale = new Vector2(1920f, 1080f);
+		public float matchWidthOrHeight = 0.5f;
+	}
+
+	/// <summary>The live layout of a window: canvas, scaler and root.</summary>
+	public class WindowLayout : WindowLayoutBase {
+
+		public WindowLayoutPreferences layoutPreferences = new WindowLayoutPreferences();
+		public Canvas canvas;
+		public UnityEngine.UI.CanvasScaler canvasScaler;
+		public WindowLayoutRoot root;
+
+		public virtual WindowLayout GetLayoutInstance() {
+			if (this.root == null) {
+				var go = new GameObject("Root", typeof(RectTransform));
+				go.transform.SetParent(this.transform, false);
+				this.root = go.AddComponent<WindowLayoutRoot>();
+			}
+			if (this.canvas == null) this.canvas = this.gameObject.GetComponent<Canvas>();
+			if (this.canvas == null) this.canvas = this.gameObject.AddComponent<Canvas>();
+			if (this.canvasScaler == null) this.canvasScaler = this.gameObject.GetComponent<UnityEngine.UI.CanvasScaler>();
+			if (this.canvasScaler == null) {
+				this.canvasScaler = this.gameObject.AddComponent<UnityEngine.UI.CanvasScaler>();
+				if (this.layoutPreferences != null) this.canvasScaler.referenceResolution = this.layoutPreferences.fixedScale;
+			}
+			return this;
+		}
+
+		public virtual Vector2 GetSize() {
+			if (this.canvasScaler != null) return this.canvasScaler.referenceResolution;
+			return new Vector2(Screen.width, Screen.height);
+		}
+
+	}
+
+}

@@ -1,0 +1,423 @@
+// Stand-in for the UI.Windows window framework: written from the game's calls; not the framework's code.
+// The elements a window is built of: WindowObject, WindowObjectElement (life cycle, visibility,
+// sub-components), WindowLayoutElement, WindowComponent, WindowModule, WindowComponentNavigation.
+using System;
+using System.Collections.Generic;
+using UnityEngine.UI.Windows.Components;
+
+namespace UnityEngine.UI.Windows {
+
+	public class WindowObject : MonoBehaviour, IWindowObject {
+
+		public virtual RectTransform GetRectTransform() {
+			return this.transform as RectTransform;
+		}
+
+	}
+
+	/// <summary>
+	/// An element of a window. It takes the window's life-cycle events (OnInit, OnShowBegin ... OnDeinit)
+	/// and passes them on to its sub-components in order; Show()/Hide() change its own visibility.
+	/// </summary>
+	public class WindowObjectElement : WindowObject {
+
+		[Header("Window Object Element")]
+		public bool showOnStart = true;
+		public List<WindowObjectElement> subComponents = new List<WindowObjectElement>();
+
+		[NonSerialized] internal WindowBase window;
+		[NonSerialized] internal WindowObjectElement parentElement;
+		[NonSerialized] internal bool initialized;
+		[NonSerialized] internal bool deinitialized;
+		[NonSerialized] internal bool? visibleSelf;
+		[NonSerialized] internal WindowObjectState currentState = WindowObjectState.NotInitialized;
+
+		#region Setup and life cycle plumbing
+		internal void SetupInternal(WindowBase window, WindowObjectElement parent) {
+			if (window != null) this.window = window;
+			if (parent != null) this.parentElement = parent;
+			if (this.subComponents == null) this.subComponents = new List<WindowObjectElement>();
+			for (int i = 0; i < this.subComponents.Count; ++i) {
+				var sub = this.subComponents[i];
+				if (sub != null && sub != this) sub.SetupInternal(this.window, this);
+			}
+		}
+
+		/// <summary>Finds the elements among the children (the nearest ones on each branch) and registers them.</summary>
+		internal void CollectChildElements() {
+			if (this.subComponents == null) this.subComponents = new List<WindowObjectElement>();
+			CollectElementsUnder(this.transform, this.subComponents, this);
+		}
+
+		internal static void CollectElementsUnder(Transform root, List<WindowObjectElement> into, WindowObjectElement except) {
+			for (int i = 0; i < root.childCount; ++i) {
+				var child = root.GetChild(i);
+				var elements = child.GetComponents<WindowObjectElement>();
+				var found = false;
+				for (int k = 0; k < elements.Length; ++k) {
+					var e = elements[k];
+					if (e == null || e == except) continue;
+					found = true;
+					if (into.Contains(e) == false) into.Add(e);
+				}
+				if (found == false) CollectElementsUnder(child, into, except);
+			}
+		}
+
+		internal void DoInit() {
+			if (this.initialized == true) return;
+			this.initialized = true;
+			this.deinitialized = false;
+			this.CollectChildElements();
+			this.SetupInternal(this.window, this.parentElement);
+			if (this.visibleSelf.HasValue == false) this.visibleSelf = this.showOnStart;
+			this.currentState = WindowObjectState.Initializing;
+			var subs = this.subComponents.ToArray();
+			for (int i = 0; i < subs.Length; ++i) if (subs[i] != null && subs[i] != this) subs[i].DoInit();
+			this.OnInit();
+			if (this.currentState == WindowObjectState.Initializing) this.currentState = WindowObjectState.Initialized;
+		}
+
+		internal void DoDeinit() {
+			if (this.initialized == false || this.deinitialized == true) return;
+			this.deinitialized = true;
+			var subs = this.subComponents.ToArray();
+			for (int i = 0; i < subs.Length; ++i) if (subs[i] != null && subs[i] != this) subs[i].DoDeinit();
+			this.OnDeinit(null);
+			this.initialized = false;
+			this.currentState = WindowObjectState.NotInitialized;
+		}
+
+		internal void ForEachSub(Action<WindowObjectElement> action) {
+			if (this.subComponents == null) return;
+			var subs = this.subComponents.ToArray();
+			for (int i = 0; i < subs.Length; ++i) {
+				var sub = subs[i];
+				if (sub == null || sub == this) continue;
+				action(sub);
+			}
+		}
+
+		internal void DoWindowShowBegin(AppearanceParameters parameters) {
+			if (this.initialized == false) this.DoInit();
+			if (this.visibleSelf == true) this.currentState = WindowObjectState.Showing;
+			this.OnWindowOpen();
+			this.OnShowBegin();
+			this.ForEachSub(x => x.DoWindowShowBegin(parameters));
+		}
+
+		internal void DoWindowShowEnd() {
+			if (this.visibleSelf == true) this.currentState = WindowObjectState.Shown;
+			this.OnShowEnd();
+			this.ForEachSub(x => x.DoWindowShowEnd());
+		}
+
+		internal void DoWindowHideBegin() {
+			if (this.visibleSelf == true) this.currentState = WindowObjectState.Hiding;
+			this.OnHideBegin();
+			this.ForEachSub(x => x.DoWindowHideBegin());
+		}
+
+		internal void DoWindowHideEnd() {
+			this.currentState = WindowObjectState.Hidden;
+			this.OnHideEnd();
+			this.OnWindowClose();
+			this.ForEachSub(x => x.DoWindowHideEnd());
+		}
+
+		internal void DoWindowActive() { this.OnWindowActive(); this.ForEachSub(x => x.DoWindowActive()); }
+		internal void DoWindowInactive() { this.OnWindowInactive(); this.ForEachSub(x => x.DoWindowInactive()); }
+		internal void DoLocalizationChanged() { this.OnLocalizationChanged(); this.ForEachSub(x => x.DoLocalizationChanged()); }
+		internal void DoManualEvent<T>(T data) { this.OnManualEvent<T>(data); this.ForEachSub(x => x.DoManualEvent<T>(data)); }
+		#endregion
+
+		#region Life-cycle virtuals
+		public virtual void OnInit() { }
+		public virtual void OnDeinit(Action callback) { if (callback != null) callback.Invoke(); }
+		public virtual void OnShowBegin() { }
+		public virtual void OnShowEnd() { }
+		public virtual void OnHideBegin() { }
+		public virtual void OnHideEnd() { }
+		public virtual void OnWindowOpen() { }
+		public virtual void OnWindowClose() { }
+		public virtual void OnWindowActive() { }
+		public virtual void OnWindowInactive() { }
+		public virtual void OnLocalizationChanged() { }
+		public virtual void OnManualEvent<T>(T data) { }
+		#endregion
+
+		#region Window and hierarchy
+		public virtual WindowBase GetWindow() {
+			if (this.window == null) {
+				if (this.parentElement != null) this.window = this.parentElement.GetWindow();
+				if (this.window == null) this.window = this.GetComponentInParent<WindowBase>();
+			}
+			return this.window;
+		}
+
+		public virtual T GetWindow<T>() where T : WindowBase {
+			return this.GetWindow() as T;
+		}
+
+		public virtual WindowLayoutElement GetLayoutRoot() {
+			WindowObjectElement e = this;
+			WindowLayoutElement last = this as WindowLayoutElement;
+			while (e != null) {
+				if (e is WindowLayoutElement le) last = le;
+				e = e.parentElement;
+			}
+			if (last == null) {
+				last = this.GetComponent<WindowLayoutElement>();
+				if (last == null) last = this.gameObject.AddComponent<WindowLayoutElement>();
+				last.SetupInternal(this.GetWindow(), null);
+				if (last.visibleSelf.HasValue == false) last.visibleSelf = true;
+			}
+			return last;
+		}
+
+		public virtual List<WindowObjectElement> GetSubComponents() {
+			return this.subComponents;
+		}
+
+		public virtual void RegisterSubComponent(WindowObjectElement subComponent) {
+			if (subComponent == null || subComponent == this) return;
+			if (this.subComponents.Contains(subComponent) == false) this.subComponents.Add(subComponent);
+			subComponent.SetupInternal(this.GetWindow(), this);
+			if (this.initialized == true && subComponent.initialized == false) subComponent.DoInit();
+			if (this.IsWindowShowing() == true && subComponent.visibleSelf == true) {
+				subComponent.currentState = WindowObjectState.Showing;
+				subComponent.OnShowBegin();
+				subComponent.currentState = WindowObjectState.Shown;
+				subComponent.OnShowEnd();
+			}
+		}
+
+		public virtual void UnregisterSubComponent(WindowObjectElement subComponent, Action callback = null, bool recycle = false) {
+			if (subComponent != null) {
+				this.subComponents.Remove(subComponent);
+				if (subComponent.parentElement == this) subComponent.parentElement = null;
+			}
+			if (callback != null) callback.Invoke();
+		}
+
+		public virtual T GetSubComponentInChildren<T>(Func<T, bool> filter = null) where T : class {
+			var subs = this.subComponents.ToArray();
+			for (int i = 0; i < subs.Length; ++i) {
+				if (subs[i] is T t && (filter == null || filter(t) == true)) return t;
+			}
+			for (int i = 0; i < subs.Length; ++i) {
+				if (subs[i] == null || subs[i] == this) continue;
+				var r = subs[i].GetSubComponentInChildren<T>(filter);
+				if (r != null) return r;
+			}
+			return null;
+		}
+		#endregion
+
+		#region Visibility
+		internal bool IsWindowShowing() {
+			var w = this.GetWindow();
+			if (w == null) return true;
+			var state = w.GetState();
+			return state == WindowObjectState.Showing || state == WindowObjectState.Shown;
+		}
+
+		public virtual WindowObjectState GetComponentState() {
+			if (this.visibleSelf == false) return WindowObjectState.Hidden;
+			if (this.initialized == false) return WindowObjectState.NotInitialized;
+			return this.currentState;
+		}
+
+		/// <summary>Visible by its own state (Show/Hide), whatever its parents are.</summary>
+		public virtual bool IsVisibleSelf() {
+			return this.visibleSelf != false;
+		}
+
+		/// <summary>Visible by its own state, its parents' and its window's.</summary>
+		public virtual bool IsVisible() {
+			WindowObjectElement e = this;
+			while (e != null) {
+				if (e.visibleSelf == false) return false;
+				e = e.parentElement;
+			}
+			if (this == null || this.gameObject.activeInHierarchy == false) return false;
+			return this.IsWindowShowing();
+		}
+
+		public virtual void Show() { this.ShowInternal(AppearanceParameters.Default()); }
+		public virtual void Show(AppearanceParameters parameters) { this.ShowInternal(parameters); }
+		public virtual void Show(bool resetAnimation) { this.ShowInternal(AppearanceParameters.Default().ReplaceResetAnimation(resetAnimation)); }
+		public virtual void Show(Action callback, bool immediately = false) { this.ShowInternal(AppearanceParameters.Default().ReplaceImmediately(immediately).ReplaceCallback(callback)); }
+		public virtual void Show(bool resetAnimation = false, bool isAnimated = true) { this.ShowInternal(AppearanceParameters.Default().ReplaceResetAnimation(resetAnimation)); }
+
+		public virtual void Hide() { this.HideInternal(AppearanceParameters.Default()); }
+		public virtual void Hide(AppearanceParameters parameters) { this.HideInternal(parameters); }
+		public virtual void Hide(Action callback, bool immediately = false) { this.HideInternal(AppearanceParameters.Default().ReplaceImmediately(immediately).ReplaceCallback(callback)); }
+		public virtual void Hide(bool immediately = false, bool isAnimated = true) { this.HideInternal(AppearanceParameters.Default().ReplaceImmediately(immediately)); }
+
+		public virtual void ShowHide(bool show) { if (show == true) this.Show(); else this.Hide(); }
+		public virtual void ShowHide(bool show, AppearanceParameters parameters) { if (show == true) this.Show(parameters); else this.Hide(parameters); }
+		public virtual void ShowHide(bool show, bool immediately) { this.ShowHide(show, AppearanceParameters.Default().ReplaceImmediately(immediately)); }
+
+		public virtual void ShowExcludeChilds() { this.ShowExcludeChilds(false); }
+		public virtual void ShowExcludeChilds(bool immediately) { this.SetVisibleSelf(true, false); }
+		public virtual void HideExcludeChilds() { this.HideExcludeChilds(false); }
+		public virtual void HideExcludeChilds(bool immediately) { this.SetVisibleSelf(false, false); }
+
+		protected virtual void ShowInternal(AppearanceParameters parameters) {
+			var wasVisible = (this.visibleSelf != false) && (this.currentState == WindowObjectState.Showing || this.currentState == WindowObjectState.Shown);
+			this.visibleSelf = true;
+			if (this.gameObject.activeSelf == false) this.gameObject.SetActive(true);
+			if (wasVisible == false && this.initialized == true && this.IsWindowShowing() == true) {
+				this.currentState = WindowObjectState.Showing;
+				this.OnShowBegin();
+				this.ForEachSub(x => { if (x.visibleSelf != false) x.DoWindowShowBegin(parameters); });
+				this.currentState = WindowObjectState.Shown;
+				this.OnShowEnd();
+				this.ForEachSub(x => { if (x.visibleSelf != false) x.DoWindowShowEnd(); });
+			} else if (wasVisible == false) {
+				this.currentState = this.initialized == true ? WindowObjectState.Shown : this.currentState;
+			}
+			parameters.Call();
+		}
+
+		protected virtual void HideInternal(AppearanceParameters parameters) {
+			var wasVisible = this.visibleSelf != false && this.currentState != WindowObjectState.Hidden && this.currentState != WindowObjectState.Hiding;
+			this.visibleSelf = false;
+			if (wasVisible == true && this.initialized == true && this.IsWindowShowing() == true) {
+				this.currentState = WindowObjectState.Hiding;
+				this.OnHideBegin();
+				this.currentState = WindowObjectState.Hidden;
+				this.OnHideEnd();
+			} else {
+				this.currentState = WindowObjectState.Hidden;
+			}
+			parameters.Call();
+		}
+
+		internal void SetVisibleSelf(bool state, bool events) {
+			this.visibleSelf = state;
+			this.currentState = state == true ? WindowObjectState.Shown : WindowObjectState.Hidden;
+		}
+
+		public virtual void SetResetState() { }
+		public virtual void SetOutState() { }
+		public virtual void ResetTransform() { }
+		public virtual void ResetTransform(bool resetPosition) { }
+		#endregion
+
+	}
+
+	public class WindowLayoutBase : WindowObjectElement { }
+
+	/// <summary>A layout container: an element that holds other elements, shown or hidden as one.</summary>
+	public class WindowLayoutElement : WindowObjectElement {
+
+		public LayoutTag tag = LayoutTag.None;
+
+		public virtual void Load<T>(ResourceAuto resource, Action<T> onLoaded) where T : WindowComponent {
+			var component = resource != null ? resource.Load<T>() : null;
+			if (component == null) component = new GameObject(typeof(T).Name).AddComponent<T>();
+			component.transform.SetParent(this.transform, false);
+			this.RegisterSubComponent(component);
+			if (onLoaded != null) onLoaded.Invoke(component);
+		}
+
+		public virtual void Unload() { }
+		public virtual void Unload(Action callback) { if (callback != null) callback.Invoke(); }
+
+	}
+
+	public interface IComponentParametersHolder { }
+
+	/// <summary>The base of every window component.</summary>
+	public class WindowComponent : WindowLayoutElement {
+
+		public virtual void Setup(IComponentParameters parameters) { }
+		public virtual void Setup(WindowBase window) { this.SetupInternal(window, this.parentElement); }
+
+	}
+
+	/// <summary>A window module (background closer, console keys...): an element attached to the window.</summary>
+	public class WindowModule : WindowObjectElement {
+
+		[NonSerialized] private bool enableState = true;
+
+		public virtual bool IsSupported() { return true; }
+		public virtual bool IsDestroyable() { return true; }
+		public virtual bool IsInstantiate() { return true; }
+
+		public virtual void SetEnableState(bool state) { this.enableState = state; }
+		public bool GetEnableState() { return this.enableState; }
+
+	}
+
+	/// <summary>A component the keyboard or pad can move to and from.</summary>
+	public class WindowComponentNavigation : WindowComponent, IWindowNavigation {
+
+		[Serializable]
+		public class NavigationInfo {
+			public bool stop;
+			public WindowComponentNavigation next;
+		}
+
+		public NavigationType navigationType = NavigationType.None;
+		public NavigationInfo navigateLeftInfo = new NavigationInfo();
+		public NavigationInfo navigateRightInfo = new NavigationInfo();
+		public NavigationInfo navigateUpInfo = new NavigationInfo();
+		public NavigationInfo navigateDownInfo = new NavigationInfo();
+		public Audio.Component sfxOnClick = new Audio.Component();
+		public WindowComponent navigationCustomSelector;
+
+		public virtual NavigationType GetNavigationType() { return this.navigationType; }
+
+		public virtual IWindowNavigation GetNavigation(NavigationSide side) {
+			NavigationInfo info = null;
+			switch (side) {
+				case NavigationSide.Left: info = this.navigateLeftInfo; break;
+				case NavigationSide.Right: info = this.navigateRightInfo; break;
+				case NavigationSide.Up: info = this.navigateUpInfo; break;
+				case NavigationSide.Down: info = this.navigateDownInfo; break;
+			}
+			if (info == null || info.stop == true) return null;
+			return info.next;
+		}
+
+		public virtual bool IsNavigationControlledSide(NavigationSide side) { return false; }
+
+		public virtual bool NavigateSendEvents(IWindowNavigation navigation, NavigationSide side) {
+			if (this.IsNavigationControlledSide(side) == false) return false;
+			this.OnNavigate(side);
+			switch (side) {
+				case NavigationSide.Left: this.OnNavigateLeft(); break;
+				case NavigationSide.Right: this.OnNavigateRight(); break;
+				case NavigationSide.Up: this.OnNavigateUp(); break;
+				case NavigationSide.Down: this.OnNavigateDown(); break;
+			}
+			return true;
+		}
+
+		public virtual WindowComponentNavigation NavigationFindLeft() { return this.GetNavigation(NavigationSide.Left) as WindowComponentNavigation; }
+		public virtual WindowComponentNavigation NavigationFindRight() { return this.GetNavigation(NavigationSide.Right) as WindowComponentNavigation; }
+		public virtual WindowComponentNavigation NavigationFindUp() { return this.GetNavigation(NavigationSide.Up) as WindowComponentNavigation; }
+		public virtual WindowComponentNavigation NavigationFindDown() { return this.GetNavigation(NavigationSide.Down) as WindowComponentNavigation; }
+
+		public virtual bool HasNavigationCustomSelector() { return this.navigationCustomSelector != null; }
+		public virtual WindowComponent GetNavigationCustomSelectorObject() { return this.navigationCustomSelector; }
+
+		protected virtual bool ValidateHoverPointer() { return true; }
+
+		public virtual void SetHoverEnter() { }
+		public virtual void SetHoverExit() { }
+
+		public virtual void OnNavigate(NavigationSide side) { }
+		public virtual void OnNavigateLeft() { }
+		public virtual void OnNavigateRight() { }
+		public virtual void OnNavigateUp() { }
+		public virtual void OnNavigateDown() { }
+		public virtual void OnNavigationEnter() { }
+		public virtual void OnNavigationLeave() { }
+
+	}
+
+}
