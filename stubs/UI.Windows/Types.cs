@@ -53,7 +53,6 @@ namespace UnityEngine.UI.Windows {
 	public interface IWindow : IWindowObject { }
 	public interface IManualEvent { }
 	public interface ILoadableObject { }
-	public interface ILoadableResource { }
 	public interface IResourceReference { }
 
 	/// <summary>A window that a flow function can return from (every WindowBase is one).</summary>

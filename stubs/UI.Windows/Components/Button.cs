@@ -71,10 +71,6 @@ namespace UnityEngine.UI.Windows.Components {
 			return this;
 		}
 
-		public virtual IButtonComponent SetCallback(UnityEngine.Events.UnityAction callback) {
-			return this.SetCallback(callback != null ? new Action(callback) : null);
-		}
-
 		public virtual void AddCallback(Action callback) { if (callback != null) this.callbacks.Add(callback); }
 		public virtual void AddCallback(Action<ButtonComponent> callback) { if (callback != null) this.callbacksButton.Add(callback); }
 		public virtual void RemoveCallback(Action callback) { this.callbacks.Remove(callback); }

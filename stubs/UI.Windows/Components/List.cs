@@ -156,7 +156,6 @@ namespace UnityEngine.UI.Windows.Components {
 		}
 
 		public virtual int GetIndexOf(WindowComponent item) { return this.list.IndexOf(item); }
-		public virtual int GetIndexOf(IInteractableComponent item) { return this.list.IndexOf(item as WindowComponent); }
 
 		public virtual int Count() { return this.list.Count; }
 
@@ -376,7 +375,6 @@ namespace UnityEngine.UI.Windows.Components {
 			return this.instance as T;
 		}
 
-		public virtual T Get<T>(out T component) where T : class { component = this.Get<T>(); return component; }
 		public virtual T Get<T>(ref T component) where T : class { component = this.Get<T>(); return component; }
 
 		public virtual void GetAsync<T>(Action<T> onLoaded) where T : class {
@@ -410,6 +408,16 @@ namespace UnityEngine.UI.Windows.Components {
 		}
 
 		public WindowComponent GetInstance() { return this.instance; }
+
+	}
+
+	public static class LinkerComponentExtensions {
+
+		/// <summary>Get with an out argument (C# allows only one of ref/out as an instance overload).</summary>
+		public static T Get<T>(this LinkerComponent linker, out T component) where T : class {
+			component = linker.Get<T>();
+			return component;
+		}
 
 	}
 
