@@ -13,7 +13,7 @@ namespace UnityEngine.UI.Windows {
 	[AttributeUsage(AttributeTargets.Field, AllowMultiple = false)]
 	public class ResourceParametersAttribute : Attribute {
 		public ResourceAuto.ControlType controlType;
-		public ResourceParametersAttribute(ResourceAuto.ControlType controlType) { this.controlType = controlType; }
+		public ResourceParametersAttribute(ResourceAuto.ControlType controlType = ResourceAuto.ControlType.None) { this.controlType = controlType; }
 	}
 
 	/// <summary>A reference to an asset by its Resources path (or a web/stream url).</summary>

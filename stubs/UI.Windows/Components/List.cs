@@ -7,10 +7,22 @@ using System.Collections.Generic;
 
 namespace UnityEngine.UI.Windows.Components {
 
-	public interface ICarouselItem { }
-	public interface ICarouselItemAlpha : ICarouselItem { }
-	public interface ICarouselItemSelectable : ICarouselItem { }
-	public interface ICarouselItemCanvas : ICarouselItem { }
+	public interface ICarouselItem {
+		void OnSelect(int index, Action<int> callback);
+	}
+
+	public interface ICarouselItemAlpha {
+		void SetCarouselAlpha(float value);
+	}
+
+	public interface ICarouselItemSelectable {
+		void OnElementSelected(int index);
+		void OnElementDeselected(int index);
+	}
+
+	public interface ICarouselItemCanvas {
+		void SetSiblingIndex(int index);
+	}
 
 	public interface IListViewHandler {
 		void OnItemBecomeVisible();
@@ -45,7 +57,7 @@ namespace UnityEngine.UI.Windows.Components {
 	}
 
 	/// <summary>A list of items made from its source component: SetItems(count, onItem), AddItem, GetItem, ForEach, Clear, Count.</summary>
-	public class ListComponent : WindowComponent {
+	public class ListComponent : WindowComponentNavigation {
 
 		[Header("List Component")]
 		public WindowComponent source;
@@ -55,6 +67,7 @@ namespace UnityEngine.UI.Windows.Components {
 		public WindowComponent bottom;
 		public GameObject loading;
 		public bool hideSource = true;
+		public float rowHeight = 40f;
 
 		[NonSerialized] public List<WindowComponent> list = new List<WindowComponent>();
 		[NonSerialized] private bool isLoading;
@@ -155,6 +168,8 @@ namespace UnityEngine.UI.Windows.Components {
 			return result;
 		}
 
+		public virtual float GetRowHeight(int row) { return this.rowHeight; }
+
 		public virtual int GetIndexOf(WindowComponent item) { return this.list.IndexOf(item); }
 
 		public virtual int Count() { return this.list.Count; }
@@ -203,9 +218,6 @@ namespace UnityEngine.UI.Windows.Components {
 
 		public float scrollY;
 		public int maxOutputCount = -1;
-		public float rowHeight = 40f;
-
-		public virtual float GetRowHeight(int row) { return this.rowHeight; }
 
 		public virtual float GetScrollYForRow(int row, bool bottom = false) {
 			var y = 0f;

@@ -43,6 +43,8 @@ namespace UnityEngine.UI.Windows.Plugins.Localization {
 
 	public static class LocalizationUtilities { }
 
+	public enum Languages : byte { English = 0, Russian, German, French, Spanish, Italian, Portuguese, Chinese, Japanese, Korean }
+
 	public class LocalizationSystem : ServiceManager<LocalizationSystem> {
 
 		public const string DEFAULT_SETTINGS_PATH = "BRINOLIO.Modules/Localization/LocalizationSettings";
