@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using BRINOLIO;
 using BRINOLIO.Gameplay.Modules.Controller;
-using BRINOLIO.Math;
+using static BRINOLIO.Math;
 using BRINOLIO.Gameplay.Modules.Middleware;
 using BRINOLIO.Gameplay.Modules.Middleware.Effects;
 using UnityEngine;

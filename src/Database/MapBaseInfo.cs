@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using BRINOLIO.Database.Map;
-using BRINOLIO.Gameplay.Battle;
+using static BRINOLIO.Gameplay.Battle;
 using UnityEngine;
 using UnityEngine.UI.Windows;
 

@@ -8,7 +8,7 @@ using BRINOLIO.Managers;
 
 namespace BRINOLIO.Database {
     
-    using SpriteRender.Utilities;
+    using static SpriteRender.Utilities;
     
     /// <summary>
     /// Skill effect textures packed into shared sprite atlases through SkinsManager; rects are

@@ -1,5 +1,5 @@
 using System.Linq;
-using BRINOLIO.SpriteRender.Utilities;
+using static BRINOLIO.SpriteRender.Utilities;
 using UnityEngine;
 using UnityEngine.UI.Windows;
 using UnityEngine.UI.Windows.Utilities;

@@ -1,5 +1,5 @@
 using BRINOLIO.Managers.Multiplayer;
-using BRINOLIO.Managers.Multiplayer.MultiplayerManager.Matching.Result;
+using static BRINOLIO.Managers.Multiplayer.MultiplayerManager.Matching.Result;
 using BRINOLIO.ServerApi;
 using System;
 

@@ -11,7 +11,6 @@ using BRINOLIO.Managers.Notifications;
 using BRINOLIO.Gameplay.Scene.Effects.Cameras;
 using BRINOLIO.Gameplay.System.Configs;
 using ScriptableObject = BRINOLIO.Configs.ScriptableObject;
-using BRINOLIO.SpriteRender.Utilities;
 using BRINOLIO.Managers.Replays;
 
 namespace BRINOLIO.Managers

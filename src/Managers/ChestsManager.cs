@@ -5,7 +5,6 @@ using BRINOLIO.Database;
 using BRINOLIO.Database.Managers;
 using BRINOLIO.Managers.Analytics;
 using BRINOLIO.Managers.SocialPlatforms;
-using BRINOLIO.Managers.SocialPlatforms.ProfileChests;
 using BRINOLIO.ServerApi;
 using BRINOLIO.UI.Mobile.Craft.OpenChest;
 using BRINOLIO.UI.Mobile.Craft.StartChest;

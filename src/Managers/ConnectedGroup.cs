@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using BRINOLIO.Database;
 using BRINOLIO.Database.Map;
-using BRINOLIO.Managers.Multiplayer.MultiplayerManager.Matching.Result;
+using static BRINOLIO.Managers.Multiplayer.MultiplayerManager.Matching.Result;
 
 namespace BRINOLIO.Managers {
     

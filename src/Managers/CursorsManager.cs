@@ -3,7 +3,6 @@ using System.Collections;
 using BRINOLIO.Database;
 using BRINOLIO.Database.Managers;
 using BRINOLIO.Gameplay;
-using BRINOLIO.Gameplay.Player;
 using BRINOLIO.Managers.Cursors;
 using BRINOLIO.Managers.Input;
 using UnityEngine;

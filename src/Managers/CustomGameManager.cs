@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using BRINOLIO.Database;
-using BRINOLIO.Gameplay.Battle;
+using static BRINOLIO.Gameplay.Battle;
 using BRINOLIO.Gameplay.Modules.Mods;
 using BRINOLIO.Managers.Multiplayer;
 using BRINOLIO.Managers.SocialPlatforms;

@@ -6,7 +6,7 @@ using BRINOLIO.Managers.Multiplayer;
 using BRINOLIO.Managers.Network;
 using BRINOLIO.Managers.Replays;
 using BRINOLIO.Managers.SocialPlatforms;
-using BRINOLIO.Managers.SocialPlatforms.BinData.Campaign;
+using static BRINOLIO.Managers.SocialPlatforms.BinData.Campaign;
 using BRINOLIO.ServerApi;
 using BRINOLIO.UI.Social.Login;
 using UnityEngine;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using BRINOLIO.Database;
 using BRINOLIO.Gameplay.Scene.Tilemaps;
-using BRINOLIO.SpriteRender.Utilities;
+using static BRINOLIO.SpriteRender.Utilities;
 using ME;
 using UnityEngine;
 using UnityEngine.Assertions;

@@ -9,7 +9,7 @@ using BRINOLIO.Gameplay.Modules;
 using BRINOLIO.Gameplay.Modules.AI;
 using BRINOLIO.Gameplay.Modules.BiomesModule;
 using BRINOLIO.Gameplay.Modules.Gameplay;
-using BRINOLIO.Gameplay.Modules.PlayersModule;
+using static BRINOLIO.Gameplay.Modules.PlayersModule;
 using BRINOLIO.Gameplay.Modules.Views.Animations;
 using BRINOLIO.Gameplay.Modules.Views.Color;
 using BRINOLIO.Helpers;

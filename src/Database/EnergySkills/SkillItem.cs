@@ -5,7 +5,6 @@ using BRINOLIO.Extensions;
 using BRINOLIO.Gameplay.Modules;
 using BRINOLIO.Gameplay.Modules.Audio;
 using BRINOLIO.Gameplay.Modules.Inputs;
-using BRINOLIO.Gameplay.Modules.PlayersModule;
 using BRINOLIO.Gameplay.Modules.Units;
 using BRINOLIO.Gameplay.Replay;
 using BRINOLIO.Helpers;

@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI.Windows;
-using BRINOLIO.Gameplay.Modules.PlayersModule;
+using static BRINOLIO.Gameplay.Modules.PlayersModule;
 using BRINOLIO.Database.EnergySkills.Filters;
 
 namespace BRINOLIO.Database.EnergySkills {

@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI.Windows;
-using BRINOLIO.Gameplay.Modules.PlayersModule;
+using static BRINOLIO.Gameplay.Modules.PlayersModule;
 
 namespace BRINOLIO.Database.EnergySkills {
     /// <summary>

@@ -5,7 +5,7 @@ using UnityEngine;
 namespace BRINOLIO.Database.Skills {
     using Gameplay.Scene;
     using Gameplay.Modules;
-    using Gameplay.Modules.PlayersModule;
+    using static Gameplay.Modules.PlayersModule;
 
     public class PlayersFilter<T> : SkillInfoElement<T> where T : SkillInfoElementBase {
 

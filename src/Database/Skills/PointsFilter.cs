@@ -1,10 +1,10 @@
 using System.Collections.Generic;
 using System.Linq;
 using BRINOLIO.Gameplay.Modules.Gameplay;
-using BRINOLIO.Gameplay.Modules.PlayersModule;
+using static BRINOLIO.Gameplay.Modules.PlayersModule;
 using UnityEngine;
 using BRINOLIO.Gameplay;
-using BRINOLIO.Gameplay.Modules.AI.AISkillAssistant;
+using static BRINOLIO.Gameplay.Modules.AI.AISkillAssistant;
 using BRINOLIO.Gameplay.Scene;
 
 namespace BRINOLIO.Database.Skills

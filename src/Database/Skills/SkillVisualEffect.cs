@@ -6,7 +6,7 @@ using BRINOLIO.Database;
 using BRINOLIO.Gameplay;
 using BRINOLIO.Gameplay.Modules.Minimap;
 using BRINOLIO.Gameplay.Modules.Network;
-using BRINOLIO.Gameplay.Modules.PlayersModule;
+using static BRINOLIO.Gameplay.Modules.PlayersModule;
 using BRINOLIO.UI.Gameplay.HUD;
 using UnityEngine;
 using UnityEngine.Extensions;

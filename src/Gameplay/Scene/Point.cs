@@ -3,7 +3,7 @@ using System.Linq;
 using System.Text;
 using BRINOLIO.Database;
 using BRINOLIO.Database.Map;
-using BRINOLIO.Database.Skills.PointsHypnosis;
+using static BRINOLIO.Database.Skills.PointsHypnosis;
 using BRINOLIO.Gameplay.HUD;
 using BRINOLIO.Gameplay.Modules;
 using BRINOLIO.Gameplay.Modules.Gameplay;

@@ -10,8 +10,8 @@ using BRINOLIO.AI;
 using BRINOLIO.Database;
 using BRINOLIO.Database.Managers;
 using BRINOLIO.Database.Map;
-using BRINOLIO.Database.Map.MapPlayersModule;
-using BRINOLIO.Database.RaceInfo;
+using static BRINOLIO.Database.Map.MapPlayersModule;
+using static BRINOLIO.Database.RaceInfo;
 using BRINOLIO.Gameplay;
 using BRINOLIO.Gameplay.Modules.Mods;
 using BRINOLIO.Managers.Network;
@@ -1008,7 +1008,7 @@ namespace BRINOLIO.Managers.Multiplayer {
         /// profile, and every other slot gets a bot. Slots are filled in map order, and
         /// connectedPlayers must be at least mapPlayers.Count long.
         /// </summary>
-        public static Matching.Result.PlayerConnectionInfo[] FillByDefault(Matching.Parameters parameters, List<PlayerInfo> mapPlayers, Matching.Result.PlayerConnectionInfo[] connectedPlayers) {
+        public static Matching.Result.PlayerConnectionInfo[] FillByDefault(Matching.Parameters parameters, List<MapPlayersModule.PlayerInfo> mapPlayers, Matching.Result.PlayerConnectionInfo[] connectedPlayers) {
             int playerIndex = 0;
             if (CustomGameManager.IsInRoom()) {
                 var room = CustomGameManager.GetRoom();

@@ -10,7 +10,7 @@ namespace BRINOLIO.UI.Components
     using BRINOLIO.Database;
     using BRINOLIO.Database.Managers;
     using BRINOLIO.UI.Menu.Components;
-    using BRINOLIO.Managers.Multiplayer.MultiplayerManager.Matching.Result;
+    using static BRINOLIO.Managers.Multiplayer.MultiplayerManager.Matching.Result;
 
     /// <summary>
     /// Fills the lobby player row from either connection info or a social profile; the profile form

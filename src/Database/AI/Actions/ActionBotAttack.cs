@@ -1,7 +1,7 @@
 using UnityEngine;
 using BRINOLIO.Gameplay;
 using BRINOLIO.Gameplay.Modules.AI;
-using BRINOLIO.Gameplay.Modules.PlayersModule;
+using static BRINOLIO.Gameplay.Modules.PlayersModule;
 
 namespace BRINOLIO.Database.AI.Actions {
     public class ActionBotAttack : ActionInfoBase {

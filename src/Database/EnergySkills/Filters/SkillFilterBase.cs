@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using BRINOLIO.Database.Skills;
-using BRINOLIO.Gameplay.Modules.PlayersModule;
+using static BRINOLIO.Gameplay.Modules.PlayersModule;
 using UnityEngine;
 
 namespace BRINOLIO.Database.EnergySkills.Filters

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using BRINOLIO.Database.Skills;
-using BRINOLIO.Gameplay.Modules.PlayersModule;
+using static BRINOLIO.Gameplay.Modules.PlayersModule;
 using BRINOLIO.Gameplay;
 using UnityEngine;
 

@@ -5,7 +5,6 @@ using BRINOLIO.Gameplay;
 using BRINOLIO.Gameplay.Active;
 using BRINOLIO.Gameplay.Modules.AI;
 using BRINOLIO.Gameplay.Modules.Gameplay;
-using BRINOLIO.Gameplay.Modules.PlayersModule;
 using BRINOLIO.Gameplay.Modules.Units;
 using UnityEngine;
 

@@ -3,7 +3,6 @@ using System.Linq;
 using BRINOLIO.Database.Skills;
 using BRINOLIO.Gameplay;
 using BRINOLIO.Gameplay.Modules.Gameplay;
-using BRINOLIO.Gameplay.Modules.PlayersModule;
 using UnityEngine;
 
 namespace BRINOLIO.Database.EnergySkills.Filters

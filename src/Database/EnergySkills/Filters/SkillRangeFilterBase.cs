@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using BRINOLIO.Database.Skills;
 using BRINOLIO.Gameplay.Modules.AI;
-using BRINOLIO.Gameplay.Modules.PlayersModule;
+using static BRINOLIO.Gameplay.Modules.PlayersModule;
 using BRINOLIO.Gameplay.Modules.Units;
 using BRINOLIO.Gameplay;
 using UnityEngine;

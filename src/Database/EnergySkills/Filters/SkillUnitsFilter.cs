@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using BRINOLIO.Database.Skills;
 using BRINOLIO.Gameplay.Modules.AI;
-using BRINOLIO.Gameplay.Modules.PlayersModule;
 using BRINOLIO.Gameplay.Modules.Units;
 using BRINOLIO.Gameplay;
 using UnityEngine;

@@ -11,7 +11,6 @@ using BRINOLIO.Gameplay.Modules.AI;
 using BRINOLIO.Gameplay.Modules.ExperienceModule;
 using BRINOLIO.Gameplay.Modules.Gameplay;
 using BRINOLIO.Gameplay.Modules.InventoryUpgradesModule;
-using BRINOLIO.Gameplay.Modules.PlayersModule;
 using BRINOLIO.Gameplay.Modules.Skills;
 using BRINOLIO.Gameplay.Modules.Units;
 using BRINOLIO.Gameplay.Modules.VisualEffects;

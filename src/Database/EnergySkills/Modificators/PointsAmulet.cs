@@ -1,5 +1,5 @@
 using BRINOLIO.Gameplay;
-using BRINOLIO.Gameplay.Modules.PlayersModule;
+using static BRINOLIO.Gameplay.Modules.PlayersModule;
 using UnityEngine;
 using PointInfo = BRINOLIO.Gameplay.Modules.Gameplay.PointInfo;
 

@@ -3,7 +3,7 @@ namespace BRINOLIO.Database.EnergySkills.Modificators {
     using BRINOLIO.Gameplay;
     using BRINOLIO.Gameplay.Modules;
     using BRINOLIO.Gameplay.Modules.Gameplay;
-    using BRINOLIO.Gameplay.Modules.PlayersModule;
+    using static BRINOLIO.Gameplay.Modules.PlayersModule;
     using BRINOLIO.Gameplay.Modules.Routes;
     using UnityEngine;
 

@@ -6,7 +6,6 @@ using BRINOLIO.Gameplay;
 using BRINOLIO.Gameplay.Modules;
 using BRINOLIO.Gameplay.Modules.Gameplay;
 using BRINOLIO.Gameplay.Modules.Units;
-using BRINOLIO.Gameplay.PlayerStatistic;
 using Debug = UnityEngine.Debug;
 
 namespace BRINOLIO.Database.EnergySkills.Modificators

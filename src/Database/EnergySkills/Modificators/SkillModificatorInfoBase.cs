@@ -1,7 +1,7 @@
 using System;
 using BRINOLIO.Database.Skills;
 using BRINOLIO.Gameplay;
-using BRINOLIO.Gameplay.Modules.PlayersModule;
+using static BRINOLIO.Gameplay.Modules.PlayersModule;
 using UnityEngine;
 using UnityEngine.Extensions;
 using UnityEngine.UI.Windows;

@@ -4,7 +4,7 @@ using JetBrains.Annotations;
 using BRINOLIO.Database.Skills;
 using BRINOLIO.Gameplay;
 using BRINOLIO.Gameplay.Modules.Gameplay;
-using BRINOLIO.Gameplay.Modules.PlayersModule;
+using static BRINOLIO.Gameplay.Modules.PlayersModule;
 using BRINOLIO.Gameplay.Modules.Units;
 using UnityEngine;
 using UnityEngine.Extensions;

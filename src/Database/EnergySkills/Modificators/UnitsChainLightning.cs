@@ -6,7 +6,6 @@ using BRINOLIO.Gameplay;
 using BRINOLIO.Gameplay.Modules.AI;
 using BRINOLIO.Gameplay.Modules.Achievements;
 using BRINOLIO.Gameplay.Modules.Gameplay;
-using BRINOLIO.Gameplay.Modules.PlayersModule;
 using BRINOLIO.Gameplay.Modules.Sounds;
 using BRINOLIO.Gameplay.Modules.Sounds.Architecture;
 using BRINOLIO.Gameplay.Modules.Sounds.Architecture.Base;

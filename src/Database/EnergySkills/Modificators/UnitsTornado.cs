@@ -3,7 +3,7 @@ using BRINOLIO.Gameplay;
 using BRINOLIO.Gameplay.Modules.Gameplay;
 using BRINOLIO.Gameplay.Modules.Units;
 using BRINOLIO.Gameplay.Modules.VisualEffects;
-using BRINOLIO.Gameplay.PlayerStatistic;
+using static BRINOLIO.Gameplay.PlayerStatistic;
 using BRINOLIO.Gameplay.Scene;
 using System.Linq;
 using UnityEngine;

@@ -6,7 +6,7 @@ using ME;
 using BRINOLIO.Database;
 using BRINOLIO.Gameplay.Modules.AI.Skills;
 using BRINOLIO.Gameplay.Modules.Gameplay;
-using BRINOLIO.Gameplay.Modules.Routes.Module;
+using static BRINOLIO.Gameplay.Modules.Routes.Module;
 using BRINOLIO.Gameplay.Modules.Units;
 using BRINOLIO.Gameplay.Modules.AI.Impl.AI6;
 

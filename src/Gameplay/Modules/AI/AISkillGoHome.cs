@@ -2,7 +2,6 @@ using BRINOLIO.Database.EnergySkills.Modificators;
 using BRINOLIO.Gameplay.Modules.AI.Impl.AI6;
 using BRINOLIO.Gameplay.Modules.AI.Skills;
 using BRINOLIO.Gameplay.Modules.Gameplay;
-using BRINOLIO.Gameplay.Modules.Routes.Module;
 using BRINOLIO.Gameplay.Modules.Units;
 using UnityEngine;
 

@@ -4,7 +4,6 @@ using BRINOLIO.Database.EnergySkills.Modificators;
 using BRINOLIO.Gameplay.Modules.AI.Impl.AI6;
 using BRINOLIO.Gameplay.Modules.Gameplay;
 using BRINOLIO.Gameplay.Modules.Units;
-using BRINOLIO.Math;
 using UnityEngine;
 
 namespace BRINOLIO.Gameplay.Modules.AI

@@ -14,7 +14,7 @@ namespace BRINOLIO.Gameplay.Modules.Gameplay {
     using BRINOLIO.Database.Input;
     using BRINOLIO.Database.Items.Modules.Base;
     using BRINOLIO.Database.Managers;
-    using BRINOLIO.Database.Map.MapPointsModule;
+    using static BRINOLIO.Database.Map.MapPointsModule;
     using BRINOLIO.Gameplay.HUD;
     using BRINOLIO.Gameplay.Scene;
     using BRINOLIO.Gameplay.Modules.Input;

@@ -4,7 +4,7 @@ using BRINOLIO.Database.EnergySkills.Modificators;
 using BRINOLIO.Extensions;
 using BRINOLIO.Gameplay.Modules.Gameplay;
 using BRINOLIO.Gameplay.Modules.Routes;
-using BRINOLIO.Gameplay.Modules.Routes.Module;
+using static BRINOLIO.Gameplay.Modules.Routes.Module;
 using BRINOLIO.Gameplay.Modules.Twigs.Module;
 using System.Linq;
 using BezierSolution;

@@ -1,4 +1,3 @@
-using BRINOLIO.SpriteRender.Utilities;
 using UnityEngine;
 using UnityEngine.UI;
 

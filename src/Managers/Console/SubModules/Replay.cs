@@ -6,7 +6,7 @@ using BRINOLIO.ServerApi;
 using BRINOLIO.Managers.Replays;
 using BRINOLIO.UI.BattlePreparing.Waiting;
 using BRINOLIO.Database;
-using BRINOLIO.Gameplay.Battle;
+using static BRINOLIO.Gameplay.Battle;
 using BRINOLIO.Menu;
 using ME.Extensions;
 using BRINOLIO.Standalone;

@@ -10,7 +10,7 @@ namespace BRINOLIO.Menu.MultiplayerCustomTab.Components
 {
     using Database.Map;
     using Managers;
-    using Managers.Multiplayer.MultiplayerManager.Matching.Result;
+    using static Managers.Multiplayer.MultiplayerManager.Matching.Result;
     using Modules;
 
     /// <summary>

@@ -4,7 +4,7 @@ using BRINOLIO.Database.Managers;
 using BRINOLIO.Database.Map;
 using BRINOLIO.Managers;
 using BRINOLIO.Managers.Input;
-using BRINOLIO.Managers.Multiplayer.MultiplayerManager.Matching.Result;
+using static BRINOLIO.Managers.Multiplayer.MultiplayerManager.Matching.Result;
 using BRINOLIO.Managers.SocialPlatforms;
 using BRINOLIO.UI.Menu;
 using BRINOLIO.UI.Menu.Components;

@@ -4,7 +4,7 @@ using BRINOLIO.BattleScene;
 using BRINOLIO.Bundle;
 using BRINOLIO.Database.Map;
 using BRINOLIO.Managers;
-using BRINOLIO.Managers.Multiplayer.MultiplayerManager.Matching.Result;
+using static BRINOLIO.Managers.Multiplayer.MultiplayerManager.Matching.Result;
 using BRINOLIO.Managers.Multiplayer.MultiplayerManager.Matching.Settings;
 using BRINOLIO.Managers.SocialPlatforms;
 using BRINOLIO.UI.BattlePreparing;

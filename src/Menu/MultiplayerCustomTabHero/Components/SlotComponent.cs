@@ -1,5 +1,5 @@
 using BRINOLIO.Database;
-using BRINOLIO.Managers.Multiplayer.MultiplayerManager.Matching;
+using static BRINOLIO.Managers.Multiplayer.MultiplayerManager.Matching;
 using BRINOLIO.User;
 using UnityEngine.Extensions;
 using UnityEngine.UI.Windows;
@@ -8,8 +8,8 @@ using UnityEngine.UI.Windows.Components;
 namespace BRINOLIO.Menu.MultiplayerCustomTabHero.Components {
     using BRINOLIO.Database.Managers;
     using BRINOLIO.Managers;
-    using BRINOLIO.Managers.CustomGameManager;
-    using BRINOLIO.Managers.Multiplayer.MultiplayerManager.Matching.Result;
+    using static BRINOLIO.Managers.CustomGameManager;
+    using static BRINOLIO.Managers.Multiplayer.MultiplayerManager.Matching.Result;
     using BRINOLIO.UI.Menu.Components;
     using UnityEngine.UI.Windows.Extensions;
 

@@ -1,10 +1,9 @@
 using System.Collections.Generic;
 using BRINOLIO.Managers;
-using BRINOLIO.Managers.CustomGameManager;
-using BRINOLIO.Managers.Multiplayer.MultiplayerManager.Matching;
+using static BRINOLIO.Managers.Multiplayer.MultiplayerManager.Matching;
 using UnityEngine.Extensions;
 using UnityEngine.UI.Windows.Components;
-using BRINOLIO.Managers.Multiplayer.MultiplayerManager.Matching.Result;
+using static BRINOLIO.Managers.Multiplayer.MultiplayerManager.Matching.Result;
 
 namespace BRINOLIO.Menu.MultiplayerCustomTabHero.Components {
 

@@ -4,7 +4,6 @@ using System.Linq;
 using BRINOLIO.Database;
 using BRINOLIO.Database.Map;
 using BRINOLIO.Managers;
-using BRINOLIO.Managers.Multiplayer.MultiplayerManager.Matching.Result;
 using BRINOLIO.Managers.SocialPlatforms;
 using UnityEngine;
 using UnityEngine.Serialization;

@@ -1,4 +1,3 @@
-using BRINOLIO.Managers.Multiplayer.MultiplayerManager.Matching;
 using UnityEngine.UI.Windows;
 using UnityEngine.UI.Windows.Components;
 using UnityEngine.UI.Windows.Modules;
@@ -9,9 +8,8 @@ namespace BRINOLIO.UI.Menu.MultiplayerCustomTabHero {
     using BRINOLIO.Gameplay.Modules.Mods;
     using BRINOLIO.Managers;
     using BRINOLIO.Managers.CampaignMapsManager;
-    using BRINOLIO.Managers.CustomGameManager;
     using BRINOLIO.Managers.Multiplayer;
-    using BRINOLIO.Managers.Multiplayer.MultiplayerManager;
+    using static BRINOLIO.Managers.Multiplayer.MultiplayerManager;
     using BRINOLIO.Menu.MultiplayerCustomTabHero.Components;
     using BRINOLIO.Menu.MultiplayerRatingTab.Components;
     using BRINOLIO.UI.Components.Common;

@@ -1,7 +1,7 @@
 namespace BRINOLIO.UI.Menu.MultiplayerVersusAITab
 {
     using BRINOLIO.Managers.Multiplayer;
-    using BRINOLIO.ServerApi.HistoryListTO;
+    using static BRINOLIO.ServerApi.HistoryListTO;
     using BRINOLIO.UI.BattlePreparing.Waiting;
     using System;
     using UnityEngine.UI.Windows;

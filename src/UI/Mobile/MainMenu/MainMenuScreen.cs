@@ -3,7 +3,6 @@ using System.Linq;
 using BRINOLIO.Menu;
 using BRINOLIO.Managers;
 using BRINOLIO.Managers.SocialPlatforms;
-using BRINOLIO.Managers.SocialPlatforms.ProfileChests;
 using BRINOLIO.Menu.CampaignTab.Components.Map;
 using BRINOLIO.ServerApi;
 using BRINOLIO.Database;

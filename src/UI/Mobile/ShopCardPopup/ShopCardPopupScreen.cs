@@ -3,7 +3,7 @@ using UnityEngine.UI.Windows;
 using UnityEngine.UI.Windows.Components;
 using BRINOLIO.Managers;
 using BRINOLIO.Managers.SocialPlatforms;
-using BRINOLIO.Managers.SocialPlatforms.ProfileShop;
+using static BRINOLIO.Managers.SocialPlatforms.ProfileShop;
 using BRINOLIO.UI.Mobile.MainMenu.Components.Shop;
 using BRINOLIO.UI.Mobile.ShopBuyGold;
 using BRINOLIO.UI.Mobile.ShopCardPopup.Components;

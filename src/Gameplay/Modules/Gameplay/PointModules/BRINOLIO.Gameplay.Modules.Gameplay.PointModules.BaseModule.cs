@@ -1,7 +1,7 @@
 using BRINOLIO.Database;
 using BRINOLIO.Database.EnergySkills;
 using BRINOLIO.Database.EnergySkills.Modificators;
-using BRINOLIO.Database.EnergySkills.Modificators.PointsSabotage;
+using static BRINOLIO.Database.EnergySkills.Modificators.PointsSabotage;
 using BRINOLIO.Database.Map;
 using BRINOLIO.Extensions;
 using BRINOLIO.Gameplay.Modules.Mods;

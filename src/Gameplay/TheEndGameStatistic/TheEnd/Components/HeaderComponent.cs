@@ -3,13 +3,12 @@ using UnityEngine.UI;
 using UnityEngine.UI.Windows;
 using UnityEngine.UI.Windows.Components;
 using UnityEngine.UI.Windows.Plugins.Localization;
-using BRINOLIO.Math;
 using BRINOLIO.Database;
 using BRINOLIO.Database.Managers;
 using BRINOLIO.Gameplay;
 using BRINOLIO.Gameplay.Modules.Mods;
 using BRINOLIO.Managers;
-using BRINOLIO.ServerApi.HistoryListTO;
+using static BRINOLIO.ServerApi.HistoryListTO;
 using BRINOLIO.UI.Components.Common;
 using Extensions;
 

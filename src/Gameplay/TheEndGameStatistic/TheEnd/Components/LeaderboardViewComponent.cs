@@ -4,7 +4,7 @@ using UIW = UnityEngine.UI.Windows;
 using UIWC = UnityEngine.UI.Windows.Components;
 using UnityEngine;
 using BRINOLIO.Gameplay.Modules.Mods;
-using BRINOLIO.ServerApi.HistoryListTO;
+using static BRINOLIO.ServerApi.HistoryListTO;
 using BRINOLIO.Database;
 
 namespace BRINOLIO.Gameplay.TheEndGameStatistic.TheEnd.Components {

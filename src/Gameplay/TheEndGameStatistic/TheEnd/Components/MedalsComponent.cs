@@ -4,7 +4,7 @@ using UnityEngine.UI.Windows;
 using UnityEngine.UI.Windows.Components;
 using UnityEngine.UI.Windows.Plugins.Localization;
 using BRINOLIO.Gameplay;
-using BRINOLIO.ServerApi.HistoryListTO;
+using static BRINOLIO.ServerApi.HistoryListTO;
 
 namespace BRINOLIO.Gameplay.TheEndGameStatistic.TheEnd.Components {
     

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using UnityEngine.UI.Windows;
 using UnityEngine.UI.Windows.Components;
 using BRINOLIO.Gameplay.Modules.Mods;
-using BRINOLIO.ServerApi.HistoryListTO;
+using static BRINOLIO.ServerApi.HistoryListTO;
 
 namespace BRINOLIO.Gameplay.TheEndGameStatistic.TheEnd.Components {
     

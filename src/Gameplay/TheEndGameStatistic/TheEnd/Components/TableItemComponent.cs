@@ -9,7 +9,7 @@ using BRINOLIO.Managers;
 using BRINOLIO.Managers.SocialPlatforms;
 using BRINOLIO.Database;
 using BRINOLIO.Database.Managers;
-using BRINOLIO.ServerApi.HistoryListTO;
+using static BRINOLIO.ServerApi.HistoryListTO;
 using BRINOLIO.UI.Menu.ProfilePopup;
 using BRINOLIO.UI.Menu.Components;
 

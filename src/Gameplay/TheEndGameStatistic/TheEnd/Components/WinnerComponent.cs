@@ -1,6 +1,6 @@
 using UnityEngine.UI.Windows;
 using BRINOLIO.Managers;
-using BRINOLIO.ServerApi.HistoryListTO;
+using static BRINOLIO.ServerApi.HistoryListTO;
 using BRINOLIO.UI.Menu.Components;
 
 namespace BRINOLIO.Gameplay.TheEndGameStatistic.TheEnd.Components {

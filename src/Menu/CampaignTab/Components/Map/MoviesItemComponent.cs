@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using ME;
 using UnityEngine;
-using BRINOLIO.UI.Other.CarouselMovies.CarouselMoviesScreen;
+using static BRINOLIO.UI.Other.CarouselMovies.CarouselMoviesScreen;
 using UnityEngine.UI.Windows;
 using UnityEngine.UI.Windows.Components;
 using UnityEngine.UI.Windows.Extensions;

@@ -3,11 +3,10 @@ using UnityEngine.UI.Windows;
 using UnityEngine.UI.Windows.Components;
 using UnityEngine.UI.Windows.Modules;
 using UnityEngine.UI.Windows.Plugins.Localization;
-using BRINOLIO.Math;
 using BRINOLIO.Database.Managers;
 using BRINOLIO.Managers;
-using BRINOLIO.Gameplay.Battle;
-using BRINOLIO.ServerApi.HistoryListTO;
+using static BRINOLIO.Gameplay.Battle;
+using static BRINOLIO.ServerApi.HistoryListTO;
 using GameData = UnityEngine.UI.Windows.Plugins.GameData;
 
 namespace BRINOLIO.UI.Gameplay.TheEndCampaign.CampaignEnd {

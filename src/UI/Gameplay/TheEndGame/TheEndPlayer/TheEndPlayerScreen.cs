@@ -2,9 +2,8 @@ using System.Collections;
 using UnityEngine;
 using UnityEngine.UI.Windows;
 using UnityEngine.UI.Windows.Plugins.Localization;
-using BRINOLIO.Math;
-using BRINOLIO.Gameplay.Battle;
-using BRINOLIO.ServerApi.HistoryListTO;
+using static BRINOLIO.Gameplay.Battle;
+using static BRINOLIO.ServerApi.HistoryListTO;
 
 namespace BRINOLIO.UI.Gameplay.TheEndGame.TheEndPlayer {
 

@@ -11,11 +11,9 @@ using UnityEngine.UI.Windows.WindowSystemBackend;
 using UnityEngine.UI.Windows.Plugins.Localization;
 using UnityEngine.Playables;
 using ME;
-using BRINOLIO.Gameplay.Battle;
 using BRINOLIO.Gameplay.Modules.Mods;
 using BRINOLIO.Managers;
 using BRINOLIO.Database.Managers;
-using BRINOLIO.ServerApi.HistoryListTO;
 
 namespace BRINOLIO.UI.Gameplay.TheEndGame.TheEndPlayer {
     /// <summary>

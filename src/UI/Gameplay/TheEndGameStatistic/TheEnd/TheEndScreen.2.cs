@@ -2,7 +2,7 @@ using BRINOLIO.Gameplay;
 using BRINOLIO.Gameplay.TheEndGameStatistic.TheEnd.Components;
 using BRINOLIO.Gameplay.Modules.Mods;
 using BRINOLIO.ServerApi;
-using BRINOLIO.ServerApi.HistoryListTO;
+using static BRINOLIO.ServerApi.HistoryListTO;
 using BRINOLIO.Managers.Multiplayer;
 using BRINOLIO.UI.Gameplay.TheEndGameStatistic;
 using UnityEngine;

@@ -2,7 +2,7 @@ using UnityEngine.UI.Windows;
 using UnityEngine.UI.Windows.Extensions;
 using UnityEngine.UI.Windows.Components;
 using BRINOLIO.Managers;
-using BRINOLIO.Managers.SocialPlatforms.ProfileThings;
+using static BRINOLIO.Managers.SocialPlatforms.ProfileThings;
 using BRINOLIO.Managers.SocialPlatforms;
 using BRINOLIO.Managers.SocialPlatforms.ProfileThings.Attributes;
 using BRINOLIO.Managers.SocialPlatforms.ProfileThings.Traits;

@@ -2,7 +2,7 @@ namespace BRINOLIO.UI.Mobile.Craft.StartChest {
     using UnityEngine.UI.Windows;
     using UnityEngine.UI.Windows.Components;
     using BRINOLIO.Managers.SocialPlatforms;
-    using BRINOLIO.Managers.SocialPlatforms.ProfileChests;
+    using static BRINOLIO.Managers.SocialPlatforms.ProfileChests;
     using BRINOLIO.Managers;
     using BRINOLIO.UI.Mobile.Components;
     using BRINOLIO.UI.Mobile.Craft.StartChest.Components;

@@ -8,7 +8,7 @@ using UnityEngine.UI.Windows.Extensions;
 using BRINOLIO.Database;
 using BRINOLIO.Database.Managers;
 using BRINOLIO.Database.Utils;
-using BRINOLIO.Gameplay.Battle;
+using static BRINOLIO.Gameplay.Battle;
 using BRINOLIO.Lobby.PvE.Missions;
 using BRINOLIO.Managers;
 using BRINOLIO.Managers.RTM;

@@ -9,7 +9,7 @@ using BRINOLIO.Managers.SocialPlatforms;
 using BRINOLIO.Menu.TopMenu.Components;
 using UnityEngine.UI.Windows;
 using UnityEngine.UI.Windows.Plugins.Localization.Resolver;
-using BRINOLIO.Database.RaceInfo;
+using static BRINOLIO.Database.RaceInfo;
 using Rewired;
 using BRINOLIO.Managers;
 using BRINOLIO.UI.Menu.Components;

@@ -4,7 +4,7 @@ using C5;
 using BRINOLIO.Database;
 using BRINOLIO.Gameplay.Modules.Gameplay;
 using BRINOLIO.Gameplay.Modules.Mods;
-using BRINOLIO.Gameplay.Modules.Routes.Module;
+using static BRINOLIO.Gameplay.Modules.Routes.Module;
 using BRINOLIO.Gameplay.Modules.Units;
 using UnityEngine;
 

@@ -4,12 +4,10 @@ using UnityEngine.UI.Windows;
 using UnityEngine.UI.Windows.Components;
 using UnityEngine.UI.Windows.Plugins.Localization;
 using BRINOLIO.Gameplay;
-using BRINOLIO.Gameplay.Battle;
 using BRINOLIO.Gameplay.Modules.Units;
 using BRINOLIO.Managers;
 using BRINOLIO.Database;
 using BRINOLIO.ServerApi;
-using BRINOLIO.ServerApi.HistoryListTO;
 using Side = BRINOLIO.Gameplay.PlayerSide;
 
 namespace BRINOLIO.UI.Menu.TheEndGame.TheEndPlayer.Components {

@@ -1,8 +1,8 @@
 using System;
 using BRINOLIO.Database;
-using BRINOLIO.Gameplay.Battle;
+using static BRINOLIO.Gameplay.Battle;
 using BRINOLIO.Managers;
-using BRINOLIO.Managers.HeroesManager;
+using static BRINOLIO.Managers.HeroesManager;
 using BRINOLIO.Managers.Multiplayer;
 using BRINOLIO.UI.BattlePreparing.Waiting;
 using BRINOLIO.UI.Mobile.Craft.Craft;

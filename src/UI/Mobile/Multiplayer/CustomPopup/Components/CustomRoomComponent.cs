@@ -8,7 +8,7 @@ using BRINOLIO.Managers;
 using BRINOLIO.Managers.SocialPlatforms;
 using BRINOLIO.Database;
 using BRINOLIO.Database.Map;
-using BRINOLIO.Gameplay.Battle;
+using static BRINOLIO.Gameplay.Battle;
 using BRINOLIO.Gameplay.Data;
 using BRINOLIO.Gameplay.Modules.Mods;
 using BRINOLIO.Gameplay.UI;

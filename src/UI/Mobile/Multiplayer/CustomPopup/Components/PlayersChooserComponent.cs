@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using UnityEngine.UI.Windows;
 using BRINOLIO.Database;
 using BRINOLIO.Database.Utils;
-using BRINOLIO.Gameplay.Battle;
+using static BRINOLIO.Gameplay.Battle;
 using BRINOLIO.Managers;
 using BRINOLIO.Managers.RTM;
 using BRINOLIO.UI.Components;

@@ -1,4 +1,3 @@
-using BRINOLIO.Gameplay.Battle;
 using BRINOLIO.Managers;
 using BRINOLIO.UI.Mobile.Multiplayer;
 using UnityEngine;

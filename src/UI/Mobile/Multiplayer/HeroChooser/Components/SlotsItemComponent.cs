@@ -1,5 +1,4 @@
-using BRINOLIO.Database.Map.MapPlayersModule;
-using BRINOLIO.Gameplay.Battle;
+using static BRINOLIO.Database.Map.MapPlayersModule;
 using BRINOLIO.Managers;
 using BRINOLIO.ServerApi;
 using BRINOLIO.UI.Mobile.MainMenu.Components.MpRating;

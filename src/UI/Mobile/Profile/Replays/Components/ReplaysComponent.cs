@@ -1,6 +1,5 @@
 using System;
 using BRINOLIO.Database;
-using BRINOLIO.Gameplay.Battle;
 using BRINOLIO.Managers;
 using BRINOLIO.Managers.Replays;
 using BRINOLIO.Managers.SocialPlatforms;
