@@ -4,7 +4,6 @@ using System.Linq;
 using BRINOLIO.Gameplay.Modules.AI;
 using BRINOLIO.Gameplay.Modules.Gameplay;
 using BRINOLIO.Gameplay.Scene;
-using BRINOLIO.Gameplay.Unit;
 using BRINOLIO.Managers;
 using UnityEngine;
 using UnityEngine.Extensions;

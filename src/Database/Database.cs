@@ -5,7 +5,6 @@ using BRINOLIO.Database.Managers;
 using BRINOLIO.MapEditor;
 using BRINOLIO.Gameplay.Scene;
 using BRINOLIO.Managers;
-using BRINOLIO.Localization;
 using UnityEngine;
 using UnityEngine.UI.Windows;
 using UnityEngine.UI.Windows.Plugins.Localization;

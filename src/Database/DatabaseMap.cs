@@ -6,7 +6,6 @@ using BRINOLIO.Database.Managers;
 using BRINOLIO.MapEditor;
 using BRINOLIO.Gameplay.Scene;
 using BRINOLIO.Managers;
-using BRINOLIO.Localization;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.UI.Windows;

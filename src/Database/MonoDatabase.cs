@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics;
 using System.Xml.Serialization;
-using BRINOLIO.Localization;
 using UnityEngine;
 using UnityEngine.UI.Windows;
 using UnityEngine.UI.Windows.Plugins.Localization;

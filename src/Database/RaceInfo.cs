@@ -6,7 +6,6 @@ using UnityEngine.UI.Windows;
 using BRINOLIO.Managers;
 using BRINOLIO.Gameplay;
 using BRINOLIO.Gameplay.Modules.Gameplay;
-using BRINOLIO.Gameplay.Effects;
 
 namespace BRINOLIO.Database {
 

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using BRINOLIO.Gameplay.Effects;
 using UnityEngine;
 using UnityEngine.UI.Windows;
 using ME;

@@ -6,8 +6,6 @@ using UnityEngine;
 using UnityEngine.Extensions;
 using System;
 using UnityEngine.UI.Windows.Utilities;
-using BRINOLIO.Gameplay.Logic.Objects;
-using BRINOLIO.UI.Battle.World;
 
 namespace BRINOLIO.Database {
 

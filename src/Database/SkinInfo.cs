@@ -8,7 +8,6 @@ using System.Linq;
 using UnityEngine.UI.Windows.Utilities;
 using System.Collections.Generic;
 using UnityEngine.Extensions;
-using BRINOLIO.Audio;
 
 namespace BRINOLIO.Database {
 

@@ -6,7 +6,6 @@ using UnityEngine;
 using ME;
 using UnityEngine.UI.Windows.Utilities;
 using UnityEngine.Extensions;
-using BRINOLIO.Audio;
 using BRINOLIO.Gameplay.Scene;
 
 namespace BRINOLIO.Database {

@@ -8,7 +8,6 @@ using Rect = BRINOLIO.SpriteRender.Utilities.Rect;
 
 namespace BRINOLIO.Database
 {
-    using BRINOLIO.Gameplay.Data;
     using BRINOLIO.Gameplay.Modules.Units;
     using System;
     using BRINOLIO.Gameplay.Modules;

@@ -14,7 +14,6 @@ using BRINOLIO.UI.Gameplay.Gameplay;
 using BRINOLIO.Database;
 using BRINOLIO.Database.Map;
 using BRINOLIO.ServerApi;
-using BRINOLIO.ServerApi.Common;
 using BRINOLIO.Gameplay.Modules;
 using BRINOLIO.Database.Managers;
 using BRINOLIO.Managers.Multiplayer;

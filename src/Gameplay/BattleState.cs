@@ -7,7 +7,6 @@ using BRINOLIO.Database;
 using BRINOLIO.Database.EnergySkills;
 using BRINOLIO.Database.Skills;
 using BRINOLIO.Extensions;
-using BRINOLIO.Extensions.Times;
 using BRINOLIO.Gameplay.Modules;
 using BRINOLIO.Gameplay.Modules.DestructibleObjects;
 using BRINOLIO.Gameplay.Modules.Environment;
@@ -17,7 +16,6 @@ using BRINOLIO.Gameplay.Modules.Mods;
 using BRINOLIO.Gameplay.Modules.Routes;
 using BRINOLIO.Gameplay.Modules.Units;
 using BRINOLIO.Gameplay.Modules.VisualEffects;
-using BRINOLIO.Gameplay.Traits;
 using UnityEngine;
 
 namespace BRINOLIO.Gameplay

@@ -1,4 +1,3 @@
-using BRINOLIO.Api;
 using BRINOLIO.ServerApi;
 using System.Collections;
 using UnityEngine;
@@ -6,10 +5,7 @@ using UnityEngine.SocialPlatforms;
 using BRINOLIO.Managers.SocialPlatforms;
 using System;
 using UnityEngine.UI.Windows;
-using BRINOLIO.Managers.UI.Core;
 using BRINOLIO.Managers.Notifications;
-using BRINOLIO.Gameplay.Scene.Effects.Cameras;
-using BRINOLIO.Gameplay.System.Configs;
 using ScriptableObject = BRINOLIO.Configs.ScriptableObject;
 using BRINOLIO.Managers.Replays;
 

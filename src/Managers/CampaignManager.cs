@@ -7,7 +7,7 @@ namespace BRINOLIO.Managers
 	using Database;
 	using Database.Managers;
 	using Database.Map;
-	using Managers.Multiplayer;
+	using Multiplayer;
 	using ServerApi;
 	using UI.BattlePreparing.Waiting;
 	using UI.GameplayTutorial;

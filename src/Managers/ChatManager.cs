@@ -18,7 +18,6 @@ using Type = BRINOLIO.ServerApi.Chat.Type;
 namespace BRINOLIO.Managers {
 
 	using BRINOLIO.Gameplay;
-	using BRINOLIO.Managers.Localizations;
 	using BRINOLIO.Managers.Network;
 	using BRINOLIO.Managers.Notifications;
 	using BRINOLIO.Managers.SocialPlatforms;

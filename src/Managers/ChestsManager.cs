@@ -3,7 +3,6 @@ using System.Collections;
 using System.Linq;
 using BRINOLIO.Database;
 using BRINOLIO.Database.Managers;
-using BRINOLIO.Managers.Analytics;
 using BRINOLIO.Managers.SocialPlatforms;
 using BRINOLIO.ServerApi;
 using BRINOLIO.UI.Mobile.Craft.OpenChest;

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Linq;
 using BRINOLIO.Database;
 using BRINOLIO.Database.Managers;
-using BRINOLIO.Gameplay.Hero;
 using BRINOLIO.ServerApi;
 using UnityEngine;
 

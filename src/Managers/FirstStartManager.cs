@@ -1,7 +1,6 @@
 using System.Collections;
 using BRINOLIO.Database;
 using BRINOLIO.Database.Managers;
-using BRINOLIO.Managers.PlayerProvider;
 using BRINOLIO.Managers.SocialPlatforms;
 
 namespace BRINOLIO.Managers

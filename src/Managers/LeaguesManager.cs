@@ -1,7 +1,6 @@
 namespace BRINOLIO.Managers {
 
     using BRINOLIO.Database;
-    using BRINOLIO.Loader;
     using BRINOLIO.Managers.SocialPlatforms;
     using BRINOLIO.UI.Menu.NewLeaguePopup;
     using BRINOLIO.ServerApi;

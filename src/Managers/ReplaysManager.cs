@@ -5,7 +5,6 @@ using BRINOLIO.Managers.Replays;
 using UnityEngine;
 using System.Linq;
 using JetBrains.Annotations;
-using BRINOLIO.Battle;
 
 namespace BRINOLIO.Managers
 {

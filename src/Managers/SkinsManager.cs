@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using BRINOLIO.Database;
-using BRINOLIO.Gameplay.Scene.Tilemaps;
 using static BRINOLIO.SpriteRender.Utilities;
 using ME;
 using UnityEngine;

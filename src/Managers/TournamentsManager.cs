@@ -39,12 +39,12 @@ namespace BRINOLIO.Managers
             this.currentTournament.UpdateTimer();
         }
 
-        public static Managers.Tournaments.Tournament GetCurrentTournament()
+        public static BRINOLIO.Managers.Tournaments.Tournament GetCurrentTournament()
         {
             return BaseManager<TournamentsManager>.instance.currentTournament;
         }
 
-        public static Managers.Tournaments.Tournament CreateDefaultTournament()
+        public static BRINOLIO.Managers.Tournaments.Tournament CreateDefaultTournament()
         {
             BaseManager<TournamentsManager>.instance.SetCurrentTournament(new Tournament().Default());
             return GetCurrentTournament();

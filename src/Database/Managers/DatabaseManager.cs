@@ -3,8 +3,6 @@ using BRINOLIO.Managers;
 using BRINOLIO.Gameplay.Scene;
 using BRINOLIO.Gameplay.Scene.Shadows;
 using UnityEngine;
-using BRINOLIO.Gameplay.Scene.Projectiles;
-using BRINOLIO.Gameplay.Scene.Modules.Area;
 
 namespace BRINOLIO.Database.Managers {
 

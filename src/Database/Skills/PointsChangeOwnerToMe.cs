@@ -1,6 +1,5 @@
 using BRINOLIO.Gameplay;
 using BRINOLIO.Gameplay.Modules.Gameplay;
-using BRINOLIO.Gameplay.Modules.Gameplay.Component;
 using BRINOLIO.Gameplay.Scene;
 using UnityEngine;
 

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using BRINOLIO.Database.Skills.Modificators;
 using BRINOLIO.Gameplay;
 using BRINOLIO.Gameplay.Modules.Gameplay;
 using UnityEngine;

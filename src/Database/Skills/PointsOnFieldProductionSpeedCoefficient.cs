@@ -1,5 +1,4 @@
 using System;
-using BRINOLIO.Database.Skills.Modificators;
 using BRINOLIO.Database.Values;
 using BRINOLIO.Gameplay;
 using BRINOLIO.Gameplay.Modules.Gameplay;

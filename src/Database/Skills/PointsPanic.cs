@@ -1,5 +1,4 @@
 using System.Linq;
-using BRINOLIO.Database.Skills.Modificators;
 using BRINOLIO.Gameplay;
 using BRINOLIO.Gameplay.Modules.Gameplay;
 using UnityEngine;

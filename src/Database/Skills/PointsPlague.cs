@@ -1,4 +1,3 @@
-using BRINOLIO.Database.Skills.Modificators;
 using BRINOLIO.Gameplay;
 using BRINOLIO.Gameplay.Modules.Gameplay;
 using UnityEngine;

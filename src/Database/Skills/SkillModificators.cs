@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using BRINOLIO.Database.Skills.Modificators;
 using BRINOLIO.Gameplay.Modules.Gameplay;
 using UnityEngine;
 

@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
 using ME;
-using BRINOLIO.Audio;
 using BRINOLIO.Database;
 using BRINOLIO.Gameplay;
-using BRINOLIO.Gameplay.Modules.Minimap;
 using BRINOLIO.Gameplay.Modules.Network;
 using static BRINOLIO.Gameplay.Modules.PlayersModule;
 using BRINOLIO.UI.Gameplay.HUD;

@@ -5,7 +5,6 @@ using BRINOLIO.Gameplay.Scene;
 using UnityEngine;
 using UnityEngine.Extensions;
 using BRINOLIO.Gameplay;
-using BRINOLIO.Gameplay.Modules.Gameplay.UI;
 
 namespace BRINOLIO.Database.Skills
 {

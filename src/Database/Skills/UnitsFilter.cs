@@ -16,9 +16,9 @@ namespace BRINOLIO.Database.Skills
         public PlayersFilter ownerFilter;
         
         [Header("Units Filter")]
-        [global::Tooltip("Set -1 to disable inRange check.")]
+        [global::UnityEngine.Tooltip("Set -1 to disable inRange check.")]
         public float inRange = -1f;
-        [global::Tooltip("Set -1 to disable ringWidth check.")]
+        [global::UnityEngine.Tooltip("Set -1 to disable ringWidth check.")]
         public float ringWidth = -1f;
         /// <summary>
         /// Zero or below means no cap.

@@ -64,7 +64,7 @@ namespace BRINOLIO.Database.Values
     [System.Serializable]
     public class FloatWithPercentValue : FloatValue
     {
-        [global::Tooltip("Value range -1..1")]
+        [global::UnityEngine.Tooltip("Value range -1..1")]
         [SerializeField]
         protected bool valueAsPercent;
 

@@ -1,6 +1,3 @@
-using BRINOLIO.Database.View;
-using BRINOLIO.Gameplay.Events;
-using BRINOLIO.Gameplay.Events.Game;
 using BRINOLIO.Gameplay.Scene;
 using Rewired.Utils;
 using UnityEngine;
@@ -13,7 +10,6 @@ namespace BRINOLIO.Gameplay.HUD
     using UnityEngine.UI.Windows.Components;
     using UnityEngine.UI.Windows.Plugins.Flow;
     using UnityEngine.UI.Windows.Utilities;
-    using BRINOLIO.Database.Controllers;
     using Windows;
 
     /// <summary>

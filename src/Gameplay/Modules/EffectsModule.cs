@@ -6,8 +6,6 @@ namespace BRINOLIO.Gameplay.Modules
     using UnityEngine.UI.CoreUtils;
     using Database;
     using Tools;
-    using Task;
-    using BRINOLIO.Base.Extensions;
 
     /// <summary>
     /// Module that only carries the FormType enum; its constructor just forwards the battle and

@@ -7,9 +7,7 @@ using BRINOLIO.Database.Map;
 using BRINOLIO.Managers;
 using BRINOLIO.UI.Gameplay.Gameplay;
 using BRINOLIO.Managers.Multiplayer;
-using BRINOLIO.Gameplay.Core;
 using BRINOLIO.Gameplay.Modules.AI;
-using BRINOLIO.Gameplay.Loader;
 using BRINOLIO.Gameplay.Scene;
 
 namespace BRINOLIO.Gameplay.Modules {

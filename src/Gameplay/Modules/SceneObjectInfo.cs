@@ -1,12 +1,6 @@
 namespace BRINOLIO.Gameplay.Modules
 {
     using ME;
-    using BRINOLIO.Configs;
-    using BRINOLIO.Database.Controllers;
-    using BRINOLIO.Gameplay.Events;
-    using BRINOLIO.Gameplay.Events.Game;
-    using BRINOLIO.Gameplay.Events.Unity;
-    using BRINOLIO.Gameplay.Matrix;
     using BRINOLIO.Gameplay.Modules;
     using UnityEngine;
     using UnityEngine.Extensions;

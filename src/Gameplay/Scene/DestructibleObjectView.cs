@@ -1,5 +1,4 @@
 using BRINOLIO.Database;
-using BRINOLIO.Database.Controllers;
 using BRINOLIO.Gameplay.Scene;
 using System.Collections.Generic;
 using UnityEngine;

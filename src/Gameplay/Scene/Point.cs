@@ -7,8 +7,6 @@ using static BRINOLIO.Database.Skills.PointsHypnosis;
 using BRINOLIO.Gameplay.HUD;
 using BRINOLIO.Gameplay.Modules;
 using BRINOLIO.Gameplay.Modules.Gameplay;
-using BRINOLIO.Gameplay.Skills;
-using BRINOLIO.Gameplay.Skills.DaggerBlessing;
 using ME;
 using UnityEngine;
 using UnityEngine.EventSystems;

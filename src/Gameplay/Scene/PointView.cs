@@ -7,7 +7,6 @@ using System;
 using System.Collections.Generic;
 using BRINOLIO.Gameplay.Modules.Gameplay;
 using BRINOLIO.Gameplay.Scene.Animations;
-using BRINOLIO.Gameplay.Scene.Animations.Implementation;
 using BRINOLIO.Gameplay.Scene.Components;
 using PointInfo = BRINOLIO.Gameplay.Modules.Gameplay.PointInfo;
 

@@ -1,17 +1,9 @@
 using ME;
-using BRINOLIO.Configs;
-using BRINOLIO.Database.DataControlling;
 using BRINOLIO.Database.Managers;
-using BRINOLIO.Database.Parameters;
-using BRINOLIO.Gameplay.Events.Game;
 using BRINOLIO.Gameplay.HUD;
-using BRINOLIO.Gameplay.Managers;
-using BRINOLIO.Gameplay.Matrix;
 using BRINOLIO.Gameplay.Modules;
 using BRINOLIO.Gameplay.Scene.Shadows;
-using BRINOLIO.Localization;
 using BRINOLIO.Managers.Multiplayer;
-using BRINOLIO.Utils;
 using System;
 using UnityEngine;
 using UnityEngine.EventSystems;

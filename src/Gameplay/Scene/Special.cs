@@ -1,7 +1,6 @@
 using System;
 using BRINOLIO.Gameplay.Modules.Gameplay;
 using BRINOLIO.Gameplay.Scene.Animations;
-using BRINOLIO.Gameplay.Scene.Animations.Helper;
 using UnityEngine;
 
 namespace BRINOLIO.Gameplay.Scene {

@@ -1,6 +1,5 @@
 namespace BRINOLIO.Gameplay.Scene {
     using BRINOLIO.Extensions;
-    using BRINOLIO.UI.Gameplay.Gameplay.Effects;
     using UnityEngine;
     using UnityEngine.Extensions;
     using UnityEngine.UI;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI.Windows;
 using BRINOLIO.Gameplay;
-using BRINOLIO.Managers.Controllers;
 using ASP = BRINOLIO.Managers.SocialPlatforms;
 using ASU = BRINOLIO.Managers.SocialUtils;
 

@@ -5,15 +5,12 @@ using ASU = BRINOLIO.Managers.SocialUtils;
 using ASP = BRINOLIO.Managers.SocialPlatforms;
 using BRINOLIO.Gameplay.Modules.Gameplay;
 using BRINOLIO.Gameplay.Scene;
-using BRINOLIO.Managers.Controllers;
 
 namespace BRINOLIO.GameplayTutorial.Modules {
 	using IComponentPart = BRINOLIO.Gameplay.Components.IComponentPart;
 	using IControllerProcessed = BRINOLIO.Managers.Controllers.IControllerProcessed;
 	using IProcessedTime = BRINOLIO.Gameplay.IProcessedTime;
 	using BRINOLIO.Gameplay.Modules.AI;
-	using BRINOLIO.Gameplay.Components;
-	using BRINOLIO.Gameplay.Components.Controlled;
 
 	/// <summary>
 	/// Adds units to a point for its current owner when shown.

@@ -9,7 +9,6 @@ using UnityEngine.UI.Windows;
 namespace BRINOLIO.GameplayTutorial.Modules {
 	
 	using BRINOLIO.Gameplay.Modules.Mods;
-	using BRINOLIO.UI.Gameplay.GameScreen;
 	
 	public class AwaitUpgrade : UnityEngine.UI.Windows.WindowModule {
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI.Windows;
 using BRINOLIO.Gameplay;
-using BRINOLIO.Managers.Controllers;
 using BRINOLIO.Managers;
 using BRINOLIO.Gameplay.Modules.Gameplay;
 using ASU = BRINOLIO.Managers.SocialUtils;

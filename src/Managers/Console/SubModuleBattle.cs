@@ -3,7 +3,6 @@ using System.Linq;
 using BRINOLIO.Database.Map;
 using BRINOLIO.Gameplay;
 using BRINOLIO.Database;
-using BRINOLIO.Utils;
 
 namespace BRINOLIO.Managers.Console
 {

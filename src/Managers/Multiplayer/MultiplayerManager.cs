@@ -6,7 +6,6 @@ using System.Runtime.CompilerServices;
 
 using UnityEngine;
 
-using BRINOLIO.AI;
 using BRINOLIO.Database;
 using BRINOLIO.Database.Managers;
 using BRINOLIO.Database.Map;
@@ -16,9 +15,7 @@ using BRINOLIO.Gameplay;
 using BRINOLIO.Gameplay.Modules.Mods;
 using BRINOLIO.Managers.Network;
 using BRINOLIO.Managers.SocialPlatforms;
-using BRINOLIO.Network;
 using BRINOLIO.ServerApi;
-using BRINOLIO.Utils;
 
 using Debug = UnityEngine.Debug;
 

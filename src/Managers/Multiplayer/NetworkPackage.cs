@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.IO;
 using System.Reflection;
-using BRINOLIO.Containers;
 using BRINOLIO.Gameplay;
 using MsgPack;
 using MsgPack.Serialization;

@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
-using BRINOLIO.Containers;
 using BRINOLIO.Gameplay;
 using MsgPack;
 using MsgPack.Serialization;

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
-using BRINOLIO.Game.Networking.Client.Serialization;
 using BRINOLIO.Managers.Multiplayer;
 using BRINOLIO.Managers.SocialPlatforms;
-using BRINOLIO.Managers.Store;
 using BRINOLIO.ServerApi;
 using UnityEngine;
 using UnityEngine.Purchasing;

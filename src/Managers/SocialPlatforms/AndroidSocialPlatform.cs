@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.SocialPlatforms;
 using UnityEngine.SocialPlatforms.GameCenter;
 
-using BRINOLIO.Api;
 using BRINOLIO.ServerApi;
 using BRINOLIO.Managers.SocialPlatforms;
 

@@ -8,8 +8,6 @@ using BRINOLIO.iOS.ReplayKit;
 using UnityEngine.iOS.GameKit;
 using BRINOLIO.Managers.Notifications;
 using BRINOLIO.Managers.SocialPlatforms;
-using BRINOLIO.Managers.UI;
-using BRINOLIO.Managers.UI.Core;
 using BRINOLIO.ServerApi;
 
 namespace BRINOLIO.Managers.SocialPlatforms

@@ -4,7 +4,6 @@ using BRINOLIO.Database;
 using BRINOLIO.ServerApi;
 using BRINOLIO.UI;
 using BRINOLIO.UI.Components;
-using BRINOLIO.Database.Spec;
 using BRINOLIO.UI.Menu;
 namespace BRINOLIO.Managers.SocialPlatforms {
     /// <summary>

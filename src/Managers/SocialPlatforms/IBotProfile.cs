@@ -6,7 +6,6 @@ using BRINOLIO.UI;
 using BRINOLIO.User;
 using BRINOLIO.UI.Components;
 using MarksAI;
-using BRINOLIO.Agents;
 using BRINOLIO.Database;
 namespace BRINOLIO.Managers.SocialPlatforms {
     /// <summary>

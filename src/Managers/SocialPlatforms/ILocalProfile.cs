@@ -3,7 +3,6 @@ using UnityEngine.SocialPlatforms;
 using UnityEngine.UI.Windows;
 using BRINOLIO.ServerApi;
 using BRINOLIO.Database;
-using BRINOLIO.Database.Spec;
 using BRINOLIO.Gameplay;
 using BRINOLIO.Managers;
 using BRINOLIO.UI;

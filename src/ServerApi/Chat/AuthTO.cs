@@ -1,7 +1,6 @@
 using System;
 using BRINOLIO.ServerApi;
 using BRINOLIO.ServerApi.Chat;
-using BRINOLIO.ServerApi.Data;
 
 namespace BRINOLIO.ServerApi.Chat
 {

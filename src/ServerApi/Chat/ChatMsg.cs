@@ -1,5 +1,4 @@
 using System;
-using BRINOLIO.ServerApi.Data;
 
 namespace BRINOLIO.ServerApi.Chat
 {

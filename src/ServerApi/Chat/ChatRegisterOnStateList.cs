@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using BRINOLIO.ServerApi.Data;
 
 namespace BRINOLIO.ServerApi.Chat
 {

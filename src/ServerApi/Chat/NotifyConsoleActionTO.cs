@@ -1,4 +1,3 @@
-using BRINOLIO.ServerApi.Data;
 using System;
 
 namespace BRINOLIO.ServerApi.Chat

@@ -1,6 +1,4 @@
 using System;
-using BRINOLIO.ServerApi.Data;
-using BRINOLIO.ServerApi.Notify;
 
 using BRINOLIO.ServerApi.Chat;
 

@@ -1,4 +1,3 @@
-using BRINOLIO.ServerApi.Data;
 
 using BRINOLIO.ServerApi.Chat;
 

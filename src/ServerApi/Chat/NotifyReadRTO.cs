@@ -1,5 +1,4 @@
 using System;
-using BRINOLIO.ServerApi.Data;
 
 using BRINOLIO.ServerApi.Chat;
 

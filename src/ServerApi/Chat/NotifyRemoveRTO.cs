@@ -1,6 +1,5 @@
 using System;
 using BRINOLIO.ServerApi.Chat;
-using BRINOLIO.ServerApi.Data;
 
 namespace BRINOLIO.ServerApi.Chat
 {

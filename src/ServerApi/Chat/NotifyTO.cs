@@ -1,5 +1,3 @@
-using BRINOLIO.ServerApi.Data;
-using BRINOLIO.ServerApi.Notify;
 
 namespace BRINOLIO.ServerApi.Chat
 {

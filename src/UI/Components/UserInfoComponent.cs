@@ -3,7 +3,6 @@ using UnityEngine.UI.Windows;
 using UnityEngine.UI.Windows.Components;
 using UnityEngine.UI.Windows.Extensions;
 using BRINOLIO.Managers;
-using BRINOLIO.UI.Screens;
 
 namespace BRINOLIO.UI.Components
 {

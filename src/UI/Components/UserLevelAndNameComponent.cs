@@ -3,7 +3,6 @@ using UnityEngine.UI.Windows.Components;
 
 namespace BRINOLIO.UI.Components
 {
-    using BRINOLIO.Mobile.UI.Components.Generic;
 
     /// <summary>
     /// Joins a linked name widget and level widget; both links must resolve in OnInit before any

@@ -3,7 +3,6 @@ using UnityEngine.UI.Windows.Components;
 
 namespace BRINOLIO.UI.Components
 {
-    using BRINOLIO.Mobile.UI.Components.Generic;
 
     /// <summary>
     /// Shows experience progress as a bar value taken from the level math.

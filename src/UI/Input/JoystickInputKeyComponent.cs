@@ -7,7 +7,6 @@ using UnityEngine.UI;
 
 namespace BRINOLIO.UI.Input {
 
-    using Gameplay.Modules;
     using Managers;
     using UnityEngine.Events;
     using UnityEngine.UI.Windows;
@@ -23,8 +22,8 @@ namespace BRINOLIO.UI.Input {
         [Serializable]
         public class OnActionEvent : ME.Events.SimpleEvent {}
         
-        [Header("Input Hot Key Component"), BitMask(typeof(Managers.Input.InputPlayerIndex))]
-        public Managers.Input.InputPlayerIndex playerMask = Managers.Input.InputPlayerIndex.Any;
+        [Header("Input Hot Key Component"), BitMask(typeof(BRINOLIO.Managers.Input.InputPlayerIndex))]
+        public BRINOLIO.Managers.Input.InputPlayerIndex playerMask = BRINOLIO.Managers.Input.InputPlayerIndex.Any;
         public BRINOLIO.Managers.Input.Manager.InputKey inputKey;
 
         [Header("Optional")]
@@ -90,7 +89,7 @@ namespace BRINOLIO.UI.Input {
 
             // Without this removal the manager would keep calling OnKeyDown on a component that
             // has been deinitialised.
-            if (this.inputKey != Managers.Input.Manager.InputKey.None) Managers.Input.Manager.RemoveCallback(this.playerMask, this.inputKey, this.OnKeyDown);
+            if (this.inputKey != BRINOLIO.Managers.Input.Manager.InputKey.None) BRINOLIO.Managers.Input.Manager.RemoveCallback(this.playerMask, this.inputKey, this.OnKeyDown);
             this.onAction.RemoveAllListeners();
 
         }
@@ -131,7 +130,7 @@ namespace BRINOLIO.UI.Input {
 
         }
 
-        public Managers.Input.Manager.InputKey GetInputKey() {
+        public BRINOLIO.Managers.Input.Manager.InputKey GetInputKey() {
 
             return this.inputKey;
 
@@ -161,16 +160,16 @@ namespace BRINOLIO.UI.Input {
         /// </summary>
         public void Setup(BRINOLIO.Managers.Input.InputPlayerIndex playerMask, BRINOLIO.Managers.Input.Manager.InputKey inputKey) {
 
-            if (this.inputKey != Managers.Input.Manager.InputKey.None) Managers.Input.Manager.RemoveCallback(this.playerMask, this.inputKey, this.OnKeyDown);
+            if (this.inputKey != BRINOLIO.Managers.Input.Manager.InputKey.None) BRINOLIO.Managers.Input.Manager.RemoveCallback(this.playerMask, this.inputKey, this.OnKeyDown);
 
             this.playerMask = playerMask;
             this.inputKey = inputKey;
 
-            if (this.inputKey != Managers.Input.Manager.InputKey.None) {
+            if (this.inputKey != BRINOLIO.Managers.Input.Manager.InputKey.None) {
                 // Removing before adding keeps the callback from being registered twice when Setup
                 // runs again with the same mask and key.
-                Managers.Input.Manager.RemoveCallback(this.playerMask, this.inputKey, this.OnKeyDown);
-                Managers.Input.Manager.AddCallback(this.playerMask, this.inputKey, this.OnKeyDown);
+                BRINOLIO.Managers.Input.Manager.RemoveCallback(this.playerMask, this.inputKey, this.OnKeyDown);
+                BRINOLIO.Managers.Input.Manager.AddCallback(this.playerMask, this.inputKey, this.OnKeyDown);
                 this.DoUpdate();
             }
             
@@ -228,7 +227,7 @@ namespace BRINOLIO.UI.Input {
 
             if (this.icon != null) {
                 
-                var icon = Managers.Input.Manager.GetIcon(this.playerMask, this.inputKey);
+                var icon = BRINOLIO.Managers.Input.Manager.GetIcon(this.playerMask, this.inputKey);
                 // The image is turned off when the manager has no icon for this key, for example
                 // when no gamepad layout supplies one.
                 this.icon.enabled = icon != null;

@@ -1,4 +1,3 @@
-using BRINOLIO.Loader;
 using UnityEngine.UI.Windows;
 using UnityEngine.UI.Windows.Components;
 

@@ -1,4 +1,3 @@
-using BRINOLIO.Database.Content.Localization;
 using BRINOLIO.Managers;
 using BRINOLIO.UI.Components;
 using UnityEngine.UI.Windows.Components;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using BRINOLIO.Database.Skills;
 using BRINOLIO.Gameplay;
-using BRINOLIO.Gameplay.Active;
 using BRINOLIO.Gameplay.Modules.AI;
 using BRINOLIO.Gameplay.Modules.Gameplay;
 using BRINOLIO.Gameplay.Modules.Units;

@@ -8,7 +8,6 @@ namespace BRINOLIO.Database.EnergySkills.Modificators {
     using Gameplay;
     using Gameplay.Modules;
     using Gameplay.Modules.Gameplay;
-    using Gameplay.Features;
     using UnityEngine.UI.Windows;
 
     /// <summary>

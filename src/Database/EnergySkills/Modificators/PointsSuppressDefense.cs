@@ -7,10 +7,8 @@ namespace BRINOLIO.Database.EnergySkills.Modificators {
     using Gameplay;
     using Gameplay.Modules;
     using Gameplay.Modules.Gameplay;
-    using Gameplay.Features;
     using System;
     using Skills;
-    using BRINOLIO.Gameplay.Modules.Teams;
 
     /// <summary>
     /// Skill info that adds a defence-suppression coefficient to the chosen buildings while it is

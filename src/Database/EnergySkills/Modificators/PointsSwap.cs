@@ -9,7 +9,6 @@ namespace BRINOLIO.Database.EnergySkills.Modificators {
     using Gameplay;
     using Gameplay.Modules;
     using Gameplay.Modules.Gameplay;
-    using Gameplay.Features;
     using System;
     using Skills;
     using UnityEngine.UI.Windows;

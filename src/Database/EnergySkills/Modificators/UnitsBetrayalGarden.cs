@@ -4,7 +4,6 @@ using JetBrains.Annotations;
 using BRINOLIO.Database.EnergySkills.Filters;
 using BRINOLIO.Database.Skills;
 using BRINOLIO.Gameplay;
-using BRINOLIO.Gameplay.Modules.Skills;
 using BRINOLIO.Gameplay.Modules.Units;
 
 namespace BRINOLIO.Database.EnergySkills.Modificators

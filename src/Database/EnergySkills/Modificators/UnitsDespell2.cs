@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI.Windows.Plugins.GameData;
 using BRINOLIO.Gameplay.Modules;
-using BRINOLIO.Gameplay.Modules.Scene;
 using BRINOLIO.Gameplay.Modules.Gameplay;
 using BRINOLIO.Gameplay.Scene;
 using BRINOLIO.Gameplay.Modules.Units;

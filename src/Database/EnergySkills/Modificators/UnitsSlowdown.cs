@@ -1,7 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI.Windows.Plugins.GameData;
-using BRINOLIO.Gameplay.Modules.Scene;
-using BRINOLIO.Gameplay.Modules.Sound;
 using BRINOLIO.Gameplay.Scene;
 using BRINOLIO.Gameplay.Modules.Units;
 using BRINOLIO.Database.Skills;

@@ -3,15 +3,11 @@ using System.Linq;
 using BRINOLIO.Database.EnergySkills;
 using BRINOLIO.Database.EnergySkills.Conditions;
 using BRINOLIO.Database.EnergySkills.Modificators;
-using BRINOLIO.Database.EnergySkills.Targets;
 using BRINOLIO.Extensions;
 using BRINOLIO.Gameplay.Modules.AI.Impl.AI6;
-using BRINOLIO.Gameplay.Modules.AI.Modifier;
 using BRINOLIO.Gameplay.Modules.AI.Skills;
-using BRINOLIO.Gameplay.Modules.AI.Units;
 using BRINOLIO.Gameplay.Modules.Gameplay;
 using BRINOLIO.Gameplay.Modules.Units;
-using BRINOLIO.Libraries;
 using UnityEngine;
 
 namespace BRINOLIO.Gameplay.Modules.AI

@@ -1,7 +1,6 @@
 using MsgPack.Serialization;
 using BRINOLIO.Database;
 using BRINOLIO.Gameplay.Modules.AI;
-using BRINOLIO.Gameplay.Modules.Battle;
 using BRINOLIO.Gameplay.Modules.Gameplay;
 using BRINOLIO.Gameplay.Modules.Mods;
 using BRINOLIO.Managers;

@@ -1,6 +1,5 @@
 namespace BRINOLIO.Gameplay.Modules.Environment
 {
-    using UI.Blockchain.Blockchain;
     using UI.Gameplay.Gameplay;
     using UnityEngine;
 

@@ -3,7 +3,7 @@ namespace BRINOLIO.Gameplay.Modules.Environment
     using System;
     using System.Collections.Generic;
     using Database;
-    using Gameplay.Scene;
+    using BRINOLIO.Gameplay.Scene;
     using UI.Gameplay.Gameplay;
     using UnityEngine;
     using UnityEngine.Extensions;

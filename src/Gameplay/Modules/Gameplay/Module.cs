@@ -7,12 +7,9 @@ namespace BRINOLIO.Gameplay.Modules.Gameplay {
     using UnityEngine;
     using UnityEngine.Extensions;
     using BRINOLIO.Database;
-    using BRINOLIO.Database.BattleEffects;
-    using BRINOLIO.Database.Common;
     using BRINOLIO.Database.EnergySkills;
     using BRINOLIO.Database.EnergySkills.Modificators;
     using BRINOLIO.Database.Input;
-    using BRINOLIO.Database.Items.Modules.Base;
     using BRINOLIO.Database.Managers;
     using static BRINOLIO.Database.Map.MapPointsModule;
     using BRINOLIO.Gameplay.HUD;
@@ -20,7 +17,6 @@ namespace BRINOLIO.Gameplay.Modules.Gameplay {
     using BRINOLIO.Gameplay.Modules.Input;
     using BRINOLIO.Gameplay.Modules.DestructibleObjects;
     using BRINOLIO.Gameplay.Modules.AI;
-    using BRINOLIO.Gameplay.Modules.Analytics;
     using BRINOLIO.Managers.Multiplayer;
     using UnityEngine.UI.Windows.Extensions;
     using BRINOLIO.UI.Gameplay.Gameplay;

@@ -11,26 +11,15 @@ using BRINOLIO.Database;
 using BRINOLIO.Gameplay.Scene;
 using BRINOLIO.Database.EnergySkills;
 using BRINOLIO.Database.EnergySkills.Filters;
-using BRINOLIO.Gameplay.Modules.Statistics;
 using BRINOLIO.Database.EnergySkills.Modificators;
 using BRINOLIO.Database.Skills;
-using BRINOLIO.Database.Skills.Filters;
 using BRINOLIO.Gameplay.Modules.AI;
 using BRINOLIO.Gameplay.Modules.Gameplay.PointModules;
 using BRINOLIO.Gameplay.Modules.Units;
-using BRINOLIO.Gameplay.Modules.Devices.Rfids;
-using BRINOLIO.Gameplay.Rewards;
-using BRINOLIO.Gameplay.GameCommands;
-using BRINOLIO.Gameplay.Managers;
-using BRINOLIO.Gameplay.Scene.SceneObjectModules;
-using BRINOLIO.Core;
 using InputField = BRINOLIO.Core.MInputSystem.InputField;
 using ModificatorBase = BRINOLIO.Database.EnergySkills.Modificators.ModificatorBase;
 using VoronoiNS;
-using BRINOLIO.Gameplay.UI;
 using BRINOLIO.Extensions;
-using BRINOLIO.Gameplay.Bot;
-using BRINOLIO.GUI.Views.Gameplay;
 
 namespace BRINOLIO.Gameplay.Modules.Gameplay
 {

@@ -5,7 +5,6 @@ using ME.Events;
 using BRINOLIO.Database.Input;
 using BRINOLIO.Managers;
 using BRINOLIO.Managers.Input;
-using BRINOLIO.UI.Controllers;
 using Rewired;
 using UnityEngine;
 using UnityEngine.EventSystems;

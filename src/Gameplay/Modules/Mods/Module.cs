@@ -5,11 +5,9 @@ using BRINOLIO.Database;
 using BRINOLIO.Database.Map;
 using BRINOLIO.Extensions;
 using BRINOLIO.Gameplay.Modules.Mods.Impl;
-using BRINOLIO.Game;
 using BRINOLIO.UI.Gameplay.Gameplay;
 using UnityEngine;
 using System.Linq;
-using BRINOLIO.Database.Map.Mods;
 
 namespace BRINOLIO.Gameplay.Modules.Mods {
 

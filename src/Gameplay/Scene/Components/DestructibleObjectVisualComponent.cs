@@ -1,5 +1,4 @@
 using BRINOLIO.Database;
-using BRINOLIO.Database.Parameters;
 using BRINOLIO.Gameplay.Modules;
 using BRINOLIO.Gameplay.Modules.DestructibleObjects;
 using BRINOLIO.Gameplay.Scene;
@@ -10,7 +9,6 @@ using UnityEngine.UI.Windows;
 
 namespace BRINOLIO.Gameplay.Scene.Components
 {
-    using Database.Points;
 
     /// <summary>
     /// Holds one spawned DestructibleObjectView at a time, swapping it whenever InitView runs

@@ -1,6 +1,5 @@
 using BRINOLIO.Database;
 using BRINOLIO.Gameplay.Modules.AI;
-using BRINOLIO.Managers.Console.Modules;
 using System;
 
 namespace BRINOLIO.Managers.Console.SubModules

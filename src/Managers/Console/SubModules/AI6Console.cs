@@ -1,4 +1,3 @@
-using BRINOLIO.Managers.Console.Modules;
 using UnityEngine;
 
 namespace BRINOLIO.Managers.Console.SubModules

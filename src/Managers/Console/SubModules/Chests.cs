@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using JetBrains.Annotations;
 using BRINOLIO.Managers;
 using BRINOLIO.Managers.Console;
-using BRINOLIO.Managers.Console.Models;
 using BRINOLIO.Managers.Multiplayer;
 using BRINOLIO.Managers.SocialPlatforms;
 using UnityEngine;

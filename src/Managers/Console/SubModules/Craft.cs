@@ -2,7 +2,6 @@ using System;
 using JetBrains.Annotations;
 using BRINOLIO.Managers;
 using BRINOLIO.Managers.Console;
-using BRINOLIO.Managers.Console.Models;
 using BRINOLIO.Managers.Multiplayer;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;

@@ -1,12 +1,8 @@
 using System;
 using JetBrains.Annotations;
 using BRINOLIO.Gameplay;
-using BRINOLIO.Gameplay.Cameras;
-using BRINOLIO.Gameplay.Grid;
-using BRINOLIO.Gameplay.Unity;
 using BRINOLIO.Managers;
 using BRINOLIO.Managers.Console;
-using BRINOLIO.Managers.Console.Models;
 using BRINOLIO.Managers.Multiplayer;
 using UnityEngine;
 using UnityEngine.UI.Windows;

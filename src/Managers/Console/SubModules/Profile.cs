@@ -1,14 +1,10 @@
 using System;
 using System.Text;
 using JetBrains.Annotations;
-using BRINOLIO.Avatars;
 using BRINOLIO.Database;
-using BRINOLIO.Gameplay.CoreTypes;
 using BRINOLIO.Gameplay.Modules;
-using BRINOLIO.Gameplay.Mods.ValueFormatters;
 using BRINOLIO.Managers;
 using BRINOLIO.Managers.Console;
-using BRINOLIO.Managers.Console.Models;
 using BRINOLIO.Managers.Multiplayer;
 using BRINOLIO.Managers.SocialPlatforms;
 using BRINOLIO.ServerApi;

@@ -1,6 +1,5 @@
 using System;
 using BRINOLIO.Managers.Console;
-using BRINOLIO.UI.Windows;
 using BRINOLIO.UI.Gameplay;
 using UnityEngine;
 

@@ -9,7 +9,6 @@ using BRINOLIO.Database;
 using static BRINOLIO.Gameplay.Battle;
 using BRINOLIO.Menu;
 using ME.Extensions;
-using BRINOLIO.Standalone;
 using UnityEngine.Events;
 using UnityEngine.Networking;
 using UnityEngine.UI.Windows;

@@ -7,7 +7,6 @@ using BRINOLIO.Managers.Console;
 using BRINOLIO.Managers.SocialPlatforms;
 using BRINOLIO.ServerApi;
 using static BRINOLIO.Gameplay.Battle;
-using BRINOLIO.UI.Mobile.MatchMaking.Loading;
 using BRINOLIO.Gameplay;
 using BRINOLIO.Gameplay.Modules.Mods;
 using BRINOLIO.UI.Mobile.MainMenu;
@@ -15,21 +14,14 @@ using UnityEngine.UI.Windows;
 using BRINOLIO.UI.Mobile.Campaign.Victory;
 using BRINOLIO.Menu;
 using BRINOLIO.Menu.CampaignTab;
-using BRINOLIO.Constants;
 using BRINOLIO.Menu.CampaignTab.Components.Map;
 using BRINOLIO.UI.Gameplay;
-using BRINOLIO.UI.Mobile.Emulator;
 using BRINOLIO.Managers.Multiplayer;
 using BRINOLIO.Gameplay.Modules.AI;
 using UnityEngine;
 using ME;
-using BRINOLIO.Managers.Multiplayer.Relations;
 using OneSignalPush.MiniJSON;
-using BRINOLIO.Managers.Friends;
-using BRINOLIO.Basement;
-using BRINOLIO.Managers.Funnel.Currency;
 using BRINOLIO.UI.BattlePreparing.Waiting;
-using BRINOLIO.UI.Mobile.EndRound;
 
 namespace BRINOLIO.Managers.Console.SubModules
 {

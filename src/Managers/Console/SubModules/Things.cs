@@ -3,7 +3,6 @@ using BRINOLIO.Database;
 using BRINOLIO.Managers.Console;
 using BRINOLIO.Managers.SocialPlatforms;
 using BRINOLIO.ServerApi;
-using BRINOLIO.UI.Mobile.MatchMaking.Loading;
 using BRINOLIO.Gameplay;
 using UnityEngine.UI.Windows;
 using UnityEngine;

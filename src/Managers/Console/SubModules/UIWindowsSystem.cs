@@ -1,10 +1,8 @@
 using System;
 using System.Linq;
-using BRINOLIO.UI.Windows;
 using BRINOLIO.UI.Gameplay;
 using UnityEngine;
 using BRINOLIO.ServerApi;
-using BRINOLIO.ServerApi.Data.BattleActions;
 using BRINOLIO.Menu;
 using UnityEngine.UI.Windows;
 

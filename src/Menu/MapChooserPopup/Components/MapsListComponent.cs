@@ -7,7 +7,6 @@ using UnityEngine.UI.Windows.Components;
 namespace BRINOLIO.Menu.MapChooserPopup.Components {
     using System;
     using BRINOLIO.Managers;
-    using BRINOLIO.Managers.CampaignMapsManager;
     using BRINOLIO.User;
 
     public class MapsListComponent : CarouselComponent {

@@ -11,7 +11,6 @@ namespace BRINOLIO.Menu.MultiplayerCustomTab.Components
     using Database.Map;
     using Managers;
     using static Managers.Multiplayer.MultiplayerManager.Matching.Result;
-    using Modules;
 
     /// <summary>
     /// Player cards for a custom match, one card per joined slot.

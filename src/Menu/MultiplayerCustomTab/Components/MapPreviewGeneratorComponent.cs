@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using BRINOLIO.Database.Configs;
 using BRINOLIO.Database.Managers;
 using BRINOLIO.Database.Map;
 using BRINOLIO.UI.Components.Common;

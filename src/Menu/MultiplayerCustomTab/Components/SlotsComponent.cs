@@ -1,11 +1,8 @@
 using System;
 using System.Collections.Generic;
-using BRINOLIO.BattleScene;
-using BRINOLIO.Bundle;
 using BRINOLIO.Database.Map;
 using BRINOLIO.Managers;
 using static BRINOLIO.Managers.Multiplayer.MultiplayerManager.Matching.Result;
-using BRINOLIO.Managers.Multiplayer.MultiplayerManager.Matching.Settings;
 using BRINOLIO.Managers.SocialPlatforms;
 using BRINOLIO.UI.BattlePreparing;
 using BRINOLIO.UI.Menu.NotificationsPopup;

@@ -1,5 +1,4 @@
 using BRINOLIO.Managers;
-using BRINOLIO.Managers.Multiplayer.MultiplayerManager.Matching.Settings;
 using BRINOLIO.Managers.SocialPlatforms;
 using BRINOLIO.UI.Menu.NotificationsPopup;
 using UnityEngine;

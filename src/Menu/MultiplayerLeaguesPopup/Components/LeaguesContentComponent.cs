@@ -2,7 +2,6 @@ using System;
 using BRINOLIO.Database;
 using BRINOLIO.Managers;
 using BRINOLIO.Menu.Components.Leagues;
-using BRINOLIO.Menu.Components.PopupTournamentInfo.Components;
 using BRINOLIO.UI.Menu.ProfilePopup;
 using UnityEngine;
 using UnityEngine.UI;

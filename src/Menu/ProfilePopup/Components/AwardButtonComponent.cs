@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI.Windows.Components;
 using UnityEngine.UI.Windows.Plugins.Localization;
 using UnityEngine.UI.Windows.Types;
-using BRINOLIO.Menu.Common.Data.Windows;
 
 namespace BRINOLIO.Menu.ProfilePopup.Components {
 

@@ -5,14 +5,9 @@ using UnityEngine.UI.Windows.Plugins.Localization;
 using System.Linq;
 using BRINOLIO;
 using BRINOLIO.Database;
-using BRINOLIO.I2;
 using BRINOLIO.Managers;
-using BRINOLIO.Managers.Net;
-using BRINOLIO.UI.Popups;
-using BRINOLIO.Utils;
 using BRINOLIO.Managers.Replays;
 using BRINOLIO.Managers.SocialPlatforms;
-using BRINOLIO.Utils.Localization;
 
 namespace BRINOLIO.Menu.ProfilePopup.Components
 {

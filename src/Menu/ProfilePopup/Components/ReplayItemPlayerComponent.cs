@@ -5,11 +5,8 @@ using BRINOLIO.Database;
 using BRINOLIO.Database.Managers;
 using BRINOLIO.Managers;
 using UnityEngine;
-using BRINOLIO.Server;
 using BRINOLIO.UI.Menu;
 using BRINOLIO.UI.Menu.ProfilePopup;
-using BRINOLIO.UI.Popups.PopupRootLevelController;
-using BRINOLIO.Utils;
 
 namespace BRINOLIO.Menu.ProfilePopup.Components
 {

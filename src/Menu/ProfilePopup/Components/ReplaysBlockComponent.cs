@@ -1,7 +1,6 @@
 using BRINOLIO.Managers.SocialPlatforms;
 using BRINOLIO;
 using BRINOLIO.Managers;
-using BRINOLIO.Server;
 using UnityEngine;
 using UnityEngine.UI.Windows.Components;
 

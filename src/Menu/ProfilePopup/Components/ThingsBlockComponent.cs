@@ -1,7 +1,6 @@
 using System;
 using BRINOLIO.Database;
 using BRINOLIO.Managers;
-using BRINOLIO.Managers.Components;
 using BRINOLIO.Managers.SocialPlatforms;
 using UnityEngine;
 using UnityEngine.UI.Windows;

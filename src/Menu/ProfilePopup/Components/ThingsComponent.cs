@@ -8,7 +8,6 @@ using UnityEngine.UI.Windows.Components;
 
 namespace BRINOLIO.Menu.ProfilePopup.Components
 {
-	using BRINOLIO.Server;
 
 	/// <summary>
 	/// Item list with a detail panel for the selected item, a slot-placing action and an optional

@@ -1,4 +1,3 @@
-using BRINOLIO.Values;
 
 using System;
 

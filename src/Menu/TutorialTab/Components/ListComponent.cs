@@ -4,24 +4,10 @@ using UnityEngine;
 using UnityEngine.UI.Windows.Components;
 using UnityEngine.UI.Windows.Components.Types;
 using UnityEngine.UI.Windows.Extensions;
-using BRINOLIO.UI.Interfaces;
 using BRINOLIO.Database;
 using UnityEngine.UI.Windows;
-using BRINOLIO.Level.Configs;
 using BRINOLIO.Managers;
-using BRINOLIO.Managers.Asset;
-using BRINOLIO.Managers.Audio;
-using BRINOLIO.Managers.Category;
 using XInputDotNetPure;
-using BRINOLIO.Managers.Category.Shop;
-using BRINOLIO.Managers.Data;
-using BRINOLIO.Managers.DLC;
-using BRINOLIO.Managers.HackAndExpansion;
-using BRINOLIO.Managers.Internationalization;
-using BRINOLIO.Managers.Mission;
-using BRINOLIO.Managers.Navigation;
-using BRINOLIO.Managers.Platform;
-using BRINOLIO.Managers.Shop;
 
 
 namespace BRINOLIO.Menu.TutorialTab.Components {

@@ -12,14 +12,10 @@ namespace BRINOLIO.Other.SocialsNew.Components {
 	using BRINOLIO.Managers;
 	using BRINOLIO.Managers.SocialPlatforms;
 	using BRINOLIO.Database;
-	using BRINOLIO.Database.Preferences;
 	using BRINOLIO.UI.Menu;
 	using System;
 	using ME;
-	using BRINOLIO.Tags;
 	using GameStores;
-	using BRINOLIO.Payments;
-	using Purchasing;
 
 	/// <summary>
 	/// Lets the player link social accounts to the local profile; a link is offered only after the

@@ -1,7 +1,6 @@
 using BRINOLIO.Database.Map;
 using BRINOLIO.Gameplay.Modules.Environment;
 using BRINOLIO.UI.EditorTools.EditorHUD;
-using BRINOLIO.UI.EditorTools.EditorPerformance.Components;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

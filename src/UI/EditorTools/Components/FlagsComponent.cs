@@ -4,8 +4,6 @@ using UnityEngine.UI.Windows.Components;
 
 namespace BRINOLIO.UI.EditorTools.Components {
     using Gameplay;
-    using Gameplay.Decorations.Grid;
-    using BRINOLIO.Gameplay.Decorations.Flag;
 
     /// <summary>
     /// Toggle group with one "Show/Hide Grid" item. The callback receives the item's index, 0 for

@@ -1,5 +1,4 @@
 using System;
-using BRINOLIO.System.Extension;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

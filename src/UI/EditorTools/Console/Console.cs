@@ -14,7 +14,6 @@ namespace BRINOLIO.UI.EditorTools.Console
 {
     using System.Collections;
     using UnityEngine.UI.Windows;
-    using BRINOLIO.Content.Loader;
 
     public class ConsoleScreenBase : EditorToolsContainer
     {

@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using UnityEngine.UI.Windows;
 using UnityEngine.UI.Windows.Components;
 using BRINOLIO.Database;
-using BRINOLIO.Database.Heroes;
 using BRINOLIO.Database.EnergySkills;
 using BRINOLIO.Gameplay;
 using BRINOLIO.UI.Components;

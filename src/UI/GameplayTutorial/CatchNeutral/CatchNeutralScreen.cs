@@ -9,8 +9,6 @@ using ASU = BRINOLIO.Managers.SocialUtils;
 
 namespace BRINOLIO.UI.GameplayTutorial.CatchNeutral {
 
-	using BRINOLIO.Gameplay.Components.Controlled;
-	using BRINOLIO.Gameplay.Components;
 
 	/// <summary>
 	/// Tutorial step that completes when a point is captured from its previous owner.

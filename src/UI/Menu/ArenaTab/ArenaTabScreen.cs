@@ -1,18 +1,12 @@
 namespace BRINOLIO.UI.Menu.ArenaTab
 {
-    using Database.Drafts;
     using Gameplay;
     using Managers;
     using Managers.ServerModels;
     using Managers.SocialPlatforms;
-    using Gameplay.Units;
-    using UI.Gameplay.WaveEditor;
     using UI.Menu.ProfilePopup;
     using UI.Menu.Components;
     using UI.Menu.ArenaTabHero;
-    using UI.Menu.Components.Lives;
-    using UI.Menu.HouseEditor;
-    using UI.Menu.Components.TimeBar;
     using UI.Menu.TopMenu;
     using UnityEngine.UI.Windows;
     using BRINOLIO.Menu.Components.Leagues;

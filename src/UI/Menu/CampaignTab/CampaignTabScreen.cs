@@ -5,7 +5,6 @@ using BRINOLIO.Managers.Input;
 using BRINOLIO.Menu.CampaignTab.Components.Groups;
 using BRINOLIO.Menu.CampaignTab.Components.Map;
 using BRINOLIO.UI.Functions.ShopFunction.Shop;
-using BRINOLIO.UI.Functions.ShopFunction.Static;
 using BRINOLIO.UI.Menu.MultiplayerRatingTab;
 using BRINOLIO.UI.Menu.TopMenu;
 using BRINOLIO.UI.Other.InfoPopup;

@@ -1,6 +1,5 @@
 using BRINOLIO.Database;
 using UnityEngine.UI.Windows.Components;
-using BRINOLIO.Database.Spec;
 
 namespace BRINOLIO.UI.Menu.Components {
     public interface IHeroInfoSet : IComponent {

@@ -1,6 +1,5 @@
 using BRINOLIO.Database;
 using BRINOLIO.UI.Components;
-using BRINOLIO.UI.Modules;
 using UnityEngine.UI;
 using UnityEngine.UI.Windows;
 using UnityEngine.UI.Windows.Components;

@@ -7,7 +7,6 @@ namespace BRINOLIO.UI.Menu.MultiplayerCustomTabHero {
     using BRINOLIO.Database.Managers;
     using BRINOLIO.Gameplay.Modules.Mods;
     using BRINOLIO.Managers;
-    using BRINOLIO.Managers.CampaignMapsManager;
     using BRINOLIO.Managers.Multiplayer;
     using static BRINOLIO.Managers.Multiplayer.MultiplayerManager;
     using BRINOLIO.Menu.MultiplayerCustomTabHero.Components;

@@ -1,7 +1,6 @@
 using BRINOLIO.Database;
 using BRINOLIO.Managers;
 using BRINOLIO.Managers.SocialPlatforms;
-using BRINOLIO.Menu.Components.PopupTournamentInfo.Components;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.UI.Windows;

@@ -3,8 +3,6 @@ using BRINOLIO.Database;
 using BRINOLIO.Managers;
 using BRINOLIO.Managers.Multiplayer;
 using BRINOLIO.Managers.SocialPlatforms;
-using BRINOLIO.Menu.Components.Difficulty;
-using BRINOLIO.Menu.Components.OnlineRivals;
 using BRINOLIO.Menu.MultiplayerRatingTab.Components;
 using BRINOLIO.UI.Functions.ShopFunction.Shop;
 using BRINOLIO.UI.Menu.Components;

@@ -137,6 +137,4 @@ namespace BRINOLIO.UI.Menu.MultiplayerVersusAITab
             }
         }
     }
-
-    public class MultiplayerVersusAITabScreenBase : MenuContainer {}
 }

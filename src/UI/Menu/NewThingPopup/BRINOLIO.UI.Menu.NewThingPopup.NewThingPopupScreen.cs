@@ -3,8 +3,6 @@ using UnityEngine.UI.Windows.Extensions;
 using UnityEngine.UI.Windows.Components;
 using static BRINOLIO.Managers.SocialPlatforms.ProfileThings;
 using BRINOLIO.Managers.SocialPlatforms;
-using BRINOLIO.Managers.SocialPlatforms.ProfileThings.Attributes;
-using BRINOLIO.Managers.SocialPlatforms.ProfileThings.Traits;
 using UnityEngine.UI.Windows.Plugins.Localization;
 using UnityEngine.UI.Windows.Modules;
 using BRINOLIO.Menu.ProfilePopup.Components;

@@ -6,13 +6,11 @@ using UnityEngine.UI.Windows.Modules;
 using WindowResource = UnityEngine.UI.Windows.ResourceMono;
 
 using Rewired;
-using BRINOLIO.Api.OnlineServices;
 using BRINOLIO.Managers;
 using BRINOLIO.UI.Menu.NotificationsPopup.Components;
 using BRINOLIO.Managers.Notifications;
 using BRINOLIO.UI.Menu.FriendsPopup.Components;
 using BRINOLIO.Managers.SocialPlatforms;
-using BRINOLIO.Npc.Bonus.SocialBonus;
 
 using LocalizationKey = UnityEngine.UI.Windows.Plugins.Localization.LocalizationKey;
 using BRINOLIO.UI.Functions.LoaderFunction;

@@ -2,7 +2,6 @@ using System;
 using BRINOLIO.Database.Managers;
 using BRINOLIO.Managers;
 using BRINOLIO.Managers.SocialPlatforms;
-using BRINOLIO.Utils.Operations;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI.Windows;
@@ -10,7 +9,6 @@ using UnityEngine.UI.Windows.Components;
 
 namespace BRINOLIO.UI.Menu.ProfilePopup
 {
-	using CSA;
 	using Database;
 
 	/// <summary>

@@ -8,12 +8,10 @@ using UnityEngine.UI.Windows.Plugins.Flow;
 using UnityEngine.UI.Windows.Plugins.Localization;
 using BRINOLIO.UI.Menu.Chat;
 using BRINOLIO.Database;
-using BRINOLIO.Traffic;
 using UnityEngine.Events;
 using Rewired;
 using BRINOLIO.UI.Menu.PopupMenu;
 using BRINOLIO.Managers;
-using BRINOLIO.UI.Menu.HostSearch;
 using BRINOLIO.Managers.SocialPlatforms;
 using BRINOLIO.Menu.TopMenu.Components;
 

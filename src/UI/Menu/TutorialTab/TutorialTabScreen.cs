@@ -5,7 +5,6 @@ using UnityEngine.UI.Windows.Components;
 using UnityEngine.UI.Windows.Transitions;
 using BRINOLIO.Managers;
 using BRINOLIO.Managers.Input;
-using BRINOLIO.Level.Configs;
 using UnityEngine.UI.Windows.Components.Types;
 using UnityEngine.UI.Windows.Extensions;
 using UnityEngine.UI.Windows.Modules;

@@ -8,10 +8,7 @@ namespace BRINOLIO.UI.Mobile.FirstScreen {
     using BRINOLIO.Managers;
     using BRINOLIO.Managers.SocialPlatforms;
     using BRINOLIO.User;
-    using BRINOLIO.UI.Mobile.MyCards;
-    using BRINOLIO.UI.Mobile.ShopCards;
     using System.Collections.Generic;
-    using BRINOLIO.Notifications;
     using BRINOLIO.UI.Mobile.FirstScreen.Components;
     using BRINOLIO.ServerApi;
 

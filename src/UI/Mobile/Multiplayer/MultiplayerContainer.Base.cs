@@ -9,7 +9,6 @@ using UnityEngine;
 
 namespace BRINOLIO.UI.Mobile.Multiplayer
 {
-    using BRINOLIO.UI.Mobile.Components.Containers;
 
     /// <summary>
     /// Generated base tying multiplayer screens to MobileContainer; left empty on purpose.

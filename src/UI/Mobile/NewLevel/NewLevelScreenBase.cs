@@ -9,7 +9,6 @@ using UnityEngine;
 
 namespace BRINOLIO.UI.Mobile.NewLevel
 {
-    using BRINOLIO.UI.Mobile.Components.Containers;
 
     /// <summary>
     /// Empty base for the level-up screen.

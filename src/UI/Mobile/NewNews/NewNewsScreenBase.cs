@@ -9,7 +9,6 @@ using UnityEngine;
 
 namespace BRINOLIO.UI.Mobile.NewNews
 {
-    using BRINOLIO.UI.Mobile.Components.Containers;
 
     /// <summary>
     /// Empty base for the news screen.

@@ -9,7 +9,6 @@ using UnityEngine;
 
 namespace BRINOLIO.UI.Mobile.NewThingPopup
 {
-    using BRINOLIO.UI.Mobile.Components.Containers;
 
     /// <summary>
     /// Empty base for the new-thing popup.

@@ -9,7 +9,6 @@ using UnityEngine;
 
 namespace BRINOLIO.UI.Mobile.NoInternet
 {
-    using BRINOLIO.UI.Mobile.Components.Containers;
 
     /// <summary>
     /// Empty base for the no-connection screen.

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using BRINOLIO.Database;
 using BRINOLIO.Menu.CampaignTab.Components.Map;
-using BRINOLIO.Menu.CampaignTab.Components.Map.Helpers;
 using BRINOLIO.Other;
 using BRINOLIO.UI.Other.FullscreenVideo;
 using UnityEngine;

@@ -7,9 +7,7 @@ namespace BRINOLIO.UI.Other.TextTipWindow {
 	using UnityEngine.UI.Windows.Plugins.Notifications;
 	using BRINOLIO.Managers;
 	using BRINOLIO.UI.Menu;
-	using BRINOLIO.Tags;
 	using BRINOLIO.Database;
-	using BRINOLIO.Database.Popups;
 	using System.Runtime.CompilerServices;
 	using TMPro;
 	using UnityEngine.UI.Windows.Plugins.MessageBox;

@@ -7,21 +7,12 @@ namespace BRINOLIO.UI.Other.TutorialWaitForClick {
 	using UnityEngine.UI.Windows.Plugins.Notifications;
 	using BRINOLIO.Managers;
 	using BRINOLIO.UI.Menu;
-	using BRINOLIO.Tags;
 	using BRINOLIO.Database;
-	using BRINOLIO.Database.Popups;
 	using System.Runtime.CompilerServices;
-	using BRINOLIO.Gameplay.Mapping;
 	using BRINOLIO.UI.Components;
-	using BRINOLIO.Gameplay.Units;
-	using BRINOLIO.UI.Components.StatBar;
-	using BRINOLIO.UI.Gameplay.HealthBar;
 	using UnityEngine.Events;
-	using BRINOLIO.Gameplay.Deployment;
 	using UnityEngine.UI.Windows.Plugins.Flow;
 	using BRINOLIO.Gameplay;
-	using BRINOLIO.UI.Components.Chat;
-	using BRINOLIO.Gameplay.UserInput;
 	using BRINOLIO.UI.Other.TutorialWaitForClick.Components;
 
 	/// <summary>

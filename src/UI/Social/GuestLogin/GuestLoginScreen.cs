@@ -5,7 +5,6 @@ namespace BRINOLIO.UI.Social.GuestLogin {
 	using UnityEngine.UI.Windows;
 	using UnityEngine.UI.Windows.Components;
 	using UnityEngine.UI.Windows.Plugins.Notifications;
-	using BRINOLIO.Payments;
 	using BRINOLIO.Managers;
 	using BRINOLIO.UI.Menu;
 

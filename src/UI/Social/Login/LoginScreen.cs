@@ -14,26 +14,17 @@ namespace BRINOLIO.UI.Social.Login {
 	using UnityEngine.EventSystems;
 	using UnityEngine.UI;
 	using TMPro;
-	using BRINOLIO.Database.Preferences.Preself;
-	using BRINOLIO.Database.Preferences;
 	using System.Collections.Generic;
 	using BRINOLIO.Gameplay;
-	using BRINOLIO.Gameplay.Asset;
 	using System.Collections;
 	using BRINOLIO.UI.Menu;
-	using BRINOLIO.UI.Components.Chat;
-	using BRINOLIO.Payments.GooglePlay;
-	using BRINOLIO.Gameplay.Units;
 	using BRINOLIO.Database;
 	using GameStores;
-	using BRINOLIO.Payments;
 	using Rev.Tween;
-	using Database.Popups;
 	using Database.Managers;
 	using Localization = UnityEngine.UI.Windows.Plugins.Localization.LocalizationUtilities;
 	using UnityEngine.UI.Windows.Plugins.Services;
 	using System.Text.RegularExpressions;
-	using Tags;
 	using Localization_Key = UnityEngine.UI.Windows.Plugins.Localization.LocalizationKey;
 
 	/// <summary>

@@ -3,7 +3,6 @@ using BRINOLIO.Extensions;
 using BRINOLIO.Gameplay.Modules.AI.Tasks;
 using BRINOLIO.Gameplay.Modules.Gameplay;
 using BRINOLIO.Gameplay.Modules.Gameplay.PointModules;
-using BRINOLIO.Gameplay.Modules.Players;
 using BRINOLIO.Gameplay.Modules.Routes;
 using BRINOLIO.Gameplay.Modules.Units;
 using System;

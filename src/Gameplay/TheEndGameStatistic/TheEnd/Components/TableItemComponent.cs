@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.UI.Windows;
 using UnityEngine.UI.Windows.Components;
-using BRINOLIO.Client;
 using BRINOLIO.Gameplay;
 using BRINOLIO.Gameplay.Modules.Mods;
 using BRINOLIO.Managers;

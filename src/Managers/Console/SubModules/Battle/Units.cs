@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using PowerDebug;
-using BRINOLIO.Utils;
 using BRINOLIO.Gameplay.Modules.Units;
 using BRINOLIO.Database;
 using BRINOLIO.Gameplay;

@@ -1,8 +1,6 @@
 using BRINOLIO.Database;
 using BRINOLIO.Database.Managers;
 using BRINOLIO.Managers.SocialPlatforms;
-using BRINOLIO.Utils.Localization;
-using BRINOLIO.Server;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.UI.Windows;

@@ -1,8 +1,6 @@
 #region Namespace
 using BRINOLIO.Functions.ShopFunction.Shop.Components;
 using BRINOLIO.Managers;
-using BRINOLIO.UI.Functions.ShareFunction.Share;
-using BRINOLIO.UI.Functions.VideoPlayerFunction.VideoPlayer;
 using UnityEngine.UI.Windows;
 using UnityEngine.UI.Windows.Components;
 using UnityEngine.UI.Windows.Modules;

@@ -4,15 +4,12 @@ using UnityEngine.UI.Windows.Components;
 using UnityEngine.UI.Windows.Plugins.Localization;
 using UnityEngine.UI.Windows.Plugins.Services;
 using UnityEngine.UI.Windows.Plugins.GameData;
-using BRINOLIO.ClientApi;
 using BRINOLIO.Database;
 using BRINOLIO.Menu.Components.Leagues;
-using BRINOLIO.Menu.Components.Parts;
 using BRINOLIO.Menu.MultiplayerCustomTab.Components;
 using BRINOLIO.ServerApi;
 using BRINOLIO.Managers;
 using BRINOLIO.Managers.SocialPlatforms;
-using BRINOLIO.Demo;
 using System;
 
 namespace BRINOLIO.UI.Menu.Components.Leagues

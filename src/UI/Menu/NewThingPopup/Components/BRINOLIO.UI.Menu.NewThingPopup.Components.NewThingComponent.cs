@@ -4,8 +4,6 @@ using UnityEngine.UI.Windows.Components;
 using BRINOLIO.Managers;
 using static BRINOLIO.Managers.SocialPlatforms.ProfileThings;
 using BRINOLIO.Managers.SocialPlatforms;
-using BRINOLIO.Managers.SocialPlatforms.ProfileThings.Attributes;
-using BRINOLIO.Managers.SocialPlatforms.ProfileThings.Traits;
 using BRINOLIO.Menu.ProfilePopup.Components;
 using UnityEngine.UI.Windows.Plugins.Localization;
 

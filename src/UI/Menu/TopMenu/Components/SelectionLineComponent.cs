@@ -6,15 +6,8 @@ namespace BRINOLIO.UI.Menu.TopMenu.Components
     using UnityEngine.UI;
     using UnityEngine.UI.Windows;
     using UnityEngine.UI.Windows.Components;
-    using BRINOLIO.UI.Text;
-    using BRINOLIO.UI.NormalizationData.List;
     using UnityEngine.UI.Windows.Plugins.Localization;
     using UnityEngine.UI.Windows.Plugins.Services;
-    using BRINOLIO.UI.NormalizationData.Components;
-    using BRINOLIO.UI.NormalizationData;
-    using BRINOLIO.UI.NormalizationData.Items;
-    using BRINOLIO.UI.NormalizationData.Richs;
-    using BRINOLIO.UI.NormalizationData.Attributes;
     using ME;
     using System;
     using UnityEngine.Events;

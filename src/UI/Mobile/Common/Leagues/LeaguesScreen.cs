@@ -2,7 +2,6 @@ using BRINOLIO.Database;
 using BRINOLIO.Managers;
 using BRINOLIO.Menu.Components.Leagues;
 using BRINOLIO.UI.Mobile.Common.Leagues.Components;
-using BRINOLIO.UI.Mobile.Common.ProfileScreen;
 using UnityEngine.UI.Windows;
 using UnityEngine.UI.Windows.Components;
 

@@ -7,9 +7,6 @@ namespace BRINOLIO.UI.Mobile.FirstScreen.Components {
     using BRINOLIO.Managers;
     using BRINOLIO.Managers.SocialPlatforms;
     using BRINOLIO.User;
-    using BRINOLIO.UI.Mobile.MyCards;
-    using BRINOLIO.UI.Mobile.ShopCards;
-    using BRINOLIO.Notifications;
 
     /// <summary>
     /// Shows one localized image and text pair on the first-run screen.

@@ -3,7 +3,6 @@ namespace BRINOLIO.UI.Mobile.MainMenu.Components {
     using BRINOLIO.UI.Mobile.Components;
     using BRINOLIO.UI.Mobile.MainMenu.Components.MpRating;
     using BRINOLIO.UI.Mobile.MainMenu.Components.Profile;
-    using BRINOLIO.UI.Mobile.MyCards;
     using UnityEngine;
     using UnityEngine.UI.Windows;
     using UnityEngine.UI.Windows.Components;
@@ -13,8 +12,6 @@ namespace BRINOLIO.UI.Mobile.MainMenu.Components {
     using UnityEngine.UI;
     using UnityEngine.UI.Windows.Plugins.Flow;
     using BRINOLIO.Managers;
-    using BRINOLIO.UI.Mobile.Achievements;
-    using BRINOLIO.UI.Mobile.ShopCards;
 
     /// <summary>
     /// Profile tab button showing name, avatar, experience and a news marker. When selected it

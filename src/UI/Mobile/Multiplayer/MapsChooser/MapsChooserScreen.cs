@@ -14,7 +14,6 @@ namespace BRINOLIO.UI.Mobile.Multiplayer.MapsChooser
     using BRINOLIO.Database.Managers;
     using BRINOLIO.Managers;
     using BRINOLIO.UI.Mobile.Components;
-    using BRINOLIO.UI.Mobile.Components.Containers;
     using BRINOLIO.UI.Mobile.Multiplayer;
 
     /// <summary>

@@ -13,7 +13,6 @@ namespace BRINOLIO.UI.Mobile.Multiplayer.Roulette
     using BRINOLIO.Managers;
     using BRINOLIO.Menu.MainTab.Components;
     using BRINOLIO.UI.Mobile.Components;
-    using BRINOLIO.UI.Mobile.Components.Containers;
     using BRINOLIO.UI.Mobile.Multiplayer;
     using BRINOLIO.UI.Mobile.Multiplayer.Roulette.Components;
     using BRINOLIO.UI.Mobile.Profile.Things.Components;

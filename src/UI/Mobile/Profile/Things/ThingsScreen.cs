@@ -1,12 +1,7 @@
 using System;
 using BRINOLIO.Managers;
-using BRINOLIO.Managers.NetworkEvent;
 using BRINOLIO.Managers.SocialPlatforms;
-using BRINOLIO.Managers.SocialPlatforms.Providers;
 using BRINOLIO.UI.Mobile.Profile.Things.Components;
-using BRINOLIO.UI.Popups;
-using BRINOLIO.UI.Popups.Yesno;
-using BRINOLIO.UI.States;
 using UnityEngine;
 using UnityEngine.UI.Windows;
 using UnityEngine.UI.Windows.Components;

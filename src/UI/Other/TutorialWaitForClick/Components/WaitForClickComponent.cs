@@ -3,22 +3,15 @@ namespace BRINOLIO.UI.Other.TutorialWaitForClick.Components {
 	using UnityEngine.UI.Windows;
 	using UnityEngine.UI.Windows.Components;
 	using BRINOLIO.UI.Components;
-	using BRINOLIO.UI.Gameplay.HealthBar;
 
-	using BRINOLIO.Gameplay.Skill;
-	using BRINOLIO.Gameplay.UserInput;
-	using BRINOLIO.Gameplay.Skill.Grenade;
 
 
 	using TMPro;
 
 	using ME;
 	using BRINOLIO.Gameplay;
-	using BRINOLIO.Gameplay.Units;
 	using Localization = UnityEngine.UI.Windows.Plugins.Localization.LocalizationUtilities;
 	using Localization_Key = UnityEngine.UI.Windows.Plugins.Localization.LocalizationKey;
-	using BRINOLIO.UI.Components.Chat;
-	using BRINOLIO.Gameplay.Asset;
 	using UnityEngine.UI;
 	using BRINOLIO.Managers;
 

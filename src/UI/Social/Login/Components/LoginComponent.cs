@@ -13,17 +13,10 @@ namespace BRINOLIO.UI.Social.Login.Components {
 	using UnityEngine.EventSystems;
 	using UnityEngine.UI;
 	using TMPro;
-	using BRINOLIO.Database.Preferences.Preself;
-	using BRINOLIO.Database.Preferences;
 	using BRINOLIO.Gameplay;
-	using BRINOLIO.Gameplay.Asset;
 	using BRINOLIO.UI.Menu;
-	using BRINOLIO.UI.Components.Chat;
-	using BRINOLIO.Payments.GooglePlay;
-	using BRINOLIO.Gameplay.Units;
 	using BRINOLIO.Database;
 	using GameStores;
-	using BRINOLIO.Payments;
 	using Rev.Tween;
 	using Localization = UnityEngine.UI.Windows.Plugins.Localization.LocalizationUtilities;
 

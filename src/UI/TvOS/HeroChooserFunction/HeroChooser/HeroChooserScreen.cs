@@ -19,11 +19,8 @@ using BRINOLIO.UI.Switch.Profile;
 using BRINOLIO.Switch.Components;
 using BRINOLIO.TvOS.HeroChooserFunction.HeroChooser.Components.Skills;
 using UnityEngine.UI.Windows.Modules.Effects;
-using BRINOLIO.Menu.Achievements;
 
 namespace BRINOLIO.UI.TvOS.HeroChooserFunction.HeroChooser {
-    using TvOS.Common;
-    using UI.Animations.Behaviours;
     using UnityEngine.UI;
 
     public class HeroChooserScreen : HeroChooserScreenBase, IConsoleSelector {

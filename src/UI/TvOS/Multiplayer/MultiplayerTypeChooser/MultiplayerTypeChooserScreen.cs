@@ -3,8 +3,6 @@ namespace BRINOLIO.UI.TvOS.Multiplayer.MultiplayerTypeChooser {
     using UnityEngine.UI.Windows;
     using UnityEngine.UI.Windows.Modules;
     using BRINOLIO.TvOS.Common;
-    using BRINOLIO.TvOS.Root;
-    using BRINOLIO.TvOS.Data.Networking;
 
     /// <summary>
     /// Menu screen that maps grid item positions to multiplayer routes and sets up console remote

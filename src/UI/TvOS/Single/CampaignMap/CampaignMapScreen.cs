@@ -1,5 +1,4 @@
 using BRINOLIO.UI.Mobile.ShopCampaign;
-using BRINOLIO.UI.TvOS.Single.CampaignMap.Components;
 using UnityEngine.UI.Windows.Modules;
 using UnityEngine.UI.Windows.Plugins.Localization;
 using System;
@@ -10,10 +9,8 @@ using UnityEngine.UI.Windows.Animations;
 using BRINOLIO.Database;
 using BRINOLIO.Managers;
 using BRINOLIO.UI.Mobile.Campaign.CampaignMapInfo;
-using BRINOLIO.UI.Mobile.Campaign.CampaignMapInfo.Components.Settings;
 using BRINOLIO.Menu.CampaignTab.Components.Map;
 using BRINOLIO.UI.Mobile.MainMenu;
-using BRINOLIO.UI.Mobile.MainMenu.Components.Carousel;
 using BRINOLIO.UI.Mobile.MainMenu.Components.MpRating;
 using BRINOLIO.UI.Mobile.RequestPopup;
 

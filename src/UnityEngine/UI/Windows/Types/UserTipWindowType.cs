@@ -7,14 +7,10 @@ namespace UnityEngine.UI.Windows.Types {
 	using BRINOLIO.UI.Menu;
 	using UnityEngine.Events;
 	using UnityEngine.UI.Windows.Plugins.Flow;
-	using BRINOLIO.UI.Gameplay.StatisticsResult;
 	using BRINOLIO.Gameplay;
-	using BRINOLIO.Tags;
 	using BRINOLIO.Managers;
 	using BRINOLIO.Database;
-	using BRINOLIO.Database.Popups;
 	using BRINOLIO.Managers.SocialPlatforms;
-	using BRINOLIO.UI.Menu.HeroInfo;
 	using BRINOLIO.Menu.TopMenu.Components;
 	using BRINOLIO.Menu.Components.Leagues;
 

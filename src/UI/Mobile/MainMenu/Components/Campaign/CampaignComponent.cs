@@ -4,8 +4,6 @@ namespace BRINOLIO.UI.Mobile.MainMenu.Components.Campaign {
     using BRINOLIO.Managers.SocialPlatforms;
     using BRINOLIO.UI.Menu;
     using BRINOLIO.UI.Menu.Components;
-    using BRINOLIO.UI.Menu.Components.Rate;
-    using BRINOLIO.UI.Menu.Components.Resources;
     using BRINOLIO.UI.Mobile.Components;
     using BRINOLIO.User;
     using System;

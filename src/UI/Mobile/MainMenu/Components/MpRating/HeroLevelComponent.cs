@@ -1,4 +1,3 @@
-using BRINOLIO.Localize;
 using BRINOLIO.Managers;
 using BRINOLIO.Managers.SocialPlatforms;
 using BRINOLIO.Database;

@@ -1,10 +1,7 @@
 using BRINOLIO.Database;
-using BRINOLIO.BattlePass;
 using BRINOLIO.Managers;
 using BRINOLIO.Managers.SocialPlatforms;
 using BRINOLIO.ServerApi;
-using BRINOLIO.UI.Common;
-using BRINOLIO.UI.Social.Avatars;
 using BRINOLIO.UI.Mobile.Common.News;
 using BRINOLIO.UI.Mobile.Profile.Replays;
 using UnityEngine;
@@ -16,11 +13,8 @@ using BRINOLIO.UI.Mobile.Profile.Statistics;
 using BRINOLIO.UI.Mobile.Common.Leagues;
 using BRINOLIO.UI.Mobile.Profile.Things;
 using UnityEngine.UI.Windows.Plugins.Conveyor;
-using BRINOLIO.UI.Mobile.Common.Conveyor;
 using TweenerCore_Scripts.Core.Tweeners.Easing;
 using BRINOLIO.UI.Mobile.Common.Settings;
-using BRINOLIO.ServerApi.Service.Player.Profile.LocalPlayer;
-using BRINOLIO.ServerApi.Service.Player.Profile.Friends;
 using BRINOLIO.UI.Menu.Components;
 using BRINOLIO.UI.Menu.ProfilePopup;
 

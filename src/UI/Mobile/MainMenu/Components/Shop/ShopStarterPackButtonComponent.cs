@@ -1,9 +1,7 @@
 using BRINOLIO.Managers;
 using BRINOLIO.ServerApi;
-using BRINOLIO.BattlePass;
 using UnityEngine;
 using UnityEngine.UI.Windows.Components;
-using BRINOLIO.UI.Mobile.Common.Complete;
 using UnityEngine.UI.Windows.Plugins.Localization;
 
 namespace BRINOLIO.UI.Mobile.MainMenu.Components.Shop

@@ -9,12 +9,8 @@ using BRINOLIO.Managers.SocialPlatforms;
 using BRINOLIO.Database;
 using BRINOLIO.Database.Map;
 using static BRINOLIO.Gameplay.Battle;
-using BRINOLIO.Gameplay.Data;
 using BRINOLIO.Gameplay.Modules.Mods;
-using BRINOLIO.Gameplay.UI;
-using BRINOLIO.Gameplay.Units;
 using BRINOLIO.UI.Menu.Components;
-using BRINOLIO.UI.Menu.Tabs.Multiplayer;
 using BRINOLIO.UI.Mobile.Multiplayer.HeroChooser;
 using BRINOLIO.UI.Mobile.Multiplayer.MapsChooser;
 

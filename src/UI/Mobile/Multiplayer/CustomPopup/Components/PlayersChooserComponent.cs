@@ -3,10 +3,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.UI.Windows;
 using BRINOLIO.Database;
-using BRINOLIO.Database.Utils;
 using static BRINOLIO.Gameplay.Battle;
 using BRINOLIO.Managers;
-using BRINOLIO.Managers.RTM;
 using BRINOLIO.UI.Components;
 using BRINOLIO.UI.Menu;
 

@@ -1,6 +1,5 @@
 using BRINOLIO.Database;
 using BRINOLIO.Database.Managers;
-using BRINOLIO.Database.Utils;
 using UnityEngine.UI.Windows;
 using UnityEngine.UI.Windows.Components;
 

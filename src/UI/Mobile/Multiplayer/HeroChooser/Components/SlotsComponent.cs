@@ -1,8 +1,6 @@
 using BRINOLIO.Database.Map;
 using BRINOLIO.Managers;
 using BRINOLIO.UI.Mobile.MainMenu.Components.MpRating;
-using BRINOLIO.UI.Mobile.MainMenu.Components.Serialized;
-using BRINOLIO.UI.PlayerInfoPopup.Components;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.UI.Windows;

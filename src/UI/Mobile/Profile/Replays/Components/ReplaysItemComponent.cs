@@ -1,5 +1,4 @@
 using BRINOLIO.Database;
-using BRINOLIO.Gameplay.Chats;
 using BRINOLIO.Managers;
 using BRINOLIO.Managers.Replays;
 using BRINOLIO.Managers.SocialPlatforms;

@@ -2,7 +2,6 @@ using System;
 using BRINOLIO.Database;
 using BRINOLIO.Managers;
 using BRINOLIO.Managers.SocialPlatforms;
-using BRINOLIO.Managers.SocialPlatforms.Providers;
 using BRINOLIO.UI.Menu.Components;
 using UnityEngine.UI.Windows;
 using UnityEngine.UI.Windows.Components;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using BRINOLIO.Database;
 using BRINOLIO.Managers;
 using BRINOLIO.Managers.SocialPlatforms;
-using BRINOLIO.Managers.SocialPlatforms.Providers;
 using BRINOLIO.UI.Menu.Components;
 using UnityEngine;
 using UnityEngine.Extensions;

@@ -1,6 +1,5 @@
 using BRINOLIO.Database;
 using BRINOLIO.Gameplay.Modules.Gameplay;
-using BRINOLIO.Gameplay.Modules.Mods.KingOfHill;
 using UnityEngine;
 
 namespace BRINOLIO.Gameplay.Modules.AI.Impl.AI6.Modes
