@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Math;
+using static BRINOLIO.Math;
 using UnityEngine;
 using System.Linq;
 

@@ -8,6 +8,8 @@ using BRINOLIO.Database.Skills;
 using BRINOLIO.Database.EnergySkills;
 using BRINOLIO.Database.EnergySkills.Filters;
 using BRINOLIO.Database.EnergySkills.Modificators;
+using SkillItem = BRINOLIO.Database.EnergySkills.SkillItem;
+using ModificatorBase = BRINOLIO.Database.EnergySkills.Modificators.ModificatorBase;
 using BRINOLIO.Gameplay.Modules;
 using BRINOLIO.Gameplay.Modules.AI;
 using static BRINOLIO.Gameplay.Modules.AI.AISkillAssistant;
@@ -170,7 +172,7 @@ namespace BRINOLIO.Gameplay {
 
 		/* Setup properties */
 		[Header("Setup Properties")]
-		public Team team;
+		public MapInfo.Team team;
 		public bool isBot;
 		public bool isLocal;
 		public readonly int index;
@@ -190,7 +192,7 @@ namespace BRINOLIO.Gameplay {
 
 		private readonly List<UnitAnimationTask> unitAnimationTasks = new List<UnitAnimationTask>();
 
-		public Player(Battle battle, int index, PlayerConnectionInfo.UserInfo userInfo, PlayerInfo playerInfo, RaceInfo raceInfo, Team team, bool isBot, AIComplexityInfo aiComplexityInfo = null) {
+		public Player(Battle battle, int index, PlayerConnectionInfo.UserInfo userInfo, PlayerInfo playerInfo, RaceInfo raceInfo, MapInfo.Team team, bool isBot, AIComplexityInfo aiComplexityInfo = null) {
 			WeakReferenceInfo.Register(this);
 			this.index = index;
 			this.stats.Reset();

@@ -13,6 +13,7 @@ using UnityEngine.UI.Windows.Plugins.Localization;
 using UnityEngine.UI.Windows.Extensions.Tiny;
 using AuthTO = BRINOLIO.ServerApi.Chat.AuthTO;
 using Debug = UnityEngine.Debug;
+using MultiplayerCustomTab = BRINOLIO.UI.Menu.MultiplayerCustomTab;
 using Type = BRINOLIO.ServerApi.Chat.Type;
 
 namespace BRINOLIO.Managers {
@@ -282,7 +283,7 @@ namespace BRINOLIO.Managers {
 			{
 				Debug.Log(">Chat " + t + ": " + data.Length);
 			}
-			if (t == Type.OnMessage)
+			if (t == Type.OnMsg)
 			{
 				this.onMessage.Invoke(this.Deserialize<ServerApi.ChatMsg>(data));
 			}

@@ -10,7 +10,7 @@ using BRINOLIO.UI.Mobile.Craft.StartChest;
 using RSG;
 using UnityEngine;
 using UnityEngine.Serialization;
-using Math = BRINOLIO.Managers.Math;
+using Math = BRINOLIO.Math;
 using UnityEngine.UI.Windows;
 using UnityEngine.UI.Windows.Plugins.Ads;
 

@@ -8,6 +8,7 @@ using BRINOLIO.Managers.SocialPlatforms;
 using BRINOLIO.ServerApi;
 using BRINOLIO.UI.Mobile.Multiplayer.CustomPopup;
 using BRINOLIO.UI.Menu;
+using MultiplayerCustomTab = BRINOLIO.UI.Menu.MultiplayerCustomTab;
 using UnityEngine;
 using UnityEngine.UI.Windows;
 

@@ -152,7 +152,7 @@ namespace BRINOLIO.Managers
 
                     // In COOP, players with the same non-None team share the first group created
                     // for that team; players with team None each get their own group.
-                    var teammate = playerInfo == null ? null : outGroups.FirstOrDefault(g => g.team != UnitTeam.None && g.team == playerInfo.info.team);
+                    var teammate = playerInfo == null ? null : outGroups.FirstOrDefault(g => g.team != (int)MapInfo.Team.None && g.team == playerInfo.info.team);
                     if (teammate != null)
                     {
                         teammate.Add(playerInfo);

@@ -35,8 +35,8 @@ namespace BRINOLIO.MapEditor
         {
             // Setup and both start phases must complete before any network call is made.
             GameManager.Setup(mode);
-            yield return StartCoroutine(GameManager.WaitForStart());
-            yield return StartCoroutine(GameManager.WaitForStartLate());
+            yield return StartCoroutine(GameManager.WaitForStart(null));
+            yield return StartCoroutine(GameManager.WaitForStartLate(null));
             
             NetworkManager.AuthGuest(uid, response =>
             {

@@ -4,6 +4,7 @@ using ME;
 using BRINOLIO.Database.EnergySkills.Conditions;
 using BRINOLIO.Database.EnergySkills.Filters;
 using BRINOLIO.Database.EnergySkills.Modificators;
+using ModificatorBase = BRINOLIO.Database.EnergySkills.Modificators.ModificatorBase;
 using BRINOLIO.Database.Skills;
 using BRINOLIO.Extensions;
 using BRINOLIO.Gameplay;

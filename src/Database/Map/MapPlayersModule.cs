@@ -21,12 +21,12 @@ namespace BRINOLIO.Database.Map
 		public class PlayerInfo
 		{
             public BRINOLIO.Database.PlayerInfo player;
-            public Team team;
+            public MapInfo.Team team;
             public bool botOnly;
             public BotFriendInfo botInfo;
             public RaceInfo race;
             public HeroInfo hero;
-            public UICorner uiCorner;
+            public MapInfo.UICorner uiCorner;
 
             [UnityEngine.Header("AI")]
             public PlayerComplexityInfo easyComplexityInfo;

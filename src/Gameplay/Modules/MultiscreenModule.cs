@@ -57,7 +57,7 @@ namespace BRINOLIO.Gameplay.Modules {
 
         private void UpdateReset() {
             
-            if (Input.GetKey(KeyCode.Home) == false) {
+            if (UnityEngine.Input.GetKey(KeyCode.Home) == false) {
                 return;
             }
             
@@ -72,10 +72,10 @@ namespace BRINOLIO.Gameplay.Modules {
         /// </summary>
         private void UpdateMove(float deltaTime) {
 
-            var inputLeft = Input.GetKey(KeyCode.LeftArrow);
-            var inputRight = Input.GetKey(KeyCode.RightArrow);
-            var inputUp = Input.GetKey(KeyCode.UpArrow);
-            var inputDown = Input.GetKey(KeyCode.DownArrow);
+            var inputLeft = UnityEngine.Input.GetKey(KeyCode.LeftArrow);
+            var inputRight = UnityEngine.Input.GetKey(KeyCode.RightArrow);
+            var inputUp = UnityEngine.Input.GetKey(KeyCode.UpArrow);
+            var inputDown = UnityEngine.Input.GetKey(KeyCode.DownArrow);
             var scroll = false;
             if (inputLeft == true) {
                 this.velocity += Vector2.left;

@@ -147,7 +147,7 @@ namespace BRINOLIO.Gameplay.Modules {
 				null,
 				neutralPlayerInfo,
 				this.battle.map.preferences.neutralRace,
-				BRINOLIO.Database.Map.Team.None,
+				BRINOLIO.Database.MapInfo.Team.None,
 				false,
 				null);
 
@@ -156,7 +156,7 @@ namespace BRINOLIO.Gameplay.Modules {
 				null,
 				spectatorPlayerInfo,
 				this.battle.map.preferences.neutralRace,
-				BRINOLIO.Database.Map.Team.None,
+				BRINOLIO.Database.MapInfo.Team.None,
 				false,
 				null);
 
@@ -294,10 +294,10 @@ namespace BRINOLIO.Gameplay.Modules {
 			// Four fixed team slots. Team.None members (the neutral side and the spectator) appear
 			// in none of them.
 			this.teams = new Player[4][];
-			this.teams[0] = this.team1 = GetByTeam(BRINOLIO.Database.Map.Team.Team1);
-			this.teams[1] = this.team2 = GetByTeam(BRINOLIO.Database.Map.Team.Team2);
-			this.teams[2] = this.team3 = GetByTeam(BRINOLIO.Database.Map.Team.Team3);
-			this.teams[3] = this.team4 = GetByTeam(BRINOLIO.Database.Map.Team.Team4);
+			this.teams[0] = this.team1 = GetByTeam(BRINOLIO.Database.MapInfo.Team.Team1);
+			this.teams[1] = this.team2 = GetByTeam(BRINOLIO.Database.MapInfo.Team.Team2);
+			this.teams[2] = this.team3 = GetByTeam(BRINOLIO.Database.MapInfo.Team.Team3);
+			this.teams[3] = this.team4 = GetByTeam(BRINOLIO.Database.MapInfo.Team.Team4);
 		}
 		
 		/// <summary>
@@ -364,7 +364,7 @@ namespace BRINOLIO.Gameplay.Modules {
 			var mode = this.battle.parameters.common.mode;
 			if (mode == Mode.COOP) {
 				// Team.None never forms an alliance in COOP, not even with itself.
-				return player1.team != BRINOLIO.Database.Map.Team.None && player2.team != BRINOLIO.Database.Map.Team.None && player1.team == player2.team;
+				return player1.team != BRINOLIO.Database.MapInfo.Team.None && player2.team != BRINOLIO.Database.MapInfo.Team.None && player1.team == player2.team;
 			}
 			
 			// Outside COOP a player is allied only with itself.
@@ -485,7 +485,7 @@ namespace BRINOLIO.Gameplay.Modules {
 			return obj.info.GetOwner() == me;
 		}
 
-		public Player[] GetByTeam(Team team) {
+		public Player[] GetByTeam(MapInfo.Team team) {
 			return this.allPlayers.Where(p => p.team == team).ToArray();
 		}
 

@@ -3,6 +3,7 @@ using System.Linq;
 using BRINOLIO.Database.Map;
 using BRINOLIO.Gameplay;
 using BRINOLIO.Database;
+using Team = BRINOLIO.Database.MapInfo.Team;
 
 namespace BRINOLIO.Managers.Console
 {

@@ -88,7 +88,7 @@ namespace BRINOLIO.Managers.Replays
         /// </summary>
         public override void LoadRawHeadersDataTO(Action<HistoryListTO> callback)
         {
-            SocialManager socialManager = SocialUtils.GetActive();
+            IPlatform socialManager = SocialUtils.GetActive();
             IProfile profile = socialManager.GetLocalProfile(0);
             NetworkManager.GetBattlesHistory(profile.serverUserId, response =>
             {

@@ -113,7 +113,7 @@ namespace BRINOLIO.Managers.Tournaments
             this.members = 0;
             this.currentMembers = 0;
             this.takePart = false;
-            this.startTs = Managers.BaseManager<NetworkManager>.instance.timeSyncClient.GetServerTime() + 1000L * Tournament.TEST_CD_SEC;
+            this.startTs = BRINOLIO.Managers.BaseManager<NetworkManager>.instance.timeSyncClient.GetServerTime() + 1000L * Tournament.TEST_CD_SEC;
 
             this.grid = new Grid();
 
@@ -159,7 +159,7 @@ namespace BRINOLIO.Managers.Tournaments
 
         public void UpdateTimer()
         {
-            long delta = (startTs - Managers.BaseManager<NetworkManager>.instance.timeSyncClient.GetLocalTime());
+            long delta = (startTs - BRINOLIO.Managers.BaseManager<NetworkManager>.instance.timeSyncClient.GetLocalTime());
             this.countdown = delta / 1000.0; // in seconds
             
         }
@@ -236,7 +236,7 @@ namespace BRINOLIO.Managers.Tournaments
 
             Tournament t = new Tournament();
 
-            t.conditions = JSONT.Deserialize<List<Managers.Tournaments.Condition>>(to.conditions);
+            t.conditions = JSONT.Deserialize<List<BRINOLIO.Managers.Tournaments.Condition>>(to.conditions);
             t.members = to.members;
             t.currentMembers = to.currentMembers;
             t.startTs = to.startTs;

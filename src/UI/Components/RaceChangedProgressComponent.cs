@@ -36,7 +36,7 @@ namespace BRINOLIO.UI.Components
 
         public void ApplyCurrentRace()
         {
-            this.OnRaceChanged( SocialUtils.GetActive().GetLocalProfile().GetHeroInfo().race );
+            this.OnRaceChanged( Managers.SocialUtils.GetActive().GetLocalProfile().GetHeroInfo().race );
         }
 
         /// <summary>

@@ -37,7 +37,7 @@ namespace BRINOLIO.UI.Components
 
         public void ApplyCurrentRace()
         {
-            this.OnRaceChanged( SocialUtils.GetActive().GetLocalProfile().GetHeroInfo().race );
+            this.OnRaceChanged( Managers.SocialUtils.GetActive().GetLocalProfile().GetHeroInfo().race );
         }
 
         public virtual void OnRaceChanged( IRaceInfo info )

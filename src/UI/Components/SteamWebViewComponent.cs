@@ -9,6 +9,7 @@ using Rewired;
 
 namespace BRINOLIO.UI.Components
 {
+    using Input = UnityEngine.Input;
     using UnityEngine.UI.Windows.Components;
     using UnityEngine.UI.Windows.Extensions;
 

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using BRINOLIO.Database;
 using BRINOLIO.Gameplay.Modules.Environment;
-using Math;
+using static BRINOLIO.Math;
 using UnityEngine;
 using UnityEngine.Extensions;
 using UnityEngine.UI.Extensions;

@@ -163,7 +163,7 @@ namespace BRINOLIO.UI.Input {
             
             if (mode == Mode.None) return;
             // With neither an action nor a button there is nothing to look up an icon for.
-            if (this.action == Action.None && this.joystickButton == Gameplay.Modules.Input.JoystickButton.None) return;
+            if (this.action == Action.None && this.joystickButton == BRINOLIO.Gameplay.Modules.Input.JoystickButton.None) return;
 
             if (this.icon == null) return;
 

@@ -4,6 +4,7 @@ using BRINOLIO.Database.EnergySkills.Modificators;
 using BRINOLIO.Gameplay.Modules.AI.Impl.AI6;
 using BRINOLIO.Gameplay.Modules.Gameplay;
 using BRINOLIO.Gameplay.Modules.Units;
+using static BRINOLIO.Gameplay.Modules.Routes.Module;
 using UnityEngine;
 
 namespace BRINOLIO.Gameplay.Modules.AI

@@ -1,5 +1,6 @@
 using MsgPack.Serialization;
 using BRINOLIO.Database;
+using static BRINOLIO.Database.RaceInfo;
 using BRINOLIO.Gameplay.Modules.AI;
 using BRINOLIO.Gameplay.Modules.Gameplay;
 using BRINOLIO.Gameplay.Modules.Mods;
@@ -102,7 +103,7 @@ namespace BRINOLIO.Gameplay.Modules.AI
             lastTick = 0;
             Player owner = bot.GetOwner();
             AIComplexity complexity = owner.aiComplexityInfo.complexity;
-            BattleData battle = Battle.current;
+            Battle battle = Battle.current;
             PlayerColor playerColor = owner.info.color;
             ModType winMode = battle.parameters.common.winMode;
             // Recordings are chosen by bot complexity, player color and win mode; each missing

@@ -109,7 +109,7 @@ namespace BRINOLIO.Gameplay.Modules.AI
                 case Algorithm.None:
                     break;
                 
-                case Algorithm.Ashley:
+                case Algorithm.JS:
                     obj = new Impl.Ashley(this, battle, toPlayer);
                     Debug.Log("Ash");
                     break;

@@ -12,6 +12,7 @@ using BRINOLIO.Gameplay.Scene;
 using BRINOLIO.Database.EnergySkills;
 using BRINOLIO.Database.EnergySkills.Filters;
 using BRINOLIO.Database.EnergySkills.Modificators;
+using SkillItem = BRINOLIO.Database.EnergySkills.SkillItem;
 using BRINOLIO.Database.Skills;
 using BRINOLIO.Gameplay.Modules.AI;
 using BRINOLIO.Gameplay.Modules.Gameplay.PointModules;

@@ -6,6 +6,7 @@ using BRINOLIO.Database;
 using BRINOLIO.Database.EnergySkills;
 using BRINOLIO.Database.Skills;
 using BRINOLIO.Database.EnergySkills.Modificators;
+using ModificatorBase = BRINOLIO.Database.EnergySkills.Modificators.ModificatorBase;
 using static BRINOLIO.Database.EnergySkills.Modificators.Magnet;
 using BRINOLIO.Extensions;
 using BRINOLIO.Gameplay.Modules.AI;

@@ -9,7 +9,7 @@ using System.Linq;
 using BezierSolution;
 using Serialization;
 using UnityEngine;
-using Battle = BattleState.Battle;
+using Battle = BRINOLIO.Gameplay.Battle;
 
 namespace BRINOLIO.Gameplay.Modules.Units
 {

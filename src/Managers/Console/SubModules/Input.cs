@@ -114,9 +114,9 @@ namespace BRINOLIO.Managers.Console.SubModules
 		public string LogScroll(SwitchMode mode)
 		{
 			// Does nothing outside a battle and still returns no message.
-			if (Battle.current == null) return string.Empty;
+			if (BRINOLIO.Gameplay.Battle.current == null) return string.Empty;
 
-			Battle.current.input.mouseScrollLogging = mode == SwitchMode.On;
+			BRINOLIO.Gameplay.Battle.current.input.mouseScrollLogging = mode == SwitchMode.On;
 
 			return string.Empty;
 		}

@@ -171,7 +171,7 @@ namespace BRINOLIO.Managers.Console.SubModules
 		[Executable, Help("Test server reconnect while gameplay")]
 		public string Reconnect()
 		{
-			var battle = Battle.current;
+			var battle = BRINOLIO.Gameplay.Battle.current;
 			// Emulated matches have no server connection, so they are refused along with the
 			// no-battle case.
 			if (battle == null || battle.matchingParameters.emulator) return "No multiplayer game";

@@ -76,11 +76,11 @@ namespace BRINOLIO.Managers.Console.SubModules
 		[Executable, Help("Prints current battle state hash")]
 		public string Hash()
 		{
-			if(Battle.current != null)
+			if(BRINOLIO.Gameplay.Battle.current != null)
 			{
 				// Prints the current battle state's ToString, which Help describes as the state
 				// hash.
-				screen.AddLine(Battle.current.currentState.ToString());
+				screen.AddLine(BRINOLIO.Gameplay.Battle.current.currentState.ToString());
 				return string.Empty;
 			}
 

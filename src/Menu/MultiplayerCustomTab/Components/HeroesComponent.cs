@@ -21,7 +21,7 @@ namespace BRINOLIO.Menu.MultiplayerCustomTab.Components
         {
             public IProfile userInfo;
             public RaceInfo.PlayerColor color;
-            public Map.Team team;
+            public MapInfo.Team team;
 
             /// <summary>
             /// Returns null for an empty slot, so the card receives null instead of a profile.

@@ -420,7 +420,7 @@ namespace BRINOLIO.Menu.Settings.Components {
 				this.DisableAll();
 
 				var network = SocialUtils.GetActive();
-				var p = new Managers.SocialPlatforms.BroadcastingParameters();
+				var p = new BRINOLIO.Managers.SocialPlatforms.BroadcastingParameters();
 				p.enableCamera = this.settings.enableCamera;
 				p.enableMicrophone = this.settings.enableMicrophone;
 				p.cameraRect = new UnityEngine.Rect(100, 100, 200, 200);

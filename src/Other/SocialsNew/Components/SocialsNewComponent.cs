@@ -13,6 +13,7 @@ namespace BRINOLIO.Other.SocialsNew.Components {
 	using BRINOLIO.Managers.SocialPlatforms;
 	using BRINOLIO.Database;
 	using BRINOLIO.UI.Menu;
+	using ProfilePopup = BRINOLIO.UI.Menu.ProfilePopup;
 	using System;
 	using ME;
 	using GameStores;

@@ -236,7 +236,7 @@ namespace BRINOLIO.UI.BattlePreparing.Waiting
                     else
                     {
                         buttons.Show();
-                        buttons.Show(Managers.Input.Manager.InputKey.B);
+                        buttons.Show(BRINOLIO.Managers.Input.Manager.InputKey.B);
                     }
 
                     this.exitButton.GetLayoutRoot().Hide();
@@ -513,7 +513,7 @@ namespace BRINOLIO.UI.BattlePreparing.Waiting
             }
             else
             {
-                Managers.BaseManager<MapsManager>.instance.LoadMap(result.mapId, (mapInfo) =>
+                BRINOLIO.Managers.BaseManager<MapsManager>.instance.LoadMap(result.mapId, (mapInfo) =>
                 {
                     this.UpdateCustomBackground(mapInfo);
                     this.OnUpdateMatching(result, mapInfo.GetPlayers().Count);
@@ -523,7 +523,7 @@ namespace BRINOLIO.UI.BattlePreparing.Waiting
                     this.FlowFunctionInfoFunction(this.keyErrorLoadMap, result.mapId);
 
                     this.MoveBack();
-                }, Managers.AIComplexity.Any, BRINOLIO.Gameplay.Battle.Mode.Default);
+                }, BRINOLIO.Managers.AIComplexity.Any, BRINOLIO.Gameplay.Battle.Mode.Default);
             }
         }
         

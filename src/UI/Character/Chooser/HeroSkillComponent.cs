@@ -11,6 +11,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using UnityEngine.UI.Windows;
 using UnityEngine.UI.Windows.Components;
+using UnityEngine.UI.Windows.Types;
 
 namespace BRINOLIO.UI.Character.Chooser
 {

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using BRINOLIO.Database;
 using BRINOLIO.Database.EnergySkills;
-using BRINOLIO.Database.Skills;
 using BRINOLIO.Gameplay;
 using BRINOLIO.Managers;
 using UnityEngine;

@@ -13,6 +13,7 @@ using UnityEngine.UI.Windows;
 using UnityEngine.UI.Windows.Components;
 
 namespace BRINOLIO.UI.EditorTools.Components {
+    using Input = UnityEngine.Input;
     /// <summary>
     /// Drag handle for a map point. Drag callbacks fire only when editable is set and carry the
     /// pointer id.

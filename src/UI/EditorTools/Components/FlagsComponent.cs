@@ -3,7 +3,7 @@ using UnityEngine.UI.Windows;
 using UnityEngine.UI.Windows.Components;
 
 namespace BRINOLIO.UI.EditorTools.Components {
-    using Gameplay;
+    using BRINOLIO.Gameplay;
 
     /// <summary>
     /// Toggle group with one "Show/Hide Grid" item. The callback receives the item's index, 0 for

@@ -27,7 +27,7 @@ namespace BRINOLIO.UI.EditorTools.Components {
             /// after at least one key has been released.
             /// </summary>
             public virtual void CheckKeys() {
-                var isMatch = keyCodes.All(Input.GetKey);
+                var isMatch = keyCodes.All(UnityEngine.Input.GetKey);
                 if (isMatch) {
                     if (!isInvoked) {
                         isInvoked = true;

@@ -2,7 +2,7 @@ using UnityEngine.UI.Windows;
 using UnityEngine.UI.Windows.Components;
 
 namespace BRINOLIO.UI.EditorTools.Components {
-    using Gameplay;
+    using BRINOLIO.Gameplay;
 
     /// <summary>
     /// Editor preferences panel. It keeps no state of its own.

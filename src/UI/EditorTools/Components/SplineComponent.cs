@@ -6,11 +6,13 @@ using UnityEngine.UI.Windows.Components;
 using UnityEngine.UI.Windows.Modules;
 using UnityEngine.UI.Windows;
 using BRINOLIO.MapEditor;
-using Ellipse = Math.Ellipse;
-using Line2D = Math.Line2D;
+using Ellipse = BRINOLIO.Math.Ellipse;
+using Line2D = BRINOLIO.Math.Line2D;
 
 namespace BRINOLIO.UI.EditorTools.Components
 {
+	using Input = UnityEngine.Input;
+	using Gameplay = BRINOLIO.Gameplay;
 	public class SplineComponent : WindowComponent
 	{		
 		public UnityEngine.Transform container;

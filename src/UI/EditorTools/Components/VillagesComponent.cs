@@ -19,6 +19,7 @@ using Random = UnityEngine.Random;
 
 namespace BRINOLIO.UI.EditorTools.Components
 {
+    using Input = UnityEngine.Input;
     /// <summary>
     /// Editor panel listing the map's control points as draggable buttons, with a sub-panel for
     /// editing the selected point.

@@ -13,6 +13,7 @@ using ZoneInfo = BRINOLIO.Database.Map.MapZonesModule.ZoneInfo;
 
 namespace BRINOLIO.UI.EditorTools.Components
 {
+    using Input = UnityEngine.Input;
     /// <summary>
     /// Editor tab for polygon zones: shows one draggable red centre point plus one point per vertex
     /// for the selected zone, and a flag panel that writes into that zone's info.

@@ -203,7 +203,7 @@ namespace BRINOLIO.UI.EditorTools.EditorHUD
 
             // OnGUI can run several times per frame; GetKeyDown stays true for the whole frame, so
             // one key press may start more than one screenshot.
-            if (Input.GetKeyDown(KeyCode.S))
+            if (UnityEngine.Input.GetKeyDown(KeyCode.S))
             {
 
                 this.TakeScreenshot();

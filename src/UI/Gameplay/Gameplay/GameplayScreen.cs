@@ -12,6 +12,7 @@ using BRINOLIO.UI.Gameplay.HUD;
 using BRINOLIO.UI.Gameplay.GameplayBackground;
 
 using BRINOLIO.UI.Menu;
+using MultiplayerCustomTab = BRINOLIO.UI.Menu.MultiplayerCustomTab;
 using BRINOLIO.UI.Mobile.Campaign.Defeat;
 using BRINOLIO.UI.Other.FullscreenVideo;
 

@@ -10,6 +10,7 @@ using BRINOLIO.Gameplay.HUD.Components;
 using BRINOLIO.Database;
 using BRINOLIO.Database.EnergySkills;
 using BRINOLIO.Database.Map;
+using UICorner = BRINOLIO.Database.MapInfo.UICorner;
 using BRINOLIO.Managers;
 using BRINOLIO.UI.Character.Chooser;
 using ME;
@@ -470,11 +471,11 @@ namespace BRINOLIO.UI.Gameplay.HUD {
 
             int cornerIndex = 0;
 
-            // A corner fixes the slot regardless of player order. With None, the player's index is
+            // A corner fixes the slot regardless of player order. With Auto, the player's index is
             // used, so with four hero views a fifth uncornered player would be out of range.
             switch (playerColorInfo.uiCorner) {
 
-               case UICorner.None:
+               case UICorner.Auto:
                   cornerIndex = i;
                   break;
 

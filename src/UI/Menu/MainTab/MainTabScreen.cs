@@ -78,7 +78,7 @@ namespace BRINOLIO.UI.Menu.MainTab
             {
                 consoleModule.Clear();
                 consoleModule.AddDefaults();
-                consoleModule.Hide(Managers.Input.Manager.InputKey.Y);
+                consoleModule.Hide(BRINOLIO.Managers.Input.Manager.InputKey.Y);
                 // The web view container exists only off mobile; the right stick selects the web
                 // view when it is visible, otherwise the banner.
                 if (this.webViewContainer != null)

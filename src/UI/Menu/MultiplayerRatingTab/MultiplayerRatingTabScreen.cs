@@ -21,6 +21,7 @@ using UnityEngine.UI.Windows.Plugins.Singleton;
 using Object = UnityEngine.Object;
 
 namespace BRINOLIO.UI.Menu.MultiplayerRatingTab {
+    using Gameplay = BRINOLIO.Gameplay;
     /// <summary>
     /// Ranked-match tab with a hero grid, hero info, skills, a go button, and a lock panel for
     /// unowned heroes. Match parameters are built once.

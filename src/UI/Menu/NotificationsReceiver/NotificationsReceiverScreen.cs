@@ -90,9 +90,9 @@ namespace BRINOLIO.UI.Menu.NotificationsReceiver
         {
             Debug.Log(string.Format("OnNewNotification: {0} << {1} :: {2}", notification.GetId(), notification.GetPriority(), notification is INotificationText));
 
-            if (notification is Managers.Notifications.INotificationProfileMerge)
+            if (notification is BRINOLIO.Managers.Notifications.INotificationProfileMerge)
             {
-                var notProfileMerge = notification as Managers.Notifications.NotificationProfileMerge;
+                var notProfileMerge = notification as BRINOLIO.Managers.Notifications.NotificationProfileMerge;
                 WindowSystem.Show<UI.Mobile.RequestPopup.RequestPopupScreen>((x) => {
                     
                     x.OnParametersPass(UI.Mobile.RequestPopup.RequestPopupScreen.Buttons.Buttons2,
@@ -104,7 +104,7 @@ namespace BRINOLIO.UI.Menu.NotificationsReceiver
 
                             if (result == UI.Mobile.RequestPopup.RequestPopupScreen.Buttons.Button2)
                             {
-                                NotificationsManager.Accept(notification as Managers.Notifications.INotificationAcceptable, () => {
+                                NotificationsManager.Accept(notification as BRINOLIO.Managers.Notifications.INotificationAcceptable, () => {
 
                                     NotificationsManager.Remove(notification, () => { }, null);
 
@@ -125,7 +125,7 @@ namespace BRINOLIO.UI.Menu.NotificationsReceiver
                                 });
                             } else
                             {
-                                NotificationsManager.Decline(notification as Managers.Notifications.INotificationAcceptable, () => {
+                                NotificationsManager.Decline(notification as BRINOLIO.Managers.Notifications.INotificationAcceptable, () => {
 
                                     NotificationsManager.Remove(notification, () => { }, null);
 

@@ -77,8 +77,8 @@ namespace BRINOLIO.UI.Menu.Settings {
 				
 				consoleKeys.AddStart();
 				consoleKeys.SetStart((d) => this.OnSave());
-				consoleKeys.SetCaption(Managers.Input.Manager.InputKey.Y, this.keySaveButton);
-				consoleKeys.SetCaption(Managers.Input.Manager.InputKey.B, this.keyCancelButton);
+				consoleKeys.SetCaption(BRINOLIO.Managers.Input.Manager.InputKey.Y, this.keySaveButton);
+				consoleKeys.SetCaption(BRINOLIO.Managers.Input.Manager.InputKey.B, this.keyCancelButton);
 
 				consoleKeys.RegisterInput(() => {
 
@@ -126,8 +126,8 @@ namespace BRINOLIO.UI.Menu.Settings {
 			var consoleKeys = this.GetModule<ConsoleKeys>();
 			if (consoleKeys != null) {
 				
-				if (yes == true) consoleKeys.Show(Managers.Input.Manager.InputKey.Y);
-				else consoleKeys.Hide(Managers.Input.Manager.InputKey.Y);
+				if (yes == true) consoleKeys.Show(BRINOLIO.Managers.Input.Manager.InputKey.Y);
+				else consoleKeys.Hide(BRINOLIO.Managers.Input.Manager.InputKey.Y);
 
 			}
 

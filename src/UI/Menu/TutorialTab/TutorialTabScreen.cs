@@ -14,7 +14,7 @@ using UnityEngine.UI.Windows.Plugins.InputRouter;
 
 
 namespace BRINOLIO.UI.Menu.TutorialTab {
-    public class TutorialTabScreen : BRINOLIO.UI.Components.Screens.TutorialTabScreen.TutorialTabScreenBase {
+    public class TutorialTabScreen : TutorialTabScreenBase {
         public TutorialTabScreen() {
         }
 

@@ -133,7 +133,7 @@ namespace BRINOLIO.UI.Other.MainLoader
             
             // Setup errors are sent to OnError, which may quit the app depending on the flag
             // passed.
-            GameManager.Setup(onError: OnError);
+            GameManager.Setup(BRINOLIO.Gameplay.Battle.Mode.Default, onError: OnError);
 
             yield return StartCoroutine(
                 GameManager.WaitForStart(

@@ -444,7 +444,7 @@ namespace BRINOLIO.UI.Social.Login {
 									
 											BaseManager<MapsManager>.instance.LoadMap(FirstStartManager.GetFirstMapId(), mapInfo => {
 
-												CampaignManager.StartMap(map, mapInfo, AIComplexity.Easy, AIComplexity.Easy, FirstStartManager.GetHeroId(), FirstStartManager.GetHeroLevel(), null, isFirstStart: true);
+												CampaignManager.StartMap(map, mapInfo, AIComplexity.Easy, AIComplexity.Easy, FirstStartManager.GetHeroId(), FirstStartManager.GetHeroLevel(), null, saveMap: true);
 
 											}, () => {
 

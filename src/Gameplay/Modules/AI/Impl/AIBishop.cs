@@ -1077,8 +1077,8 @@ namespace BRINOLIO.Gameplay.Modules.AI.Impl
 
             bool hasTask = false;
 
-            bool denitedToConvertToHouse = (aiComplexityInfo.denitedToConvertPointTypes & DenitedToConvertPointTypes.House) != 0;
-            bool denitedToConvertToTower = (aiComplexityInfo.denitedToConvertPointTypes & DenitedToConvertPointTypes.Tower) != 0;
+            bool denitedToConvertToHouse = (aiComplexityInfo.denitedToConvertPointTypes & PointInfo.Type.House) != 0;
+            bool denitedToConvertToTower = (aiComplexityInfo.denitedToConvertPointTypes & PointInfo.Type.Tower) != 0;
 
             for (int q = 0; q < canUpgradePoint.Count; q++)
             {

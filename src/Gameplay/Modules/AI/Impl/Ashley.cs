@@ -36,7 +36,7 @@ namespace BRINOLIO.Gameplay.Modules.AI.Impl {
         [HideInInspector]
         private List<int> counts = new List<int>();
 
-        public Ashley(Module module, Battle battle, Player player) : base(module, battle, player, Algorithm.Ashley) {
+        public Ashley(Module module, Battle battle, Player player) : base(module, battle, player, Algorithm.JS) {
             this.checkTime = 1f;
         }
 

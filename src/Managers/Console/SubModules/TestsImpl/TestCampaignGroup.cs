@@ -23,6 +23,7 @@ using BRINOLIO.UI.BattlePreparing.Waiting;
 namespace BRINOLIO.Managers.Console.SubModules.TestsImpl
 {
     using Tests = BRINOLIO.Managers.Console.SubModules.Tests;
+    using Battle = BRINOLIO.Gameplay.Battle;
 
     /// <summary>
     /// Campaign test: plays each map point of a group in order, ends every battle as soon as it

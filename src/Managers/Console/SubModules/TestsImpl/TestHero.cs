@@ -19,6 +19,7 @@ using BRINOLIO.UI.BattlePreparing.Waiting;
 namespace BRINOLIO.Managers.Console.SubModules.TestsImpl
 {
     using Tests = BRINOLIO.Managers.Console.SubModules.Tests;
+    using Battle = BRINOLIO.Gameplay.Battle;
 
     /// <summary>
     /// Hero test: starts an emulated FFA conquest match on map 1 with the given hero and level.

@@ -8,6 +8,7 @@ using BRINOLIO.UI;
 
 namespace BRINOLIO.UI.EditorTools.Console.Components
 {
+    using Input = UnityEngine.Input;
     /// <summary>
     /// One row of the console log; rows that hold a command can be clicked to reuse it.
     /// </summary>

@@ -18,7 +18,7 @@ namespace BRINOLIO.UI.Mobile.Campaign.Victory
     /// </summary>
     public class VictoryScreen : VictoryScreenBase
     {
-        private StarsComponent stars;
+        private Components.StarsComponent stars;
         private AwardsButtonComponent chest;
         private ButtonComponent continueButton;
 

@@ -81,8 +81,8 @@ namespace BRINOLIO.UI.Social.Login.Components {
 		/// </summary>
 		public void LateUpdate() {
 
-			if (Input.GetKeyDown(KeyCode.Return) == true ||
-				Input.GetKeyDown(KeyCode.KeypadEnter) == true) {
+			if (UnityEngine.Input.GetKeyDown(KeyCode.Return) == true ||
+				UnityEngine.Input.GetKeyDown(KeyCode.KeypadEnter) == true) {
 
 				this.OnLoginClick();
 

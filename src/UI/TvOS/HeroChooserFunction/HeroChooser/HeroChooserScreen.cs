@@ -45,7 +45,7 @@ namespace BRINOLIO.UI.TvOS.HeroChooserFunction.HeroChooser {
 
         }
 
-        SkillsComponent skills;
+        BRINOLIO.TvOS.HeroChooserFunction.HeroChooser.Components.Skills.SkillsComponent skills;
         TextComponent heroHeader;
         HeroesGridComponent grid;
         SlotsComponent customSlots;

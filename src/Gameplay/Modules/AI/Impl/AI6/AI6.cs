@@ -21,7 +21,7 @@ namespace BRINOLIO.Gameplay.Modules.AI.Impl.AI6
         public static bool workerDisabled;
         public static int workerManualRunCount;
 
-        public AI6(Module module, Battle battle, Player player) : base(module, battle, player, AIBase.Algorithm.ChaseyLain)
+        public AI6(Module module, Battle battle, Player player) : base(module, battle, player, Algorithm.ChaseyLain)
         {
             difficulty = player.aiComplexityInfo as AI6ComplexityInfo;
             CreateInternals();
@@ -163,7 +163,7 @@ namespace BRINOLIO.Gameplay.Modules.AI.Impl.AI6
 
         public AI6ActionDetector()
         {
-            BattleData battleData = Battle.current;
+            Battle battleData = Battle.current;
 
             battleData.units.onSendGroup.AddListener(OnSendGroup);
             battleData.gameplay.onPointUpgradeEnd.AddListener(OnPointUpgradeEnd);

@@ -12,7 +12,7 @@ namespace BRINOLIO.TvOS.HeroChooserFunction.HeroChooser.Components.Skills {
         public TextComponent header;
         public TextComponent description;
 
-        public void SetInfo(EnergySkills.SkillData info) {
+        public void SetInfo(BRINOLIO.Database.EnergySkills.SkillData info) {
 
             this.icon.SetImage(info.GetIcon(IconSize.Normal));
             this.header.SetText(info.title);

@@ -41,7 +41,7 @@ namespace BRINOLIO.UI.Mobile.MainMenu.Components.MpCustom
 		public void DoCreateCustom()
 		{
 			WindowSystem.Show<CustomPopupScreen>(x => {
-				x.OnParametersPass(MultiplayerCustomTab.ClientType.Host);
+				x.OnParametersPass(BRINOLIO.UI.Menu.MultiplayerCustomTab.ClientType.Host);
 			});
 		}
 	}

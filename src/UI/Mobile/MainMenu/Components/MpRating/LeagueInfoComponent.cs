@@ -19,7 +19,7 @@ namespace BRINOLIO.UI.Mobile.MainMenu.Components.MpRating
 
 		public virtual void SetInfo(BRINOLIO.Managers.SocialPlatforms.IProfile profile)
 		{
-			LeagueInfo info = LeaguesManager.GetLeagueByIndex(profile.leagueIndex);
+			LeagueInfo info = Managers.LeaguesManager.GetLeagueByIndex(profile.leagueIndex);
 			caption.SetText(info.title);
 			// A place of 0 means no ranking, so a hyphen is shown instead.
 			if (profile.leaguePlace == 0)

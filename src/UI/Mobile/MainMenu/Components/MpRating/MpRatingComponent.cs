@@ -17,6 +17,7 @@ using BRINOLIO.Managers.SocialPlatforms;
 
 namespace BRINOLIO.UI.Mobile.MainMenu.Components.MpRating
 {
+	using Gameplay = BRINOLIO.Gameplay;
 	/// <summary>
 	/// Ranked-match panel on the main-menu carousel. It toggles between the hero/league/chest info
 	/// view and the hero chooser, and it runs the warning popups before matchmaking starts.

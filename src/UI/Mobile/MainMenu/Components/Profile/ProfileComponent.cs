@@ -146,7 +146,7 @@ namespace BRINOLIO.UI.Mobile.MainMenu.Components.Profile
             friendsButtonLinker.ShowHide(this.editable);
             // Add friend only for other players who are not already friends.
             addFriendButtonLinker.ShowHide(!self && !FriendsManager.IsMyFriend(profile.serverUserId));
-            matchesHistoryButtonLinker.ShowHide(Gameplay.Battle.current == null);
+            matchesHistoryButtonLinker.ShowHide(BRINOLIO.Gameplay.Battle.current == null);
             newsButtonLinker.ShowHide(self);
             settingsButton.component.ShowHide(self);
             // The settings callback is rebound on every refresh because the proxy's button is

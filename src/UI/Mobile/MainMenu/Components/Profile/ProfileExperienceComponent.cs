@@ -18,7 +18,7 @@ namespace BRINOLIO.UI.Mobile.MainMenu.Components.Profile
 		{
 			int expValueCurrent;
 			int expValueTo;
-			int level = BRINOLIO.Managers.Math.GetLevelFromExperience(profile.experience, out expValueCurrent, out expValueTo);
+			int level = BRINOLIO.Math.GetLevelFromExperience(profile.experience, out expValueCurrent, out expValueTo);
 
 			this.level.SetValue(level);
 			this.expValueCurrent.SetValue(expValueCurrent);

@@ -4,6 +4,7 @@ using UnityEngine.UI.Windows;
 using UnityEngine.UI;
 using UnityEngine.UI.Windows.Components;
 using BRINOLIO.UI.Menu;
+using MultiplayerCustomTab = BRINOLIO.UI.Menu.MultiplayerCustomTab;
 using BRINOLIO.Managers;
 using BRINOLIO.Managers.SocialPlatforms;
 using BRINOLIO.Database;

@@ -308,7 +308,7 @@ namespace BRINOLIO.UI.TvOS.Multiplayer.Custom.CustomRoom
             {
                 this.closedByEvent = true;
 
-                HeroChooser.HeroChooserScreen heroScreen = null;
+                HeroChooserFunction.HeroChooser.HeroChooserScreen heroScreen = null;
                 heroScreen = FlowHideFunctionHeroChooserFunction((routes) =>
                 {
                     // goOut closes this screen; back or disconnect leaves multiplayer; otherwise
@@ -328,7 +328,7 @@ namespace BRINOLIO.UI.TvOS.Multiplayer.Custom.CustomRoom
                         routes.FlowWaiting(matchData.matchingParameters, matchData.matchingResult);
                     }
                 },
-                HeroChooser.HeroChooserScreen.Type.ConfirmOnly);
+                HeroChooserFunction.HeroChooser.HeroChooserScreen.Type.ConfirmOnly);
             }
         }
 
