@@ -6,7 +6,6 @@ using BRINOLIO.Managers.SocialPlatforms;
 using System;
 using UnityEngine.UI.Windows;
 using BRINOLIO.Managers.Notifications;
-using ScriptableObject = BRINOLIO.Configs.ScriptableObject;
 using BRINOLIO.Managers.Replays;
 
 namespace BRINOLIO.Managers

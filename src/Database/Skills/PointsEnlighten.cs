@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using BRINOLIO.Gameplay;
 using BRINOLIO.Gameplay.Modules.Gameplay;
 using BRINOLIO.Gameplay.Modules.Units;
-using SkillData;
 using UnityEngine;
 
 namespace BRINOLIO.Database.Skills

@@ -3,7 +3,6 @@ using BRINOLIO.Database.Values;
 using BRINOLIO.Gameplay;
 using BRINOLIO.Gameplay.Modules.Gameplay;
 using UnityEngine;
-using Random = BRINOLIO.Gameplay.Random;
 
 namespace BRINOLIO.Database.Skills {
     /// <summary>

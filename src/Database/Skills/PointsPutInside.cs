@@ -3,7 +3,6 @@ using BRINOLIO.Gameplay;
 using BRINOLIO.Gameplay.Modules.Gameplay;
 using UnityEngine;
 using Object = UnityEngine.Object;
-using Random = BRINOLIO.Gameplay.Random;
 
 namespace BRINOLIO.Database.Skills {
     /// <summary>

@@ -4,7 +4,6 @@ using BRINOLIO.Database.Values;
 using BRINOLIO.Gameplay;
 using BRINOLIO.Gameplay.Modules.Gameplay;
 using UnityEngine;
-using Random = BRINOLIO.Gameplay.Random;
 
 namespace BRINOLIO.Database.Skills {
     /// <summary>

@@ -1,7 +1,6 @@
 using BRINOLIO.Gameplay;
 using BRINOLIO.Gameplay.Modules.Gameplay;
 using UnityEngine;
-using Random = BRINOLIO.Gameplay.Random;
 
 namespace BRINOLIO.Database.Skills { public class PointsValueToMorale : PointsFilter<PointsValueToMorale> {
         /// <summary>

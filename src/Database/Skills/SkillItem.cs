@@ -6,7 +6,7 @@ using BRINOLIO.Gameplay;
 using BRINOLIO.Gameplay.Scene;
 using UnityEngine;
 using UnityEngine.Extensions;
-using VisualEffect = SkillVisualEffect;
+using VisualEffect = BRINOLIO.Database.Skills.SkillVisualEffect;
 
 namespace BRINOLIO.Database.Skills {
     [Serializable]

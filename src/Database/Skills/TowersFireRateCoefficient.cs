@@ -16,8 +16,8 @@ namespace BRINOLIO.Database.Skills {
 
         public override float GetValue() { return owner.towersFireRateCoefficient; }
 
-        public override IEnumerable<Scene.ISceneObject> GetObjects() {
-            return battle.gameplay.GetTowers(point => point.GetOwner() == owner).Cast<Scene.ISceneObject>();
+        public override IEnumerable<BRINOLIO.Gameplay.Scene.ISceneObject> GetObjects() {
+            return battle.gameplay.GetTowers(point => point.GetOwner() == owner).Cast<BRINOLIO.Gameplay.Scene.ISceneObject>();
         }
 
         protected override void OnActivate() {

@@ -6,7 +6,7 @@ namespace BRINOLIO.Gameplay.Scene
     public class Bomb : SceneObject
     {
         private Vector2 velocity;
-        private Map.MapEnvironmentModule.FlyBomb flyBombConfig;
+        private Database.Map.MapEnvironmentModule.FlyBomb flyBombConfig;
         private Vector2 startPosition;
         private Vector2 gravity;
         private float height;
@@ -18,7 +18,7 @@ namespace BRINOLIO.Gameplay.Scene
         /// <summary>
         /// Each bomb picks its own random fall height, independent of the bomber's flight height.
         /// </summary>
-        public void InitConfig(Map.MapEnvironmentModule.FlyBomb config, Vector2 startVelocity, Vector2 position)
+        public void InitConfig(Database.Map.MapEnvironmentModule.FlyBomb config, Vector2 startVelocity, Vector2 position)
         {
             isExploded = false;
             flyBombConfig = config;

@@ -25,7 +25,7 @@ namespace BRINOLIO.Gameplay.Scene {
             /// <summary>
             /// Map type.
             /// </summary>
-            public Map.MapType mapType;
+            public Database.Map.MapType mapType;
 
             /// <summary>
             /// Container objects you can use it.
@@ -36,7 +36,7 @@ namespace BRINOLIO.Gameplay.Scene {
             /// Sets map type visibility.
             /// </summary>
             /// <param name="mapType"></param>
-            public void SetType(Map.MapType mapType) {
+            public void SetType(Database.Map.MapType mapType) {
                 // Containers show only for the matching map type; every other item hides its
                 // containers, so one call per item leaves one set visible.
                 if (this.mapType == mapType) {

@@ -7,9 +7,6 @@ using BRINOLIO.Gameplay.Modules.Gameplay;
 using BRINOLIO.Gameplay.Scene;
 
 namespace BRINOLIO.GameplayTutorial.Modules {
-	using IComponentPart = BRINOLIO.Gameplay.Components.IComponentPart;
-	using IControllerProcessed = BRINOLIO.Managers.Controllers.IControllerProcessed;
-	using IProcessedTime = BRINOLIO.Gameplay.IProcessedTime;
 	using BRINOLIO.Gameplay.Modules.AI;
 
 	/// <summary>

@@ -9,6 +9,7 @@ using UnityEngine;
 using BRINOLIO.Database;
 using BRINOLIO.Database.Managers;
 using BRINOLIO.Database.Map;
+using Team = BRINOLIO.Database.MapInfo.Team;
 using static BRINOLIO.Database.Map.MapPlayersModule;
 using static BRINOLIO.Database.RaceInfo;
 using BRINOLIO.Gameplay;

@@ -8,7 +8,6 @@ using BRINOLIO.Managers;
 using BRINOLIO.UI;
 using BRINOLIO.User;
 using BRINOLIO.UI.Other;
-using Shop = BRINOLIO.UI.Menu.Shop;
 namespace BRINOLIO.Managers.SocialPlatforms {
     /// <summary>
     /// The signed-in user's profile. It adds resources, chests, shop, energy, flags and the test

@@ -14,7 +14,7 @@ namespace BRINOLIO.Gameplay.Modules.Environment
     /// </summary>
     public class FlyBomb : BossBase, IBulletCustomTarget
     {
-        private readonly Map.MapEnvironmentModule.FlyBomb flyBombConfig;
+        private readonly Database.Map.MapEnvironmentModule.FlyBomb flyBombConfig;
         private FlyState _flyState = FlyState.Idle;
         private float idleTimer;
         private float flyTimer;
@@ -57,7 +57,7 @@ namespace BRINOLIO.Gameplay.Modules.Environment
             }
         }
 
-        public FlyBomb(Module module, GameplayComponent root, Map.MapEnvironmentModule.FlyBomb flyBombConfig) : base(module, root)
+        public FlyBomb(Module module, GameplayComponent root, Database.Map.MapEnvironmentModule.FlyBomb flyBombConfig) : base(module, root)
         {
             this.flyBombConfig = flyBombConfig;
             health = flyBombConfig.health;

@@ -17,7 +17,6 @@ using BRINOLIO.Database.Skills;
 using BRINOLIO.Gameplay.Modules.AI;
 using BRINOLIO.Gameplay.Modules.Gameplay.PointModules;
 using BRINOLIO.Gameplay.Modules.Units;
-using InputField = BRINOLIO.Core.MInputSystem.InputField;
 using ModificatorBase = BRINOLIO.Database.EnergySkills.Modificators.ModificatorBase;
 using VoronoiNS;
 using BRINOLIO.Extensions;

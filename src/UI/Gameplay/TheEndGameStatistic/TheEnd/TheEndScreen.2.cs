@@ -9,7 +9,6 @@ using UnityEngine;
 using UnityEngine.UI.Windows;
 using UnityEngine.UI.Windows.Components;
 using UnityEngine.UI.Windows.Modules;
-using ASCC = BRINOLIO.Managers.Controllers.AudioSFXController.Constants;
 using ASP = BRINOLIO.Managers.SocialPlatforms;
 using ASU = BRINOLIO.Managers.SocialUtils;
 

@@ -8,7 +8,6 @@ using BRINOLIO.Gameplay.Modules.Units;
 using BRINOLIO.Managers;
 using BRINOLIO.Database;
 using BRINOLIO.ServerApi;
-using Side = BRINOLIO.Gameplay.PlayerSide;
 
 namespace BRINOLIO.UI.Menu.TheEndGame.TheEndPlayer.Components {
 

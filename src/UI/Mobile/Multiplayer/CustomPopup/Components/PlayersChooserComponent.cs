@@ -20,7 +20,7 @@ namespace BRINOLIO.UI.Mobile.Multiplayer.CustomPopup.Components
 		public class Item
 		{
 			public int playersCount;
-			public Map.Mode mode;
+			public Database.Map.Mode mode;
 			public ButtonComponent button;
 			
 			public void Reset()

@@ -11,7 +11,6 @@ using UnityEngine.UI.Windows;
 using UnityEngine.UI.Windows.Components;
 using UnityEngine.UI.Windows.Plugins.Flow;
 using UnityEngine.UI.Windows.Plugins.Services.ChatService.Containers;
-using Prefs = Extensions.Prefs;
 
 namespace BRINOLIO.UI.Mobile.Profile.Replays.Components
 {
