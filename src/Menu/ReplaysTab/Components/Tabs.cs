@@ -1,0 +1,52 @@
+using System;
+using UnityEngine.UI.Windows;
+using UnityEngine.UI.Windows.Components;
+
+namespace BRINOLIO.Menu.ReplaysTab.Components {
+    /// <summary>
+    /// A row of tab buttons of which one is selected: the selected tab's button is disabled, the
+    /// others enabled, and a click on a tab selects it and reports the button and its index.
+    /// </summary>
+    public class Tabs : WindowComponent {
+
+        public ButtonComponent[] items;
+
+        private Action<ButtonComponent, int> callback;
+
+        public override void OnInit() {
+            base.OnInit();
+
+            for (int i = 0; i < this.items.Length; ++i) {
+                var index = i;
+                this.items[i].SetCallback(() => this.Select(index));
+            }
+        }
+
+        public ButtonComponent GetItem(int index) {
+            return this.items[index];
+        }
+
+        public T GetItem<T>(int index) where T : ButtonComponent {
+            return this.items[index] as T;
+        }
+
+        public void SetCallback(Action<ButtonComponent, int> callback) {
+            this.callback = callback;
+        }
+
+        public void Select(int index) {
+
+            for (int i = 0; i < this.items.Length; ++i) {
+                if (i == index) {
+                    this.items[i].SetDisabled();
+                } else {
+                    this.items[i].SetEnabled();
+                }
+            }
+
+            if (this.callback != null) this.callback(this.items[index], index);
+
+        }
+
+    }
+}
