@@ -4,8 +4,8 @@ using UnityEngine.UI.Windows.Components;
 
 namespace BRINOLIO.Menu.ReplaysTab.Components {
     /// <summary>
-    /// A row of tab buttons of which one is selected: the selected tab's button is disabled, the
-    /// others enabled, and a click on a tab selects it and reports the button and its index.
+    /// A row of tab buttons of which one is selected: a click on a tab, or Select, selects it and
+    /// reports the tab's button and index. Enabling and disabling tabs is left to the owner.
     /// </summary>
     public class Tabs : WindowComponent {
 
@@ -34,16 +34,11 @@ namespace BRINOLIO.Menu.ReplaysTab.Components {
             this.callback = callback;
         }
 
+        public int selectedIndex { get; private set; }
+
         public void Select(int index) {
 
-            for (int i = 0; i < this.items.Length; ++i) {
-                if (i == index) {
-                    this.items[i].SetDisabled();
-                } else {
-                    this.items[i].SetEnabled();
-                }
-            }
-
+            this.selectedIndex = index;
             if (this.callback != null) this.callback(this.items[index], index);
 
         }
