@@ -34,11 +34,8 @@ namespace BRINOLIO.Menu.ReplaysTab.Components {
             this.callback = callback;
         }
 
-        public int selectedIndex { get; private set; }
-
         public void Select(int index) {
 
-            this.selectedIndex = index;
             if (this.callback != null) this.callback(this.items[index], index);
 
         }
