@@ -25,7 +25,8 @@ namespace ExampleProject.UI.Other.MainLoader {
         }
 
         /// <summary>
-        /// The callbacks get the window of the variant the test picked.
+        /// The A/B test node (23) has a single variant in this sample, so the flow goes straight on
+        /// to the main menu; the callbacks get the window of that variant.
         /// </summary>
         public virtual WindowBase FlowABTest(Action<WindowBase> onParametersPassCall, Action<WindowBase> onInstance) {
             return this.INTERNAL_FlowABTest(hide: false, hideWait: false, @async: false, onParametersPassCall: onParametersPassCall, onInstance: onInstance);
@@ -35,7 +36,7 @@ namespace ExampleProject.UI.Other.MainLoader {
         }
 
         private WindowBase INTERNAL_FlowABTest(Boolean hide, Boolean hideWait, Boolean @async, Action<WindowBase> onParametersPassCall, Action<WindowBase> onInstance) {
-            return WindowSystemFlow.DoFlow<ExampleProject.UI.Menu.MainMenu.MainMenuScreen>(this, 23, 24, hide, hideWait,
+            return WindowSystemFlow.DoFlow<ExampleProject.UI.Menu.MainMenu.MainMenuScreen>(this, 21, 24, hide, hideWait,
                 onParametersPassCall == null ? null : new Action<ExampleProject.UI.Menu.MainMenu.MainMenuScreen>((w) => { onParametersPassCall(w); }),
                 onInstance == null ? null : new Action<ExampleProject.UI.Menu.MainMenu.MainMenuScreen>((w) => { onInstance(w); }),
                 @async);
