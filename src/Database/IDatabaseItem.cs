@@ -1,0 +1,9 @@
+namespace BRINOLIO.Database
+{
+	/// <summary>
+	/// Marks a scriptable database item.
+	/// </summary>
+	public interface IDatabaseItem
+	{
+	}
+}

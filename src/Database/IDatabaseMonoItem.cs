@@ -1,0 +1,9 @@
+namespace BRINOLIO.Database
+{
+	/// <summary>
+	/// Marks a database item that lives on a prefab.
+	/// </summary>
+	public interface IDatabaseMonoItem
+	{
+	}
+}
