@@ -1,14 +1,14 @@
 namespace BRINOLIO.Managers.Multiplayer
 {
     /// <summary>
-    /// The map's game modes read as bits, so a map that allows several modes can be tested for each.
-    /// The values are those of BRINOLIO.Database.Map.Mode.
+    /// The map's game modes read as bits (the mode enum's FFA 0x1 and COOP 0x2), so a map that
+    /// allows several modes can be tested for each.
     /// </summary>
     [System.Flags]
     public enum ModeFlags
     {
         None = 0,
-        FFA = (int)BRINOLIO.Database.Map.Mode.FFA,
-        COOP = (int)BRINOLIO.Database.Map.Mode.COOP,
+        FFA = 0x1,
+        COOP = 0x2,
     }
 }
