@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using BRINOLIO.Gameplay.Effects;
 using UnityEngine;
 using UnityEngine.UI.Windows;
 using ME;
@@ -8,7 +7,7 @@ using BRINOLIO.Managers;
 
 namespace BRINOLIO.Database {
     
-    using SpriteRender.Utilities;
+    using static SpriteRender.Utilities;
     
     /// <summary>
     /// Skill effect textures packed into shared sprite atlases through SkinsManager; rects are

@@ -8,16 +8,17 @@ using BRINOLIO.Database.Skills;
 using BRINOLIO.Database.EnergySkills;
 using BRINOLIO.Database.EnergySkills.Filters;
 using BRINOLIO.Database.EnergySkills.Modificators;
+using SkillItem = BRINOLIO.Database.EnergySkills.SkillItem;
+using ModificatorBase = BRINOLIO.Database.EnergySkills.Modificators.ModificatorBase;
 using BRINOLIO.Gameplay.Modules;
 using BRINOLIO.Gameplay.Modules.AI;
-using BRINOLIO.Gameplay.Modules.AI._Core;
-using BRINOLIO.Gameplay.Modules.AI.AISkillAssistant;
+using static BRINOLIO.Gameplay.Modules.AI.AISkillAssistant;
 using BRINOLIO.Gameplay.Modules.Gameplay;
 using BRINOLIO.Gameplay.Modules.Units;
 using BRINOLIO.Gameplay.Scene;
 using BRINOLIO.Managers;
 using BRINOLIO.Managers.Multiplayer;
-using BRINOLIO.Managers.Multiplayer.MultiplayerManager.Matching.Result;
+using static BRINOLIO.Managers.Multiplayer.MultiplayerManager.Matching.Result;
 using BRINOLIO.UI;
 using BRINOLIO.UI.Character.Chooser;
 using ME.Events;
@@ -26,7 +27,6 @@ using UnityEngine;
 using UnityEngine.UI.Windows;
 using UnityEngine.Serialization;
 using UnityEngine.UI;
-using BRINOLIO.Scripts.Game.Extensions;
 using BRINOLIO.UI.Gameplay.Gameplay;
 using BRINOLIO.UI.Gameplay.HUD;
 using ME;
@@ -172,7 +172,7 @@ namespace BRINOLIO.Gameplay {
 
 		/* Setup properties */
 		[Header("Setup Properties")]
-		public Team team;
+		public MapInfo.Team team;
 		public bool isBot;
 		public bool isLocal;
 		public readonly int index;
@@ -192,7 +192,7 @@ namespace BRINOLIO.Gameplay {
 
 		private readonly List<UnitAnimationTask> unitAnimationTasks = new List<UnitAnimationTask>();
 
-		public Player(Battle battle, int index, PlayerConnectionInfo.UserInfo userInfo, PlayerInfo playerInfo, RaceInfo raceInfo, Team team, bool isBot, AIComplexityInfo aiComplexityInfo = null) {
+		public Player(Battle battle, int index, PlayerConnectionInfo.UserInfo userInfo, PlayerInfo playerInfo, RaceInfo raceInfo, MapInfo.Team team, bool isBot, AIComplexityInfo aiComplexityInfo = null) {
 			WeakReferenceInfo.Register(this);
 			this.index = index;
 			this.stats.Reset();

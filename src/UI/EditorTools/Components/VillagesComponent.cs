@@ -3,20 +3,13 @@ using System.Linq;
 using BRINOLIO.Database;
 using BRINOLIO.Database.Map;
 using BRINOLIO.Gameplay;
-using BRINOLIO.Gameplay.Effects;
 using BRINOLIO.Gameplay.Modules;
 using BRINOLIO.Gameplay.Modules.Gameplay;
 using BRINOLIO.Gameplay.Modules.Mods;
-using BRINOLIO.Gameplay.Modules.Rendering;
-using BRINOLIO.Gameplay.Modules.Unit;
-using BRINOLIO.Localization;
 using BRINOLIO.Managers;
-using BRINOLIO.Managers.Character;
 using BRINOLIO.Managers.Multiplayer;
 using BRINOLIO.UI.EditorTools.EditorHUD;
 using BRINOLIO.UI.Gameplay;
-using BRINOLIO.UI.VisualBlocks;
-using BRINOLIO.Utils;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.UI.Windows;
@@ -26,6 +19,7 @@ using Random = UnityEngine.Random;
 
 namespace BRINOLIO.UI.EditorTools.Components
 {
+    using Input = UnityEngine.Input;
     /// <summary>
     /// Editor panel listing the map's control points as draggable buttons, with a sub-panel for
     /// editing the selected point.

@@ -1,22 +1,14 @@
 using System;
-using BRINOLIO.Tutorial;
 using UnityEngine;
 using BRINOLIO.Gameplay;
-using BRINOLIO.Gameplay.Battle;
+using static BRINOLIO.Gameplay.Battle;
 using BRINOLIO.Database;
 using UnityEngine.UI.Windows;
-using BRINOLIO.Constants;
-using BRINOLIO.UI.Mobile.MatchMaking.Loading;
 using BRINOLIO.UI.Mobile.Campaign.Victory;
-using BRINOLIO.Gameplay.Battle.Results;
-using BRINOLIO.Managers.Ads;
 using BRINOLIO.Gameplay.Modules.AI;
 using BRINOLIO.Menu;
 using ME.UI.Net;
-using BRINOLIO.ServerApi.Data.Heroes;
 using BRINOLIO.UI.Mobile.MainMenu;
-using BRINOLIO.UI.Mobile.Purchases;
-using BRINOLIO.UI.Mobile.Purchases.Energy;
 using UnityEngine.UI;
 using UnityEngine.Events;
 using BRINOLIO.Managers.Multiplayer;
@@ -27,6 +19,7 @@ using BRINOLIO.UI.BattlePreparing.Waiting;
 namespace BRINOLIO.Managers.Console.SubModules.TestsImpl
 {
     using Tests = BRINOLIO.Managers.Console.SubModules.Tests;
+    using Battle = BRINOLIO.Gameplay.Battle;
 
     /// <summary>
     /// Hero test: starts an emulated FFA conquest match on map 1 with the given hero and level.
