@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using BRINOLIO.Database.Map;
-using static BRINOLIO.Gameplay.Battle;
+using Mode = BRINOLIO.Gameplay.Battle.Mode;
 using UnityEngine;
 using UnityEngine.UI.Windows;
 

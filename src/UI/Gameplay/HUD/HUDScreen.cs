@@ -21,6 +21,7 @@ using BRINOLIO.Gameplay.Modules.Mods;
 using BRINOLIO.Gameplay.Scene;
 using BRINOLIO.Gameplay.Modules.Input;
 using BRINOLIO.Database.Input;
+using Action = System.Action;
 using BRINOLIO.Managers.Input;
 
 namespace BRINOLIO.UI.Gameplay.HUD {
