@@ -1,5 +1,5 @@
 using System.Linq;
-using BRINOLIO.SpriteRender.Utilities;
+using static BRINOLIO.SpriteRender.Utilities;
 using UnityEngine;
 using UnityEngine.UI.Windows;
 using UnityEngine.UI.Windows.Utilities;
@@ -8,7 +8,6 @@ using Rect = BRINOLIO.SpriteRender.Utilities.Rect;
 
 namespace BRINOLIO.Database
 {
-    using BRINOLIO.Gameplay.Data;
     using BRINOLIO.Gameplay.Modules.Units;
     using System;
     using BRINOLIO.Gameplay.Modules;

@@ -3,16 +3,14 @@ using System.Collections;
 using System.Linq;
 using BRINOLIO.Database;
 using BRINOLIO.Database.Managers;
-using BRINOLIO.Managers.Analytics;
 using BRINOLIO.Managers.SocialPlatforms;
-using BRINOLIO.Managers.SocialPlatforms.ProfileChests;
 using BRINOLIO.ServerApi;
 using BRINOLIO.UI.Mobile.Craft.OpenChest;
 using BRINOLIO.UI.Mobile.Craft.StartChest;
 using RSG;
 using UnityEngine;
 using UnityEngine.Serialization;
-using Math = BRINOLIO.Managers.Math;
+using Math = BRINOLIO.Math;
 using UnityEngine.UI.Windows;
 using UnityEngine.UI.Windows.Plugins.Ads;
 

@@ -10,8 +10,7 @@ namespace BRINOLIO.Menu.MultiplayerCustomTab.Components
 {
     using Database.Map;
     using Managers;
-    using Managers.Multiplayer.MultiplayerManager.Matching.Result;
-    using Modules;
+    using static Managers.Multiplayer.MultiplayerManager.Matching.Result;
 
     /// <summary>
     /// Player cards for a custom match, one card per joined slot.
@@ -22,7 +21,7 @@ namespace BRINOLIO.Menu.MultiplayerCustomTab.Components
         {
             public IProfile userInfo;
             public RaceInfo.PlayerColor color;
-            public Map.Team team;
+            public MapInfo.Team team;
 
             /// <summary>
             /// Returns null for an empty slot, so the card receives null instead of a profile.

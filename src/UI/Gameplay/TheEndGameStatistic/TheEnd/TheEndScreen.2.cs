@@ -2,14 +2,13 @@ using BRINOLIO.Gameplay;
 using BRINOLIO.Gameplay.TheEndGameStatistic.TheEnd.Components;
 using BRINOLIO.Gameplay.Modules.Mods;
 using BRINOLIO.ServerApi;
-using BRINOLIO.ServerApi.HistoryListTO;
+using static BRINOLIO.ServerApi.HistoryListTO;
 using BRINOLIO.Managers.Multiplayer;
 using BRINOLIO.UI.Gameplay.TheEndGameStatistic;
 using UnityEngine;
 using UnityEngine.UI.Windows;
 using UnityEngine.UI.Windows.Components;
 using UnityEngine.UI.Windows.Modules;
-using ASCC = BRINOLIO.Managers.Controllers.AudioSFXController.Constants;
 using ASP = BRINOLIO.Managers.SocialPlatforms;
 using ASU = BRINOLIO.Managers.SocialUtils;
 

@@ -12,17 +12,10 @@ namespace BRINOLIO.UI.Social.Login.Components {
 	using BRINOLIO.UI.Menu.Components;
 	using UnityEngine.EventSystems;
 	using UnityEngine.UI;
-	using BRINOLIO.Database.Preferences.Preself;
-	using BRINOLIO.Database.Preferences;
 	using BRINOLIO.Gameplay;
-	using BRINOLIO.Gameplay.Asset;
 	using BRINOLIO.UI.Menu;
-	using BRINOLIO.UI.Components.Chat;
-	using BRINOLIO.Payments.GooglePlay;
-	using BRINOLIO.Gameplay.Units;
 	using BRINOLIO.Database;
 	using GameStores;
-	using BRINOLIO.Payments;
 	using Rev.Tween;
 	using Localization = UnityEngine.UI.Windows.Plugins.Localization.LocalizationUtilities;
 
@@ -87,8 +80,8 @@ namespace BRINOLIO.UI.Social.Login.Components {
 		/// </summary>
 		public void LateUpdate() {
 
-			if (Input.GetKeyDown(KeyCode.Return) == true ||
-				Input.GetKeyDown(KeyCode.KeypadEnter) == true) {
+			if (UnityEngine.Input.GetKeyDown(KeyCode.Return) == true ||
+				UnityEngine.Input.GetKeyDown(KeyCode.KeypadEnter) == true) {
 
 				this.OnLoginClick();
 
