@@ -198,3 +198,12 @@ namespace UnityEngine.UI.Windows.UserInfo {
 	}
 
 }
+
+namespace UnityEngine.UI.Windows.Modules {
+
+	/// <summary>A component the console keys can click.</summary>
+	public interface IInteractableControllerComponent {
+		IInteractableControllerComponent Click();
+	}
+
+}

@@ -330,8 +330,10 @@ namespace UnityEngine.UI.Windows {
 
 	public interface IComponentParametersHolder { }
 
+	public class WindowComponentBase : WindowLayoutElement { }
+
 	/// <summary>The base of every window component.</summary>
-	public class WindowComponent : WindowLayoutElement {
+	public class WindowComponent : WindowComponentBase {
 
 		public virtual void Setup(IComponentParameters parameters) { }
 		public virtual void Setup(WindowBase window) { this.SetupInternal(window, this.parentElement); }

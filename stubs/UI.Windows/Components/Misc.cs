@@ -226,6 +226,54 @@ namespace UnityEngine.UI.Windows.Components {
 
 	}
 
+	/// <summary>Marks a parameters field with the flag bit that tells it was changed.</summary>
+	[AttributeUsage(AttributeTargets.Field, AllowMultiple = false)]
+	public class ParamFlagAttribute : Attribute {
+		public long flag;
+		public ParamFlagAttribute(long flag) { this.flag = flag; }
+	}
+
+	/// <summary>A HUD element kept over a target: its position follows the target seen by one camera, drawn by another.</summary>
+	public class HUDItem : MonoBehaviour {
+
+		[NonSerialized] private Transform target;
+		[NonSerialized] private Camera fromCamera;
+		[NonSerialized] private Camera toCamera;
+		[NonSerialized] private Vector3 offset;
+
+		public virtual void InitHUD(Transform target, Camera fromCamera, Camera toCamera, Vector3 offset) {
+			this.target = target;
+			this.fromCamera = fromCamera;
+			this.toCamera = toCamera;
+			this.offset = offset;
+			this.UpdatePosition();
+		}
+
+		public virtual void Reset() {
+			this.target = null;
+			this.fromCamera = null;
+			this.toCamera = null;
+		}
+
+		public virtual void LateUpdate() { this.UpdatePosition(); }
+
+		private void UpdatePosition() {
+			if (this.target == null) return;
+			var position = this.target.position + this.offset;
+			if (this.fromCamera != null && this.toCamera != null && this.fromCamera != this.toCamera) {
+				var screen = this.fromCamera.WorldToScreenPoint(position);
+				position = this.toCamera.ScreenToWorldPoint(screen);
+			}
+			this.transform.position = position;
+		}
+
+	}
+
+	/// <summary>A mask of a raw image: the rect it leaves open.</summary>
+	public class RawImageMask : MonoBehaviour {
+		public Rect rect;
+	}
+
 	public static class CanvasUpdater {
 		public static void ForceUpdate(Canvas canvas = null) { }
 	}
