@@ -3,13 +3,11 @@ using UnityEngine.SocialPlatforms;
 using UnityEngine.UI.Windows;
 using BRINOLIO.ServerApi;
 using BRINOLIO.Database;
-using BRINOLIO.Database.Spec;
 using BRINOLIO.Gameplay;
 using BRINOLIO.Managers;
 using BRINOLIO.UI;
 using BRINOLIO.User;
 using BRINOLIO.UI.Other;
-using Shop = BRINOLIO.UI.Menu.Shop;
 namespace BRINOLIO.Managers.SocialPlatforms {
     /// <summary>
     /// The signed-in user's profile. It adds resources, chests, shop, energy, flags and the test

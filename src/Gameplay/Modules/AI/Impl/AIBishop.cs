@@ -3,7 +3,6 @@ using BRINOLIO.Extensions;
 using BRINOLIO.Gameplay.Modules.AI.Tasks;
 using BRINOLIO.Gameplay.Modules.Gameplay;
 using BRINOLIO.Gameplay.Modules.Gameplay.PointModules;
-using BRINOLIO.Gameplay.Modules.Players;
 using BRINOLIO.Gameplay.Modules.Routes;
 using BRINOLIO.Gameplay.Modules.Units;
 using System;
@@ -1078,8 +1077,8 @@ namespace BRINOLIO.Gameplay.Modules.AI.Impl
 
             bool hasTask = false;
 
-            bool denitedToConvertToHouse = (aiComplexityInfo.denitedToConvertPointTypes & DenitedToConvertPointTypes.House) != 0;
-            bool denitedToConvertToTower = (aiComplexityInfo.denitedToConvertPointTypes & DenitedToConvertPointTypes.Tower) != 0;
+            bool denitedToConvertToHouse = (aiComplexityInfo.denitedToConvertPointTypes & PointInfo.Type.House) != 0;
+            bool denitedToConvertToTower = (aiComplexityInfo.denitedToConvertPointTypes & PointInfo.Type.Tower) != 0;
 
             for (int q = 0; q < canUpgradePoint.Count; q++)
             {

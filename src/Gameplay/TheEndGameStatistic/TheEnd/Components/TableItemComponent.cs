@@ -2,14 +2,13 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.UI.Windows;
 using UnityEngine.UI.Windows.Components;
-using BRINOLIO.Client;
 using BRINOLIO.Gameplay;
 using BRINOLIO.Gameplay.Modules.Mods;
 using BRINOLIO.Managers;
 using BRINOLIO.Managers.SocialPlatforms;
 using BRINOLIO.Database;
 using BRINOLIO.Database.Managers;
-using BRINOLIO.ServerApi.HistoryListTO;
+using static BRINOLIO.ServerApi.HistoryListTO;
 using BRINOLIO.UI.Menu.ProfilePopup;
 using BRINOLIO.UI.Menu.Components;
 

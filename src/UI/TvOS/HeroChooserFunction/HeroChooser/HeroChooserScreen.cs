@@ -9,7 +9,7 @@ using BRINOLIO.Managers.SocialPlatforms;
 using BRINOLIO.Menu.TopMenu.Components;
 using UnityEngine.UI.Windows;
 using UnityEngine.UI.Windows.Plugins.Localization.Resolver;
-using BRINOLIO.Database.RaceInfo;
+using static BRINOLIO.Database.RaceInfo;
 using Rewired;
 using BRINOLIO.Managers;
 using BRINOLIO.UI.Menu.Components;
@@ -19,11 +19,8 @@ using BRINOLIO.UI.Switch.Profile;
 using BRINOLIO.Switch.Components;
 using BRINOLIO.TvOS.HeroChooserFunction.HeroChooser.Components.Skills;
 using UnityEngine.UI.Windows.Modules.Effects;
-using BRINOLIO.Menu.Achievements;
 
 namespace BRINOLIO.UI.TvOS.HeroChooserFunction.HeroChooser {
-    using TvOS.Common;
-    using UI.Animations.Behaviours;
     using UnityEngine.UI;
 
     public class HeroChooserScreen : HeroChooserScreenBase, IConsoleSelector {
@@ -48,7 +45,7 @@ namespace BRINOLIO.UI.TvOS.HeroChooserFunction.HeroChooser {
 
         }
 
-        SkillsComponent skills;
+        BRINOLIO.TvOS.HeroChooserFunction.HeroChooser.Components.Skills.SkillsComponent skills;
         TextComponent heroHeader;
         HeroesGridComponent grid;
         SlotsComponent customSlots;

@@ -1,8 +1,8 @@
 using System;
 using BRINOLIO.Database;
-using BRINOLIO.Gameplay.Battle;
+using static BRINOLIO.Gameplay.Battle;
 using BRINOLIO.Managers;
-using BRINOLIO.Managers.HeroesManager;
+using static BRINOLIO.Managers.HeroesManager;
 using BRINOLIO.Managers.Multiplayer;
 using BRINOLIO.UI.BattlePreparing.Waiting;
 using BRINOLIO.UI.Mobile.Craft.Craft;
@@ -17,6 +17,7 @@ using BRINOLIO.Managers.SocialPlatforms;
 
 namespace BRINOLIO.UI.Mobile.MainMenu.Components.MpRating
 {
+	using Gameplay = BRINOLIO.Gameplay;
 	/// <summary>
 	/// Ranked-match panel on the main-menu carousel. It toggles between the hero/league/chest info
 	/// view and the hero chooser, and it runs the warning popups before matchmaking starts.

@@ -1,10 +1,7 @@
 using BRINOLIO.Database;
-using BRINOLIO.BattlePass;
 using BRINOLIO.Managers;
 using BRINOLIO.Managers.SocialPlatforms;
 using BRINOLIO.ServerApi;
-using BRINOLIO.UI.Common;
-using BRINOLIO.UI.Social.Avatars;
 using BRINOLIO.UI.Mobile.Common.News;
 using BRINOLIO.UI.Mobile.Profile.Replays;
 using UnityEngine;
@@ -16,11 +13,8 @@ using BRINOLIO.UI.Mobile.Profile.Statistics;
 using BRINOLIO.UI.Mobile.Common.Leagues;
 using BRINOLIO.UI.Mobile.Profile.Things;
 using UnityEngine.UI.Windows.Plugins.Conveyor;
-using BRINOLIO.UI.Mobile.Common.Conveyor;
 using TweenerCore_Scripts.Core.Tweeners.Easing;
 using BRINOLIO.UI.Mobile.Common.Settings;
-using BRINOLIO.ServerApi.Service.Player.Profile.LocalPlayer;
-using BRINOLIO.ServerApi.Service.Player.Profile.Friends;
 using BRINOLIO.UI.Menu.Components;
 using BRINOLIO.UI.Menu.ProfilePopup;
 
@@ -152,7 +146,7 @@ namespace BRINOLIO.UI.Mobile.MainMenu.Components.Profile
             friendsButtonLinker.ShowHide(this.editable);
             // Add friend only for other players who are not already friends.
             addFriendButtonLinker.ShowHide(!self && !FriendsManager.IsMyFriend(profile.serverUserId));
-            matchesHistoryButtonLinker.ShowHide(Gameplay.Battle.current == null);
+            matchesHistoryButtonLinker.ShowHide(BRINOLIO.Gameplay.Battle.current == null);
             newsButtonLinker.ShowHide(self);
             settingsButton.component.ShowHide(self);
             // The settings callback is rebound on every refresh because the proxy's button is

@@ -1,6 +1,4 @@
 using BRINOLIO.Database;
-using BRINOLIO.Gameplay.Battle;
-using BRINOLIO.Gameplay.Chats;
 using BRINOLIO.Managers;
 using BRINOLIO.Managers.SocialPlatforms;
 using BRINOLIO.ServerApi;
@@ -13,7 +11,6 @@ using UnityEngine.UI.Windows;
 using UnityEngine.UI.Windows.Components;
 using UnityEngine.UI.Windows.Plugins.Flow;
 using UnityEngine.UI.Windows.Plugins.Services.ChatService.Containers;
-using Prefs = Extensions.Prefs;
 
 namespace BRINOLIO.UI.Mobile.Profile.Replays.Components
 {
