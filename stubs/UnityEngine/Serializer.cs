@@ -164,6 +164,8 @@ namespace UnityEngine
                 if (v != null)
                 {
                     if (!ft.IsValueType && IsSerializableCustom(ft) && !(v is Object)) FillDefaults(v, owner, chain, depth + 1);
+                    else if (v is IList items && ElementType(ft) is Type et && !et.IsValueType && IsSerializableCustom(et))
+                        foreach (var item in items) FillDefaults(item, owner, chain, depth + 1);
                     continue;
                 }
                 object fill = null;
