@@ -1,13 +1,14 @@
 using System.Collections.Generic;
 using System.Linq;
 using BRINOLIO.Database;
-using BRINOLIO.Gameplay.Battle;
+using static BRINOLIO.Gameplay.Battle;
 using BRINOLIO.Gameplay.Modules.Mods;
 using BRINOLIO.Managers.Multiplayer;
 using BRINOLIO.Managers.SocialPlatforms;
 using BRINOLIO.ServerApi;
 using BRINOLIO.UI.Mobile.Multiplayer.CustomPopup;
 using BRINOLIO.UI.Menu;
+using MultiplayerCustomTab = BRINOLIO.UI.Menu.MultiplayerCustomTab;
 using UnityEngine;
 using UnityEngine.UI.Windows;
 

@@ -3,12 +3,10 @@ using System.Collections;
 using System.Collections.Generic;
 using BRINOLIO.Database;
 using BRINOLIO.Database.Managers;
-using BRINOLIO.Database.Items;
 using BRINOLIO.Managers.Multiplayer;
-using BRINOLIO.Managers.Multiplayer.MultiplayerManager.Matching.Result;
-using BRINOLIO.Managers.Multiplayer.MultiplayerManager.Matching.Parameters;
+using static BRINOLIO.Managers.Multiplayer.MultiplayerManager.Matching.Result;
+using static BRINOLIO.Managers.Multiplayer.MultiplayerManager.Matching.Parameters;
 using BRINOLIO.Managers.SocialPlatforms;
-using BRINOLIO.Developers;
 using UnityEngine.UI.Windows.Plugins.Localization;
 using System;
 using MapPlayerInfo = BRINOLIO.Database.Map.MapPlayersModule.PlayerInfo;
@@ -154,7 +152,7 @@ namespace BRINOLIO.Managers
 
                     // In COOP, players with the same non-None team share the first group created
                     // for that team; players with team None each get their own group.
-                    var teammate = playerInfo == null ? null : outGroups.FirstOrDefault(g => g.team != UnitTeam.None && g.team == playerInfo.info.team);
+                    var teammate = playerInfo == null ? null : outGroups.FirstOrDefault(g => g.team != (int)MapInfo.Team.None && g.team == playerInfo.info.team);
                     if (teammate != null)
                     {
                         teammate.Add(playerInfo);

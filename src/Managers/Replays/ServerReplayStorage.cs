@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
-using BRINOLIO.Game.Networking.Client.Serialization;
 using BRINOLIO.Managers.Multiplayer;
 using BRINOLIO.Managers.SocialPlatforms;
-using BRINOLIO.Managers.Store;
 using BRINOLIO.ServerApi;
 using UnityEngine;
 using UnityEngine.Purchasing;
@@ -90,7 +88,7 @@ namespace BRINOLIO.Managers.Replays
         /// </summary>
         public override void LoadRawHeadersDataTO(Action<HistoryListTO> callback)
         {
-            SocialManager socialManager = SocialUtils.GetActive();
+            IPlatform socialManager = SocialUtils.GetActive();
             IProfile profile = socialManager.GetLocalProfile(0);
             NetworkManager.GetBattlesHistory(profile.serverUserId, response =>
             {

@@ -3,11 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using JetBrains.Annotations;
 using BRINOLIO.Gameplay;
-using BRINOLIO.Gameplay.Cameras;
-using BRINOLIO.Gameplay.Grid;
 using BRINOLIO.Managers;
 using BRINOLIO.Managers.Console;
-using BRINOLIO.Managers.Console.Models;
 using BRINOLIO.Managers.Multiplayer;
 using BRINOLIO.Managers.SocialPlatforms;
 using BRINOLIO.UI.BattlePreparing.Waiting;
@@ -16,7 +13,6 @@ using UnityEngine.SocialPlatforms;
 using UnityEngine.UI.Windows;
 using UnityEngine.UI.Windows.Plugins.KeyboardControl;
 using UnityEngine.UI.Windows.Plugins.Localization;
-using ProfileFriends = BRINOLIO.Managers.SocialPlatforms.PlatformSocial.ProfileFriends;
 
 namespace BRINOLIO.Managers.Console.SubModules
 {
@@ -174,7 +170,7 @@ namespace BRINOLIO.Managers.Console.SubModules
 		[Executable, Help("Test server reconnect while gameplay")]
 		public string Reconnect()
 		{
-			var battle = Battle.current;
+			var battle = BRINOLIO.Gameplay.Battle.current;
 			// Emulated matches have no server connection, so they are refused along with the
 			// no-battle case.
 			if (battle == null || battle.matchingParameters.emulator) return "No multiplayer game";

@@ -1,26 +1,15 @@
 using System;
 using JetBrains.Annotations;
 using BRINOLIO.Gameplay;
-using BRINOLIO.Gameplay.Cameras;
-using BRINOLIO.Gameplay.Cheats;
-using BRINOLIO.Gameplay.CoreTypes;
-using BRINOLIO.Gameplay.Grid;
 using BRINOLIO.Gameplay.HUD;
-using BRINOLIO.Gameplay.Math.Pathfinding;
 using BRINOLIO.Gameplay.Modules;
-using BRINOLIO.Gameplay.Mods;
-using BRINOLIO.Gameplay.Particles;
-using BRINOLIO.Gameplay.Unity;
-using BRINOLIO.Gameplay.Units;
 using BRINOLIO.Managers;
 using BRINOLIO.Managers.Console;
-using BRINOLIO.Managers.Console.Models;
 using BRINOLIO.Managers.Multiplayer;
 using UnityEngine;
 using UnityEngine.UI.Windows;
 using UnityEngine.UI.Windows.Plugins.KeyboardControl;
 using UnityEngine.UI.Windows.Plugins.Localization;
-using ProfileFriends = BRINOLIO.Managers.SocialPlatforms.PlatformSocial.ProfileFriends;
 
 namespace BRINOLIO.Managers.Console.SubModules
 {
@@ -86,11 +75,11 @@ namespace BRINOLIO.Managers.Console.SubModules
 		[Executable, Help("Prints current battle state hash")]
 		public string Hash()
 		{
-			if(Battle.current != null)
+			if(BRINOLIO.Gameplay.Battle.current != null)
 			{
 				// Prints the current battle state's ToString, which Help describes as the state
 				// hash.
-				screen.AddLine(Battle.current.currentState.ToString());
+				screen.AddLine(BRINOLIO.Gameplay.Battle.current.currentState.ToString());
 				return string.Empty;
 			}
 

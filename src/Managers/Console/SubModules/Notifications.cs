@@ -1,19 +1,14 @@
 using System;
 using JetBrains.Annotations;
 using BRINOLIO.Gameplay;
-using BRINOLIO.Gameplay.Cameras;
-using BRINOLIO.Gameplay.Grid;
-using BRINOLIO.Gameplay.Unity;
 using BRINOLIO.Managers;
 using BRINOLIO.Managers.Console;
-using BRINOLIO.Managers.Console.Models;
 using BRINOLIO.Managers.Multiplayer;
 using BRINOLIO.Managers.Notifications;
 using UnityEngine;
 using UnityEngine.UI.Windows;
 using UnityEngine.UI.Windows.Plugins.KeyboardControl;
 using UnityEngine.UI.Windows.Plugins.Localization;
-using ProfileFriends = BRINOLIO.Managers.SocialPlatforms.PlatformSocial.ProfileFriends;
 
 namespace BRINOLIO.Managers.Console.SubModules
 {

@@ -1,31 +1,19 @@
 using System;
-using BRINOLIO.Contexts;
 using BRINOLIO.Database;
 using BRINOLIO.Database.Map;
 using BRINOLIO.Gameplay;
-using BRINOLIO.Gameplay.Effects;
-using BRINOLIO.Gameplay.Gameplay;
-using BRINOLIO.Gameplay.Map;
 using BRINOLIO.Gameplay.Modules;
 using BRINOLIO.Gameplay.Modules.DestructibleObjects;
-using BRINOLIO.Gameplay.Modules.DestructibleObjects.DestructibleObjects;
-using BRINOLIO.Gameplay.Modules.Fortification;
 using BRINOLIO.Gameplay.Modules.Routes;
-using BRINOLIO.Gameplay.TowerEntity;
 using BRINOLIO.MapEditor;
 using Math = BRINOLIO.Math;
 using BRINOLIO.Managers;
-using BRINOLIO.Managers.Entity;
-using BRINOLIO.Managers.Gameplay;
-using BRINOLIO.Managers.MapItems;
-using BRINOLIO.Resources;
-using BRINOLIO.Resources.Configs;
-using BRINOLIO.UI.BattleScreen.Hud;
 using UnityEngine;
 using UnityEngine.UI.Windows;
 using UnityEngine.UI.Windows.Components;
 
 namespace BRINOLIO.UI.EditorTools.Components {
+    using Input = UnityEngine.Input;
     /// <summary>
     /// Drag handle for a map point. Drag callbacks fire only when editable is set and carry the
     /// pointer id.

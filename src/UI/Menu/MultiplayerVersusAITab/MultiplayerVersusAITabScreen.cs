@@ -6,9 +6,9 @@ using UnityEngine.UI.Windows.Extensions;
 using UnityEngine.Events;
 using BRINOLIO.Database;
 using BRINOLIO.Managers;
-using BRINOLIO.Managers.Multiplayer.MultiplayerManager;
+using static BRINOLIO.Managers.Multiplayer.MultiplayerManager;
 using BRINOLIO.UI.Menu.Components;
-using BRINOLIO.Managers.Multiplayer.MultiplayerManager.Matching;
+using static BRINOLIO.Managers.Multiplayer.MultiplayerManager.Matching;
 using BRINOLIO.Managers.SocialPlatforms;
 using UnityEngine.UI.Windows.Plugins.Localization;
 using UnityEngine.UI.Windows.Modules;
@@ -137,6 +137,4 @@ namespace BRINOLIO.UI.Menu.MultiplayerVersusAITab
             }
         }
     }
-
-    public class MultiplayerVersusAITabScreenBase : MenuContainer {}
 }

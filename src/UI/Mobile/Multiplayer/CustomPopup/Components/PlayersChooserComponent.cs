@@ -3,10 +3,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.UI.Windows;
 using BRINOLIO.Database;
-using BRINOLIO.Database.Utils;
-using BRINOLIO.Gameplay.Battle;
+using static BRINOLIO.Gameplay.Battle;
 using BRINOLIO.Managers;
-using BRINOLIO.Managers.RTM;
 using BRINOLIO.UI.Components;
 using BRINOLIO.UI.Menu;
 
@@ -22,7 +20,7 @@ namespace BRINOLIO.UI.Mobile.Multiplayer.CustomPopup.Components
 		public class Item
 		{
 			public int playersCount;
-			public Map.Mode mode;
+			public Database.Map.Mode mode;
 			public ButtonComponent button;
 			
 			public void Reset()
