@@ -10,8 +10,6 @@ using UnityEngine;
 using UnityEngine.UI.Windows;
 using UnityEngine.UI.Windows.Plugins.Localization;
 using BRINOLIO.Gameplay.Scene.Shadows;
-using UnityEngine.UI.ProceduralImage;
-using Stores.Billing;
 
 namespace BRINOLIO.Database {
     /// <summary>

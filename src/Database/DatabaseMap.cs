@@ -12,8 +12,6 @@ using UnityEngine.UI;
 using UnityEngine.UI.Windows;
 using UnityEngine.UI.Windows.Plugins.Localization;
 using BRINOLIO.Gameplay.Scene.Shadows;
-using UnityEngine.UI.ProceduralImage;
-using Stores.Billing;
 
 namespace BRINOLIO.Database {
     /// <summary>

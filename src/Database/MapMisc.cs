@@ -3,7 +3,7 @@ using UnityEngine;
 
 namespace BRINOLIO.Database
 {
-    using UnityEngine.UI; using UnityEngine.UI.Extensions;
+    using UnityEngine.UI;
     /// <summary>
     /// Holds a map material and toad visualizer reference set in the inspector.
     /// </summary>

@@ -3,12 +3,9 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using Engine.Sockets;
 using BRINOLIO.Models.Enums;
 using UnityEngine;
 using BRINOLIO.Network.Facades;
-using Engine.Networking;
-using Engine.Utility.API;
 using UnityEngine.UI.Windows;
 using UnityEngine.UI.Windows.Plugins.Analytics;
 

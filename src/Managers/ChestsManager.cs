@@ -9,7 +9,6 @@ using BRINOLIO.Managers.SocialPlatforms.ProfileChests;
 using BRINOLIO.ServerApi;
 using BRINOLIO.UI.Mobile.Craft.OpenChest;
 using BRINOLIO.UI.Mobile.Craft.StartChest;
-using RSG;
 using UnityEngine;
 using UnityEngine.Serialization;
 using Math = BRINOLIO.Managers.Math;

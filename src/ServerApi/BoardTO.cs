@@ -1,4 +1,3 @@
-using ArabicSupport;
 using BRINOLIO.Managers.SocialPlatforms;
 using System;
 using System.Collections.Generic;

@@ -40,7 +40,7 @@ namespace UnityEngine.Extensions {
         }
 
         /// <summary>Makes a pool for the prefab holding poolSize ready (inactive) instances under parent.</summary>
-        public static void CreatePool<T>(this T prefab, int poolSize = 0, Transform parent = null) where T : Component {
+        public static void CreatePool<T>(T prefab, int poolSize = 0, Transform parent = null) where T : Component {
             if (prefab == null) return;
             var pool = GetPool(prefab, parent);
             for (int i = pool.free.Count; i < poolSize; ++i) {
@@ -51,7 +51,7 @@ namespace UnityEngine.Extensions {
             }
         }
 
-        public static T Spawn<T>(this T prefab) where T : Component {
+        public static T Spawn<T>(T prefab) where T : Component {
             if (prefab == null) return null;
             var pool = GetPool(prefab, null);
             var instance = Take<T>(pool);
@@ -63,14 +63,14 @@ namespace UnityEngine.Extensions {
             return instance;
         }
 
-        public static T Spawn<T>(this T prefab, Vector3 position) where T : Component {
-            var instance = prefab.Spawn();
+        public static T Spawn<T>(T prefab, Vector3 position) where T : Component {
+            var instance = Spawn(prefab);
             if (instance != null) instance.transform.position = position;
             return instance;
         }
 
-        public static T Spawn<T>(this T prefab, Vector3 position, Quaternion rotation) where T : Component {
-            var instance = prefab.Spawn();
+        public static T Spawn<T>(T prefab, Vector3 position, Quaternion rotation) where T : Component {
+            var instance = Spawn(prefab);
             if (instance != null) {
                 instance.transform.position = position;
                 instance.transform.rotation = rotation;
@@ -79,7 +79,7 @@ namespace UnityEngine.Extensions {
         }
 
         /// <summary>Gives an instance back to its pool; an object no pool gave out is destroyed.</summary>
-        public static void Recycle<T>(this T instance, bool immediately = false) where T : Component {
+        public static void Recycle<T>(T instance, bool immediately = false) where T : Component {
             if (ReferenceEquals(instance, null) == true || recycled.ContainsKey(instance) == true) return;
             Pool pool;
             if (spawned.TryGetValue(instance, out pool) == false) {
@@ -99,7 +99,7 @@ namespace UnityEngine.Extensions {
         }
 
         /// <summary>Destroys the prefab's ready instances and drops its pool.</summary>
-        public static void ClearPool<T>(this T prefab) where T : Component {
+        public static void ClearPool<T>(T prefab) where T : Component {
             if (ReferenceEquals(prefab, null) == true) return;
             Pool pool;
             if (pools.TryGetValue(prefab, out pool) == false) return;
@@ -116,104 +116,12 @@ namespace UnityEngine.Extensions {
             foreach (var kv in pools) {
                 if (kv.Key is T) list.Add(kv.Key);
             }
-            foreach (var prefab in list) prefab.ClearPool();
+            foreach (var prefab in list) ClearPool(prefab);
         }
 
-        public static int CountPooled<T>(this T prefab) where T : Component {
+        public static int CountPooled<T>(T prefab) where T : Component {
             Pool pool;
             return (pools.TryGetValue(prefab, out pool) == true ? pool.free.Count : 0);
-        }
-
-    }
-
-    public static class ComponentExtensions {
-
-        /// <summary>
-        /// Puts the component's object under parent. worldPositionStays keeps the world placement,
-        /// setAsFirstSibling moves it first among its siblings, keepScale keeps its local scale,
-        /// resetTransform resets its local placement, toParentOrder puts it last in the parent's order.
-        /// </summary>
-        public static void SetParent(this Component component, Component parent, bool worldPositionStays = false, bool setAsFirstSibling = false, bool keepScale = false, bool toParentOrder = false, bool resetTransform = false, bool trackActivity = false) {
-            if (component == null) return;
-            var tr = component.transform;
-            var scale = tr.localScale;
-            tr.SetParent(parent == null ? null : parent.transform, worldPositionStays);
-            if (keepScale == true) tr.localScale = scale;
-            if (resetTransform == true) component.SetTransformAs();
-            if (setAsFirstSibling == true) {
-                tr.SetAsFirstSibling();
-            } else if (toParentOrder == true) {
-                tr.SetAsLastSibling();
-            }
-        }
-
-        /// <summary>Copies source's local placement (position, rotation, scale, and the rect of a RectTransform); with no source, resets it.</summary>
-        public static void SetTransformAs(this Component component, Component source = null) {
-            if (component == null) return;
-            var tr = component.transform;
-            if (source == null) {
-                tr.localPosition = Vector3.zero;
-                tr.localRotation = Quaternion.identity;
-                tr.localScale = Vector3.one;
-                return;
-            }
-            var src = source.transform;
-            var rect = tr as RectTransform;
-            var srcRect = src as RectTransform;
-            if (rect != null && srcRect != null) {
-                rect.anchorMin = srcRect.anchorMin;
-                rect.anchorMax = srcRect.anchorMax;
-                rect.pivot = srcRect.pivot;
-                rect.sizeDelta = srcRect.sizeDelta;
-                rect.anchoredPosition = srcRect.anchoredPosition;
-            }
-            tr.localPosition = src.localPosition;
-            tr.localRotation = src.localRotation;
-            tr.localScale = src.localScale;
-        }
-
-        public static RectTransform AsRectTransform(this Transform transform) {
-            return transform as RectTransform;
-        }
-
-        public static T FindReferenceParent<T>(this GameObject gameObject) where T : class {
-            return ME.Utilities.FindReferenceParent<T>(gameObject);
-        }
-
-    }
-
-    public static class VectorExtensions {
-
-        public static Vector2 XY(this Vector3 v) {
-            return new Vector2(v.x, v.y);
-        }
-
-        public static Vector2 XY(this Vector2 v) {
-            return v;
-        }
-
-    }
-
-    public static class TextureExtensions {
-
-        /// <summary>A copy of the texture flipped left to right and/or upside down.</summary>
-        public static Texture2D MirrorTexture(this Texture2D texture, bool horizontal, bool vertical) {
-            if (texture == null) return null;
-            var w = texture.width;
-            var h = texture.height;
-            var src = texture.GetPixels32();
-            var dst = new Color32[src.Length];
-            for (int y = 0; y < h; ++y) {
-                for (int x = 0; x < w; ++x) {
-                    var sx = (horizontal == true ? w - 1 - x : x);
-                    var sy = (vertical == true ? h - 1 - y : y);
-                    dst[y * w + x] = src[sy * w + sx];
-                }
-            }
-            var result = new Texture2D(w, h);
-            result.SetPixels32(dst);
-            result.Apply();
-            return result;
         }
 
     }

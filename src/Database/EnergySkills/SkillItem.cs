@@ -13,7 +13,6 @@ using BRINOLIO.Managers;
 using BRINOLIO.UI.Gameplay.Camera.Components;
 using BRINOLIO.UI.Gameplay.Gameplay.Components;
 using BRINOLIO.UI.Gameplay.HUD.Tutorial;
-using ProtoBuf;
 using System;
 using System.Collections.Generic;
 using System.Linq;

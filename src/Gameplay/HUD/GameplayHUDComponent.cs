@@ -2,14 +2,13 @@ using BRINOLIO.Database.View;
 using BRINOLIO.Gameplay.Events;
 using BRINOLIO.Gameplay.Events.Game;
 using BRINOLIO.Gameplay.Scene;
-using Rewired.Utils;
 using UnityEngine;
 using UnityEngine.UI.Windows;
 using UnityEngine.UI.Windows.Components;
 
 namespace BRINOLIO.Gameplay.HUD
 {
-    using UnityEngine.UI; using UnityEngine.UI.Extensions;
+    using UnityEngine.UI;
     using UnityEngine.UI.Windows.Components;
     using UnityEngine.UI.Windows.Plugins.Flow;
     using UnityEngine.UI.Windows.Utilities;

@@ -31,7 +31,6 @@ using BRINOLIO.UI.Gameplay.Localization;
 using BRINOLIO.UI.Gameplay.Upgrade;
 using ME;
 using Rewired;
-using Hovl;
 using UnityEngine;
 using UnityEngine.Extensions;
 

@@ -3,7 +3,7 @@ using UnityEngine;
 
 namespace BRINOLIO.Gameplay.Scene
 {
-    using UnityEngine.UI; using UnityEngine.UI.Extensions;
+    using UnityEngine.UI;
     /// <summary>
     /// Projectile or laser view; visualBehaviour flags choose rotation by direction and laser
     /// drawing.

@@ -8,7 +8,7 @@ using UnityEngine.Extensions;
 
 namespace BRINOLIO.Gameplay.Scene
 {
-    using UnityEngine.UI; using UnityEngine.UI.Extensions;
+    using UnityEngine.UI;
     /// <summary>
     /// Pooled visual prefab for a destructible object: an animator driven by hp and pooled particle
     /// effects.

@@ -2,7 +2,7 @@ using UnityEngine;
 
 namespace BRINOLIO.Gameplay.Scene
 {
-    using UnityEngine.UI; using UnityEngine.UI.Extensions;
+    using UnityEngine.UI;
     /// <summary>
     /// Scene object with no behaviour beyond SceneObject.
     /// </summary>

@@ -1,5 +1,4 @@
 using Rewired;
-using Rewired.Integration.UnityUI;
 using BRINOLIO.Database.Input;
 using BRINOLIO.Gameplay.Modules.Input;
 using UnityEngine;

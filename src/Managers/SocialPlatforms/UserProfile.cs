@@ -7,7 +7,6 @@ using BRINOLIO.ServerApi;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
 using General;
-using TimeHelper = ME.TimeHelper;
 
 namespace BRINOLIO.Managers.SocialPlatforms
 {

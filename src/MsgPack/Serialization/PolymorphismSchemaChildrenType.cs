@@ -1,4 +1,3 @@
-using Rewired.Data.Mapping;
 namespace MsgPack.Serialization {
     /// <summary>
     /// Sequential codes, not bit flags: TupleItems is 3 despite the hexadecimal literals.

@@ -1,7 +1,6 @@
 namespace BRINOLIO.Switch.Components {
     using UnityEngine;
     using UnityEngine.UI;
-    using UnityEngine.UI.Extensions;
     using UnityEngine.UI.Windows;
     using UnityEngine.UI.Windows.Components;
     using UnityEngine.UI.Windows.Extensions;

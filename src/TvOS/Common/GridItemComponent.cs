@@ -11,7 +11,6 @@ using UnityEngine.UI.Windows.Components;
 using UnityEngine.UI.Windows.Plugins.Localization;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using UnityEngine.UI.Extensions;
 
 namespace BRINOLIO.TvOS.Common {
 	public class GridItemComponent : ButtonComponent {

@@ -5,7 +5,6 @@ using BRINOLIO.Gameplay.Modules.Environment;
 using Math;
 using UnityEngine;
 using UnityEngine.Extensions;
-using UnityEngine.UI.Extensions;
 using UnityEngine.UI.Windows.Components;
 
 namespace BRINOLIO.UI.Gameplay {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.UI.Extensions;
 using BRINOLIO.Gameplay.Modules.Gameplay;
 
 namespace BRINOLIO.Gameplay.Modules.Input {

@@ -7,7 +7,6 @@ using BRINOLIO.Gameplay.Modules.Routes;
 using BRINOLIO.Gameplay.Modules.Routes.Module;
 using BRINOLIO.Gameplay.Modules.Twigs.Module;
 using System.Linq;
-using BezierSolution;
 using BRINOLIO.Gameplay.BattleController;
 using Serialization;
 using UnityEngine;

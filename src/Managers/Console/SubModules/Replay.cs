@@ -8,7 +8,6 @@ using BRINOLIO.UI.BattlePreparing.Waiting;
 using BRINOLIO.Database;
 using BRINOLIO.Gameplay.Battle;
 using BRINOLIO.Menu;
-using ME.Extensions;
 using BRINOLIO.Standalone;
 using UnityEngine.Events;
 using UnityEngine.Networking;

@@ -25,7 +25,6 @@ using BRINOLIO.Gameplay.Modules.AI;
 using UnityEngine;
 using ME;
 using BRINOLIO.Managers.Multiplayer.Relations;
-using OneSignalPush.MiniJSON;
 using BRINOLIO.Managers.Friends;
 using BRINOLIO.Basement;
 using BRINOLIO.Managers.Funnel.Currency;

@@ -9,7 +9,6 @@ using BRINOLIO.Managers;
 using BRINOLIO.Managers.Asset;
 using BRINOLIO.Managers.Audio;
 using BRINOLIO.Managers.Category;
-using XInputDotNetPure;
 using BRINOLIO.Managers.Category.Shop;
 using BRINOLIO.Managers.Data;
 using BRINOLIO.Managers.DLC;

@@ -4,7 +4,6 @@ using BRINOLIO.Database;
 using BRINOLIO.Gameplay.Modules.Mods;
 using ME;
 using UnityEngine;
-using UnityEngine.UI.Extensions;
 using UnityEngine.UI.Windows;
 using UnityEngine.UI.Windows.Components;
 

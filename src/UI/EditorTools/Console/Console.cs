@@ -1,6 +1,5 @@
 using UnityEngine;
 using Rewired;
-using RewiredConsts;
 using System;
 using System.Collections.Generic;
 using BRINOLIO.Managers;

@@ -5,7 +5,6 @@ namespace BRINOLIO.UI.Other.TextTipWindow {
 	using UnityEngine.UI.Windows;
 	using UnityEngine.UI.Windows.Types;
 	using UnityEngine.UI.Windows.Components;
-	using UnityEngine.UI.Tween;
 	using UnityEngine.UI.Windows.Plugins.Effects.WindowEffects;
 
 	using BRINOLIO.Gameplay;

@@ -26,7 +26,6 @@ namespace BRINOLIO.UI.Social.Login {
 	using BRINOLIO.Database;
 	using GameStores;
 	using BRINOLIO.Payments;
-	using Rev.Tween;
 	using Database.Popups;
 	using Database.Managers;
 	using Localization = UnityEngine.UI.Windows.Plugins.Localization.LocalizationUtilities;

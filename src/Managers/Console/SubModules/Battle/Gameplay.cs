@@ -1,6 +1,5 @@
 using BRINOLIO.Database.Map;
 using BRINOLIO.Gameplay;
-using PowerDebug;
 
 namespace BRINOLIO.Managers.Console.SubModules.Battle
 {

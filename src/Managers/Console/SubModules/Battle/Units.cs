@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using PowerDebug;
 using BRINOLIO.Utils;
 using BRINOLIO.Gameplay.Modules.Units;
 using BRINOLIO.Database;

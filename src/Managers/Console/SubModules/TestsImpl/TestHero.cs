@@ -12,7 +12,6 @@ using BRINOLIO.Gameplay.Battle.Results;
 using BRINOLIO.Managers.Ads;
 using BRINOLIO.Gameplay.Modules.AI;
 using BRINOLIO.Menu;
-using ME.UI.Net;
 using BRINOLIO.ServerApi.Data.Heroes;
 using BRINOLIO.UI.Mobile.MainMenu;
 using BRINOLIO.UI.Mobile.Purchases;

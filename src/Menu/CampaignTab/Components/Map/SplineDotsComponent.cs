@@ -7,7 +7,6 @@ using UnityEngine.UI.Windows.Components;
 using UnityEngine.UI.Windows.Modules;
 using System.Collections.Generic;
 using UnityEngine.UI.Windows.Extensions;
-using ME.Biblos;
 using UnityEngine.UI.Windows.Plugins.Flow;
 
 namespace BRINOLIO.Menu.CampaignTab.Components.Map {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using UnityEngine.UI.Extensions;
 using UnityEngine.UI.Windows;
 using UnityEngine.UI.Windows.Modules;
 using UnityEngine.UI.Windows.Plugins;

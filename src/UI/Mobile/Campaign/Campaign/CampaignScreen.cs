@@ -1,4 +1,3 @@
-using I2.Loc;
 using BRINOLIO.Database;
 using BRINOLIO.Managers;
 using BRINOLIO.Managers.SocialPlatforms;

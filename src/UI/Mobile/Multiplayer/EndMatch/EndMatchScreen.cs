@@ -15,7 +15,6 @@ using BRINOLIO.Managers.RTM;
 using BRINOLIO.UI.Mobile.Multiplayer.EndMatch.Components;
 using BRINOLIO.UI.Mobile.Multiplayer.Roulette;
 using BRINOLIO.UI.Mobile.Profile.ProfilePopup;
-using SC.XMLSerializer;
 
 namespace BRINOLIO.UI.Mobile.Multiplayer.EndMatch
 {

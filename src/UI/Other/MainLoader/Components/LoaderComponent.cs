@@ -1,6 +1,5 @@
 using UnityEngine.UI.Windows;
 using UnityEngine.UI.Windows.Components;
-using UnityEngine.UI.Extensions;
 using System;
 
 namespace BRINOLIO.UI.Other.MainLoader.Components

@@ -23,7 +23,6 @@ namespace BRINOLIO.UI.Social.Login.Components {
 	using BRINOLIO.Database;
 	using GameStores;
 	using BRINOLIO.Payments;
-	using Rev.Tween;
 	using Localization = UnityEngine.UI.Windows.Plugins.Localization.LocalizationUtilities;
 
 	/// <summary>

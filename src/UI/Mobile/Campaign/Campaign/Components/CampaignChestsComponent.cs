@@ -1,4 +1,3 @@
-using DarkTonic.MasterAudio;
 using BRINOLIO.Database;
 using BRINOLIO.Managers;
 using BRINOLIO.Managers.SocialPlatforms;

@@ -17,7 +17,6 @@ using BRINOLIO.UI.Mobile.Common.Leagues;
 using BRINOLIO.UI.Mobile.Profile.Things;
 using UnityEngine.UI.Windows.Plugins.Conveyor;
 using BRINOLIO.UI.Mobile.Common.Conveyor;
-using TweenerCore_Scripts.Core.Tweeners.Easing;
 using BRINOLIO.UI.Mobile.Common.Settings;
 using BRINOLIO.ServerApi.Service.Player.Profile.LocalPlayer;
 using BRINOLIO.ServerApi.Service.Player.Profile.Friends;

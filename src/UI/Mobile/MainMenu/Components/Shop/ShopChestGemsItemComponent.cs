@@ -5,7 +5,6 @@ using BRINOLIO.ServerApi;
 using UnityEngine;
 using UnityEngine.UI.Windows.Components;
 using System;
-using UnityEngine.UI.Extensions;
 using UnityEngine.UI.Windows;
 
 namespace BRINOLIO.UI.Mobile.MainMenu.Components.Shop

@@ -16,17 +16,13 @@ using ParametersMain;
 using BRINOLIO.Database;
 using BRINOLIO.Conditions;
 using BRINOLIO.ServerApi;
-using JsonFx.Json;
 using BRINOLIO.Database.Achievements;
 using Managers;
 using Managers.Debugging;
-using UMP;
 using Extensions_UI.UI;
 using Extensions_UI.UI.Windows;
 using Extensions_UI.UI.Windows.WindowTypes;
 using Extensions_UI.UI.Windows.ParameterTypes;
-using tvOS.Markup.Generation;
-using tvOS.Markup.Generation.DataLoading;
 using BRINOLIO.UI.TvOS;
 
 namespace BRINOLIO.UI.TvOS.Multiplayer.Custom.CustomRoom {
