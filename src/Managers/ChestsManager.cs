@@ -7,7 +7,6 @@ using BRINOLIO.Managers.SocialPlatforms;
 using BRINOLIO.ServerApi;
 using BRINOLIO.UI.Mobile.Craft.OpenChest;
 using BRINOLIO.UI.Mobile.Craft.StartChest;
-using RSG;
 using UnityEngine;
 using UnityEngine.Serialization;
 using Math = BRINOLIO.Math;

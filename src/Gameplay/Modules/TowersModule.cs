@@ -19,7 +19,6 @@ using BRINOLIO.UI.Gameplay.Gameplay;
 using BRINOLIO.UI.Gameplay.HUD;
 using ME;
 using Rewired;
-using Hovl;
 using UnityEngine;
 using UnityEngine.Extensions;
 
