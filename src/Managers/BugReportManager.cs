@@ -3,16 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-<<<<<<< HEAD
-using Engine.Sockets;
 using UnityEngine;
-using Engine.Networking;
-using Engine.Utility.API;
-=======
-using BRINOLIO.Models.Enums;
-using UnityEngine;
-using BRINOLIO.Network.Facades;
->>>>>>> libs
 using UnityEngine.UI.Windows;
 using UnityEngine.UI.Windows.Plugins.Analytics;
 

@@ -6,11 +6,6 @@ using BRINOLIO.Gameplay.Modules;
 using BRINOLIO.Gameplay.Modules.Units;
 using BRINOLIO.Managers;
 using BRINOLIO.UI.Gameplay.Gameplay.Components;
-<<<<<<< HEAD
-using ProtoBuf;
-=======
-using BRINOLIO.UI.Gameplay.HUD.Tutorial;
->>>>>>> libs
 using System;
 using System.Collections.Generic;
 using System.Linq;

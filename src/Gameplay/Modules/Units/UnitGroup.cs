@@ -6,11 +6,6 @@ using BRINOLIO.Gameplay.Modules.Gameplay;
 using BRINOLIO.Gameplay.Modules.Routes;
 using static BRINOLIO.Gameplay.Modules.Routes.Module;
 using System.Linq;
-<<<<<<< HEAD
-using BezierSolution;
-=======
-using BRINOLIO.Gameplay.BattleController;
->>>>>>> libs
 using Serialization;
 using UnityEngine;
 using Battle = BRINOLIO.Gameplay.Battle;

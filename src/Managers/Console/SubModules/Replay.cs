@@ -8,11 +8,6 @@ using BRINOLIO.UI.BattlePreparing.Waiting;
 using BRINOLIO.Database;
 using static BRINOLIO.Gameplay.Battle;
 using BRINOLIO.Menu;
-<<<<<<< HEAD
-using ME.Extensions;
-=======
-using BRINOLIO.Standalone;
->>>>>>> libs
 using UnityEngine.Events;
 using UnityEngine.Networking;
 using UnityEngine.UI.Windows;

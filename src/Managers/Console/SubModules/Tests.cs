@@ -20,14 +20,6 @@ using BRINOLIO.Managers.Multiplayer;
 using BRINOLIO.Gameplay.Modules.AI;
 using UnityEngine;
 using ME;
-<<<<<<< HEAD
-using OneSignalPush.MiniJSON;
-=======
-using BRINOLIO.Managers.Multiplayer.Relations;
-using BRINOLIO.Managers.Friends;
-using BRINOLIO.Basement;
-using BRINOLIO.Managers.Funnel.Currency;
->>>>>>> libs
 using BRINOLIO.UI.BattlePreparing.Waiting;
 
 namespace BRINOLIO.Managers.Console.SubModules

@@ -4,22 +4,6 @@ using BRINOLIO.Database;
 using UnityEngine.UI.Windows;
 using System;
 using BRINOLIO.Managers;
-<<<<<<< HEAD
-using XInputDotNetPure;
-=======
-using BRINOLIO.Managers.Asset;
-using BRINOLIO.Managers.Audio;
-using BRINOLIO.Managers.Category;
-using BRINOLIO.Managers.Category.Shop;
-using BRINOLIO.Managers.Data;
-using BRINOLIO.Managers.DLC;
-using BRINOLIO.Managers.HackAndExpansion;
-using BRINOLIO.Managers.Internationalization;
-using BRINOLIO.Managers.Mission;
-using BRINOLIO.Managers.Navigation;
-using BRINOLIO.Managers.Platform;
-using BRINOLIO.Managers.Shop;
->>>>>>> libs
 
 
 namespace BRINOLIO.Menu.TutorialTab.Components {

@@ -19,12 +19,6 @@ namespace BRINOLIO.UI.Social.Login {
 	using BRINOLIO.UI.Menu;
 	using BRINOLIO.Database;
 	using GameStores;
-<<<<<<< HEAD
-	using Rev.Tween;
-=======
-	using BRINOLIO.Payments;
-	using Database.Popups;
->>>>>>> libs
 	using Database.Managers;
 	using Localization = UnityEngine.UI.Windows.Plugins.Localization.LocalizationUtilities;
 	using UnityEngine.UI.Windows.Plugins.Services;

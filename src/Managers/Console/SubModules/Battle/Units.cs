@@ -1,9 +1,4 @@
 using System.Collections.Generic;
-<<<<<<< HEAD
-using PowerDebug;
-=======
-using BRINOLIO.Utils;
->>>>>>> libs
 using BRINOLIO.Gameplay.Modules.Units;
 using BRINOLIO.Database;
 using BRINOLIO.Gameplay;

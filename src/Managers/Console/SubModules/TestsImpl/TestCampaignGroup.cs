@@ -10,11 +10,6 @@ using BRINOLIO.UI.Mobile.Campaign.Victory;
 using static BRINOLIO.Gameplay.Battle.Results;
 using BRINOLIO.Gameplay.Modules.AI;
 using BRINOLIO.Menu;
-<<<<<<< HEAD
-using ME.UI.Net;
-=======
-using BRINOLIO.ServerApi.Data.Heroes;
->>>>>>> libs
 using BRINOLIO.UI.Mobile.MainMenu;
 using UnityEngine.UI;
 using UnityEngine.Events;

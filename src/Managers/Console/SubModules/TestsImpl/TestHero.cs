@@ -7,11 +7,6 @@ using UnityEngine.UI.Windows;
 using BRINOLIO.UI.Mobile.Campaign.Victory;
 using BRINOLIO.Gameplay.Modules.AI;
 using BRINOLIO.Menu;
-<<<<<<< HEAD
-using ME.UI.Net;
-=======
-using BRINOLIO.ServerApi.Data.Heroes;
->>>>>>> libs
 using BRINOLIO.UI.Mobile.MainMenu;
 using UnityEngine.UI;
 using UnityEngine.Events;

@@ -16,11 +16,6 @@ namespace BRINOLIO.UI.Social.Login.Components {
 	using BRINOLIO.UI.Menu;
 	using BRINOLIO.Database;
 	using GameStores;
-<<<<<<< HEAD
-	using Rev.Tween;
-=======
-	using BRINOLIO.Payments;
->>>>>>> libs
 	using Localization = UnityEngine.UI.Windows.Plugins.Localization.LocalizationUtilities;
 
 	/// <summary>

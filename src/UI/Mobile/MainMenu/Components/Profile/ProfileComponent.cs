@@ -13,11 +13,6 @@ using BRINOLIO.UI.Mobile.Profile.Statistics;
 using BRINOLIO.UI.Mobile.Common.Leagues;
 using BRINOLIO.UI.Mobile.Profile.Things;
 using UnityEngine.UI.Windows.Plugins.Conveyor;
-<<<<<<< HEAD
-using TweenerCore_Scripts.Core.Tweeners.Easing;
-=======
-using BRINOLIO.UI.Mobile.Common.Conveyor;
->>>>>>> libs
 using BRINOLIO.UI.Mobile.Common.Settings;
 using BRINOLIO.UI.Menu.Components;
 using BRINOLIO.UI.Menu.ProfilePopup;
