@@ -10,7 +10,6 @@ using BRINOLIO.UI.Mobile.Campaign.Victory;
 using static BRINOLIO.Gameplay.Battle.Results;
 using BRINOLIO.Gameplay.Modules.AI;
 using BRINOLIO.Menu;
-using ME.UI.Net;
 using BRINOLIO.UI.Mobile.MainMenu;
 using UnityEngine.UI;
 using UnityEngine.Events;

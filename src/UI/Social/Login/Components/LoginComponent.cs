@@ -16,7 +16,6 @@ namespace BRINOLIO.UI.Social.Login.Components {
 	using BRINOLIO.UI.Menu;
 	using BRINOLIO.Database;
 	using GameStores;
-	using Rev.Tween;
 	using Localization = UnityEngine.UI.Windows.Plugins.Localization.LocalizationUtilities;
 
 	/// <summary>
