@@ -260,11 +260,3 @@ namespace UnityEngine
         }
     }
 }
-
-namespace UnityEngine.Animations
-{
-    // The game names this namespace (an alias of it) and uses nothing from it; one of its types
-    // keeps the namespace in existence.
-    [Flags]
-    public enum Axis { None = 0, X = 1, Y = 2, Z = 4 }
-}
