@@ -794,7 +794,7 @@ namespace UnityEngine.UI
             }
         }
 
-        /// <summary>Every active raycast-target graphic under this canvas whose rect holds the point, topmost first.</summary>
+        /// <summary>Every active raycast-target graphic of this canvas whose rect holds the point, topmost first.</summary>
         public override void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList)
         {
             var c = this.canvas;
@@ -806,6 +806,7 @@ namespace UnityEngine.UI
             {
                 var g = graphics[i];
                 if (!g.raycastTarget || !g.isActiveAndEnabled || g.canvasRenderer.cull || g.rectTransform == null) continue;
+                if (g.canvas != c) continue; // a nested canvas's graphics belong to its own raycaster
                 if (!RectTransformUtility.RectangleContainsScreenPoint(g.rectTransform, eventData.position, cam)) continue;
                 if (!g.Raycast(eventData.position, cam)) continue;
                 hits.Add(new KeyValuePair<Graphic, int>(g, i));
