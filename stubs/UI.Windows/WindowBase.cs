@@ -36,6 +36,20 @@ namespace UnityEngine.UI.Windows {
 		public void SetCallback(Action callback) { this.backAction = callback; }
 		public void Clear() { this.backAction = null; }
 
+		/// <summary>The back key (Escape) while the window is the top one runs the back action.</summary>
+		public void LateUpdate(WindowBase window) {
+			if (window == null || Input.GetKeyDown(KeyCode.Escape) == false) return;
+			if (WindowSystem.GetTopWindow() != window) return;
+			if (this.backAction != null) this.backAction.Invoke();
+			else window.events.backButtonBehaviour.Call();
+		}
+
+		/// <summary>A back button's click: the window's back action.</summary>
+		public void OnClick(WindowBase window) {
+			if (window == null) return;
+			window.events.backButtonBehaviour.Call();
+		}
+
 		public void Call() {
 			if (this.backAction != null) {
 				this.backAction.Invoke();
@@ -117,6 +131,15 @@ namespace UnityEngine.UI.Windows {
 		internal void RaiseAll(WindowEventType eventType) {
 			this.Raise(eventType);
 			if (this.windowType != null && perType.TryGetValue(this.windowType, out var list) == true) list.Raise(eventType);
+		}
+
+	}
+
+	public static class WindowBaseExtensions {
+
+		/// <summary>Hide with the attach item named attachItem (as some generated screens call it).</summary>
+		public static bool Hide(this WindowBase window, Action onComplete, AttachItem attachItem) {
+			return window.Hide(onComplete, (AttachItem)attachItem);
 		}
 
 	}
@@ -245,6 +268,7 @@ namespace UnityEngine.UI.Windows {
 		public virtual bool Hide(Action onComplete, AttachItem target = null) { return this.HideInternal(onComplete, AppearanceParameters.Default()); }
 		public virtual bool Hide(AppearanceParameters parameters) { return this.HideInternal(null, parameters); }
 		public virtual bool Hide(float delay) { return this.HideInternal(null, AppearanceParameters.Default().ReplaceDelay(delay)); }
+		public virtual bool Hide(Action onComplete, bool immediately, bool forced = false) { return this.HideInternal(onComplete, AppearanceParameters.Default().ReplaceImmediately(immediately).ReplaceForced(forced)); }
 		public virtual bool Hide(bool immediately) { return this.HideInternal(null, AppearanceParameters.Default().ReplaceImmediately(immediately)); }
 
 		public virtual void Pause() { this.paused = true; }

@@ -114,6 +114,10 @@ namespace UnityEngine.UI.Windows {
 			return ShowInternal<T>(onInstance, item, onParametersPass, null, parameters, false);
 		}
 
+		public static T Show<T>(Action<T> onBeforeCreateMethod, AttachItem attachItem, Action<T> onParametersPassCall) where T : WindowBase {
+			return ShowInternal<T>(onBeforeCreateMethod, attachItem, onParametersPassCall, null, null, false);
+		}
+
 		public static T Show<T>(Action<T> onParametersPass, Action<T> onShown) where T : WindowBase {
 			return ShowInternal<T>(null, null, onParametersPass, onShown, null, false);
 		}
@@ -653,38 +657,40 @@ namespace UnityEngine.UI.Windows {
 		#endregion
 
 		#region Points
-		private static Camera GetCamera(WindowBase window) {
+		private static Camera GetCamera(WindowObject obj) {
+			var window = obj as WindowBase;
+			if (window == null && obj is WindowObjectElement element) window = element.GetWindow();
 			if (window != null && window.workCamera != null) return window.workCamera;
 			return null;
 		}
 
-		public static Vector3 ConvertPoint(Vector3 point, WindowBase from, WindowBase to, bool toLocal = false) {
+		public static Vector3 ConvertPoint(Vector3 point, WindowObject from, WindowObject to, bool toLocal = false) {
 			var screen = ConvertPointWindowToScreen(point, from);
 			return ConvertPointScreenToWindow(screen, to);
 		}
 
-		public static Vector2 ConvertPointScreenToWindow(Vector2 point, WindowBase window) {
+		public static Vector2 ConvertPointScreenToWindow(Vector2 point, WindowObject window) {
 			var camera = GetCamera(window);
 			if (camera == null) return point;
 			return camera.ScreenToWorldPoint(new Vector3(point.x, point.y, 0f));
 		}
 
-		public static Vector2 ConvertPointWindowToScreen(Vector3 point, WindowBase window) {
+		public static Vector2 ConvertPointWindowToScreen(Vector3 point, WindowObject window) {
 			var camera = GetCamera(window);
 			if (camera == null) return point;
 			return camera.WorldToScreenPoint(point);
 		}
 
-		public static Vector3 ConvertPointWindowToUnityScreen(Vector3 point, WindowBase window) {
+		public static Vector3 ConvertPointWindowToUnityScreen(Vector3 point, WindowObject window) {
 			return ConvertPointWindowToScreen(point, window);
 		}
 
-		public static Vector3 ConvertPointWindowToGLScreen(Vector3 point, WindowBase window) {
+		public static Vector3 ConvertPointWindowToGLScreen(Vector3 point, WindowObject window) {
 			Vector3 screen = ConvertPointWindowToScreen(point, window);
 			return new Vector3(screen.x / Mathf.Max(1, Screen.width), screen.y / Mathf.Max(1, Screen.height), 0f);
 		}
 
-		public static Vector3 ConvertPointWindowToGLScreen(Transform transform, WindowBase window) {
+		public static Vector3 ConvertPointWindowToGLScreen(Transform transform, WindowObject window) {
 			return ConvertPointWindowToGLScreen(transform.position, window);
 		}
 		#endregion

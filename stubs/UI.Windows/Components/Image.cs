@@ -93,6 +93,12 @@ namespace UnityEngine.UI.Windows.Components {
 			this.Apply();
 		}
 
+		/// <summary>The image whose Resources path is the key's localized text.</summary>
+		public virtual void SetImage(UnityEngine.UI.Windows.Plugins.Localization.LocalizationKey key, Action onLoaded = null) {
+			var path = UnityEngine.UI.Windows.Plugins.Localization.LocalizationSystem.Get(key);
+			this.SetImage(new ResourceAuto(path), onLoaded);
+		}
+
 		public virtual void ResetImage() { this.imageValue.Reset(); this.Apply(); }
 		public bool IsEmpty() { return this.imageValue.IsEmpty(); }
 		public Sprite GetSprite() { return this.imageValue.sprite; }
