@@ -360,7 +360,7 @@ namespace UnityEngine.UI.Windows {
 		[Serializable]
 		public class NavigationInfo {
 			public bool stop;
-			public WindowComponentNavigation next;
+			[NonSerialized] public WindowComponentNavigation next;
 		}
 
 		public NavigationType navigationType = NavigationType.None;
@@ -369,7 +369,7 @@ namespace UnityEngine.UI.Windows {
 		public NavigationInfo navigateUpInfo = new NavigationInfo();
 		public NavigationInfo navigateDownInfo = new NavigationInfo();
 		public Audio.Component sfxOnClick = new Audio.Component();
-		public WindowComponent navigationCustomSelector;
+		[NonSerialized] public WindowComponent navigationCustomSelector;
 
 		public virtual NavigationType GetNavigationType() { return this.navigationType; }
 

@@ -42,7 +42,7 @@ namespace UnityEngine.UI.Windows.Components {
 
 		[Header("Button Component")]
 		public Button button;
-		public ButtonComponentParameters parameters;
+		[NonSerialized] public ButtonComponentParameters parameters;
 		public bool hoverIsActive = true;
 		public bool hoverCursorDefaultOnInactive = false;
 

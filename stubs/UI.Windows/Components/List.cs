@@ -376,7 +376,7 @@ namespace UnityEngine.UI.Windows.Components {
 
 		[Header("Linker Component")]
 		public ResourceAuto prefabResource = new ResourceAuto();
-		public WindowComponent prefabNoResource;
+		[NonSerialized] public WindowComponent prefabNoResource;
 
 		[NonSerialized] private WindowComponent instance;
 
