@@ -12,7 +12,6 @@ using BRINOLIO.Managers;
 using BRINOLIO.UI.Mobile.Multiplayer.EndMatch.Components;
 using BRINOLIO.UI.Mobile.Multiplayer.Roulette;
 using BRINOLIO.UI.Mobile.Profile.ProfilePopup;
-using SC.XMLSerializer;
 
 namespace BRINOLIO.UI.Mobile.Multiplayer.EndMatch
 {
