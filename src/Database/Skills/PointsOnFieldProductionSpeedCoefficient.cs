@@ -1,10 +1,8 @@
 using System;
-using BRINOLIO.Database.Skills.Modificators;
 using BRINOLIO.Database.Values;
 using BRINOLIO.Gameplay;
 using BRINOLIO.Gameplay.Modules.Gameplay;
 using UnityEngine;
-using Random = BRINOLIO.Gameplay.Random;
 
 namespace BRINOLIO.Database.Skills {
     /// <summary>

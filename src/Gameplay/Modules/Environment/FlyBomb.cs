@@ -3,7 +3,7 @@ namespace BRINOLIO.Gameplay.Modules.Environment
     using System;
     using System.Collections.Generic;
     using Database;
-    using Gameplay.Scene;
+    using BRINOLIO.Gameplay.Scene;
     using UI.Gameplay.Gameplay;
     using UnityEngine;
     using UnityEngine.Extensions;
@@ -14,7 +14,7 @@ namespace BRINOLIO.Gameplay.Modules.Environment
     /// </summary>
     public class FlyBomb : BossBase, IBulletCustomTarget
     {
-        private readonly Map.MapEnvironmentModule.FlyBomb flyBombConfig;
+        private readonly Database.Map.MapEnvironmentModule.FlyBomb flyBombConfig;
         private FlyState _flyState = FlyState.Idle;
         private float idleTimer;
         private float flyTimer;
@@ -57,7 +57,7 @@ namespace BRINOLIO.Gameplay.Modules.Environment
             }
         }
 
-        public FlyBomb(Module module, GameplayComponent root, Map.MapEnvironmentModule.FlyBomb flyBombConfig) : base(module, root)
+        public FlyBomb(Module module, GameplayComponent root, Database.Map.MapEnvironmentModule.FlyBomb flyBombConfig) : base(module, root)
         {
             this.flyBombConfig = flyBombConfig;
             health = flyBombConfig.health;

@@ -4,13 +4,11 @@ using BRINOLIO.Database.EnergySkills.Modificators;
 using BRINOLIO.Extensions;
 using BRINOLIO.Gameplay.Modules.Gameplay;
 using BRINOLIO.Gameplay.Modules.Routes;
-using BRINOLIO.Gameplay.Modules.Routes.Module;
-using BRINOLIO.Gameplay.Modules.Twigs.Module;
+using static BRINOLIO.Gameplay.Modules.Routes.Module;
 using System.Linq;
-using BRINOLIO.Gameplay.BattleController;
 using Serialization;
 using UnityEngine;
-using Battle = BattleState.Battle;
+using Battle = BRINOLIO.Gameplay.Battle;
 
 namespace BRINOLIO.Gameplay.Modules.Units
 {

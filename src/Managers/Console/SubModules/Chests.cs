@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using JetBrains.Annotations;
 using BRINOLIO.Managers;
 using BRINOLIO.Managers.Console;
-using BRINOLIO.Managers.Console.Models;
 using BRINOLIO.Managers.Multiplayer;
 using BRINOLIO.Managers.SocialPlatforms;
 using UnityEngine;
@@ -11,7 +10,6 @@ using UnityEngine.SocialPlatforms;
 using UnityEngine.UI.Windows;
 using UnityEngine.UI.Windows.Plugins.KeyboardControl;
 using UnityEngine.UI.Windows.Plugins.Localization;
-using ProfileFriends = BRINOLIO.Managers.SocialPlatforms.PlatformSocial.ProfileFriends;
 
 namespace BRINOLIO.Managers.Console.SubModules
 {

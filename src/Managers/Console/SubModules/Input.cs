@@ -2,13 +2,9 @@ using System;
 using System.Linq;
 using JetBrains.Annotations;
 using BRINOLIO.Gameplay;
-using BRINOLIO.Gameplay.Cameras;
-using BRINOLIO.Gameplay.Grid;
 using BRINOLIO.Gameplay.Modules.Input;
-using BRINOLIO.Gameplay.Modules.Players;
 using BRINOLIO.Managers;
 using BRINOLIO.Managers.Console;
-using BRINOLIO.Managers.Console.Models;
 using BRINOLIO.Managers.Multiplayer;
 using UnityEngine;
 using UnityEngine.Networking;
@@ -16,7 +12,6 @@ using UnityEngine.SocialPlatforms;
 using UnityEngine.UI.Windows;
 using UnityEngine.UI.Windows.Plugins.KeyboardControl;
 using UnityEngine.UI.Windows.Plugins.Localization;
-using ProfileFriends = BRINOLIO.Managers.SocialPlatforms.PlatformSocial.ProfileFriends;
 
 namespace BRINOLIO.Managers.Console.SubModules
 {
@@ -118,9 +113,9 @@ namespace BRINOLIO.Managers.Console.SubModules
 		public string LogScroll(SwitchMode mode)
 		{
 			// Does nothing outside a battle and still returns no message.
-			if (Battle.current == null) return string.Empty;
+			if (BRINOLIO.Gameplay.Battle.current == null) return string.Empty;
 
-			Battle.current.input.mouseScrollLogging = mode == SwitchMode.On;
+			BRINOLIO.Gameplay.Battle.current.input.mouseScrollLogging = mode == SwitchMode.On;
 
 			return string.Empty;
 		}

@@ -3,8 +3,6 @@ using BRINOLIO.Database;
 using BRINOLIO.Managers;
 using BRINOLIO.Managers.Multiplayer;
 using BRINOLIO.Managers.SocialPlatforms;
-using BRINOLIO.Menu.Components.Difficulty;
-using BRINOLIO.Menu.Components.OnlineRivals;
 using BRINOLIO.Menu.MultiplayerRatingTab.Components;
 using BRINOLIO.UI.Functions.ShopFunction.Shop;
 using BRINOLIO.UI.Menu.Components;
@@ -23,6 +21,7 @@ using UnityEngine.UI.Windows.Plugins.Singleton;
 using Object = UnityEngine.Object;
 
 namespace BRINOLIO.UI.Menu.MultiplayerRatingTab {
+    using Gameplay = BRINOLIO.Gameplay;
     /// <summary>
     /// Ranked-match tab with a hero grid, hero info, skills, a go button, and a lock panel for
     /// unowned heroes. Match parameters are built once.

@@ -13,25 +13,16 @@ namespace BRINOLIO.UI.Social.Login {
 	using BRINOLIO.UI.Menu.Components;
 	using UnityEngine.EventSystems;
 	using UnityEngine.UI;
-	using BRINOLIO.Database.Preferences.Preself;
-	using BRINOLIO.Database.Preferences;
 	using System.Collections.Generic;
 	using BRINOLIO.Gameplay;
-	using BRINOLIO.Gameplay.Asset;
 	using System.Collections;
 	using BRINOLIO.UI.Menu;
-	using BRINOLIO.UI.Components.Chat;
-	using BRINOLIO.Payments.GooglePlay;
-	using BRINOLIO.Gameplay.Units;
 	using BRINOLIO.Database;
 	using GameStores;
-	using BRINOLIO.Payments;
-	using Database.Popups;
 	using Database.Managers;
 	using Localization = UnityEngine.UI.Windows.Plugins.Localization.LocalizationUtilities;
 	using UnityEngine.UI.Windows.Plugins.Services;
 	using System.Text.RegularExpressions;
-	using Tags;
 	using Localization_Key = UnityEngine.UI.Windows.Plugins.Localization.LocalizationKey;
 
 	/// <summary>
@@ -451,7 +442,7 @@ namespace BRINOLIO.UI.Social.Login {
 									
 											BaseManager<MapsManager>.instance.LoadMap(FirstStartManager.GetFirstMapId(), mapInfo => {
 
-												CampaignManager.StartMap(map, mapInfo, AIComplexity.Easy, AIComplexity.Easy, FirstStartManager.GetHeroId(), FirstStartManager.GetHeroLevel(), null, isFirstStart: true);
+												CampaignManager.StartMap(map, mapInfo, AIComplexity.Easy, AIComplexity.Easy, FirstStartManager.GetHeroId(), FirstStartManager.GetHeroLevel(), null, saveMap: true);
 
 											}, () => {
 

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using BRINOLIO.Utils;
 using BRINOLIO.Gameplay.Modules.Units;
 using BRINOLIO.Database;
 using BRINOLIO.Gameplay;

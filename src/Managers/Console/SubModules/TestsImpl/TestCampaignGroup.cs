@@ -1,23 +1,16 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using BRINOLIO.Tutorial;
 using UnityEngine;
 using BRINOLIO.Gameplay;
-using BRINOLIO.Gameplay.Battle;
+using static BRINOLIO.Gameplay.Battle;
 using BRINOLIO.Database;
 using UnityEngine.UI.Windows;
-using BRINOLIO.Constants;
-using BRINOLIO.UI.Mobile.MatchMaking.Loading;
 using BRINOLIO.UI.Mobile.Campaign.Victory;
-using BRINOLIO.Gameplay.Battle.Results;
-using BRINOLIO.Managers.Ads;
+using static BRINOLIO.Gameplay.Battle.Results;
 using BRINOLIO.Gameplay.Modules.AI;
 using BRINOLIO.Menu;
-using BRINOLIO.ServerApi.Data.Heroes;
 using BRINOLIO.UI.Mobile.MainMenu;
-using BRINOLIO.UI.Mobile.Purchases;
-using BRINOLIO.UI.Mobile.Purchases.Energy;
 using UnityEngine.UI;
 using UnityEngine.Events;
 using BRINOLIO.Managers.Multiplayer;
@@ -29,6 +22,7 @@ using BRINOLIO.UI.BattlePreparing.Waiting;
 namespace BRINOLIO.Managers.Console.SubModules.TestsImpl
 {
     using Tests = BRINOLIO.Managers.Console.SubModules.Tests;
+    using Battle = BRINOLIO.Gameplay.Battle;
 
     /// <summary>
     /// Campaign test: plays each map point of a group in order, ends every battle as soon as it

@@ -8,11 +8,9 @@ using UnityEngine.UI.Windows.Plugins.Flow;
 using UnityEngine.UI.Windows.WindowSystemBackend;
 using UnityEngine.UI.Windows.Plugins.Localization;
 using ME;
-using BRINOLIO.Gameplay.Battle;
 using BRINOLIO.Gameplay.Modules.Mods;
 using BRINOLIO.Managers;
 using BRINOLIO.Database.Managers;
-using BRINOLIO.ServerApi.HistoryListTO;
 
 namespace BRINOLIO.UI.Gameplay.TheEndGame.TheEndPlayer {
     /// <summary>
