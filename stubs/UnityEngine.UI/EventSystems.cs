@@ -264,7 +264,8 @@ namespace UnityEngine.EventSystems
         [NonSerialized] private BaseInputModule m_CurrentInputModule;
         [NonSerialized] private bool m_SelectionGuard;
 
-        public GameObject firstSelectedGameObject;
+        private GameObject m_FirstSelected; // not serialized: no blank object is made to be selected first
+        public GameObject firstSelectedGameObject { get { return this.m_FirstSelected; } set { this.m_FirstSelected = value; } }
         public bool sendNavigationEvents { get; set; } = true;
         public int pixelDragThreshold { get; set; } = 10;
 

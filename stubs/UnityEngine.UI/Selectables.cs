@@ -364,7 +364,7 @@ namespace UnityEngine.UI
         public enum ToggleTransition { None = 0, Fade = 1 }
         [Serializable] public class ToggleEvent : UnityEvent<bool> { }
 
-        [SerializeField] private ToggleGroup m_Group;
+        private ToggleGroup m_Group; // not serialized: no blank group is made for a toggle that has none
         [SerializeField] private bool m_IsOn;
 
         public ToggleTransition toggleTransition = ToggleTransition.Fade;
@@ -668,9 +668,11 @@ namespace UnityEngine.UI
         [SerializeField] private bool m_Inertia = true;
         [SerializeField] private float m_DecelerationRate = 0.135f;
         [SerializeField] private float m_ScrollSensitivity = 1f;
-        [SerializeField] private RectTransform m_Viewport;
-        [SerializeField] private Scrollbar m_HorizontalScrollbar;
-        [SerializeField] private Scrollbar m_VerticalScrollbar;
+        // Not serialized: without a viewport the scroll rect's own rect is the view, and no blank
+        // viewport or scrollbars are made for it.
+        private RectTransform m_Viewport;
+        private Scrollbar m_HorizontalScrollbar;
+        private Scrollbar m_VerticalScrollbar;
         [SerializeField] private ScrollRectEvent m_OnValueChanged = new ScrollRectEvent();
 
         private Vector2 m_PointerStartLocal;
