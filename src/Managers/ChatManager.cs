@@ -26,9 +26,9 @@ namespace BRINOLIO.Managers {
 	using BRINOLIO.UI.Menu;
 	using ServerApi = ServerApi.Chat;
 	using NotificationSystem = Notifications.NotificationSystem;
-	using Windows;
-	using Windows.Extensions;
-	using Windows.Plugins.Localization;
+	using UnityEngine.UI.Windows;
+	using UnityEngine.UI.Windows.Extensions;
+	using UnityEngine.UI.Windows.Plugins.Localization;
 
 	public class ChatManager : BaseManager<ChatManager> {
 		

@@ -9,7 +9,7 @@ namespace BRINOLIO.Gameplay.HUD
     using UnityEngine.UI.Windows.Components;
     using UnityEngine.UI.Windows.Plugins.Flow;
     using UnityEngine.UI.Windows.Utilities;
-    using Windows;
+    using UnityEngine.UI.Windows;
 
     /// <summary>
     /// HUD health indicator that follows a building, with a progress bar, a value label, upgrade

@@ -16,7 +16,6 @@ namespace BRINOLIO.Other.SocialsNew.Components {
 	using ProfilePopup = BRINOLIO.UI.Menu.ProfilePopup;
 	using System;
 	using ME;
-	using GameStores;
 
 	/// <summary>
 	/// Lets the player link social accounts to the local profile; a link is offered only after the

@@ -2,7 +2,6 @@ namespace BRINOLIO.UI.Menu.ArenaTab
 {
     using Gameplay;
     using Managers;
-    using Managers.ServerModels;
     using Managers.SocialPlatforms;
     using UI.Menu.ProfilePopup;
     using UI.Menu.Components;

@@ -18,7 +18,6 @@ namespace BRINOLIO.UI.Social.Login {
 	using System.Collections;
 	using BRINOLIO.UI.Menu;
 	using BRINOLIO.Database;
-	using GameStores;
 	using Database.Managers;
 	using Localization = UnityEngine.UI.Windows.Plugins.Localization.LocalizationUtilities;
 	using UnityEngine.UI.Windows.Plugins.Services;

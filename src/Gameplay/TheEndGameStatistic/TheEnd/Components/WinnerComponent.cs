@@ -1,4 +1,5 @@
 using UnityEngine.UI.Windows;
+using UnityEngine.UI.Windows.Components;
 using BRINOLIO.Managers;
 using static BRINOLIO.ServerApi.HistoryListTO;
 using BRINOLIO.UI.Menu.Components;

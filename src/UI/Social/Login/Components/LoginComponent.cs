@@ -15,7 +15,6 @@ namespace BRINOLIO.UI.Social.Login.Components {
 	using BRINOLIO.Gameplay;
 	using BRINOLIO.UI.Menu;
 	using BRINOLIO.Database;
-	using GameStores;
 	using Localization = UnityEngine.UI.Windows.Plugins.Localization.LocalizationUtilities;
 
 	/// <summary>

@@ -2,6 +2,7 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.UI.Windows;
+using UnityEngine.UI.Windows.Components;
 using BRINOLIO.Database;
 using static BRINOLIO.Gameplay.Battle;
 using BRINOLIO.Managers;
