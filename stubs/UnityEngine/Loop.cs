@@ -667,7 +667,7 @@ namespace UnityEngine
             if (m == null) return;
             try
             {
-                var result = m.Invoke(target, m.GetParameters().Length == 1 ? new[] { arg } : null);
+                var result = m.Invoke(target, (msg == OnApplicationPause || msg == OnApplicationFocus) && m.GetParameters().Length == 1 ? new[] { arg } : null);
                 if (result is IEnumerator routine && target is MonoBehaviour mb && mb.IsAlive && mb.gameObject.activeInHierarchy)
                     EngineLoop.StartCoroutine(mb, routine, names[msg]);
             }
