@@ -93,8 +93,6 @@ namespace UnityEngine
         public static ILogger unityLogger => s_Logger;
         [Obsolete("Debug.logger is obsolete. Please use Debug.unityLogger instead (UnityUpgradable) -> unityLogger")]
         public static ILogger logger => s_Logger;
-        public static bool isDebugBuild => true;
-        public static bool developerConsoleVisible { get; set; }
 
         public static void Log(object message) => s_Logger.Log(LogType.Log, message);
         public static void Log(object message, Object context) => s_Logger.Log(LogType.Log, message, context);
@@ -113,26 +111,18 @@ namespace UnityEngine
         public static void LogException(Exception exception, Object context) => ((Logger)s_Logger).LogException(exception, context);
         public static void LogAssertion(object message) => s_Logger.Log(LogType.Assert, message);
         public static void LogAssertion(object message, Object context) => s_Logger.Log(LogType.Assert, message, context);
-        public static void LogAssertionFormat(string format, params object[] args) => s_Logger.LogFormat(LogType.Assert, format, args);
 
         public static void Assert(bool condition) { if (!condition) s_Logger.Log(LogType.Assert, "Assertion failed"); }
         public static void Assert(bool condition, object message) { if (!condition) s_Logger.Log(LogType.Assert, message); }
         public static void Assert(bool condition, string message) { if (!condition) s_Logger.Log(LogType.Assert, message); }
         public static void Assert(bool condition, Object context) { if (!condition) s_Logger.Log(LogType.Assert, (object)"Assertion failed", context); }
         public static void Assert(bool condition, object message, Object context) { if (!condition) s_Logger.Log(LogType.Assert, message, context); }
-        public static void AssertFormat(bool condition, string format, params object[] args) { if (!condition) s_Logger.LogFormat(LogType.Assert, format, args); }
 
         public static void Break() { }
-        public static void ClearDeveloperConsole() { }
-        public static void DebugBreak() { }
         public static void DrawLine(Vector3 start, Vector3 end) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration, bool depthTest) { }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration, bool depthTest) { }
     }
 
     public enum RuntimePlatform
@@ -153,21 +143,14 @@ namespace UnityEngine
     }
 
     public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
-    public enum ApplicationInstallMode { Unknown = 0, Store = 1, DeveloperBuild = 2, Adhoc = 3, Enterprise = 4, Editor = 5 }
-    public enum ApplicationSandboxType { Unknown = 0, NotSandboxed = 1, Sandboxed = 2, SandboxBroken = 3 }
-    public enum ThreadPriority { Low = 0, BelowNormal = 1, Normal = 2, High = 4 }
 
     public static class Application
     {
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
-        public delegate void LowMemoryCallback();
         public delegate void AdvertisingIdentifierCallback(string advertisingId, bool trackingEnabled, string errorMsg);
 
         public static event LogCallback logMessageReceived;
         public static event LogCallback logMessageReceivedThreaded;
-        public static event LowMemoryCallback lowMemory;
-        public static event Action<bool> focusChanged;
-        public static event Func<bool> wantsToQuit;
         public static event Action quitting;
 
         internal static bool __focused = true;
@@ -195,8 +178,6 @@ namespace UnityEngine
         public static void Quit() => Quit(0);
         public static void Quit(int exitCode)
         {
-            if (wantsToQuit != null)
-                foreach (Func<bool> f in wantsToQuit.GetInvocationList()) if (!f()) return;
             EngineLoop.quitRequested = true;
             quitting?.Invoke();
         }
@@ -208,36 +189,11 @@ namespace UnityEngine
         public static bool isPlaying => true;
         public static bool isEditor => false;
         public static bool isFocused => __focused;
-        public static bool isBatchMode => true;
-        public static bool isMobilePlatform => false;
-        public static bool isConsolePlatform => false;
-        public static bool genuine => true;
-        public static bool genuineCheckAvailable => false;
         public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
-        public static ApplicationInstallMode installMode => ApplicationInstallMode.DeveloperBuild;
-        public static ApplicationSandboxType sandboxType => ApplicationSandboxType.NotSandboxed;
         public static string version { get; set; } = "1.0";
-        public static string unityVersion => "2017.4.40f1";
-        public static string productName { get; set; } = "Game";
-        public static string companyName { get; set; } = "Company";
         public static string identifier { get; set; } = "com.company.game";
-        [Obsolete("bundleIdentifier is deprecated. Please use identifier instead (UnityUpgradable) -> identifier", true)]
-        public static string bundleIdentifier => identifier;
-        public static string buildGUID => "00000000000000000000000000000000";
-        public static string cloudProjectId => "";
-        public static string absoluteURL => "";
-        public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; } = true;
-        public static ThreadPriority backgroundLoadingPriority { get; set; } = ThreadPriority.Normal;
-        public static bool isShowingSplashScreen => false;
-        [Obsolete("Application.isLoadingLevel is obsolete. Use SceneManager.GetActiveScene().isLoaded")]
-        public static bool isLoadingLevel => false;
-        [Obsolete("This property is deprecated, please use LoadLevelAsync to detect if a specific scene is currently loading.")]
-        public static int loadedLevel => SceneManagement.SceneManager.GetActiveScene().buildIndex;
-        [Obsolete("Use SceneManager.GetActiveScene().name")]
-        public static string loadedLevelName => SceneManagement.SceneManager.GetActiveScene().name;
 
         /// <summary>EngineLoop.persistentDataPath, or ./userdata under the working directory (created on first use).</summary>
         public static string persistentDataPath
@@ -251,43 +207,12 @@ namespace UnityEngine
                 return p;
             }
         }
-        public static string temporaryCachePath
-        {
-            get
-            {
-                var p = Path.Combine(persistentDataPath, "cache");
-                Directory.CreateDirectory(p);
-                return p;
-            }
-        }
         public static string dataPath => AppContext.BaseDirectory.TrimEnd('/', '\\');
-        public static string streamingAssetsPath => Path.Combine(dataPath, "StreamingAssets");
-        public static string consoleLogPath => "";
 
-        public static bool HasUserAuthorization(UserAuthorization mode) => false;
-        public static AsyncOperation RequestUserAuthorization(UserAuthorization mode) { var op = new AsyncOperation(); op.Schedule(); return op; }
-        /// <summary>No advertising identifier on this platform: answers false.</summary>
-        public static bool RequestAdvertisingIdentifierAsync(AdvertisingIdentifierCallback delegateMethod) => false;
-        public static bool CanStreamedLevelBeLoaded(int levelIndex) => true;
-        public static bool CanStreamedLevelBeLoaded(string levelName) => true;
-        public static bool HasProLicense() => true;
-        [Obsolete("Use SceneManager.LoadScene")]
-        public static void LoadLevel(string name) => SceneManagement.SceneManager.LoadScene(name);
-        [Obsolete("Use SceneManager.LoadScene")]
-        public static void LoadLevel(int index) => SceneManagement.SceneManager.LoadScene(index);
-        [Obsolete("Application.RegisterLogCallback is deprecated. Use Application.logMessageReceived instead.")]
-        public static void RegisterLogCallback(LogCallback handler) { logMessageReceived += handler; }
-        public static StackTraceLogType GetStackTraceLogType(LogType logType) => StackTraceLogType.ScriptOnly;
-        public static void SetStackTraceLogType(LogType logType, StackTraceLogType stackTraceType) { }
-        internal static void RaiseLowMemory() => lowMemory?.Invoke();
-        internal static void RaiseFocus(bool f) => focusChanged?.Invoke(f);
     }
 
-    public enum UserAuthorization { WebCam = 1, Microphone = 2 }
-    public enum StackTraceLogType { None = 0, ScriptOnly = 1, Full = 2 }
 
     public enum ScreenOrientation { Unknown = 0, Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5, Landscape = 3 }
-    public enum FullScreenMode { ExclusiveFullScreen = 0, FullScreenWindow = 1, MaximizedWindow = 2, Windowed = 3 }
 
     public struct Resolution
     {
@@ -310,25 +235,14 @@ namespace UnityEngine
         public static int height => s_Height;
         public static float dpi { get; set; } = 96f;
         public static bool fullScreen { get; set; }
-        public static FullScreenMode fullScreenMode { get; set; } = FullScreenMode.Windowed;
         public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
-        public static bool autorotateToPortrait { get; set; }
-        public static bool autorotateToPortraitUpsideDown { get; set; }
-        public static bool autorotateToLandscapeLeft { get; set; } = true;
-        public static bool autorotateToLandscapeRight { get; set; } = true;
         public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
-        public static float brightness { get; set; } = 1f;
-        public static Rect safeArea => new Rect(0, 0, s_Width, s_Height);
-        public static Rect[] cutouts => new Rect[0];
-        public static Resolution currentResolution => new Resolution { width = s_Width, height = s_Height, refreshRate = 60 };
         public static Resolution[] resolutions => new[]
         {
             new Resolution { width = 1280, height = 720, refreshRate = 60 },
             new Resolution { width = 1600, height = 900, refreshRate = 60 },
             new Resolution { width = 1920, height = 1080, refreshRate = 60 },
         };
-        [Obsolete("Property showCursor has been deprecated. Use Cursor.visible instead (UnityUpgradable) -> UnityEngine.Cursor.visible", true)]
-        public static bool showCursor { get => Cursor.visible; set => Cursor.visible = value; }
         public static void SetResolution(int width, int height, bool fullscreen) => SetResolution(width, height, fullscreen, 0);
         public static void SetResolution(int width, int height, bool fullscreen, int preferredRefreshRate)
         {
@@ -336,17 +250,12 @@ namespace UnityEngine
             s_Height = Math.Max(1, height);
             fullScreen = fullscreen;
         }
-        public static void SetResolution(int width, int height, FullScreenMode fullscreenMode) => SetResolution(width, height, fullscreenMode != FullScreenMode.Windowed, 0);
-        public static void SetResolution(int width, int height, FullScreenMode fullscreenMode, int preferredRefreshRate) => SetResolution(width, height, fullscreenMode != FullScreenMode.Windowed, preferredRefreshRate);
     }
 
     public enum DeviceType { Unknown = 0, Handheld = 1, Console = 2, Desktop = 3 }
-    public enum OperatingSystemFamily { Other = 0, MacOSX = 1, Windows = 2, Linux = 3 }
-    public enum BatteryStatus { Unknown = 0, Charging = 1, Discharging = 2, NotCharging = 3, Full = 4 }
 
     public static class SystemInfo
     {
-        public const string unsupportedIdentifier = "n/a";
         static string s_DeviceId;
 
         /// <summary>Stable per machine: a hash of /etc/machine-id (else of the machine and user names).</summary>
@@ -369,37 +278,11 @@ namespace UnityEngine
                 return s_DeviceId;
             }
         }
-        public static string deviceName => Environment.MachineName;
         public static string deviceModel => "PC";
         public static DeviceType deviceType => DeviceType.Desktop;
         public static string operatingSystem => RuntimeInformation.OSDescription;
-        public static OperatingSystemFamily operatingSystemFamily =>
-            RuntimeInformation.IsOSPlatform(OSPlatform.Windows) ? OperatingSystemFamily.Windows : RuntimeInformation.IsOSPlatform(OSPlatform.OSX) ? OperatingSystemFamily.MacOSX : OperatingSystemFamily.Linux;
-        public static string processorType => RuntimeInformation.ProcessArchitecture.ToString();
-        public static int processorCount => Environment.ProcessorCount;
-        public static int processorFrequency => 0;
         public static int systemMemorySize => (int)(GC.GetGCMemoryInfo().TotalAvailableMemoryBytes / (1024 * 1024));
         public static int graphicsMemorySize => 1024;
-        public static string graphicsDeviceName => "Null Device";
-        public static string graphicsDeviceVendor => "Unity";
-        public static int graphicsDeviceVendorID => 0;
-        public static int graphicsDeviceID => 0;
-        public static string graphicsDeviceVersion => "NULL 1.0 [1.0]";
-        public static int graphicsShaderLevel => 50;
-        public static bool graphicsMultiThreaded => false;
-        public static int maxTextureSize => 8192;
-        public static bool supportsAccelerometer => false;
-        public static bool supportsGyroscope => false;
-        public static bool supportsLocationService => false;
-        public static bool supportsVibration => false;
-        public static bool supportsAudio => false;
-        public static bool supportsImageEffects => true;
-        public static bool supportsRenderTextures => true;
-        public static bool supportsInstancing => true;
-        public static bool supportsComputeShaders => false;
-        public static bool supportsShadows => true;
-        public static float batteryLevel => -1f;
-        public static BatteryStatus batteryStatus => BatteryStatus.Unknown;
     }
 
     public static class QualitySettings
@@ -409,21 +292,7 @@ namespace UnityEngine
         public static int GetQualityLevel() => s_Level;
         public static void SetQualityLevel(int index) => SetQualityLevel(index, true);
         public static void SetQualityLevel(int index, bool applyExpensiveChanges) => s_Level = Mathf.Clamp(index, 0, names.Length - 1);
-        public static void IncreaseLevel(bool applyExpensiveChanges = false) => SetQualityLevel(s_Level + 1);
-        public static void DecreaseLevel(bool applyExpensiveChanges = false) => SetQualityLevel(s_Level - 1);
-        public static int vSyncCount { get; set; } = 1;
         public static int antiAliasing { get; set; }
-        public static int pixelLightCount { get; set; } = 4;
-        public static int masterTextureLimit { get; set; }
-        public static float lodBias { get; set; } = 1f;
-        public static int maximumLODLevel { get; set; }
-        public static float shadowDistance { get; set; } = 150f;
-        public static bool softParticles { get; set; }
-        public static bool realtimeReflectionProbes { get; set; }
-        public static bool billboardsFaceCameraPosition { get; set; }
-        public static int particleRaycastBudget { get; set; } = 4096;
-        public static int asyncUploadTimeSlice { get; set; } = 2;
-        public static int asyncUploadBufferSize { get; set; } = 16;
     }
 
     public enum CursorLockMode { None = 0, Locked = 1, Confined = 2 }

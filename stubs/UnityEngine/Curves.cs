@@ -77,30 +77,9 @@ namespace UnityEngine
             }
         }
 
-        public static Vector3 onUnitSphere
-        {
-            get
-            {
-                float zz = Range(-1f, 1f), a = value * Mathf.PI * 2f, r = Mathf.Sqrt(1f - zz * zz);
-                return new Vector3(r * Mathf.Cos(a), r * Mathf.Sin(a), zz);
-            }
-        }
 
-        public static Vector3 insideUnitSphere => onUnitSphere * Mathf.Pow(value, 1f / 3f);
 
-        public static Quaternion rotation => Quaternion.Normalize(new Quaternion(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f)));
-        public static Quaternion rotationUniform => rotation;
 
-        public static Color ColorHSV() => ColorHSV(0f, 1f, 0f, 1f, 0f, 1f, 1f, 1f);
-        public static Color ColorHSV(float hueMin, float hueMax) => ColorHSV(hueMin, hueMax, 0f, 1f, 0f, 1f, 1f, 1f);
-        public static Color ColorHSV(float hueMin, float hueMax, float saturationMin, float saturationMax) => ColorHSV(hueMin, hueMax, saturationMin, saturationMax, 0f, 1f, 1f, 1f);
-        public static Color ColorHSV(float hueMin, float hueMax, float saturationMin, float saturationMax, float valueMin, float valueMax) => ColorHSV(hueMin, hueMax, saturationMin, saturationMax, valueMin, valueMax, 1f, 1f);
-        public static Color ColorHSV(float hueMin, float hueMax, float saturationMin, float saturationMax, float valueMin, float valueMax, float alphaMin, float alphaMax)
-        {
-            var c = Color.HSVToRGB(Mathf.Lerp(hueMin, hueMax, value), Mathf.Lerp(saturationMin, saturationMax, value), Mathf.Lerp(valueMin, valueMax, value), true);
-            c.a = Mathf.Lerp(alphaMin, alphaMax, value);
-            return c;
-        }
     }
 
     public enum WrapMode
@@ -156,31 +135,6 @@ namespace UnityEngine
         public WrapMode preWrapMode { get => m_PreInfinity; set => m_PreInfinity = value; }
         public WrapMode postWrapMode { get => m_PostInfinity; set => m_PostInfinity = value; }
 
-        public int AddKey(float time, float value) => AddKey(new Keyframe(time, value));
-        public int AddKey(Keyframe key)
-        {
-            var list = new System.Collections.Generic.List<Keyframe>(m_Curve ?? new Keyframe[0]);
-            if (list.Exists(k => k.time == key.time)) return -1;
-            int i = 0;
-            while (i < list.Count && list[i].time < key.time) i++;
-            list.Insert(i, key);
-            m_Curve = list.ToArray();
-            return i;
-        }
-        public int MoveKey(int index, Keyframe key) { RemoveKey(index); return AddKey(key); }
-        public void RemoveKey(int index)
-        {
-            var list = new System.Collections.Generic.List<Keyframe>(m_Curve);
-            list.RemoveAt(index);
-            m_Curve = list.ToArray();
-        }
-        public void SmoothTangents(int index, float weight)
-        {
-            var k = m_Curve;
-            if (index <= 0 || index >= k.Length - 1) { if (k.Length > 0) { k[index].inTangent = 0; k[index].outTangent = 0; } return; }
-            float t = (k[index + 1].value - k[index - 1].value) / (k[index + 1].time - k[index - 1].time);
-            k[index].inTangent = t; k[index].outTangent = t;
-        }
 
         public float Evaluate(float time)
         {
@@ -225,11 +179,6 @@ namespace UnityEngine
             if (timeStart == timeEnd) return new AnimationCurve(new Keyframe(timeStart, valueStart));
             float tangent = (valueEnd - valueStart) / (timeEnd - timeStart);
             return new AnimationCurve(new Keyframe(timeStart, valueStart, 0.0f, tangent), new Keyframe(timeEnd, valueEnd, tangent, 0.0f));
-        }
-        public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            if (timeStart == timeEnd) return new AnimationCurve(new Keyframe(timeStart, valueStart));
-            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0.0f, 0.0f), new Keyframe(timeEnd, valueEnd, 0.0f, 0.0f));
         }
 
         public bool Equals(AnimationCurve other)
@@ -276,7 +225,6 @@ namespace UnityEngine
         static GradientColorKey[] Sorted(GradientColorKey[] keys) { var k = (GradientColorKey[])(keys ?? new GradientColorKey[0]).Clone(); Array.Sort(k, (a, b) => a.time.CompareTo(b.time)); return k; }
         static GradientAlphaKey[] Sorted(GradientAlphaKey[] keys) { var k = (GradientAlphaKey[])(keys ?? new GradientAlphaKey[0]).Clone(); Array.Sort(k, (a, b) => a.time.CompareTo(b.time)); return k; }
 
-        public void SetKeys(GradientColorKey[] colorKeys, GradientAlphaKey[] alphaKeys) { this.colorKeys = colorKeys; this.alphaKeys = alphaKeys; }
 
         public Color Evaluate(float time)
         {

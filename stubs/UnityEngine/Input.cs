@@ -7,26 +7,13 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
     public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
-    public enum TouchType { Direct = 0, Indirect = 1, Stylus = 2 }
-    public enum IMECompositionMode { Auto = 0, On = 1, Off = 2 }
-    public enum DeviceOrientation { Unknown = 0, Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, FaceUp = 5, FaceDown = 6 }
 
     public struct Touch
     {
         public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 rawPosition { get; set; }
-        public Vector2 deltaPosition { get; set; }
         public float deltaTime { get; set; }
-        public int tapCount { get; set; }
         public TouchPhase phase { get; set; }
-        public float pressure { get; set; }
-        public float maximumPossiblePressure { get; set; }
-        public TouchType type { get; set; }
-        public float altitudeAngle { get; set; }
-        public float azimuthAngle { get; set; }
-        public float radius { get; set; }
-        public float radiusVariance { get; set; }
     }
 
     public static class Input
@@ -211,7 +198,6 @@ namespace UnityEngine
         public static bool GetButton(string buttonName) => AnyOf(buttonName, GetKey);
         public static bool GetButtonDown(string buttonName) => AnyOf(buttonName, GetKeyDown);
         public static bool GetButtonUp(string buttonName) => AnyOf(buttonName, GetKeyUp);
-        public static void ResetInputAxes() { lock (held) { held.Clear(); down.Clear(); up.Clear(); } }
 
         public static int touchCount { get { lock (touchList) return touchList.Count; } }
         public static Touch[] touches { get { lock (touchList) return touchList.ToArray(); } }
@@ -224,17 +210,8 @@ namespace UnityEngine
             }
         }
         public static bool touchSupported => false;
-        public static bool multiTouchEnabled { get; set; } = true;
-        public static bool simulateMouseWithTouches { get; set; } = true;
-        public static bool stylusTouchSupported => false;
-        public static bool touchPressureSupported => false;
         public static Vector3 acceleration => Vector3.zero;
-        public static DeviceOrientation deviceOrientation => DeviceOrientation.Unknown;
         public static string compositionString => "";
-        public static IMECompositionMode imeCompositionMode { get; set; }
-        public static Vector2 compositionCursorPos { get; set; }
-        public static bool imeIsSelected => false;
-        public static bool backButtonLeavesApp { get; set; }
     }
 
     public enum KeyCode

@@ -674,22 +674,6 @@ namespace UnityEngine
             catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e, target); }
         }
 
-        internal static bool SendByName(Component c, string name, object value)
-        {
-            if (!c.IsAlive) return false;
-            var m = FindMethod(c.GetType(), name, 1);
-            object[] args = null;
-            if (m != null && (value == null ? !m.GetParameters()[0].ParameterType.IsValueType : m.GetParameters()[0].ParameterType.IsInstanceOfType(value))) args = new[] { value };
-            else { m = FindMethod(c.GetType(), name, 0); }
-            if (m == null) return false;
-            try
-            {
-                var result = m.Invoke(c, args);
-                if (result is IEnumerator routine && c is MonoBehaviour mb) mb.StartCoroutine(routine);
-            }
-            catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e, c); }
-            return true;
-        }
     }
 
     public static class Time
@@ -724,18 +708,12 @@ namespace UnityEngine
         }
 
         public static float time => __inFixed ? __fixedTime : __time;
-        public static double timeAsDouble => __inFixed ? __fixedTime : __timeAsDouble;
-        public static float timeSinceLevelLoad => __time - __levelLoadTime;
         public static float deltaTime => __inFixed ? fixedDeltaTime : __deltaTime;
         public static float fixedTime => __fixedTime;
         public static float unscaledTime => __unscaledTime;
-        public static float fixedUnscaledTime => __fixedTime;
         public static float unscaledDeltaTime => __unscaledDeltaTime;
-        public static float fixedUnscaledDeltaTime => fixedDeltaTime;
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float maximumDeltaTime { get; set; } = 0.3333333f;
-        public static float maximumParticleDeltaTime { get; set; } = 0.03f;
-        public static float smoothDeltaTime => __smoothDeltaTime;
         public static float timeScale
         {
             get => __timeScale;
@@ -746,13 +724,8 @@ namespace UnityEngine
             }
         }
         public static int frameCount => __frameCount;
-        public static int renderedFrameCount => __frameCount;
         /// <summary>Seconds since start as the loop counts them (the sum of the unscaled frame steps).</summary>
         public static float realtimeSinceStartup => (float)__realtime;
-        public static double realtimeSinceStartupAsDouble => __realtime;
-        public static int captureFramerate { get; set; }
-        public static float captureDeltaTime { get; set; }
-        public static bool inFixedTimeStep => __inFixed;
     }
 
     public class YieldInstruction { }

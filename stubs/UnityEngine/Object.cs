@@ -152,8 +152,6 @@ namespace UnityEngine
         public static void Destroy(Object obj) => EngineLoop.ScheduleDestroy(obj, 0f);
         public static void DestroyImmediate(Object obj, [DefaultValue("false")] bool allowDestroyingAssets) => EngineLoop.DestroyNow(obj);
         public static void DestroyImmediate(Object obj) => EngineLoop.DestroyNow(obj);
-        [Obsolete("use Object.Destroy instead.")]
-        public static void DestroyObject(Object obj, float t = 0f) => Destroy(obj, t);
 
         public static void DontDestroyOnLoad(Object target)
         {
@@ -183,8 +181,6 @@ namespace UnityEngine
         }
         public static Object[] FindObjectsOfType(Type type) => EngineLoop.FindObjects(type, false, false).ToArray();
         public static Object[] FindObjectsOfType(Type type, bool includeInactive) => EngineLoop.FindObjects(type, includeInactive, false).ToArray();
-        [Obsolete("Please use Resources.FindObjectsOfTypeAll instead")]
-        public static Object[] FindObjectsOfTypeAll(Type type) => Resources.FindObjectsOfTypeAll(type);
     }
 
     public class UnityException : SystemException

@@ -357,21 +357,7 @@ namespace UnityEngine
                 foreach (var k in cache.Where(p => ReferenceEquals(p.Value, assetToUnload)).Select(p => p.Key).ToList()) cache.Remove(k);
         }
 
-        public static Object[] FindObjectsOfTypeAll(Type type)
-        {
-            var result = new List<Object>();
-            foreach (var go in EngineLoop.AllGameObjects())
-            {
-                if (type.IsInstanceOfType(go)) result.Add(go);
-                foreach (var c in go.__components) if (c.IsAlive && type.IsInstanceOfType(c)) result.Add(c);
-            }
-            foreach (var a in EngineLoop.Assets()) if (a.IsAlive && type.IsInstanceOfType(a) && !result.Contains(a)) result.Add(a);
-            return result.ToArray();
-        }
-        public static T[] FindObjectsOfTypeAll<T>() where T : Object => FindObjectsOfTypeAll(typeof(T)).Cast<T>().ToArray();
 
-        public static T GetBuiltinResource<T>(string path) where T : Object => GetBuiltinResource(typeof(T), path) as T;
-        public static Object GetBuiltinResource(Type type, string path) { lock (gate) return Placeholder("builtin/" + Normalize(path), type); }
 
         sealed class FrameOperation : AsyncOperation
         {

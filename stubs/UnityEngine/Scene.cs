@@ -8,15 +8,7 @@ using UnityEngine.Events;
 namespace UnityEngine.SceneManagement
 {
     public enum LoadSceneMode { Single = 0, Additive = 1 }
-    public enum LocalPhysicsMode { None = 0, Physics2D = 1, Physics3D = 2 }
-    public enum UnloadSceneOptions { None = 0, UnloadAllEmbeddedSceneObjects = 1 }
 
-    public struct LoadSceneParameters
-    {
-        public LoadSceneMode loadSceneMode { get; set; }
-        public LocalPhysicsMode localPhysicsMode { get; set; }
-        public LoadSceneParameters(LoadSceneMode mode) { loadSceneMode = mode; localPhysicsMode = LocalPhysicsMode.None; }
-    }
 
     public struct Scene : IEquatable<Scene>
     {
@@ -32,19 +24,6 @@ namespace UnityEngine.SceneManagement
         public bool isLoaded => Info?.loaded ?? false;
         public bool isDirty => false;
         public bool isSubScene => false;
-        public int rootCount => GetRootGameObjects().Length;
-        public GameObject[] GetRootGameObjects()
-        {
-            var list = new List<GameObject>();
-            GetRootGameObjects(list);
-            return list.ToArray();
-        }
-        public void GetRootGameObjects(List<GameObject> rootGameObjects)
-        {
-            rootGameObjects.Clear();
-            foreach (var go in EngineLoop.SceneObjects())
-                if (go.__scene == m_Handle && go.__transform.__parent == null) rootGameObjects.Add(go);
-        }
         public static bool operator ==(Scene lhs, Scene rhs) => lhs.m_Handle == rhs.m_Handle;
         public static bool operator !=(Scene lhs, Scene rhs) => lhs.m_Handle != rhs.m_Handle;
         public bool Equals(Scene other) => m_Handle == other.m_Handle;
@@ -112,41 +91,15 @@ namespace UnityEngine.SceneManagement
         }
 
         public static int sceneCount => scenes.Count;
-        public static int sceneCountInBuildSettings => buildNames.Count;
         public static Scene GetActiveScene() => new Scene(activeHandle);
-        public static bool SetActiveScene(Scene scene)
-        {
-            if (!scene.IsValid() || scene.handle == DontDestroyHandle) return false;
-            var old = GetActiveScene();
-            activeHandle = scene.handle;
-            if (old != scene) activeSceneChanged?.Invoke(old, scene);
-            return true;
-        }
-        public static Scene GetSceneAt(int index)
-        {
-            if (index < 0 || index >= scenes.Count) throw new ArgumentException("Invalid scene index");
-            return new Scene(scenes[index].handle);
-        }
-        public static Scene GetSceneByName(string name) { var s = scenes.Find(x => x.name == name); return new Scene(s?.handle ?? 0); }
-        public static Scene GetSceneByPath(string scenePath) { var s = scenes.Find(x => new Scene(x.handle).path == scenePath); return new Scene(s?.handle ?? 0); }
-        public static Scene GetSceneByBuildIndex(int buildIndex) { var s = scenes.Find(x => x.buildIndex == buildIndex); return new Scene(s?.handle ?? 0); }
-        public static Scene CreateScene(string sceneName)
-        {
-            var info = new SceneInfo { handle = nextHandle++, name = sceneName, buildIndex = -1 };
-            scenes.Add(info);
-            return new Scene(info.handle);
-        }
-        public static Scene CreateScene(string sceneName, CreateSceneParameters parameters) => CreateScene(sceneName);
 
         public static void LoadScene(string sceneName) => LoadScene(sceneName, LoadSceneMode.Single);
         public static void LoadScene(string sceneName, LoadSceneMode mode) => Queue(sceneName, BuildIndexOf(sceneName), mode);
-        public static Scene LoadScene(string sceneName, LoadSceneParameters parameters) { Queue(sceneName, BuildIndexOf(sceneName), parameters.loadSceneMode); return default; }
         public static void LoadScene(int sceneBuildIndex) => LoadScene(sceneBuildIndex, LoadSceneMode.Single);
         public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) => Queue(NameOf(sceneBuildIndex), sceneBuildIndex, mode);
 
         public static AsyncOperation LoadSceneAsync(string sceneName) => LoadSceneAsync(sceneName, LoadSceneMode.Single);
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) => Queue(sceneName, BuildIndexOf(sceneName), mode);
-        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneParameters parameters) => Queue(sceneName, BuildIndexOf(sceneName), parameters.loadSceneMode);
         public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) => LoadSceneAsync(sceneBuildIndex, LoadSceneMode.Single);
         public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode) => Queue(NameOf(sceneBuildIndex), sceneBuildIndex, mode);
 
@@ -194,42 +147,8 @@ namespace UnityEngine.SceneManagement
             sceneLoaded?.Invoke(scene, r.mode);
         }
 
-        public static AsyncOperation UnloadSceneAsync(string sceneName) => Unload(scenes.Find(s => s.name == sceneName));
-        public static AsyncOperation UnloadSceneAsync(int sceneBuildIndex) => Unload(scenes.Find(s => s.buildIndex == sceneBuildIndex));
-        public static AsyncOperation UnloadSceneAsync(Scene scene) => Unload(Info(scene.handle));
-        public static AsyncOperation UnloadSceneAsync(Scene scene, UnloadSceneOptions options) => UnloadSceneAsync(scene);
-        [Obsolete("Use SceneManager.UnloadSceneAsync. This function is not safe to use during triggers and under other circumstances. See Scripting reference for more details.")]
-        public static bool UnloadScene(string sceneName) => Unload(scenes.Find(s => s.name == sceneName)) != null;
 
-        static AsyncOperation Unload(SceneInfo info)
-        {
-            if (info == null || info == dontDestroy || scenes.Count <= 1) return null;
-            foreach (var go in EngineLoop.SceneObjects())
-                if (go.__transform.__parent == null && go.__scene == info.handle) EngineLoop.DestroyNow(go);
-            scenes.Remove(info);
-            info.loaded = false;
-            if (activeHandle == info.handle)
-            {
-                var old = new Scene(info.handle);
-                activeHandle = scenes[0].handle;
-                activeSceneChanged?.Invoke(old, GetActiveScene());
-            }
-            sceneUnloaded?.Invoke(new Scene(info.handle));
-            var op = new AsyncOperation();
-            op.Schedule();
-            return op;
-        }
 
-        public static void MoveGameObjectToScene(GameObject go, Scene scene)
-        {
-            if (go == null || go.transform.parent != null || !scene.IsValid()) return;
-            SetScene(go, scene.handle);
-        }
-        public static void MergeScenes(Scene sourceScene, Scene destinationScene)
-        {
-            foreach (var go in sourceScene.GetRootGameObjects()) SetScene(go, destinationScene.handle);
-            Unload(Info(sourceScene.handle));
-        }
 
         internal static void MoveToDontDestroy(GameObject root) => SetScene(root, DontDestroyHandle);
 
@@ -240,9 +159,4 @@ namespace UnityEngine.SceneManagement
         }
     }
 
-    public struct CreateSceneParameters
-    {
-        public LocalPhysicsMode localPhysicsMode { get; set; }
-        public CreateSceneParameters(LocalPhysicsMode physicsMode) { localPhysicsMode = physicsMode; }
-    }
 }

@@ -55,63 +55,13 @@ namespace UnityEngine
         public Vector3 up { get => rotation * Vector3.up; set => rotation = Quaternion.FromToRotation(Vector3.up, value); }
         public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }
 
-        public void SetPositionAndRotation(Vector3 position, Quaternion rotation) { this.position = position; this.rotation = rotation; }
-        public void SetLocalPositionAndRotation(Vector3 localPosition, Quaternion localRotation) { this.localPosition = localPosition; this.localRotation = localRotation; }
 
         public Vector3 TransformPoint(Vector3 position) => localToWorldMatrix.MultiplyPoint3x4(position);
         public Vector3 TransformPoint(float x, float y, float z) => TransformPoint(new Vector3(x, y, z));
         public Vector3 InverseTransformPoint(Vector3 position) => worldToLocalMatrix.MultiplyPoint3x4(position);
         public Vector3 InverseTransformPoint(float x, float y, float z) => InverseTransformPoint(new Vector3(x, y, z));
-        public Vector3 TransformDirection(Vector3 direction) => rotation * direction;
-        public Vector3 TransformDirection(float x, float y, float z) => TransformDirection(new Vector3(x, y, z));
-        public Vector3 InverseTransformDirection(Vector3 direction) => Quaternion.Inverse(rotation) * direction;
-        public Vector3 InverseTransformDirection(float x, float y, float z) => InverseTransformDirection(new Vector3(x, y, z));
-        public Vector3 TransformVector(Vector3 vector) => localToWorldMatrix.MultiplyVector(vector);
-        public Vector3 InverseTransformVector(Vector3 vector) => worldToLocalMatrix.MultiplyVector(vector);
 
-        public void Translate(Vector3 translation) => Translate(translation, Space.Self);
-        public void Translate(Vector3 translation, Space relativeTo)
-        {
-            if (relativeTo == Space.World) position += translation;
-            else position += TransformDirection(translation);
-        }
-        public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z), Space.Self);
-        public void Translate(float x, float y, float z, Space relativeTo) => Translate(new Vector3(x, y, z), relativeTo);
-        public void Translate(Vector3 translation, Transform relativeTo)
-        {
-            if (relativeTo) position += relativeTo.TransformDirection(translation);
-            else position += translation;
-        }
 
-        public void Rotate(Vector3 eulers) => Rotate(eulers, Space.Self);
-        public void Rotate(Vector3 eulers, Space relativeTo)
-        {
-            var eulerRot = Quaternion.Euler(eulers.x, eulers.y, eulers.z);
-            if (relativeTo == Space.Self) localRotation = localRotation * eulerRot;
-            else rotation = rotation * (Quaternion.Inverse(rotation) * eulerRot * rotation);
-        }
-        public void Rotate(float xAngle, float yAngle, float zAngle) => Rotate(new Vector3(xAngle, yAngle, zAngle), Space.Self);
-        public void Rotate(float xAngle, float yAngle, float zAngle, Space relativeTo) => Rotate(new Vector3(xAngle, yAngle, zAngle), relativeTo);
-        public void Rotate(Vector3 axis, float angle) => Rotate(axis, angle, Space.Self);
-        public void Rotate(Vector3 axis, float angle, Space relativeTo)
-        {
-            if (relativeTo == Space.Self) localRotation = localRotation * Quaternion.AngleAxis(angle, axis);
-            else rotation = Quaternion.AngleAxis(angle, axis) * rotation;
-        }
-        public void RotateAround(Vector3 point, Vector3 axis, float angle)
-        {
-            var q = Quaternion.AngleAxis(angle, axis);
-            position = point + q * (position - point);
-            rotation = q * rotation;
-        }
-        public void LookAt(Transform target) { if (target) LookAt(target.position, Vector3.up); }
-        public void LookAt(Transform target, Vector3 worldUp) { if (target) LookAt(target.position, worldUp); }
-        public void LookAt(Vector3 worldPosition) => LookAt(worldPosition, Vector3.up);
-        public void LookAt(Vector3 worldPosition, Vector3 worldUp)
-        {
-            var dir = worldPosition - position;
-            if (dir.sqrMagnitude > 0) rotation = Quaternion.LookRotation(dir, worldUp);
-        }
 
         // ---- hierarchy ----
 
@@ -160,7 +110,6 @@ namespace UnityEngine
             if (index < 0 || index >= __children.Count) throw new UnityException("Transform child out of bounds");
             return __children[index];
         }
-        public void DetachChildren() { foreach (var c in __children.ToArray()) c.SetParent(null, true); }
         public int GetSiblingIndex() => __parent == null ? EngineLoop.RootIndex(this) : __parent.__children.IndexOf(this);
         public void SetSiblingIndex(int index)
         {
@@ -193,10 +142,6 @@ namespace UnityEngine
             }
             return t;
         }
-        [Obsolete("FindChild has been deprecated. Use Find instead (UnityUpgradable) -> Find([mscorlib] System.String)", false)]
-        public Transform FindChild(string n) => Find(n);
-        public int hierarchyCount => CountAll(this);
-        static int CountAll(Transform t) { int n = 1; foreach (var c in t.__children) n += CountAll(c); return n; }
 
         public IEnumerator GetEnumerator() => __children.ToArray().GetEnumerator();
     }
@@ -205,8 +150,6 @@ namespace UnityEngine
     {
         public enum Edge { Left = 0, Right = 1, Top = 2, Bottom = 3 }
         public enum Axis { Horizontal = 0, Vertical = 1 }
-        public delegate void ReapplyDrivenProperties(RectTransform driven);
-        public static event ReapplyDrivenProperties reapplyDrivenProperties;
 
         internal Vector2 __anchorMin = new Vector2(0.5f, 0.5f);
         internal Vector2 __anchorMax = new Vector2(0.5f, 0.5f);
@@ -239,7 +182,6 @@ namespace UnityEngine
         }
         public Vector2 sizeDelta { get => __sizeDelta; set { __sizeDelta = value; hasChanged = true; } }
         public Vector2 pivot { get => __pivot; set { __pivot = value; hasChanged = true; } }
-        public Object drivenByObject { get; internal set; }
 
         public Rect rect
         {
@@ -251,43 +193,7 @@ namespace UnityEngine
             }
         }
 
-        public Vector2 offsetMin
-        {
-            get => __anchoredPosition - Vector2.Scale(__sizeDelta, __pivot);
-            set
-            {
-                var offset = value - offsetMin;
-                __sizeDelta -= offset;
-                __anchoredPosition += Vector2.Scale(offset, Vector2.one - __pivot);
-            }
-        }
-        public Vector2 offsetMax
-        {
-            get => __anchoredPosition + Vector2.Scale(__sizeDelta, Vector2.one - __pivot);
-            set
-            {
-                var offset = value - offsetMax;
-                __sizeDelta += offset;
-                __anchoredPosition += Vector2.Scale(offset, __pivot);
-            }
-        }
 
-        public void GetLocalCorners(Vector3[] fourCornersArray)
-        {
-            if (fourCornersArray == null || fourCornersArray.Length < 4) { Debug.LogError("Calling GetLocalCorners with an array that is null or has less than 4 elements."); return; }
-            var r = rect;
-            fourCornersArray[0] = new Vector3(r.x, r.y, 0f);
-            fourCornersArray[1] = new Vector3(r.x, r.yMax, 0f);
-            fourCornersArray[2] = new Vector3(r.xMax, r.yMax, 0f);
-            fourCornersArray[3] = new Vector3(r.xMax, r.y, 0f);
-        }
-        public void GetWorldCorners(Vector3[] fourCornersArray)
-        {
-            GetLocalCorners(fourCornersArray);
-            if (fourCornersArray == null || fourCornersArray.Length < 4) return;
-            var m = localToWorldMatrix;
-            for (int i = 0; i < 4; i++) fourCornersArray[i] = m.MultiplyPoint(fourCornersArray[i]);
-        }
 
         public void SetSizeWithCurrentAnchors(Axis axis, float size)
         {
@@ -309,6 +215,5 @@ namespace UnityEngine
             ap[axis] = end ? -inset - size * (1 - __pivot[axis]) : inset + size * __pivot[axis];
             anchoredPosition = ap;
         }
-        public void ForceUpdateRectTransforms() { reapplyDrivenProperties?.Invoke(this); }
     }
 }
