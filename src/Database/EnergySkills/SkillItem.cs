@@ -6,7 +6,6 @@ using BRINOLIO.Gameplay.Modules;
 using BRINOLIO.Gameplay.Modules.Units;
 using BRINOLIO.Managers;
 using BRINOLIO.UI.Gameplay.Gameplay.Components;
-using ProtoBuf;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -7,7 +7,6 @@ using UnityEngine.UI.Windows.Extensions;
 using BRINOLIO.Database;
 using UnityEngine.UI.Windows;
 using BRINOLIO.Managers;
-using XInputDotNetPure;
 
 
 namespace BRINOLIO.Menu.TutorialTab.Components {
