@@ -1,4 +1,3 @@
-using Db;
 using ME;
 using BRINOLIO.Database.EnergySkills.Filters;
 using BRINOLIO.Database.Map;

@@ -1,4 +1,3 @@
-using Db;
 using BRINOLIO.Database.Map;
 using BRINOLIO.Database.Skills;
 using BRINOLIO.Extensions;

@@ -5,7 +5,6 @@ using BRINOLIO.ServerApi;
 using BRINOLIO.UI;
 using BRINOLIO.User;
 using BRINOLIO.UI.Components;
-using MarksAI;
 using BRINOLIO.Database;
 namespace BRINOLIO.Managers.SocialPlatforms {
     /// <summary>

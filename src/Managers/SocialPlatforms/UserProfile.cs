@@ -6,7 +6,6 @@ using BRINOLIO.Database;
 using BRINOLIO.ServerApi;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
-using General;
 
 namespace BRINOLIO.Managers.SocialPlatforms
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using ProjectILSP;
 using UnityEngine.UI.Windows.Plugins.GameData;
 using ME;
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using ProjectILSP;
 using UnityEngine.UI.Windows.Plugins.GameData;
 using ME;
 

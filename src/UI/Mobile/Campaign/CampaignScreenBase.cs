@@ -1,4 +1,3 @@
-using MobileGuiConfig;
 using BRINOLIO.Database;
 using BRINOLIO.Managers;
 using BRINOLIO.UI.Mobile.Campaign.CampaignMapInfo;

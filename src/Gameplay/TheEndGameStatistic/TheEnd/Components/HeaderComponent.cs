@@ -10,7 +10,6 @@ using BRINOLIO.Gameplay.Modules.Mods;
 using BRINOLIO.Managers;
 using static BRINOLIO.ServerApi.HistoryListTO;
 using BRINOLIO.UI.Components.Common;
-using Extensions;
 
 namespace BRINOLIO.Gameplay.TheEndGameStatistic.TheEnd.Components {
 

@@ -8,7 +8,6 @@ using HistoryItem = BRINOLIO.ServerApi.HistoryListTO.HistoryItem;
 using BRINOLIO.UI.Menu.Components;
 using UnityEngine.UI.Windows;
 using UnityEngine.UI.Windows.Components;
-using Extensions;
 using UnityEngine.Extensions;
 using UnityEngine.UI.Windows.Plugins.Flow;
 

@@ -1,4 +1,3 @@
-using Extensions;
 using BRINOLIO.Database;
 using BRINOLIO.Managers;
 using BRINOLIO.Managers.SocialPlatforms;

@@ -1,5 +1,4 @@
 using System;
-using Extensions;
 using UnityEngine.UI.Windows;
 using UnityEngine.UI.Windows.Components;
 using BRINOLIO.Managers;

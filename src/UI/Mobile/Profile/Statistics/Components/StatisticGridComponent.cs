@@ -1,4 +1,3 @@
-using Extensions;
 using BRINOLIO.Managers.SocialPlatforms;
 using UnityEngine.Extensions;
 using UnityEngine.UI;

@@ -6,7 +6,6 @@ using UnityEngine.UI.Windows;
 using UnityEngine.UI.Windows.Components;
 using UnityEngine.UI.Windows.Plugins.Localization;
 using UnityEngine.UI.Windows.Types;
-using Extensions;
 using System;
 
 namespace BRINOLIO.UI.Mobile.Profile.Things.Components

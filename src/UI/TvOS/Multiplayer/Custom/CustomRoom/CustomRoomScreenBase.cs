@@ -4,17 +4,9 @@ using UnityEngine.UI.Windows;
 using UnityEngine.UI.Windows.Plugins.Flow;
 using UnityEngine.UI.Windows.Types;
 using UnityEngine.UI.Windows.Components;
-using Extensions;
 using BRINOLIO;
-using ParametersMain;
 using BRINOLIO.Database;
 using BRINOLIO.ServerApi;
-using Managers;
-using Managers.Debugging;
-using Extensions_UI.UI;
-using Extensions_UI.UI.Windows;
-using Extensions_UI.UI.Windows.WindowTypes;
-using Extensions_UI.UI.Windows.ParameterTypes;
 using BRINOLIO.UI.TvOS;
 
 namespace BRINOLIO.UI.TvOS.Multiplayer.Custom.CustomRoom {
