@@ -218,6 +218,25 @@ namespace UnityEngine.UI.Windows {
 			return result;
 		}
 
+		/// <summary>
+		/// What the window shows, for a player program: its type and state, then one line per text,
+		/// button, input, image and progress component ("[index] Type \"text\""), the index being the
+		/// component's place in GetComponentsForListing().
+		/// </summary>
+		public string GetListing(bool onlyVisible = true) {
+			var sb = new System.Text.StringBuilder();
+			sb.Append(this.GetType().Name).Append(" [").Append(this.GetState()).Append(']').Append('\n');
+			var list = this.GetComponentsForListing();
+			for (int i = 0; i < list.Count; ++i) {
+				var e = list[i];
+				if (e == null || (onlyVisible == true && e.IsVisible() == false)) continue;
+				if (e is TextComponent || e is ButtonComponent || e is ImageComponent || e is ProgressComponent) {
+					sb.Append("  [").Append(i).Append("] ").Append(e.ToString()).Append('\n');
+				}
+			}
+			return sb.ToString();
+		}
+
 		private static void AddWithSubs(WindowObjectElement element, List<WindowObjectElement> result) {
 			if (element == null || result.Contains(element) == true) return;
 			result.Add(element);

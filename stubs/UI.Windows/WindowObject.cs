@@ -103,18 +103,21 @@ namespace UnityEngine.UI.Windows {
 			if (this.visibleSelf == true) this.currentState = WindowObjectState.Showing;
 			this.OnWindowOpen();
 			this.OnShowBegin();
+			WindowSystem.RaiseEvent(this, WindowEventType.OnShowBegin);
 			this.ForEachSub(x => x.DoWindowShowBegin(parameters));
 		}
 
 		internal void DoWindowShowEnd() {
 			if (this.visibleSelf == true) this.currentState = WindowObjectState.Shown;
 			this.OnShowEnd();
+			WindowSystem.RaiseEvent(this, WindowEventType.OnShowEnd);
 			this.ForEachSub(x => x.DoWindowShowEnd());
 		}
 
 		internal void DoWindowHideBegin() {
 			if (this.visibleSelf == true) this.currentState = WindowObjectState.Hiding;
 			this.OnHideBegin();
+			WindowSystem.RaiseEvent(this, WindowEventType.OnHideBegin);
 			this.ForEachSub(x => x.DoWindowHideBegin());
 		}
 
@@ -122,6 +125,7 @@ namespace UnityEngine.UI.Windows {
 			this.currentState = WindowObjectState.Hidden;
 			this.OnHideEnd();
 			this.OnWindowClose();
+			WindowSystem.RaiseEvent(this, WindowEventType.OnHideEnd);
 			this.ForEachSub(x => x.DoWindowHideEnd());
 		}
 
@@ -274,6 +278,7 @@ namespace UnityEngine.UI.Windows {
 				this.ForEachSub(x => { if (x.visibleSelf != false) x.DoWindowShowBegin(parameters); });
 				this.currentState = WindowObjectState.Shown;
 				this.OnShowEnd();
+				WindowSystem.RaiseEvent(this, WindowEventType.OnShowEnd);
 				this.ForEachSub(x => { if (x.visibleSelf != false) x.DoWindowShowEnd(); });
 			} else if (wasVisible == false) {
 				this.currentState = this.initialized == true ? WindowObjectState.Shown : this.currentState;
@@ -289,6 +294,7 @@ namespace UnityEngine.UI.Windows {
 				this.OnHideBegin();
 				this.currentState = WindowObjectState.Hidden;
 				this.OnHideEnd();
+				WindowSystem.RaiseEvent(this, WindowEventType.OnHideEnd);
 			} else {
 				this.currentState = WindowObjectState.Hidden;
 			}

@@ -10,12 +10,12 @@ using UnityEngine.UI.Windows.Components;
 
 namespace UnityEngine.UI.Windows {
 
-	/// <summary>Window events of any window, registered per window.</summary>
+	/// <summary>Window events of any window or component, registered per object.</summary>
 	public class WindowSystemEvents {
 
-		private readonly Dictionary<WindowBase, WindowEventsList> perWindow = new Dictionary<WindowBase, WindowEventsList>();
+		private readonly Dictionary<WindowObject, WindowEventsList> perWindow = new Dictionary<WindowObject, WindowEventsList>();
 
-		public void Register(WindowBase window, WindowEventType eventType, Action callback) {
+		public void Register(WindowObject window, WindowEventType eventType, Action callback) {
 			if (window == null) return;
 			if (this.perWindow.TryGetValue(window, out var list) == false) {
 				list = new WindowEventsList();
@@ -24,15 +24,15 @@ namespace UnityEngine.UI.Windows {
 			list.Register(eventType, callback);
 		}
 
-		public void Unregister(WindowBase window, WindowEventType eventType, Action callback) {
+		public void Unregister(WindowObject window, WindowEventType eventType, Action callback) {
 			if (window != null && this.perWindow.TryGetValue(window, out var list) == true) list.Unregister(eventType, callback);
 		}
 
-		internal void Raise(WindowBase window, WindowEventType eventType) {
-			if (window != null && this.perWindow.TryGetValue(window, out var list) == true) list.Raise(eventType);
+		internal void Raise(WindowObject window, WindowEventType eventType) {
+			if (this.perWindow.Count > 0 && window != null && this.perWindow.TryGetValue(window, out var list) == true) list.Raise(eventType);
 		}
 
-		internal void Forget(WindowBase window) { if (window != null) this.perWindow.Remove(window); }
+		internal void Forget(WindowObject window) { if (window != null) this.perWindow.Remove(window); }
 
 	}
 
@@ -123,10 +123,10 @@ namespace UnityEngine.UI.Windows {
 		}
 
 		/// <summary>Shows a window made from a source window (a prefab-like object registered or held by the game).</summary>
-		public static WindowBase Show(WindowBase source, params object[] parameters) {
+		public static T Show<T>(T source, params object[] parameters) where T : WindowBase {
 			if (source == null) return null;
 			var instance = CreateFrom(source.GetType(), source);
-			return ShowInstance(instance, null, null, null, null, parameters);
+			return (T)ShowInstance(instance, null, null, null, null, parameters);
 		}
 
 		/// <summary>Shows a window by its type (as Show&lt;T&gt;(parameters) does).</summary>
@@ -546,6 +546,8 @@ namespace UnityEngine.UI.Windows {
 		public static void RefreshHistory() { history.RemoveAll(x => x == null || x.GetState() == WindowObjectState.Hidden); }
 
 		public static WindowSystemEvents GetEvents() { return events; }
+
+		internal static void RaiseEvent(WindowObject obj, WindowEventType eventType) { events.Raise(obj, eventType); }
 
 		public static void SendActiveStateByWindow(WindowBase window) {
 			if (window == null) return;
