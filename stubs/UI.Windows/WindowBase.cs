@@ -261,14 +261,19 @@ namespace UnityEngine.UI.Windows {
 			for (int i = 0; i < roots.Length; ++i) if (roots[i] != null) action(roots[i]);
 		}
 
+		[NonSerialized] private readonly List<Type> unsupportedModules = new List<Type>();
+
+		/// <summary>The window's module of type T: made once when the module is supported on this platform, else null.</summary>
 		public virtual T GetModule<T>() where T : WindowModule {
 			for (int i = 0; i < this.modules.Count; ++i) if (this.modules[i] is T found && found != null) return found;
-			var go = new GameObject(typeof(T).Name, typeof(RectTransform));
+			if (this.unsupportedModules.Contains(typeof(T)) == true) return null;
+			var go = new GameObject(typeof(T).Name);
 			go.transform.SetParent(this.transform, false);
 			var module = go.AddComponent<T>();
 			var supported = false;
 			try { supported = module.IsSupported(); } catch (Exception) { supported = false; }
 			if (supported == false) {
+				this.unsupportedModules.Add(typeof(T));
 				Object.Destroy(go);
 				return null;
 			}
@@ -350,7 +355,7 @@ namespace UnityEngine.UI.Windows.Types {
 
 		public virtual WindowLayout GetCurrentLayout() {
 			if (this.currentLayout == null) {
-				var go = new GameObject("Layout", typeof(RectTransform));
+				var go = new GameObject("Layout");
 				go.transform.SetParent(this.transform, false);
 				this.currentLayout = go.AddComponent<WindowLayout>();
 				this.currentLayout.SetupInternal(this, null);
@@ -362,7 +367,7 @@ namespace UnityEngine.UI.Windows.Types {
 		public virtual WindowLayoutElement GetLayoutContainer(LayoutTag tag) {
 			if (this.containers.TryGetValue(tag, out var container) == true && container != null) return container;
 			var root = this.GetCurrentLayout().GetLayoutInstance().root;
-			var go = new GameObject("Container " + tag, typeof(RectTransform));
+			var go = new GameObject("Container " + tag);
 			go.transform.SetParent(root.transform, false);
 			container = go.AddComponent<WindowLayoutElement>();
 			container.tag = tag;
@@ -387,7 +392,7 @@ namespace UnityEngine.UI.Windows.Types {
 				if (typeof(T).IsAssignableFrom(componentType) == false) return null;
 			}
 			var container = this.GetLayoutContainer(tag);
-			var go = new GameObject(componentType.Name, typeof(RectTransform));
+			var go = new GameObject(componentType.Name);
 			go.transform.SetParent(container.transform, false);
 			var component = (WindowComponent)go.AddComponent(componentType);
 			this.layoutComponents.Add(new KeyValuePair<LayoutTag, WindowComponent>(tag, component));
@@ -451,7 +456,7 @@ namespace UnityEngine.UI.Windows {
 
 		public virtual WindowLayout GetLayoutInstance() {
 			if (this.root == null) {
-				var go = new GameObject("Root", typeof(RectTransform));
+				var go = new GameObject("Root");
 				go.transform.SetParent(this.transform, false);
 				this.root = go.AddComponent<WindowLayoutRoot>();
 			}

@@ -64,7 +64,7 @@ namespace UnityEngine.UI.Windows {
 			if (instanceInternal == null) {
 				instanceInternal = Object.FindObjectOfType<WindowSystem>();
 				if (instanceInternal == null) {
-					var go = new GameObject("WindowSystem", typeof(RectTransform));
+					var go = new GameObject("WindowSystem");
 					instanceInternal = go.AddComponent<WindowSystem>();
 				}
 				if (instanceInternal.transform.parent == null) Object.DontDestroyOnLoad(instanceInternal.gameObject);
@@ -170,7 +170,7 @@ namespace UnityEngine.UI.Windows {
 				window = (WindowBase)Object.Instantiate(source);
 				window.gameObject.SetActive(true);
 			} else {
-				var go = new GameObject(type.Name, typeof(RectTransform));
+				var go = new GameObject(type.Name);
 				go.SetActive(false);
 				go.transform.SetParent(root.transform, false);
 				window = (WindowBase)go.AddComponent(type);

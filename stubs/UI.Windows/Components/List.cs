@@ -47,7 +47,7 @@ namespace UnityEngine.UI.Windows.Components {
 					else type = typeof(WindowComponent);
 					if (typeof(T).IsAssignableFrom(type) == false) return null;
 				}
-				var go = new GameObject(type.Name, typeof(RectTransform));
+				var go = new GameObject(type.Name);
 				go.transform.SetParent(parent, false);
 				result = (WindowComponent)go.AddComponent(type);
 			}
