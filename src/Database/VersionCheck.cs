@@ -1,4 +1,3 @@
-using System;
 using UnityEngine.UI.Windows;
 
 namespace BRINOLIO.Database
@@ -7,7 +6,7 @@ namespace BRINOLIO.Database
 	/// One bound of the game versions an item is offered in; the bound counts only when enabled,
 	/// and both bounds are inclusive.
 	/// </summary>
-	[Serializable]
+	[System.Serializable]
 	public class VersionCheck
 	{
 		public bool enabled;
