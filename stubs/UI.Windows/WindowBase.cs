@@ -36,6 +36,20 @@ namespace UnityEngine.UI.Windows {
 		public void SetCallback(Action callback) { this.backAction = callback; }
 		public void Clear() { this.backAction = null; }
 
+		/// <summary>The back key (Escape) while the window is the top one runs the back action.</summary>
+		public void LateUpdate(WindowBase window) {
+			if (window == null || Input.GetKeyDown(KeyCode.Escape) == false) return;
+			if (WindowSystem.GetTopWindow() != window) return;
+			if (this.backAction != null) this.backAction.Invoke();
+			else window.events.backButtonBehaviour.Call();
+		}
+
+		/// <summary>A back button's click: the window's back action.</summary>
+		public void OnClick(WindowBase window) {
+			if (window == null) return;
+			window.events.backButtonBehaviour.Call();
+		}
+
 		public void Call() {
 			if (this.backAction != null) {
 				this.backAction.Invoke();
@@ -121,6 +135,15 @@ namespace UnityEngine.UI.Windows {
 
 	}
 
+	public static class WindowBaseExtensions {
+
+		/// <summary>Hide with the attach item named attachItem (as some generated screens call it).</summary>
+		public static bool Hide(this WindowBase window, Action onComplete, AttachItem attachItem) {
+			return window.Hide(onComplete, (AttachItem)attachItem);
+		}
+
+	}
+
 	/// <summary>
 	/// A window: created by type by WindowSystem, initialized once, shown and hidden any number of
 	/// times, passing its life-cycle events on to its elements (layout containers, components, modules).
@@ -195,6 +218,25 @@ namespace UnityEngine.UI.Windows {
 			return result;
 		}
 
+		/// <summary>
+		/// What the window shows, for a player program: its type and state, then one line per text,
+		/// button, input, image and progress component ("[index] Type \"text\""), the index being the
+		/// component's place in GetComponentsForListing().
+		/// </summary>
+		public string GetListing(bool onlyVisible = true) {
+			var sb = new System.Text.StringBuilder();
+			sb.Append(this.GetType().Name).Append(" [").Append(this.GetState()).Append(']').Append('\n');
+			var list = this.GetComponentsForListing();
+			for (int i = 0; i < list.Count; ++i) {
+				var e = list[i];
+				if (e == null || (onlyVisible == true && e.IsVisible() == false)) continue;
+				if (e is TextComponent || e is ButtonComponent || e is ImageComponent || e is ProgressComponent) {
+					sb.Append("  [").Append(i).Append("] ").Append(e.ToString()).Append('\n');
+				}
+			}
+			return sb.ToString();
+		}
+
 		private static void AddWithSubs(WindowObjectElement element, List<WindowObjectElement> result) {
 			if (element == null || result.Contains(element) == true) return;
 			result.Add(element);
@@ -219,14 +261,19 @@ namespace UnityEngine.UI.Windows {
 			for (int i = 0; i < roots.Length; ++i) if (roots[i] != null) action(roots[i]);
 		}
 
+		[NonSerialized] private readonly List<Type> unsupportedModules = new List<Type>();
+
+		/// <summary>The window's module of type T: made once when the module is supported on this platform, else null.</summary>
 		public virtual T GetModule<T>() where T : WindowModule {
 			for (int i = 0; i < this.modules.Count; ++i) if (this.modules[i] is T found && found != null) return found;
-			var go = new GameObject(typeof(T).Name, typeof(RectTransform));
+			if (this.unsupportedModules.Contains(typeof(T)) == true) return null;
+			var go = new GameObject(typeof(T).Name);
 			go.transform.SetParent(this.transform, false);
 			var module = go.AddComponent<T>();
 			var supported = false;
 			try { supported = module.IsSupported(); } catch (Exception) { supported = false; }
 			if (supported == false) {
+				this.unsupportedModules.Add(typeof(T));
 				Object.Destroy(go);
 				return null;
 			}
@@ -245,6 +292,7 @@ namespace UnityEngine.UI.Windows {
 		public virtual bool Hide(Action onComplete, AttachItem target = null) { return this.HideInternal(onComplete, AppearanceParameters.Default()); }
 		public virtual bool Hide(AppearanceParameters parameters) { return this.HideInternal(null, parameters); }
 		public virtual bool Hide(float delay) { return this.HideInternal(null, AppearanceParameters.Default().ReplaceDelay(delay)); }
+		public virtual bool Hide(Action onComplete, bool immediately, bool forced = false) { return this.HideInternal(onComplete, AppearanceParameters.Default().ReplaceImmediately(immediately).ReplaceForced(forced)); }
 		public virtual bool Hide(bool immediately) { return this.HideInternal(null, AppearanceParameters.Default().ReplaceImmediately(immediately)); }
 
 		public virtual void Pause() { this.paused = true; }
@@ -307,7 +355,7 @@ namespace UnityEngine.UI.Windows.Types {
 
 		public virtual WindowLayout GetCurrentLayout() {
 			if (this.currentLayout == null) {
-				var go = new GameObject("Layout", typeof(RectTransform));
+				var go = new GameObject("Layout");
 				go.transform.SetParent(this.transform, false);
 				this.currentLayout = go.AddComponent<WindowLayout>();
 				this.currentLayout.SetupInternal(this, null);
@@ -319,7 +367,7 @@ namespace UnityEngine.UI.Windows.Types {
 		public virtual WindowLayoutElement GetLayoutContainer(LayoutTag tag) {
 			if (this.containers.TryGetValue(tag, out var container) == true && container != null) return container;
 			var root = this.GetCurrentLayout().GetLayoutInstance().root;
-			var go = new GameObject("Container " + tag, typeof(RectTransform));
+			var go = new GameObject("Container " + tag);
 			go.transform.SetParent(root.transform, false);
 			container = go.AddComponent<WindowLayoutElement>();
 			container.tag = tag;
@@ -344,7 +392,7 @@ namespace UnityEngine.UI.Windows.Types {
 				if (typeof(T).IsAssignableFrom(componentType) == false) return null;
 			}
 			var container = this.GetLayoutContainer(tag);
-			var go = new GameObject(componentType.Name, typeof(RectTransform));
+			var go = new GameObject(componentType.Name);
 			go.transform.SetParent(container.transform, false);
 			var component = (WindowComponent)go.AddComponent(componentType);
 			this.layoutComponents.Add(new KeyValuePair<LayoutTag, WindowComponent>(tag, component));
@@ -408,7 +456,7 @@ namespace UnityEngine.UI.Windows {
 
 		public virtual WindowLayout GetLayoutInstance() {
 			if (this.root == null) {
-				var go = new GameObject("Root", typeof(RectTransform));
+				var go = new GameObject("Root");
 				go.transform.SetParent(this.transform, false);
 				this.root = go.AddComponent<WindowLayoutRoot>();
 			}

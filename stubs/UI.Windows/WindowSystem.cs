@@ -10,12 +10,12 @@ using UnityEngine.UI.Windows.Components;
 
 namespace UnityEngine.UI.Windows {
 
-	/// <summary>Window events of any window, registered per window.</summary>
+	/// <summary>Window events of any window or component, registered per object.</summary>
 	public class WindowSystemEvents {
 
-		private readonly Dictionary<WindowBase, WindowEventsList> perWindow = new Dictionary<WindowBase, WindowEventsList>();
+		private readonly Dictionary<WindowObject, WindowEventsList> perWindow = new Dictionary<WindowObject, WindowEventsList>();
 
-		public void Register(WindowBase window, WindowEventType eventType, Action callback) {
+		public void Register(WindowObject window, WindowEventType eventType, Action callback) {
 			if (window == null) return;
 			if (this.perWindow.TryGetValue(window, out var list) == false) {
 				list = new WindowEventsList();
@@ -24,15 +24,15 @@ namespace UnityEngine.UI.Windows {
 			list.Register(eventType, callback);
 		}
 
-		public void Unregister(WindowBase window, WindowEventType eventType, Action callback) {
+		public void Unregister(WindowObject window, WindowEventType eventType, Action callback) {
 			if (window != null && this.perWindow.TryGetValue(window, out var list) == true) list.Unregister(eventType, callback);
 		}
 
-		internal void Raise(WindowBase window, WindowEventType eventType) {
-			if (window != null && this.perWindow.TryGetValue(window, out var list) == true) list.Raise(eventType);
+		internal void Raise(WindowObject window, WindowEventType eventType) {
+			if (this.perWindow.Count > 0 && window != null && this.perWindow.TryGetValue(window, out var list) == true) list.Raise(eventType);
 		}
 
-		internal void Forget(WindowBase window) { if (window != null) this.perWindow.Remove(window); }
+		internal void Forget(WindowObject window) { if (window != null) this.perWindow.Remove(window); }
 
 	}
 
@@ -64,7 +64,7 @@ namespace UnityEngine.UI.Windows {
 			if (instanceInternal == null) {
 				instanceInternal = Object.FindObjectOfType<WindowSystem>();
 				if (instanceInternal == null) {
-					var go = new GameObject("WindowSystem", typeof(RectTransform));
+					var go = new GameObject("WindowSystem");
 					instanceInternal = go.AddComponent<WindowSystem>();
 				}
 				if (instanceInternal.transform.parent == null) Object.DontDestroyOnLoad(instanceInternal.gameObject);
@@ -114,15 +114,19 @@ namespace UnityEngine.UI.Windows {
 			return ShowInternal<T>(onInstance, item, onParametersPass, null, parameters, false);
 		}
 
+		public static T Show<T>(Action<T> onBeforeCreateMethod, AttachItem attachItem, Action<T> onParametersPassCall) where T : WindowBase {
+			return ShowInternal<T>(onBeforeCreateMethod, attachItem, onParametersPassCall, null, null, false);
+		}
+
 		public static T Show<T>(Action<T> onParametersPass, Action<T> onShown) where T : WindowBase {
 			return ShowInternal<T>(null, null, onParametersPass, onShown, null, false);
 		}
 
 		/// <summary>Shows a window made from a source window (a prefab-like object registered or held by the game).</summary>
-		public static WindowBase Show(WindowBase source, params object[] parameters) {
+		public static T Show<T>(T source, params object[] parameters) where T : WindowBase {
 			if (source == null) return null;
 			var instance = CreateFrom(source.GetType(), source);
-			return ShowInstance(instance, null, null, null, null, parameters);
+			return (T)ShowInstance(instance, null, null, null, null, parameters);
 		}
 
 		/// <summary>Shows a window by its type (as Show&lt;T&gt;(parameters) does).</summary>
@@ -166,7 +170,7 @@ namespace UnityEngine.UI.Windows {
 				window = (WindowBase)Object.Instantiate(source);
 				window.gameObject.SetActive(true);
 			} else {
-				var go = new GameObject(type.Name, typeof(RectTransform));
+				var go = new GameObject(type.Name);
 				go.SetActive(false);
 				go.transform.SetParent(root.transform, false);
 				window = (WindowBase)go.AddComponent(type);
@@ -543,6 +547,8 @@ namespace UnityEngine.UI.Windows {
 
 		public static WindowSystemEvents GetEvents() { return events; }
 
+		internal static void RaiseEvent(WindowObject obj, WindowEventType eventType) { events.Raise(obj, eventType); }
+
 		public static void SendActiveStateByWindow(WindowBase window) {
 			if (window == null) return;
 			window.activeState = ActiveState.Active;
@@ -653,38 +659,40 @@ namespace UnityEngine.UI.Windows {
 		#endregion
 
 		#region Points
-		private static Camera GetCamera(WindowBase window) {
+		private static Camera GetCamera(WindowObject obj) {
+			var window = obj as WindowBase;
+			if (window == null && obj is WindowObjectElement element) window = element.GetWindow();
 			if (window != null && window.workCamera != null) return window.workCamera;
 			return null;
 		}
 
-		public static Vector3 ConvertPoint(Vector3 point, WindowBase from, WindowBase to, bool toLocal = false) {
+		public static Vector3 ConvertPoint(Vector3 point, WindowObject from, WindowObject to, bool toLocal = false) {
 			var screen = ConvertPointWindowToScreen(point, from);
 			return ConvertPointScreenToWindow(screen, to);
 		}
 
-		public static Vector2 ConvertPointScreenToWindow(Vector2 point, WindowBase window) {
+		public static Vector2 ConvertPointScreenToWindow(Vector2 point, WindowObject window) {
 			var camera = GetCamera(window);
 			if (camera == null) return point;
 			return camera.ScreenToWorldPoint(new Vector3(point.x, point.y, 0f));
 		}
 
-		public static Vector2 ConvertPointWindowToScreen(Vector3 point, WindowBase window) {
+		public static Vector2 ConvertPointWindowToScreen(Vector3 point, WindowObject window) {
 			var camera = GetCamera(window);
 			if (camera == null) return point;
 			return camera.WorldToScreenPoint(point);
 		}
 
-		public static Vector3 ConvertPointWindowToUnityScreen(Vector3 point, WindowBase window) {
+		public static Vector3 ConvertPointWindowToUnityScreen(Vector3 point, WindowObject window) {
 			return ConvertPointWindowToScreen(point, window);
 		}
 
-		public static Vector3 ConvertPointWindowToGLScreen(Vector3 point, WindowBase window) {
+		public static Vector3 ConvertPointWindowToGLScreen(Vector3 point, WindowObject window) {
 			Vector3 screen = ConvertPointWindowToScreen(point, window);
 			return new Vector3(screen.x / Mathf.Max(1, Screen.width), screen.y / Mathf.Max(1, Screen.height), 0f);
 		}
 
-		public static Vector3 ConvertPointWindowToGLScreen(Transform transform, WindowBase window) {
+		public static Vector3 ConvertPointWindowToGLScreen(Transform transform, WindowObject window) {
 			return ConvertPointWindowToGLScreen(transform.position, window);
 		}
 		#endregion

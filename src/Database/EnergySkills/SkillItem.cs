@@ -1,4 +1,3 @@
-using Db;
 using BRINOLIO.Database.Map;
 using BRINOLIO.Database.Skills;
 using BRINOLIO.Extensions;
@@ -6,7 +5,6 @@ using BRINOLIO.Gameplay.Modules;
 using BRINOLIO.Gameplay.Modules.Units;
 using BRINOLIO.Managers;
 using BRINOLIO.UI.Gameplay.Gameplay.Components;
-using ProtoBuf;
 using System;
 using System.Collections.Generic;
 using System.Linq;

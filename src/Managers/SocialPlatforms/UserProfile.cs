@@ -6,8 +6,6 @@ using BRINOLIO.Database;
 using BRINOLIO.ServerApi;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
-using General;
-using TimeHelper = ME.TimeHelper;
 
 namespace BRINOLIO.Managers.SocialPlatforms
 {
