@@ -116,16 +116,27 @@ namespace FullSerializer {
                 return r;
             }
             if (IsPrimitiveLike(type) == true) return SerializePrimitive(type, instance, out data);
-            if (type.IsArray == true || instance is IDictionary || IsGenericDictionary(type) || instance is IEnumerable) return this.SerializeCollection(type, instance, out data);
             if (instance is UnityEngine.Object) {
                 // Engine objects are not written by value.
                 data = new fsData();
                 return fsResult.Success;
             }
-            var result = this.SerializeReflected(type, instance, out data);
-            if (type != storageType && Nullable.GetUnderlyingType(storageType) != type) AddTypeInfo(type, ref data);
-            return result;
+            if (type.IsValueType == false && this.path.Add(instance) == false) {
+                // An object that contains itself is written once; the inner occurrence becomes null.
+                data = new fsData();
+                return fsResult.Warn("Cycle at an object of type " + type + ": written as null");
+            }
+            try {
+                if (type.IsArray == true || instance is IDictionary || IsGenericDictionary(type) || instance is IEnumerable) return this.SerializeCollection(type, instance, out data);
+                var result = this.SerializeReflected(type, instance, out data);
+                if (type != storageType && Nullable.GetUnderlyingType(storageType) != type) AddTypeInfo(type, ref data);
+                return result;
+            } finally {
+                if (type.IsValueType == false) this.path.Remove(instance);
+            }
         }
+
+        private readonly HashSet<object> path = new HashSet<object>(ReferenceEqualityComparer.Instance);
 
         private static void AddTypeInfo(Type type, ref fsData data) {
             if (data.IsDictionary == false) {
