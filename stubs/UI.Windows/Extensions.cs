@@ -6,6 +6,10 @@ using System.Collections.Generic;
 
 namespace UnityEngine.UI.Windows.Extensions {
 
+	public static class TransformExtensions {
+		public static RectTransform AsRect(this Transform transform) { return transform as RectTransform; }
+	}
+
 	public interface IProjectDependency { }
 	public interface IUnloadableItem { }
 

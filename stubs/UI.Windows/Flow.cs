@@ -115,9 +115,10 @@ namespace UnityEngine.UI.Windows {
 			return DoFlowInternal<T>(buttonFrom as WindowBase, pageModelLinkId, pageViewLinkId, hide, hideWait, onParametersPassCall, onInstance);
 		}
 
-		/// <summary>The same from the routes of a flow function: the window hidden is the function's window.</summary>
-		public static T DoFlow<T>(WindowRoutes window, int index, int routeIndex, bool hide, bool hideWait, Action<T> onParametersPass = null, Action<T> onCompleteCallFunction = null, bool async = false) where T : WindowBase {
-			return DoFlowInternal<T>(window != null ? window.window as WindowBase : null, index, routeIndex, hide, hideWait, onParametersPass, onCompleteCallFunction);
+		/// <summary>The same with the names some generated screens use; window may be a window or the routes of a flow function (then the function's window is the one hidden).</summary>
+		public static T DoFlow<T>(object window, int index, int routeIndex, bool hide, bool hideWait, Action<T> onParametersPass = null, Action<T> onCompleteCallFunction = null, bool async = false) where T : WindowBase {
+			var from = window is WindowRoutes routes ? routes.window as WindowBase : window as WindowBase;
+			return DoFlowInternal<T>(from, index, routeIndex, hide, hideWait, onParametersPass, onCompleteCallFunction);
 		}
 
 		private static T DoFlowInternal<T>(WindowBase from, int fromId, int toId, bool hide, bool hideWait, Action<T> onParametersPassCall, Action<T> onInstance) where T : WindowBase {

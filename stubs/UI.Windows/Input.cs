@@ -133,6 +133,8 @@ namespace UnityEngine.UI.Windows {
 
 		public virtual void CheckConnectedDevices() { }
 
+		public virtual void InitRewired() { }
+
 	}
 
 }

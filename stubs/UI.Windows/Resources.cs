@@ -95,6 +95,18 @@ namespace UnityEngine.UI.Windows {
 			if (onComplete != null) onComplete.Invoke(asset);
 		}
 
+		/// <summary>Loads the given resource's asset for the owner (counted), then calls back (onFailed when there is none).</summary>
+		public static void LoadRefCounter<T>(object owner, ResourceBase resource, Action<T> onComplete, Action onFailed = null, bool async = false) where T : Object {
+			var asset = resource != null ? resource.Load<T>() : null;
+			if (asset == null) {
+				if (onFailed != null) onFailed.Invoke();
+				return;
+			}
+			counters.TryGetValue(resource, out var count);
+			counters[resource] = count + 1;
+			if (onComplete != null) onComplete.Invoke(asset);
+		}
+
 		public static void Unload(object owner, ResourceBase resource, bool unloadResources = true) {
 			if (resource == null) return;
 			if (counters.TryGetValue(resource, out var count) == true) {
@@ -113,19 +125,48 @@ namespace UnityEngine.UI.Windows {
 	/// <summary>Makes and destroys copies of assets.</summary>
 	public static class Instantiator {
 
-		public static T Instantiate<T>(T source, bool createInstance = true) where T : Object {
+		public static T Instantiate<T>(this T source, bool createInstance = true) where T : Object {
 			if (source == null) return null;
 			if (createInstance == false) return source;
 			return Object.Instantiate(source);
 		}
 
-		public static void Destroy(Object obj) {
+		public static void Destroy(this Object obj) {
 			if (obj == null) return;
 			if (obj is Component c) Object.Destroy(c.gameObject);
 			else Object.Destroy(obj);
 		}
 
 		public static void Destroy(Object obj, float delay) { Destroy(obj); }
+
+	}
+
+}
+
+namespace UnityEngine.UI.Windows.Plugins.Resources {
+
+	using System.IO;
+
+	/// <summary>Resources kept in a local cache folder (under the persistent data path) with a server address for them.</summary>
+	public static class Utilities {
+
+		/// <summary>A reference to item id of a folder: its Resources path (folder/id by the local mask) and its server url (by the server mask).</summary>
+		public static ResourceAuto GetResource(string folder, string id, string localMask, string serverPathMask, object parameters = null, bool cache = true) {
+			var name = string.Format(string.IsNullOrEmpty(localMask) == true ? "{0}" : localMask, id);
+			var result = new ResourceAuto(folder + "/" + name);
+			if (string.IsNullOrEmpty(serverPathMask) == false) {
+				try { result.url = string.Format(serverPathMask, id); } catch (FormatException) { result.url = serverPathMask; }
+			}
+			return result;
+		}
+
+		/// <summary>Writes an item's bytes into the local cache folder.</summary>
+		public static void SaveResource(string folder, string id, byte[] bytes) {
+			if (bytes == null) return;
+			var dir = Path.Combine(Application.persistentDataPath, folder);
+			Directory.CreateDirectory(dir);
+			File.WriteAllBytes(Path.Combine(dir, id + ".png"), bytes);
+		}
 
 	}
 

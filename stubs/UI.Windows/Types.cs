@@ -24,7 +24,7 @@ namespace UnityEngine.UI.Windows {
 		Tag0, Tag1, Tag2, Tag3, Tag4, Tag5, Tag6, Tag7, Tag8, Tag9, Tag10, Tag11, Tag12, Tag13, Tag14,
 		Tag15, Tag16, Tag17, Tag18, Tag19, Tag20, Tag21, Tag22, Tag23, Tag24, Tag25,
 		DEFAULT, ROOT, Desktop, Content, Header, Footer, Home, BtnClaim, BtnClose, BtnContinue, BtnReplay,
-		Button_Left, Button_Right, Relults, ScoreList,
+		Button_Left, Button_Right, Relults, ScoreList, MapInfo, Chest, Settings,
 	}
 
 	public enum MessageType : byte {

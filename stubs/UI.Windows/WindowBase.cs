@@ -70,9 +70,7 @@ namespace UnityEngine.UI.Windows {
 		private readonly Dictionary<WindowEventType, List<Action>> once = new Dictionary<WindowEventType, List<Action>>();
 
 		public void Register(WindowEventType eventType, Action callback) { Get(this.callbacks, eventType).Add(callback); }
-		public void Register(WindowEventType eventType, UnityAction callback) { if (callback != null) this.Register(eventType, new Action(callback)); }
 		public void RegisterOnce(WindowEventType eventType, Action callback) { Get(this.once, eventType).Add(callback); }
-		public void RegisterOnce(WindowEventType eventType, UnityAction callback) { if (callback != null) this.RegisterOnce(eventType, new Action(callback)); }
 
 		public void Unregister(WindowEventType eventType) {
 			this.callbacks.Remove(eventType);
@@ -106,6 +104,13 @@ namespace UnityEngine.UI.Windows {
 			return list;
 		}
 
+	}
+
+	/// <summary>The UnityAction forms (extensions, so that a lambda takes the Action form without ambiguity).</summary>
+	public static class WindowEventsListExtensions {
+		public static void Register(this WindowEventsList list, WindowEventType eventType, UnityAction callback) { if (callback != null) list.Register(eventType, new Action(callback.Invoke)); }
+		public static void RegisterOnce(this WindowEventsList list, WindowEventType eventType, UnityAction callback) { if (callback != null) list.RegisterOnce(eventType, new Action(callback.Invoke)); }
+		public static void Unregister(this WindowEventsList list, WindowEventType eventType, UnityAction callback) { if (callback != null) list.Unregister(eventType, new Action(callback.Invoke)); }
 	}
 
 	/// <summary>A window's events: its own, those of every instance of its type, and its back action.</summary>
@@ -285,12 +290,12 @@ namespace UnityEngine.UI.Windows {
 
 		#region Show / Hide
 		public virtual void Show() { WindowSystem.ShowInstance(this, null, null, null, null, null); }
-		public virtual void Show(AppearanceParameters parameters) { WindowSystem.ShowInstance(this, null, null, null, null, null); parameters.Call(); }
+		public virtual void Show(AppearanceParameters appearance) { WindowSystem.ShowInstance(this, null, null, null, null, null); appearance.Call(); }
 
 		public virtual bool Hide() { return this.HideInternal(null, AppearanceParameters.Default()); }
 		public virtual bool Hide(AttachItem target) { return this.HideInternal(null, AppearanceParameters.Default()); }
 		public virtual bool Hide(Action onComplete, AttachItem target = null) { return this.HideInternal(onComplete, AppearanceParameters.Default()); }
-		public virtual bool Hide(AppearanceParameters parameters) { return this.HideInternal(null, parameters); }
+		public virtual bool Hide(AppearanceParameters appearance) { return this.HideInternal(null, appearance); }
 		public virtual bool Hide(float delay) { return this.HideInternal(null, AppearanceParameters.Default().ReplaceDelay(delay)); }
 		public virtual bool Hide(Action onComplete, bool immediately, bool forced = false) { return this.HideInternal(onComplete, AppearanceParameters.Default().ReplaceImmediately(immediately).ReplaceForced(forced)); }
 		public virtual bool Hide(bool immediately) { return this.HideInternal(null, AppearanceParameters.Default().ReplaceImmediately(immediately)); }
@@ -436,7 +441,7 @@ namespace UnityEngine.UI.Windows {
 	/// <summary>The root of a layout instance (its rect and transform).</summary>
 	public class WindowLayoutRoot : MonoBehaviour {
 		public RectTransform rectTransform { get { return this.transform as RectTransform; } }
-		public virtual void Reset() { }
+		public virtual void Reset(bool resetPosition = true) { }
 	}
 
 	/// <summary>Layout sizes for a window's layout (reference resolution).</summary>

@@ -248,16 +248,16 @@ namespace UnityEngine.UI.Windows {
 			return this.IsWindowShowing();
 		}
 
+		// The stand-in has no animation: the flags of these overloads (named as the game calls them) change nothing.
 		public virtual void Show() { this.ShowInternal(AppearanceParameters.Default()); }
-		public virtual void Show(AppearanceParameters parameters) { this.ShowInternal(parameters); }
-		public virtual void Show(bool resetAnimation) { this.ShowInternal(AppearanceParameters.Default().ReplaceResetAnimation(resetAnimation)); }
-		public virtual void Show(Action callback, bool immediately = false) { this.ShowInternal(AppearanceParameters.Default().ReplaceImmediately(immediately).ReplaceCallback(callback)); }
-		public virtual void Show(bool resetAnimation = false, bool isAnimated = true) { this.ShowInternal(AppearanceParameters.Default().ReplaceResetAnimation(resetAnimation)); }
+		public virtual void Show(AppearanceParameters appearance) { this.ShowInternal(appearance); }
+		public virtual void Show(Action callback, bool instant = false) { this.ShowInternal(AppearanceParameters.Default().ReplaceImmediately(instant).ReplaceCallback(callback)); }
+		public virtual void Show(bool immediately = false, bool isAnimated = true, bool animate = true, bool instant = false) { this.ShowInternal(AppearanceParameters.Default().ReplaceImmediately(immediately || instant)); }
 
 		public virtual void Hide() { this.HideInternal(AppearanceParameters.Default()); }
-		public virtual void Hide(AppearanceParameters parameters) { this.HideInternal(parameters); }
+		public virtual void Hide(AppearanceParameters appearance) { this.HideInternal(appearance); }
 		public virtual void Hide(Action callback, bool immediately = false) { this.HideInternal(AppearanceParameters.Default().ReplaceImmediately(immediately).ReplaceCallback(callback)); }
-		public virtual void Hide(bool immediately = false, bool isAnimated = true) { this.HideInternal(AppearanceParameters.Default().ReplaceImmediately(immediately)); }
+		public virtual void Hide(bool immediately = false, bool isAnimated = true, bool instant = false) { this.HideInternal(AppearanceParameters.Default().ReplaceImmediately(immediately || instant)); }
 
 		public virtual void ShowHide(bool show) { if (show == true) this.Show(); else this.Hide(); }
 		public virtual void ShowHide(bool show, AppearanceParameters parameters) { if (show == true) this.Show(parameters); else this.Hide(parameters); }
@@ -265,8 +265,10 @@ namespace UnityEngine.UI.Windows {
 
 		public virtual void ShowExcludeChilds() { this.ShowExcludeChilds(false); }
 		public virtual void ShowExcludeChilds(bool immediately) { this.SetVisibleSelf(true, false); }
+		public virtual void ShowExcludeChilds(Action callback, bool immediately) { this.SetVisibleSelf(true, false); if (callback != null) callback.Invoke(); }
 		public virtual void HideExcludeChilds() { this.HideExcludeChilds(false); }
 		public virtual void HideExcludeChilds(bool immediately) { this.SetVisibleSelf(false, false); }
+		public virtual void HideExcludeChilds(Action callback, bool immediately) { this.SetVisibleSelf(false, false); if (callback != null) callback.Invoke(); }
 
 		protected virtual void ShowInternal(AppearanceParameters parameters) {
 			var wasVisible = (this.visibleSelf != false) && (this.currentState == WindowObjectState.Showing || this.currentState == WindowObjectState.Shown);
@@ -307,6 +309,7 @@ namespace UnityEngine.UI.Windows {
 		}
 
 		public virtual void SetResetState() { }
+		public virtual void DoResetState() { this.SetResetState(); }
 		public virtual void SetOutState() { }
 		public virtual void ResetTransform() { }
 		public virtual void ResetTransform(bool resetPosition) { }
@@ -314,19 +317,50 @@ namespace UnityEngine.UI.Windows {
 
 	}
 
-	public class WindowLayoutBase : WindowObjectElement { }
+	public class WindowLayoutBase : WindowObjectElement {
+
+		/// <summary>Makes a copy of the resource's component in this container and calls back with it.</summary>
+		public virtual void Load(ResourceBase resource, Action<WindowComponent> onLoaded) {
+			WindowComponent source = null;
+			if (resource != null && resource.IsValid() == true) {
+				var go = resource.Load<GameObject>();
+				source = go != null ? go.GetComponent<WindowComponent>() : resource.Load<WindowComponent>();
+			}
+			this.Load<WindowComponent>(source, onLoaded);
+		}
+
+		/// <summary>Makes a copy of the source component (or a new T) in this container and calls back with it.</summary>
+		public virtual void Load<T>(T source, Action<T> onLoaded, Action<WindowObjectElement> onElement = null, bool async = false) where T : WindowComponent {
+			T component;
+			if (source != null) {
+				var copy = Object.Instantiate(source.gameObject);
+				copy.SetActive(true);
+				component = copy.GetComponent<T>();
+			} else {
+				component = new GameObject(typeof(T).Name).AddComponent<T>();
+			}
+			component.transform.SetParent(this.transform, false);
+			component.visibleSelf = true;
+			this.RegisterSubComponent(component);
+			if (onElement != null) onElement.Invoke(component);
+			if (onLoaded != null) onLoaded.Invoke(component);
+		}
+
+	}
 
 	/// <summary>A layout container: an element that holds other elements, shown or hidden as one.</summary>
-	public class WindowLayoutElement : WindowObjectElement {
+	public class WindowLayoutElement : WindowLayoutBase {
 
 		public LayoutTag tag = LayoutTag.None;
 
-		public virtual void Load<T>(ResourceAuto resource, Action<T> onLoaded) where T : WindowComponent {
-			var component = resource != null ? resource.Load<T>() : null;
-			if (component == null) component = new GameObject(typeof(T).Name).AddComponent<T>();
-			component.transform.SetParent(this.transform, false);
-			this.RegisterSubComponent(component);
-			if (onLoaded != null) onLoaded.Invoke(component);
+		/// <summary>Makes a copy of the resource's component (or a new T) in this container and calls back with it.</summary>
+		public virtual void Load<T>(ResourceAuto resource, Action<T> onLoaded, Action<WindowObjectElement> onElement = null, bool async = false) where T : WindowComponent {
+			T source = null;
+			if (resource != null && resource.IsValid() == true) {
+				var go = resource.Load<GameObject>();
+				source = go != null ? go.GetComponent<T>() : resource.Load<T>();
+			}
+			this.Load<T>(source, onLoaded, onElement, async);
 		}
 
 		public virtual void Unload() { }
@@ -338,8 +372,10 @@ namespace UnityEngine.UI.Windows {
 
 	public class WindowComponentBase : WindowLayoutElement { }
 
-	/// <summary>The base of every window component.</summary>
-	public class WindowComponent : WindowComponentBase {
+	/// <summary>The base of every window component (each one can be a navigation target).</summary>
+	public class WindowComponent : WindowComponentBase, IWindowNavigation {
+
+		public virtual NavigationType GetNavigationType() { return NavigationType.None; }
 
 		public virtual void Setup(IComponentParameters parameters) { }
 		public virtual void Setup(WindowBase window) { this.SetupInternal(window, this.parentElement); }
@@ -361,7 +397,7 @@ namespace UnityEngine.UI.Windows {
 	}
 
 	/// <summary>A component the keyboard or pad can move to and from.</summary>
-	public class WindowComponentNavigation : WindowComponent, IWindowNavigation {
+	public class WindowComponentNavigation : WindowComponent, UnityEngine.UI.Windows.Modules.IInteractableControllerComponent {
 
 		[Serializable]
 		public class NavigationInfo {
@@ -377,7 +413,15 @@ namespace UnityEngine.UI.Windows {
 		public Audio.Component sfxOnClick = new Audio.Component();
 		[NonSerialized] public WindowComponent navigationCustomSelector;
 
-		public virtual NavigationType GetNavigationType() { return this.navigationType; }
+		public override NavigationType GetNavigationType() { return this.navigationType; }
+
+		/// <summary>The console keys' click on the selected component.</summary>
+		UnityEngine.UI.Windows.Modules.IInteractableControllerComponent UnityEngine.UI.Windows.Modules.IInteractableControllerComponent.Click() {
+			this.OnControllerClick();
+			return this;
+		}
+
+		protected virtual void OnControllerClick() { }
 
 		public virtual IWindowNavigation GetNavigation(NavigationSide side) {
 			NavigationInfo info = null;

@@ -36,6 +36,13 @@ namespace UnityEngine.UI.Windows {
 
 	}
 
+	public static class WindowSystemPointExtensions {
+
+		public static Vector3 ConvertPointWindowToGLScreen(this Vector2 point, WindowObject window) { return WindowSystem.ConvertPointWindowToGLScreen((Vector3)point, window); }
+		public static Vector3 ConvertPointWindowToGLScreen(this Vector3 point, WindowObject window) { return WindowSystem.ConvertPointWindowToGLScreen(point, window); }
+
+	}
+
 	public class WindowSystem : MonoBehaviour {
 
 		private static WindowSystem instanceInternal;
@@ -402,12 +409,12 @@ namespace UnityEngine.UI.Windows {
 		public static void HideAll(Action callback) { HideAll(null, callback); }
 
 		/// <summary>Hides every window but the ones given, destroys the hidden ones, then calls back.</summary>
-		public static void HideAllAndClean(object except, Action callback = null, bool forceAll = false, bool immediately = false) {
+		public static void HideAllAndClean(object except, Action callback = null, bool destroy = true, bool immediately = false) {
 			HideAllInternal(ToExceptList(except), true, callback);
 		}
 
-		public static void HideAllAndClean(Action callback = null, bool forceAll = false, bool immediately = false) {
-			HideAllAndClean(null, callback, forceAll, immediately);
+		public static void HideAllAndClean(Action callback = null, bool destroy = true, bool immediately = false) {
+			HideAllAndClean(null, callback, destroy, immediately);
 		}
 
 		private static void HideAllInternal(List<WindowBase> except, bool clean, Action callback) {

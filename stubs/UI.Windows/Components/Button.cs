@@ -38,7 +38,24 @@ namespace UnityEngine.UI.Windows.Components {
 	/// its own. Click() is the player's click: it runs the callbacks only when the button is
 	/// interactable and visible.
 	/// </summary>
-	public class ButtonComponent : WindowComponentNavigation, IInteractableComponent, IButtonComponent {
+	/// <summary>
+	/// Holds the click callback that takes the button. It is declared a level below ButtonComponent so
+	/// that a parameterless anonymous method given to SetCallback takes ButtonComponent's Action form.
+	/// </summary>
+	public class ButtonComponentBase : WindowComponentNavigation {
+
+		[NonSerialized] protected internal readonly List<Action<ButtonComponent>> callbacksButton = new List<Action<ButtonComponent>>();
+
+		public virtual IButtonComponent SetCallback(Action<ButtonComponent> callback) {
+			var self = this as ButtonComponent;
+			if (self != null) self.RemoveAllCallbacks();
+			if (callback != null) this.callbacksButton.Add(callback);
+			return self;
+		}
+
+	}
+
+	public class ButtonComponent : ButtonComponentBase, IInteractableComponent, IButtonComponent, IImageComponent {
 
 		[Header("Button Component")]
 		public Button button;
@@ -47,7 +64,6 @@ namespace UnityEngine.UI.Windows.Components {
 		public bool hoverCursorDefaultOnInactive = false;
 
 		[NonSerialized] private readonly List<Action> callbacks = new List<Action>();
-		[NonSerialized] private readonly List<Action<ButtonComponent>> callbacksButton = new List<Action<ButtonComponent>>();
 		[NonSerialized] private readonly List<Action<bool>> callbacksHover = new List<Action<bool>>();
 		[NonSerialized] private readonly List<Action> callbacksEnter = new List<Action>();
 		[NonSerialized] private bool interactable = true;
@@ -62,12 +78,6 @@ namespace UnityEngine.UI.Windows.Components {
 		public virtual IButtonComponent SetCallback(Action callback) {
 			this.RemoveAllCallbacks();
 			if (callback != null) this.callbacks.Add(callback);
-			return this;
-		}
-
-		public virtual IButtonComponent SetCallback(Action<ButtonComponent> callback) {
-			this.RemoveAllCallbacks();
-			if (callback != null) this.callbacksButton.Add(callback);
 			return this;
 		}
 
@@ -136,6 +146,8 @@ namespace UnityEngine.UI.Windows.Components {
 			var list = this.callbacksEnter.ToArray();
 			for (int i = 0; i < list.Length; ++i) list[i].Invoke();
 		}
+
+		protected override void OnControllerClick() { this.TryClick(); }
 		#endregion
 
 		#region Interactable
@@ -211,9 +223,6 @@ namespace UnityEngine.UI.Windows.Components {
 			base.Setup(parameters);
 			if (parameters is ButtonComponentParameters p) p.Setup(this);
 		}
-
-		public override bool IsNavigationControlledSide(NavigationSide side) { return base.IsNavigationControlledSide(side); }
-		public override void OnNavigate(NavigationSide side) { base.OnNavigate(side); }
 
 		/// <summary>The button's caption and state, for a listing.</summary>
 		public override string ToString() {
@@ -300,6 +309,10 @@ namespace UnityEngine.UI.Windows.Components {
 	public class CheckboxButtonComponent : ButtonComponent {
 
 		public bool isChecked;
+		[NonSerialized] private Action<bool> callbackState;
+
+		/// <summary>The callback gets the new checked state on every click.</summary>
+		public virtual void SetCallback(Action<bool> callback) { this.callbackState = callback; }
 
 		public virtual void SetCheckedState(bool state) { this.isChecked = state; }
 		public virtual void SetChecked() { this.SetCheckedState(true); }
@@ -309,6 +322,7 @@ namespace UnityEngine.UI.Windows.Components {
 		public override void OnClick() {
 			this.isChecked = !this.isChecked;
 			base.OnClick();
+			if (this.callbackState != null) this.callbackState.Invoke(this.isChecked);
 		}
 
 	}

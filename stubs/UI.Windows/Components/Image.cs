@@ -100,6 +100,15 @@ namespace UnityEngine.UI.Windows.Components {
 		}
 
 		public virtual void ResetImage() { this.imageValue.Reset(); this.Apply(); }
+
+		/// <summary>Shows what another image component shows.</summary>
+		public virtual void SetImage(ImageComponent source) {
+			if (source == null) { this.ResetImage(); return; }
+			this.imageValue.sprite = source.imageValue.sprite;
+			this.imageValue.texture = source.imageValue.texture;
+			this.imageValue.resourcePath = source.imageValue.resourcePath;
+			this.Apply();
+		}
 		public bool IsEmpty() { return this.imageValue.IsEmpty(); }
 		public Sprite GetSprite() { return this.imageValue.sprite; }
 		public Texture GetTexture() { return this.imageValue.texture; }
@@ -113,6 +122,8 @@ namespace UnityEngine.UI.Windows.Components {
 
 		#region Movie
 		/// <summary>Sets a movie from a resource (no video here: the texture, when there is one, stands for it) and calls back.</summary>
+		public virtual void SetMovieTexture(ResourceAuto resource, Action onLoaded, Action onPlaceholder, Action onError) { this.SetMovieTexture(resource, onLoaded, onError); }
+
 		public virtual void SetMovieTexture(ResourceAuto resource, Action onLoaded = null, Action onError = null) {
 			this.imageValue.Set(resource, null, null);
 			this.Apply();

@@ -153,6 +153,7 @@ namespace UnityEngine.UI.Windows.Components {
 		}
 
 		public virtual WindowComponent GetItem(int index) { return this.GetItem<WindowComponent>(index); }
+		public virtual WindowComponent GetItem(int index, bool forced) { return this.GetItem<WindowComponent>(index); }
 
 		public virtual List<WindowComponent> GetItems() { return this.list; }
 
@@ -237,8 +238,9 @@ namespace UnityEngine.UI.Windows.Components {
 
 		public virtual void Refresh(bool immediately = false) { this.ReloadData(); }
 
-		public virtual void AddItem<T>(Action<T, int> onItem) where T : class {
-			var item = this.AddItem<T>();
+		/// <summary>Adds an item (a copy of the source) and passes it with its index.</summary>
+		public virtual void AddItem(Action<WindowComponent, int> onItem) {
+			var item = this.AddItem<WindowComponent>();
 			if (item != null && onItem != null) onItem.Invoke(item, this.list.Count - 1);
 		}
 
@@ -252,7 +254,7 @@ namespace UnityEngine.UI.Windows.Components {
 		public bool draggable = true;
 		public bool scrollable = true;
 		public bool interactable = true;
-		public Action<int> onItemSelected;
+		public Action<int, WindowComponent> onItemSelected;
 
 		[NonSerialized] private int currentIndex;
 		[NonSerialized] private Action<int> callback;
@@ -262,7 +264,7 @@ namespace UnityEngine.UI.Windows.Components {
 		public virtual void MoveTo(int index, bool immediately) {
 			if (this.list.Count == 0) { this.currentIndex = 0; return; }
 			this.currentIndex = Mathf.Clamp(index, 0, this.list.Count - 1);
-			if (this.onItemSelected != null) this.onItemSelected.Invoke(this.currentIndex);
+			if (this.onItemSelected != null) this.onItemSelected.Invoke(this.currentIndex, this.GetItem(this.currentIndex));
 			if (this.callback != null) this.callback.Invoke(this.currentIndex);
 		}
 

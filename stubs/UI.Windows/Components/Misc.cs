@@ -257,6 +257,8 @@ namespace UnityEngine.UI.Windows.Components {
 
 		public virtual void LateUpdate() { this.UpdatePosition(); }
 
+		public virtual void Reposition() { this.UpdatePosition(); }
+
 		private void UpdatePosition() {
 			if (this.target == null) return;
 			var position = this.target.position + this.offset;
