@@ -239,7 +239,7 @@ namespace UnityEngine.UI.Windows.Components {
 		[NonSerialized] private Transform target;
 		[NonSerialized] private Camera fromCamera;
 		[NonSerialized] private Camera toCamera;
-		[NonSerialized] private Vector3 offset;
+		public Vector3 offset;
 
 		public virtual void InitHUD(Transform target, Camera fromCamera, Camera toCamera, Vector3 offset) {
 			this.target = target;
