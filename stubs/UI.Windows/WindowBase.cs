@@ -70,9 +70,7 @@ namespace UnityEngine.UI.Windows {
 		private readonly Dictionary<WindowEventType, List<Action>> once = new Dictionary<WindowEventType, List<Action>>();
 
 		public void Register(WindowEventType eventType, Action callback) { Get(this.callbacks, eventType).Add(callback); }
-		public void Register(WindowEventType eventType, UnityAction callback) { if (callback != null) this.Register(eventType, new Action(callback)); }
 		public void RegisterOnce(WindowEventType eventType, Action callback) { Get(this.once, eventType).Add(callback); }
-		public void RegisterOnce(WindowEventType eventType, UnityAction callback) { if (callback != null) this.RegisterOnce(eventType, new Action(callback)); }
 
 		public void Unregister(WindowEventType eventType) {
 			this.callbacks.Remove(eventType);
@@ -106,6 +104,13 @@ namespace UnityEngine.UI.Windows {
 			return list;
 		}
 
+	}
+
+	/// <summary>The UnityAction forms (extensions, so that a lambda takes the Action form without ambiguity).</summary>
+	public static class WindowEventsListExtensions {
+		public static void Register(this WindowEventsList list, WindowEventType eventType, UnityAction callback) { if (callback != null) list.Register(eventType, new Action(callback.Invoke)); }
+		public static void RegisterOnce(this WindowEventsList list, WindowEventType eventType, UnityAction callback) { if (callback != null) list.RegisterOnce(eventType, new Action(callback.Invoke)); }
+		public static void Unregister(this WindowEventsList list, WindowEventType eventType, UnityAction callback) { if (callback != null) list.Unregister(eventType, new Action(callback.Invoke)); }
 	}
 
 	/// <summary>A window's events: its own, those of every instance of its type, and its back action.</summary>
@@ -218,6 +223,25 @@ namespace UnityEngine.UI.Windows {
 			return result;
 		}
 
+		/// <summary>
+		/// What the window shows, for a player program: its type and state, then one line per text,
+		/// button, input, image and progress component ("[index] Type \"text\""), the index being the
+		/// component's place in GetComponentsForListing().
+		/// </summary>
+		public string GetListing(bool onlyVisible = true) {
+			var sb = new System.Text.StringBuilder();
+			sb.Append(this.GetType().Name).Append(" [").Append(this.GetState()).Append(']').Append('\n');
+			var list = this.GetComponentsForListing();
+			for (int i = 0; i < list.Count; ++i) {
+				var e = list[i];
+				if (e == null || (onlyVisible == true && e.IsVisible() == false)) continue;
+				if (e is TextComponent || e is ButtonComponent || e is ImageComponent || e is ProgressComponent) {
+					sb.Append("  [").Append(i).Append("] ").Append(e.ToString()).Append('\n');
+				}
+			}
+			return sb.ToString();
+		}
+
 		private static void AddWithSubs(WindowObjectElement element, List<WindowObjectElement> result) {
 			if (element == null || result.Contains(element) == true) return;
 			result.Add(element);
@@ -242,14 +266,19 @@ namespace UnityEngine.UI.Windows {
 			for (int i = 0; i < roots.Length; ++i) if (roots[i] != null) action(roots[i]);
 		}
 
+		[NonSerialized] private readonly List<Type> unsupportedModules = new List<Type>();
+
+		/// <summary>The window's module of type T: made once when the module is supported on this platform, else null.</summary>
 		public virtual T GetModule<T>() where T : WindowModule {
 			for (int i = 0; i < this.modules.Count; ++i) if (this.modules[i] is T found && found != null) return found;
-			var go = new GameObject(typeof(T).Name, typeof(RectTransform));
+			if (this.unsupportedModules.Contains(typeof(T)) == true) return null;
+			var go = new GameObject(typeof(T).Name);
 			go.transform.SetParent(this.transform, false);
 			var module = go.AddComponent<T>();
 			var supported = false;
 			try { supported = module.IsSupported(); } catch (Exception) { supported = false; }
 			if (supported == false) {
+				this.unsupportedModules.Add(typeof(T));
 				Object.Destroy(go);
 				return null;
 			}
@@ -261,12 +290,12 @@ namespace UnityEngine.UI.Windows {
 
 		#region Show / Hide
 		public virtual void Show() { WindowSystem.ShowInstance(this, null, null, null, null, null); }
-		public virtual void Show(AppearanceParameters parameters) { WindowSystem.ShowInstance(this, null, null, null, null, null); parameters.Call(); }
+		public virtual void Show(AppearanceParameters appearance) { WindowSystem.ShowInstance(this, null, null, null, null, null); appearance.Call(); }
 
 		public virtual bool Hide() { return this.HideInternal(null, AppearanceParameters.Default()); }
 		public virtual bool Hide(AttachItem target) { return this.HideInternal(null, AppearanceParameters.Default()); }
 		public virtual bool Hide(Action onComplete, AttachItem target = null) { return this.HideInternal(onComplete, AppearanceParameters.Default()); }
-		public virtual bool Hide(AppearanceParameters parameters) { return this.HideInternal(null, parameters); }
+		public virtual bool Hide(AppearanceParameters appearance) { return this.HideInternal(null, appearance); }
 		public virtual bool Hide(float delay) { return this.HideInternal(null, AppearanceParameters.Default().ReplaceDelay(delay)); }
 		public virtual bool Hide(Action onComplete, bool immediately, bool forced = false) { return this.HideInternal(onComplete, AppearanceParameters.Default().ReplaceImmediately(immediately).ReplaceForced(forced)); }
 		public virtual bool Hide(bool immediately) { return this.HideInternal(null, AppearanceParameters.Default().ReplaceImmediately(immediately)); }
@@ -331,7 +360,7 @@ namespace UnityEngine.UI.Windows.Types {
 
 		public virtual WindowLayout GetCurrentLayout() {
 			if (this.currentLayout == null) {
-				var go = new GameObject("Layout", typeof(RectTransform));
+				var go = new GameObject("Layout");
 				go.transform.SetParent(this.transform, false);
 				this.currentLayout = go.AddComponent<WindowLayout>();
 				this.currentLayout.SetupInternal(this, null);
@@ -343,7 +372,7 @@ namespace UnityEngine.UI.Windows.Types {
 		public virtual WindowLayoutElement GetLayoutContainer(LayoutTag tag) {
 			if (this.containers.TryGetValue(tag, out var container) == true && container != null) return container;
 			var root = this.GetCurrentLayout().GetLayoutInstance().root;
-			var go = new GameObject("Container " + tag, typeof(RectTransform));
+			var go = new GameObject("Container " + tag);
 			go.transform.SetParent(root.transform, false);
 			container = go.AddComponent<WindowLayoutElement>();
 			container.tag = tag;
@@ -368,7 +397,7 @@ namespace UnityEngine.UI.Windows.Types {
 				if (typeof(T).IsAssignableFrom(componentType) == false) return null;
 			}
 			var container = this.GetLayoutContainer(tag);
-			var go = new GameObject(componentType.Name, typeof(RectTransform));
+			var go = new GameObject(componentType.Name);
 			go.transform.SetParent(container.transform, false);
 			var component = (WindowComponent)go.AddComponent(componentType);
 			this.layoutComponents.Add(new KeyValuePair<LayoutTag, WindowComponent>(tag, component));
@@ -412,7 +441,7 @@ namespace UnityEngine.UI.Windows {
 	/// <summary>The root of a layout instance (its rect and transform).</summary>
 	public class WindowLayoutRoot : MonoBehaviour {
 		public RectTransform rectTransform { get { return this.transform as RectTransform; } }
-		public virtual void Reset() { }
+		public virtual void Reset(bool resetPosition = true) { }
 	}
 
 	/// <summary>Layout sizes for a window's layout (reference resolution).</summary>
@@ -432,7 +461,7 @@ namespace UnityEngine.UI.Windows {
 
 		public virtual WindowLayout GetLayoutInstance() {
 			if (this.root == null) {
-				var go = new GameObject("Root", typeof(RectTransform));
+				var go = new GameObject("Root");
 				go.transform.SetParent(this.transform, false);
 				this.root = go.AddComponent<WindowLayoutRoot>();
 			}

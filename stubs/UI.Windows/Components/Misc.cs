@@ -239,7 +239,7 @@ namespace UnityEngine.UI.Windows.Components {
 		[NonSerialized] private Transform target;
 		[NonSerialized] private Camera fromCamera;
 		[NonSerialized] private Camera toCamera;
-		[NonSerialized] private Vector3 offset;
+		public Vector3 offset;
 
 		public virtual void InitHUD(Transform target, Camera fromCamera, Camera toCamera, Vector3 offset) {
 			this.target = target;
@@ -256,6 +256,8 @@ namespace UnityEngine.UI.Windows.Components {
 		}
 
 		public virtual void LateUpdate() { this.UpdatePosition(); }
+
+		public virtual void Reposition() { this.UpdatePosition(); }
 
 		private void UpdatePosition() {
 			if (this.target == null) return;
