@@ -1433,7 +1433,7 @@ namespace BRINOLIO.Gameplay {
 
 			// A gift exists only in COOP and needs an ally. The new house uses the ally's building
 			// info and belongs to the ally.
-			var friend = Battle.current.parameters.common.mode == Mode.COOP ? Battle.current.players.GetAllies(this).FirstOrDefault() : null;
+			var friend = Battle.current.parameters.common.mode == BRINOLIO.Database.Map.Mode.COOP ? Battle.current.players.GetAllies(this).FirstOrDefault() : null;
 			if (action == Action.COOPGift && friend == null) return;
 
 			DebutPlayer.AddDebutePoints(pointIdx);
@@ -1525,7 +1525,7 @@ namespace BRINOLIO.Gameplay {
 			if (fromIdx.Any() == false) return false;
 			if (percents.All(x => x == 0) == true) return false;
 			AudioManager.Play(this.race.audioUnitsGo);
-			AudioManager.Play(AudioManager.StateKey.StartSquadMove);
+			AudioManager.Play(AudioManager.StateKey.UnitsGo);
 			this.RPC(MoveUnits_RPC, fromIdx, percents, toInfo.index);
 			return true;
 		}

@@ -44,7 +44,7 @@ namespace BRINOLIO.Managers
 
             yield return StartCoroutine(UnityEngine.UI.Windows.Plugins.Services.ServiceManager<UnityEngine.UI.Windows.Plugins.Analytics.Analytics>.Initialize());
 
-            var user = UserInfo.User.instance;
+            var user = UnityEngine.UI.Windows.UserInfo.User.instance;
             // Runs only after the analytics service is initialized, so the device id is set on the
             // user after that point.
             user.id2 = SocialUtils.GetDeviceID();

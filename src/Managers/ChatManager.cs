@@ -199,7 +199,7 @@ namespace BRINOLIO.Managers {
 					Debug.Log(string.Format("Chat connect to host: {0} r: {1} s: {2}", host, b, d));
 					// Exponential backoff: each failure doubles the wait up to maxDelay (5, 10, 20
 					// ... 640 s), and any success resets it to minDelay.
-					this.reconnectDelay = (b == false ? Math.Min(this.reconnectDelay * 2, this.maxDelay) : this.minDelay);
+					this.reconnectDelay = (b == false ? System.Math.Min(this.reconnectDelay * 2, this.maxDelay) : this.minDelay);
 					if (b == true) {
 						// The auth message is sent first on the fresh socket and authTO is kept
 						// only on success; SendMsg refuses everything while authTO is null.

@@ -49,13 +49,13 @@ namespace BRINOLIO.Managers
                         // Start from the room's current map settings so the reply still has a map
                         // when no map change was queued.
                         updateData.mapId = op.mapId;
-                        updateData.mode = (Map.Mode) op.mode;
+                        updateData.mode = (BRINOLIO.Database.Map.Mode) op.mode;
                         updateData.winMode = (ModType) op.winMode;
 
                         if (customUpdate.map != null)
                         {
                             updateData.mapId = customUpdate.map.mapId;
-                            updateData.mode = (Map.Mode) customUpdate.map.mode;
+                            updateData.mode = (BRINOLIO.Database.Map.Mode) customUpdate.map.mode;
                             updateData.winMode = (ModType) customUpdate.map.winMode;
                         }
 

@@ -8,6 +8,7 @@ using UnityEngine;
 using UnityEngine.UI.Windows;
 using UnityEngine.UI.Windows.Types;
 using BRINOLIO.UI;
+using Container = BRINOLIO.UI.Container;
 using BRINOLIO.Gameplay;
 using BRINOLIO.Database;
 using BRINOLIO.Database.Managers;

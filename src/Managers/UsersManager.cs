@@ -5,6 +5,7 @@ using JetBrains.Annotations;
 using BRINOLIO.ServerApi;
 using UnityEngine;
 using UnityEngine.UI.Windows.Extensions;
+using Tiny = UnityEngine.UI.Windows.Extensions.Tiny;
 using UnityEngine.UI.Windows.Plugins.Localization;
 using BRINOLIO.Database.Managers;
 using BRINOLIO.Database;

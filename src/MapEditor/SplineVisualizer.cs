@@ -15,6 +15,7 @@ namespace BRINOLIO.MapEditor
 	using UnityEngine.UI.Windows;
 	using Database;
 	using ME;
+	using Tools;
 
     [ExecuteInEditMode]
     public class SplineVisualizer : MonoBehaviour

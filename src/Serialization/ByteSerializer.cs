@@ -179,7 +179,7 @@ namespace BRINOLIO.Serialization {
                     Int32 enInt = BitConverter.ToInt32(this.buffer, this.counter);
                     this.counter += 4;
 
-                    value = (T)((Object)enInt);
+                    value = (T)((object)enInt);
 
                 }
 
@@ -209,7 +209,7 @@ namespace BRINOLIO.Serialization {
 
                     // The initial capacity is capped by the bytes left, so a large stored count
                     // cannot reserve a huge list before the reads fail.
-                    values = new List<T>(Math.Min(count, this.buffer.Length - this.counter));
+                    values = new List<T>(System.Math.Min(count, this.buffer.Length - this.counter));
                     for ( int i = 0; i < count; ++i )
                     {
                         T value = new T();

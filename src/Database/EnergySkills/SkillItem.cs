@@ -141,7 +141,7 @@ namespace BRINOLIO.Database.EnergySkills {
             // may read them.
             this.uniqueId = Battle.current.skills.RegisterSkillItem(this);
             
-            WeakReferenceInfo.Register(this);
+            ME.WeakReferenceInfo.Register(this);
 
         }
 

@@ -7,6 +7,7 @@ using UnityEngine;
 
 namespace BRINOLIO.Database.Map
 {
+    using Managers = BRINOLIO.Managers;
     public class MapPointsModule : MapModuleBase
     {
         /// <summary>

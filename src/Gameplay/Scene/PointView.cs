@@ -686,7 +686,7 @@ namespace BRINOLIO.Gameplay.Scene {
                 if (isChangedOwner || isBattleProgress) {
                     // No capture particles before the battle starts, so the initial owner
                     // assignment stays quiet.
-                    if (status != Battle.Status.WAIT_FOR_START) {
+                    if (status != Battle.Status.WaitingForGameStart) {
                         this.catchParticlesInstance.startColor = owner.GetBackgroundColor();
 
                         this.catchParticlesInstance.Play(true);

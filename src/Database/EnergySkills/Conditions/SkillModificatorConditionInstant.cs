@@ -28,11 +28,11 @@ namespace BRINOLIO.Database.EnergySkills.Conditions
                 {
                     // OnBegin is ready while the drag is under way; DragEnd is ready only once
                     // dragging stops.
-                    if (element.owner.isSkillDragging == true && element.element.touchControl == UnityEngine.UI.Windows.Plugins.GameData.SkillDataElement.TouchActivationControl.OnBegin)
+                    if (element.owner.isSkillDragging == true && element.element.touchControl == SkillDataElement.TouchActivationControl.OnBegin)
                     {
                         this.isReady = true;
                     }
-                    else if (element.owner.isSkillDragging == false && element.element.touchControl == UnityEngine.UI.Windows.Plugins.GameData.SkillDataElement.TouchActivationControl.DragEnd)
+                    else if (element.owner.isSkillDragging == false && element.element.touchControl == SkillDataElement.TouchActivationControl.DragEnd)
                     {
                         this.isReady = true;
                     }

@@ -41,7 +41,7 @@ namespace BRINOLIO.Database.EnergySkills.Modificators
 				{
 					return;
 				}
-				Module units = Battle.current.units;
+				BRINOLIO.Gameplay.Modules.Units.Module units = Battle.current.units;
 				for (int i = 0; i < objects.Count; i++)
 				{
 					Unit unit = objects[i] as Unit;

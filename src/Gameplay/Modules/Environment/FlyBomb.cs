@@ -7,6 +7,7 @@ namespace BRINOLIO.Gameplay.Modules.Environment
     using UI.Gameplay.Gameplay;
     using UnityEngine;
     using UnityEngine.Extensions;
+    using Random = BRINOLIO.Gameplay.Modules.Random;
 
     /// <summary>
     /// Bomber that waits idle for a random time, flies one random rally route dropping bombs, then

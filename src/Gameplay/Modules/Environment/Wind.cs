@@ -88,7 +88,7 @@ namespace BRINOLIO.Gameplay.Modules.Environment
 		{
 			blowTimer = Battle.current.random.GetFloat(parameters.minBlowDuration, parameters.maxBlowDuration);
 			activeDirectionIndex = (activeDirectionIndex + 1) % 8;
-			var rad = (float) Math.PI * activeDirectionIndex / 4f;
+			var rad = (float) System.Math.PI * activeDirectionIndex / 4f;
 			visualDirectionIndex = activeDirectionIndex;
 			
 			var scaler             = Battle.current.random.GetFloat(parameters.minWindForceCoeffecient,

@@ -280,8 +280,8 @@ namespace BRINOLIO.Gameplay.Modules.Gameplay
 				show = true;
 
 			show = show || HasAnyModificator<PointsSpy.Modificator>(CheckMySkillModificator);
-			show = show || HasAnyModificator<PointsHypnosis.Modificator>(CheckMySkillModificator);
-			show = show || HasAnyModificator<PointsPlague.Modificator>(CheckMySkillModificator);
+			show = show || HasAnyModificator<BRINOLIO.Database.EnergySkills.Modificators.PointsHypnosis.Modificator>(CheckMySkillModificator);
+			show = show || HasAnyModificator<BRINOLIO.Database.EnergySkills.Modificators.PointsPlague.Modificator>(CheckMySkillModificator);
 			
 			show = show || logVisible;
 			show = show || GetOwner() == GetBattle().players.neutral;

@@ -46,8 +46,8 @@ namespace BRINOLIO.Gameplay.Modules.Network {
                 }
             }
 
-            this.oldestTick = Math.Min(this.oldestTick, package.header.tick);
-            this.newestTick = Math.Max(this.newestTick, package.header.tick);
+            this.oldestTick = System.Math.Min(this.oldestTick, package.header.tick);
+            this.newestTick = System.Math.Max(this.newestTick, package.header.tick);
         }
 
         public byte[] PackAllPackages(int playerIndex = -1) {

@@ -1397,12 +1397,12 @@ namespace BRINOLIO.Gameplay.Modules.Units
 
             if (deathKey == PlayerStatistic.Key.UnitsDeadByTower)
             {
-                AudioManager.Play (AudioManager.StateKey.unit_death_in_tower);
+                AudioManager.Play (AudioManager.StateKey.UnitKilledByTower);
                 AudioManager.Play (owner.race.audioUnitDeath);
             }
             else
             {
-                AudioManager.Play (AudioManager.StateKey.unit_death);
+                AudioManager.Play (AudioManager.StateKey.UnitKilledByOther);
                 AudioManager.Play (owner.race.audioUnitDeath);
             }
 

@@ -376,7 +376,7 @@ namespace BRINOLIO.Gameplay.Modules.Units
       if (Battle.current == null)
         return;
 
-      if (Battle.current.status == Battle.Status.Paused || Battle.current.status == Battle.Status.Idle)
+      if (Battle.current.status == Battle.Status.Paused || Battle.current.status == Battle.Status.Stopped)
         return;
 
       UpdateFakeBlink(deltaTime);

@@ -9,6 +9,7 @@ using UnityEngine.UI.Windows.Components;
 namespace BRINOLIO.Menu.MultiplayerCustomTab.Components
 {
     using Database.Map;
+    using Map = BRINOLIO.Database.Map;
     using Managers;
     using static Managers.Multiplayer.MultiplayerManager.Matching.Result;
 

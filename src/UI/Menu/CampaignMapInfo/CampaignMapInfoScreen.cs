@@ -137,7 +137,7 @@ namespace BRINOLIO.UI.Menu.CampaignMapInfo
             this.complexityChooser.Select(num);
             // With only Easy or no difficulty supported there is nothing to choose, so the chooser
             // is hidden.
-            this.complexityChooser.ShowHide(this.mapInfo.campaign.availableComplexity != Map.AIComplexitySupport.Easy && this.mapInfo.campaign.availableComplexity != Map.AIComplexitySupport.None);
+            this.complexityChooser.ShowHide(this.mapInfo.campaign.availableComplexity != BRINOLIO.Database.Map.AIComplexitySupport.Easy && this.mapInfo.campaign.availableComplexity != BRINOLIO.Database.Map.AIComplexitySupport.None);
             ConsoleKeys module = base.GetModule<ConsoleKeys>();
             if (module != null)
             {

@@ -116,7 +116,7 @@ namespace BRINOLIO.UI.Menu.PopupMenu
 				if (Battle.current != null &&
 					Battle.current.HasMode(Battle.Mode.Spectator) == false &&
 					Battle.current.players.me.ended == false &&
-					Battle.current.matchingParameters.GetMode() != Map.Mode.COOP) 
+					Battle.current.matchingParameters.GetMode() != BRINOLIO.Database.Map.Mode.COOP) 
 				{
 					menu.AddItem<ButtonComponent>().SetCallback(() => this.OnDefeat()).SetText(this.locKeyResign);
 				}

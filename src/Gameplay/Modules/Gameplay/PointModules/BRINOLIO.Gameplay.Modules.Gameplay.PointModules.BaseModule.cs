@@ -1156,7 +1156,7 @@ namespace BRINOLIO.Gameplay.Modules.Gameplay.PointModules
 				}
 				if (buildingInfo.parameters.type == PointInfo.Type.Smithy)
 				{
-					AudioManager.Play(AudioManager.StateKey.LostSmithy);
+					AudioManager.Play(AudioManager.StateKey.UnitsDowngrade);
 					AudioManager.Play(newOwner.race.audioLostSmithy);
 				}
 				if (buildingInfo.parameters.type == PointInfo.Type.House)
@@ -1172,7 +1172,7 @@ namespace BRINOLIO.Gameplay.Modules.Gameplay.PointModules
 			{
 				if (buildingInfo.parameters.type == PointInfo.Type.Smithy)
 				{
-					AudioManager.Play(AudioManager.StateKey.CatchSmithy);
+					AudioManager.Play(AudioManager.StateKey.UnitsUpgrade);
 					AudioManager.Play(newOwner.race.audioCatchSmithy);
 				}
 				if (buildingInfo.parameters.type == PointInfo.Type.House)
@@ -1183,7 +1183,7 @@ namespace BRINOLIO.Gameplay.Modules.Gameplay.PointModules
 				{
 					AudioManager.Play(newOwner.race.audioCatchTower);
 				}
-				AudioManager.Play(AudioManager.StateKey.CatchPoint);
+				AudioManager.Play(AudioManager.StateKey.BuildingCatch);
 			}
 			battle.gameplay.onPointCatched.Invoke(owner, pointInfo.viewController);
 			StopUpgrade(true);
@@ -1397,7 +1397,7 @@ namespace BRINOLIO.Gameplay.Modules.Gameplay.PointModules
 			if (GetBattle().players.me == newOwner)
 			{
 				AudioManager.Play(newOwner.race.audioPointUpgradeBegin);
-				AudioManager.Play(AudioManager.StateKey.UpgradeBuilding);
+				AudioManager.Play(AudioManager.StateKey.BuildingUpgradeBegin);
 			}
 			GetBattle().gameplay.onPointConvertBegin.Invoke(pointInfo.viewController, type, values.upgradeResult.parameters.type);
 			// A zero-length upgrade finishes at once, within this same call.
@@ -1444,7 +1444,7 @@ namespace BRINOLIO.Gameplay.Modules.Gameplay.PointModules
 			if (GetBattle().players.me == upgradeResultOwner)
 			{
 				AudioManager.Play(upgradeResultOwner.race.audioPointUpgradeEnd);
-				AudioManager.Play(AudioManager.StateKey.UpgradeBuildingEnd);
+				AudioManager.Play(AudioManager.StateKey.BuildingUpgradeEnd);
 			}
 			if (owner != upgradeResultOwner)
 			{

@@ -33,7 +33,7 @@ namespace BRINOLIO.Gameplay.Modules.Mods.Impl
 			foreach( Player player in battle.players.players) {
 				// In FFA, a living player with no units left is defeated.
 				if( !player.dead && !player.hasAnyUnits) {
-					gameplayControl.Defeat( player, Battle.Results.DefeatStatus.DEFEAT);
+					gameplayControl.Defeat( player, Battle.Results.DefeatStatus.Lose);
 				}
 			}
 		}
@@ -67,7 +67,7 @@ namespace BRINOLIO.Gameplay.Modules.Mods.Impl
 			for( int i = 0; i < teams.Length; i++) {
 				if(i != defeatedTeam) continue;
 				foreach( Player player in teams[i]) {
-					gameplayControl.Defeat( player, Battle.Results.DefeatStatus.DEFEAT);
+					gameplayControl.Defeat( player, Battle.Results.DefeatStatus.Lose);
 				}
 			}
 

@@ -71,7 +71,7 @@ namespace BRINOLIO.Gameplay.Modules.Mods.Impl
 				if( player.dead) 
 					continue;
 				if( playersToDefeat[player])
-					gameplayControl.Defeat( player, Battle.Results.DefeatStatus.DEFEAT);
+					gameplayControl.Defeat( player, Battle.Results.DefeatStatus.Lose);
 			}
 
 		}
@@ -124,7 +124,7 @@ namespace BRINOLIO.Gameplay.Modules.Mods.Impl
 				if(i == winnerTeam) continue;
 				foreach( Player player in teams[i]) {
 					playersToDefeat[player] = true;
-					gameplayControl.Defeat( player, Battle.Results.DefeatStatus.DEFEAT);
+					gameplayControl.Defeat( player, Battle.Results.DefeatStatus.Lose);
 				}
 			}
 

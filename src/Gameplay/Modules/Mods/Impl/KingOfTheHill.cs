@@ -85,7 +85,7 @@ namespace BRINOLIO.Gameplay.Modules.Mods.Impl {
 				// other player is defeated.
 				if( player != playerToDefeat) {
 					playersToDefeat[player] = true;
-					gameplayControl.Defeat( player, Battle.Results.DefeatStatus.DEFEAT);
+					gameplayControl.Defeat( player, Battle.Results.DefeatStatus.Lose);
 				}
 			}
 		}
@@ -117,7 +117,7 @@ namespace BRINOLIO.Gameplay.Modules.Mods.Impl {
 				if(i == teamToDefeat) continue; 
 				foreach( Player player in teams[i]) {
 					playersToDefeat[player] = true;
-					gameplayControl.Defeat( player, Battle.Results.DefeatStatus.DEFEAT);
+					gameplayControl.Defeat( player, Battle.Results.DefeatStatus.Lose);
 				}
 			}
 		}

@@ -43,7 +43,7 @@ namespace BRINOLIO.Managers.Console.SubModules.TestsImpl
 
             // Starts from rating-match defaults, then marks the match as not real and emulated.
             var matchParameters = new MultiplayerManager.Matching.Parameters().FillForRatingMatch();
-            matchParameters.SetMode(Map.Mode.FFA);
+            matchParameters.SetMode(BRINOLIO.Database.Map.Mode.FFA);
             matchParameters.SetWinMode(ModType.Conquest);
             matchParameters.mapId = mapId;
             matchParameters.real = false;

@@ -151,7 +151,7 @@ namespace BRINOLIO.UI.Menu.FriendsPopup.Components {
                     x.isFriend == true
                 );
             }), x => {
-                return (x.state != UserState.Offline);
+                return (x.state != UnityEngine.SocialPlatforms.UserState.Offline);
             }));
             if (dataFriends != null &&
                 dataFriends.Length > 0) {
@@ -171,7 +171,7 @@ namespace BRINOLIO.UI.Menu.FriendsPopup.Components {
                     x.isFriend == true
                 );
             }), x => {
-                return (x.state != UserState.Offline);
+                return (x.state != UnityEngine.SocialPlatforms.UserState.Offline);
             }));
             if (dataOther != null &&
                 dataOther.Length > 0) {

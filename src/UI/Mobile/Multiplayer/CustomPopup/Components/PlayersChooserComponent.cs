@@ -68,7 +68,7 @@ namespace BRINOLIO.UI.Mobile.Multiplayer.CustomPopup.Components
 			int playersCount = CustomGameManager.GetLastOccupiedSlotIndex() + 1;
 			this.SetMinPlayers(playersCount);
 			int roomPlayers = room.matchingResult.players;
-			Map.Mode roomMode = room.matchingResult.mode;
+			Database.Map.Mode roomMode = room.matchingResult.mode;
 			for (int i = 0; i < this.items.Length; i++)
 			{
 				Item item = this.items[i];
