@@ -75,8 +75,8 @@ namespace BRINOLIO.Database {
             this.OnUnload();
 
             SkinsManager.AddToTexture(this, SkinsManager.Type.UnitEffect, this.skillItems.SelectMany(x => x.items.Select(s => Resources.Load<Texture2D>(s.resource.resourcesPath))).ToArray());
-            SkinsManager.AddToTexture(this, SkinsManager.Type.FlyText1, this.skillItems.SelectMany(x => x.flyItems1.Select(s => Resources.Load<Texture2D>(s.resource.resourcesPath))).ToArray());
-            SkinsManager.AddToTexture(this, SkinsManager.Type.FlyText2, this.skillItems.SelectMany(x => x.flyItems2.Select(s => Resources.Load<Texture2D>(s.resource.resourcesPath))).ToArray());
+            SkinsManager.AddToTexture(this, SkinsManager.Type.UnitFlyEffect1, this.skillItems.SelectMany(x => x.flyItems1.Select(s => Resources.Load<Texture2D>(s.resource.resourcesPath))).ToArray());
+            SkinsManager.AddToTexture(this, SkinsManager.Type.UnitFlyEffect2, this.skillItems.SelectMany(x => x.flyItems2.Select(s => Resources.Load<Texture2D>(s.resource.resourcesPath))).ToArray());
 			
 			// Items with no chicken resource are skipped, so this atlas can hold fewer entries
 			// than the unit effect atlas.
@@ -132,7 +132,7 @@ namespace BRINOLIO.Database {
                 var items = this.skillItems[skillItemIndex].flyItems1;
 				// When this skill item has no fly sprites, the unit effect rects are cached
 				// instead; the cache then serves every later skill index.
-				this.runtimeFlySprites1 = SkinsManager.GetRects(this, (SkinsManager.Type)(items != null && items.Length > 0 ? SkinsManager.Type.FlyText1 : SkinsManager.Type.UnitEffect));
+				this.runtimeFlySprites1 = SkinsManager.GetRects(this, (SkinsManager.Type)(items != null && items.Length > 0 ? SkinsManager.Type.UnitFlyEffect1 : SkinsManager.Type.UnitEffect));
 
 			}
 
@@ -148,7 +148,7 @@ namespace BRINOLIO.Database {
 			if (this.runtimeFlySprites2 == null || this.runtimeFlySprites2.Length == 0) {
                 
                 var items = this.skillItems[skillItemIndex].flyItems2;
-				this.runtimeFlySprites2 = SkinsManager.GetRects(this, (SkinsManager.Type)(items != null && items.Length > 0 ? SkinsManager.Type.FlyText2 : SkinsManager.Type.UnitEffect));
+				this.runtimeFlySprites2 = SkinsManager.GetRects(this, (SkinsManager.Type)(items != null && items.Length > 0 ? SkinsManager.Type.UnitFlyEffect2 : SkinsManager.Type.UnitEffect));
 
 			}
 

@@ -387,7 +387,7 @@ namespace BRINOLIO.Managers
                     PurchaseTO purchaseTO = userShop.purchases[i];
                     if (purchaseTO.id == product.id)
                     {
-                        return purchaseTO.purchased && product.type != ProductTO.ProductType.Chest;
+                        return purchaseTO.purchased && product.type != (byte)ProductType.Consumable;
                     }
                 }
             }

@@ -122,7 +122,7 @@ namespace BRINOLIO.MapEditor
             Vector2 prevPoint = Vector2.zero;
 
             var editor = battle.GetRoot().GetWindow<GameplayScreen>().editor;
-            var switchDrawStepFlag = editor.GetLayoutComponent<SplineComponent>(EditorHUDScreen.Tab_Spline).switchDrawStepFlag;
+            var switchDrawStepFlag = editor.GetLayoutComponent<SplineComponent>().switchDrawStepFlag;
             var drawStep = editor.splineDrawStep;
             
             GUIExt.GLBeginDrawLines();
@@ -321,7 +321,7 @@ namespace BRINOLIO.MapEditor
         {
             var p1 = this.points[0];
             for (int i = 1; i < this.points.Length - 1; ++i) {
-                if (Math.IsPointInsideTriangle(position, p1, this.points[i], this.points[i + 1])) {
+                if (BRINOLIO.Math.IsPointInsideTriangle(position, p1, this.points[i], this.points[i + 1])) {
                     return true;
                 }
             }

@@ -1034,7 +1034,7 @@ namespace BRINOLIO.Database.EnergySkills
 
             if (mouseCursorEffect != null)
             {
-                var effectGroup = mouseCursorEffect.effectLocation == SkillVisualEffect.EffectLocation.World
+                var effectGroup = mouseCursorEffect.effectLocation == SkillVisualEffect.EffectLocation.GameScene
                     ? Battle.current.GetRoot().GetWindow().transform
                     : Battle.current.GetRoot().hudScreen.transform;
 

@@ -54,7 +54,7 @@ namespace BRINOLIO.Database.Skills {
 
              // When the skill moves itself, the list's own progress is used instead of the first
              // child's.
-             if (this.skillItem.GetMovingState() == SkillItem.MovingState.Self) {
+             if (this.skillItem.GetMovingState() == SkillItem.MovingState.Move) {
 
                  var value = base.GetProgress();
 

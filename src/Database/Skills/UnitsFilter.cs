@@ -176,7 +176,7 @@ namespace BRINOLIO.Database.Skills
         /// </summary>
         public bool IsAllianceValid(UnitGroup group)
         {
-            if (this.ownerFilter == PlayersFilter.Any) return true;
+            if (this.ownerFilter == PlayersFilter.All) return true;
 
             if (this.ownerFilter == PlayersFilter.Me) return this.owner == group.owner;
             // Allies leaves out the caster's own groups.

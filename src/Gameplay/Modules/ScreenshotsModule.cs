@@ -103,7 +103,7 @@ namespace BRINOLIO.Gameplay.Modules
                 this.screenshots.Add(texture);
                 return;
             }
-            var index = Random.Range(0, this.screenshots.Count);
+            var index = UnityEngine.Random.Range(0, this.screenshots.Count);
             this.screenshots[index] = texture;
         }
 
@@ -111,7 +111,7 @@ namespace BRINOLIO.Gameplay.Modules
         {
             // Returns null before any capture has been stored.
             if (this.screenshots.Count == 0) return null;
-            return this.screenshots[Random.Range(0, this.screenshots.Count)];
+            return this.screenshots[UnityEngine.Random.Range(0, this.screenshots.Count)];
         }
 
         public IEnumerator TakeScreenshot(System.Action<Texture2D> callback)

@@ -23,7 +23,7 @@ namespace BRINOLIO.Database.EnergySkills.Filters
         [Tooltip("Range not check if this option enabled")]
         public bool oneNearest;  // return only 1 pointInfo - nearest
         [BitMask(typeof(RaceInfo.Race))]
-        public RaceInfo.Race raceFilter = RaceInfo.Race.All;
+        public RaceInfo.Race raceFilter = RaceInfo.Race.Race1 | RaceInfo.Race.Race2 | RaceInfo.Race.Race3 | RaceInfo.Race.Race4;
         /// <summary>
         /// A level bound of 0 or below is not checked; e.g. levelFrom 2 and levelTo -1 accepts
         /// level 2 and up.

@@ -242,8 +242,8 @@ namespace BRINOLIO.Database.EnergySkills.Modificators {
                 }
                 
                 // Both points are forced to show their values after the exchange.
-                this.target.showValueFlag |= PointInfo.ValueState.ForceShow;
-                this.source.showValueFlag |= PointInfo.ValueState.ForceShow;
+                this.target.showValueFlag |= PointInfo.ValueState.Shown;
+                this.source.showValueFlag |= PointInfo.ValueState.Shown;
 
             }
 
@@ -251,7 +251,7 @@ namespace BRINOLIO.Database.EnergySkills.Modificators {
 
         public BRINOLIO.Gameplay.Modules.PlayersModule.PlayersFilter exchangeOwner = BRINOLIO.Gameplay.Modules.PlayersModule.PlayersFilter.Me;
         [BitMask(typeof(PointInfo.Type))]
-        public BRINOLIO.Gameplay.Modules.Gameplay.PointInfo.Type exchangeType = BRINOLIO.Gameplay.Modules.Gameplay.PointInfo.Type.Crystal | BRINOLIO.Gameplay.Modules.Gameplay.PointInfo.Type.Genesis | BRINOLIO.Gameplay.Modules.Gameplay.PointInfo.Type.ShapeSwarm;
+        public BRINOLIO.Gameplay.Modules.Gameplay.PointInfo.Type exchangeType = BRINOLIO.Gameplay.Modules.Gameplay.PointInfo.Type.House | BRINOLIO.Gameplay.Modules.Gameplay.PointInfo.Type.Tower | BRINOLIO.Gameplay.Modules.Gameplay.PointInfo.Type.Smithy;
         [Header("Additional visual effects")]
         [ResourceParameters(ResourceAuto.ControlType.None)]
         public ResourceAuto exchangedEffectResource;

@@ -87,8 +87,8 @@ namespace BRINOLIO.Gameplay.Modules.AI
                     // With no neighbours the cast lands at a random spot up to range away from the
                     // point.
                     Vector2 random = Vector2.right;
-                    random = (Quaternion.AngleAxis(Random.Range(0f, 360f), Vector3.forward) * random);
-                    random *= Random.Range(0f, range);
+                    random = (Quaternion.AngleAxis(UnityEngine.Random.Range(0f, 360f), Vector3.forward) * random);
+                    random *= UnityEngine.Random.Range(0f, range);
                     avg += random;
                 }
 

@@ -298,7 +298,7 @@ namespace BRINOLIO.Gameplay.Modules.Environment
 				{
 					var unitCurrent = unit;
 					unit = unit.next;
-					if ((unitCurrent.zone & UnitZone.Ground) == 0) continue;
+					if ((unitCurrent.zone & ZoneType.Toad) == 0) continue;
 					// Units already targeted, or ones that reach their point before the tongue
 					// arrives, are skipped.
 					if (unitCurrent.targeted || unitCurrent.timeToPoint < halfAttackTime) continue;

@@ -1041,7 +1041,7 @@ namespace BRINOLIO.Gameplay.Modules.Units
 
             // If a Top-layer effect is present the aura uses slot 2, otherwise slot 1. The Bottom
             // slot is drawn separately above.
-            int mainOffsetIndex = skillEffect[(int)SkillEffectInfo.OffsetLayer.Top] != SkillEffectInfo.EffectType.None ? 2 : 1;
+            int mainOffsetIndex = skillEffect[(int)SkillEffectInfo.Offset.Top] != SkillEffectInfo.EffectType.None ? 2 : 1;
 
             float unitOffsetX = 0;
 
@@ -1088,11 +1088,11 @@ namespace BRINOLIO.Gameplay.Modules.Units
             }
 
             // down effect
-            if((byte)skillEffect[(int)SkillEffectInfo.OffsetLayer.Bottom] != 0)
+            if((byte)skillEffect[(int)SkillEffectInfo.Offset.Bottom] != 0)
             {
                 Vector2 effectOffset = Vector2.zero;
 
-                Sprite.Rect effectSprite = isFlying ? (frame != 0 ? skillFlyEffectRects2[(int)SkillEffectInfo.OffsetLayer.Bottom][chunkIndex] : skillFlyEffectRects1[(int)SkillEffectInfo.OffsetLayer.Bottom][chunkIndex]) : skillEffectRects [(int)SkillEffectInfo.OffsetLayer.Bottom] [chunkIndex];
+                Sprite.Rect effectSprite = isFlying ? (frame != 0 ? skillFlyEffectRects2[(int)SkillEffectInfo.Offset.Bottom][chunkIndex] : skillFlyEffectRects1[(int)SkillEffectInfo.Offset.Bottom][chunkIndex]) : skillEffectRects [(int)SkillEffectInfo.Offset.Bottom] [chunkIndex];
                 Draw_INTERNAL ((uint)SpriteShifts.BottomEffect, position.x + effectOffset.x + unitOffsetX, position.y + effectOffset.y + unitOffsetY, position.z + 0.01f, effectSprite, angle, unitSize, unitSize, alpha, 1);
             }
 
@@ -1411,7 +1411,7 @@ namespace BRINOLIO.Gameplay.Modules.Units
             if (noDecrease || owner == module.GetBattle().players.neutral)
                 return;
 
-            if (deathKey != PlayerStatistic.Key.Null)
+            if (deathKey != PlayerStatistic.Key.None)
                 owner.stats.Add (deathKey, 1);
 
             owner.OnUnitLost (1, deathKey, true);

@@ -70,7 +70,7 @@ namespace BRINOLIO.Managers.Console.SubModules
                 return "UsersManager::GetMyInfo() returns null";
 
             ChatMsg msg = new ChatMsg();
-            msg.messageType = ChatMsg.Type.Chat;
+            msg.messageType = (byte)ChatMessageType.Common;
             // Sent to the stored room, which is empty until Room sets it.
             msg.room = this.room;
             msg.senderId = me.serverUserId;

@@ -307,7 +307,7 @@ namespace BRINOLIO.UI.Gameplay.HUD {
 
          if (Battle.current.HasMode(Battle.Mode.Replay)) {
 
-            this.FlowPopupMenu(BRINOLIO.UI.Menu.PopupMenu.PopupMenuScreen.Variant.QuitReplay);
+            this.FlowPopupMenu(BRINOLIO.UI.Menu.PopupMenu.PopupMenuScreen.Variant.InReplay);
 
          } else if (Battle.current.status == Battle.Status.Started) {
 
@@ -329,19 +329,19 @@ namespace BRINOLIO.UI.Gameplay.HUD {
 
                if (CampaignManager.IsActive() == true) {
 
-                  this.FlowPopupMenu(BRINOLIO.UI.Menu.PopupMenu.PopupMenuScreen.Variant.QuitCampaign);
+                  this.FlowPopupMenu(BRINOLIO.UI.Menu.PopupMenu.PopupMenuScreen.Variant.InCampaign);
 
                } else {
 
-                  this.FlowPopupMenu(BRINOLIO.UI.Menu.PopupMenu.PopupMenuScreen.Variant.Quit);
+                  this.FlowPopupMenu(BRINOLIO.UI.Menu.PopupMenu.PopupMenuScreen.Variant.InLocalMatch);
 
                }
 
             } else {
 
                // In a started match that is not an emulator match, leaving is offered as a
-               // LoseGame popup.
-               this.FlowPopupMenu(BRINOLIO.UI.Menu.PopupMenu.PopupMenuScreen.Variant.LoseGame, false);
+               // InRealMatch popup.
+               this.FlowPopupMenu(BRINOLIO.UI.Menu.PopupMenu.PopupMenuScreen.Variant.InRealMatch, false);
 
             }
 

@@ -24,7 +24,7 @@ namespace BRINOLIO.UI.GameplayTutorial.Morale {
 			if (consoleKeys != null) {
 
 				consoleKeys.Clear();
-				consoleKeys.AddSelector(this.GetNavigationDefault(), ConsoleKeys.Axis.BothAxis);
+				consoleKeys.AddSelector(this.GetNavigationDefault(), ConsoleKeys.Axis.Both);
 
 			}
 

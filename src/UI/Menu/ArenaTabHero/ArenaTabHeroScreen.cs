@@ -121,7 +121,7 @@ namespace BRINOLIO.UI.Menu.ArenaTabHero {
             grid.OnClick(SocialUtils.GetActive().GetLocalProfile().GetHeroInfo(), true);
 
             if (consoleKeys != null) {
-                consoleKeys.AddSelector(grid.GetSelectedSlot().linker, ConsoleKeys.Axis.DirectionPadLeftRight);
+                consoleKeys.AddSelector(grid.GetSelectedSlot().linker, ConsoleKeys.Axis.Horizontal);
             }
 
             // Skins are shown only once the given campaign map is completed at any AI complexity.

@@ -69,8 +69,8 @@ namespace BRINOLIO.UI.Menu.ArenaTabHero
         }
 
         /// <summary>
-        /// Single funnel for every public overload. The target is always the Waiting window and the
-        /// Show function, so overloads vary only in the three flags and the two callbacks. Both
+        /// Single funnel for every public overload. The target is always the Waiting window (137 to
+        /// 28), so overloads vary only in the three flags and the two callbacks. Both
         /// callbacks default to null, and the parameterless overloads rely on that to open the
         /// screen without passing any parameters.
         /// </summary>
@@ -79,7 +79,7 @@ namespace BRINOLIO.UI.Menu.ArenaTabHero
             // Argument order differs from this method's own signature: DoFlow takes the parameter
             // callback before the instance callback and the async flag last. Keep that mapping
             // when editing, since swapping the two Action arguments still compiles.
-            return WindowSystemFlow.DoFlow<WaitingScreen>(this, (int)WindowID.Waiting, (byte)WaitingScreen.FunctionID.Show, hide, hideWait, onParametersPassCall, onInstance, async);
+            return WindowSystemFlow.DoFlow<WaitingScreen>(this, 137, (int)WindowID.Waiting, hide, hideWait, onParametersPassCall, onInstance, async);
         }
 
         /// <summary>

@@ -88,7 +88,7 @@ namespace BRINOLIO.UI.Menu.Components
 				return;
 			}
 			this.lastAvatarId = avatarId;
-			AvatarsManager.SetImage(this.avatar, "http://avatars-cdn.example/avatars/{0}.png", AvatarsManager.Type.Avatar, avatarId);
+			AvatarsManager.SetImage(this.avatar, "http://avatars-cdn.example/avatars/{0}.png", AvatarsManager.Type.Image, avatarId);
 		}
 
 		public void UpdateAvatarBorder(int borderId)

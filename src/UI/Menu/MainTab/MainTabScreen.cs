@@ -79,17 +79,17 @@ namespace BRINOLIO.UI.Menu.MainTab
                 consoleModule.Clear();
                 consoleModule.AddDefaults();
                 consoleModule.Hide(BRINOLIO.Managers.Input.Manager.InputKey.Y);
-                // The web view container exists only off mobile; the right stick selects the web
-                // view when it is visible, otherwise the banner.
+                // The web view container exists only off mobile; the selector goes to the web view
+                // when it is visible, otherwise to the banner.
                 if (this.webViewContainer != null)
                 {
                     if (this.webViewContainer.IsVisible() == true)
                     {
-                        consoleModule.AddSelector(this.webView, ConsoleKeys.Axis.StickRight);
+                        consoleModule.AddSelector(this.webView, ConsoleKeys.Axis.Both);
                     }
                     else
                     {
-                        consoleModule.AddSelector(this.bannerButton, ConsoleKeys.Axis.StickRight);
+                        consoleModule.AddSelector(this.bannerButton, ConsoleKeys.Axis.Both);
                     }
                 }
             }

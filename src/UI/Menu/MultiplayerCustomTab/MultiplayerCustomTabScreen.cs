@@ -91,7 +91,7 @@ namespace BRINOLIO.UI.Menu.MultiplayerCustomTab
             if (module != null)
             {
                 // The first player tab is given as the left-axis console selector target.
-                module.AddSelector(this.prefPlayers.tabs[0].main.linker as IWindowNavigation, ConsoleKeys.Axis.Left);
+                module.AddSelector(this.prefPlayers.tabs[0].main.linker as IWindowNavigation, ConsoleKeys.Axis.Horizontal);
             }
 
             // Content stays hidden behind the loader until the first room update arrives.
@@ -233,7 +233,7 @@ namespace BRINOLIO.UI.Menu.MultiplayerCustomTab
                 keys.AddDefaults();
                 keys.AddBackButton();
                 keys.AddAction();
-                keys.AddSelector(ConsoleKeys.Axis.Left);
+                keys.AddSelector(ConsoleKeys.Axis.Horizontal);
                 keys.Hide(Manager.InputKey.B);
                 keys.Hide(Manager.InputKey.A);
                 keys.SetStartDefault((_) =>

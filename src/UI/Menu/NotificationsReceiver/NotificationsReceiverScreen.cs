@@ -95,7 +95,7 @@ namespace BRINOLIO.UI.Menu.NotificationsReceiver
                 var notProfileMerge = notification as BRINOLIO.Managers.Notifications.NotificationProfileMerge;
                 WindowSystem.Show<UI.Mobile.RequestPopup.RequestPopupScreen>((x) => {
                     
-                    x.OnParametersPass(UI.Mobile.RequestPopup.RequestPopupScreen.Buttons.Buttons2,
+                    x.OnParametersPass(UI.Mobile.RequestPopup.RequestPopupScreen.Buttons.Button1 | UI.Mobile.RequestPopup.RequestPopupScreen.Buttons.Button2,
                         new LocalizationKey(notProfileMerge.subject),
                         new LocalizationKey(notProfileMerge.GetBody()),
                        new LocalizationKey("MobileUI|PvPWarning|ButtonNo"),
@@ -176,7 +176,7 @@ namespace BRINOLIO.UI.Menu.NotificationsReceiver
                     var firstCell = this.view.GetFirst();
                     if (firstCell != null)
                     {
-                        consoleKeys.AddSelector(firstCell.yesButtonLinker.Get<UnityEngine.UI.Windows.Components.ButtonComponent>(), ConsoleKeys.Axis.Select);
+                        consoleKeys.AddSelector(firstCell.yesButtonLinker.Get<UnityEngine.UI.Windows.Components.ButtonComponent>(), ConsoleKeys.Axis.Both);
                     }
 
                 });

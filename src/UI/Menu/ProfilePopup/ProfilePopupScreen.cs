@@ -103,7 +103,7 @@ namespace BRINOLIO.UI.Menu.ProfilePopup {
                 HeroesManager.GetItems(),
                 heroInfo => this.OnHeroChanged(heroInfo),
                 Menu.Components.HeroesGridComponent.GenerateType.None
-                | Menu.Components.HeroesGridComponent.GenerateType.All
+                | Menu.Components.HeroesGridComponent.GenerateType.ShowAll
             );
 
             this.GetLayoutComponent(out this.friendsView, LayoutTag.Tag0);

@@ -232,7 +232,7 @@ namespace BRINOLIO.UI.Menu.TopMenu
             } else
             {
                 var popup = WindowSystem.FindOpened<NotificationsPopup.NotificationsPopupScreen>();
-                popup.ShowWithParameters( NotificationsPopup.NotificationsPopupScreen.TabView.Requests);
+                popup.ShowWithParameters( NotificationsPopup.NotificationsPopupScreen.TabView.Notifications);
             }
         }
 
@@ -274,7 +274,7 @@ namespace BRINOLIO.UI.Menu.TopMenu
 
         public void OnBackButton()
         {
-            this.FlowPopupMenu(PopupMenuScreen.Variant.MainMenu, false);
+            this.FlowPopupMenu(PopupMenuScreen.Variant.InMenu, false);
         }
 
         public void ReplaceLastTab(WindowBase to)

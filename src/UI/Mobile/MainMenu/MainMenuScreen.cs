@@ -106,7 +106,7 @@ namespace BRINOLIO.UI.Mobile.MainMenu {
         #region Back
         public override void OnBackButtonAction() {
             base.OnBackButtonAction();
-            WindowSystem.Show<RequestPopupScreen>(x => x.OnParametersPass(RequestPopupScreen.Buttons.ButtonBoth, this.keyQuitHeader, this.keyQuitText, this.keyQuitButtonYes, this.keyQuitButtonNo, (result) => {
+            WindowSystem.Show<RequestPopupScreen>(x => x.OnParametersPass(RequestPopupScreen.Buttons.Button1 | RequestPopupScreen.Buttons.Button2, this.keyQuitHeader, this.keyQuitText, this.keyQuitButtonYes, this.keyQuitButtonNo, (result) => {
 
                 if (result == RequestPopupScreen.Buttons.Button1) {
 

@@ -88,7 +88,7 @@ namespace BRINOLIO.UI.Mobile.ShopCampaign {
 
                     // Selectors are added only with controller input, starting from the pack item
                     // and moving left and right.
-                    consoleKeys.AddSelector(this.shopCampaignComponent.GetNavigationDefault(), ConsoleKeys.Axis.LeftRight);
+                    consoleKeys.AddSelector(this.shopCampaignComponent.GetNavigationDefault(), ConsoleKeys.Axis.Horizontal);
 
                 });
                 consoleKeys.RegisterNoInput(() => {

@@ -86,7 +86,7 @@ namespace BRINOLIO.UI.Other.CarouselMovies
                 consoleKeys.AddBackButton();
                 consoleKeys.AddAction(OnAction);
                 consoleKeys.RegisterInput(() => {
-                    consoleKeys.AddSelector(GetNavigationDefault(), ConsoleKeys.Axis.X);
+                    consoleKeys.AddSelector(GetNavigationDefault(), ConsoleKeys.Axis.Horizontal);
                 });
                 consoleKeys.RegisterNoInput(() => { });
                 consoleKeys.ChangeInput();

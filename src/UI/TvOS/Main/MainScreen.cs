@@ -63,7 +63,7 @@ namespace BRINOLIO.UI.TvOS.Main
 				// singleplayer button.
 				_consoleKeys.RegisterInput(() =>
 				{
-					_consoleKeys.AddSelector(this.GetNavigationDefault(), ConsoleKeys.Axis.VERTICAL);
+					_consoleKeys.AddSelector(this.GetNavigationDefault(), ConsoleKeys.Axis.Vertical);
 				});
 				// With no input, nothing is selected.
 				_consoleKeys.RegisterNoInput(() =>

@@ -97,10 +97,10 @@ namespace BRINOLIO.UI.Functions.AreYouSureFunction.AreYouSure
                 consoleKeys.Clear();
 
                 consoleKeys.Add(BRINOLIO.Managers.Input.InputPlayerIndex.None,
-                    BRINOLIO.Managers.Input.Manager.InputKey.Circle, this.noText, this.OnNo);
+                    BRINOLIO.Managers.Input.Manager.InputKey.B, this.noText, this.OnNo);
 
                 consoleKeys.Add(BRINOLIO.Managers.Input.InputPlayerIndex.None,
-                    BRINOLIO.Managers.Input.Manager.InputKey.Cross, this.yesText, this.OnYes);
+                    BRINOLIO.Managers.Input.Manager.InputKey.A, this.yesText, this.OnYes);
 
                 this.buttonNo.Hide();
                 this.buttonYes.Hide();

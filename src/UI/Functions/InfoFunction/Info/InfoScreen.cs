@@ -148,7 +148,7 @@ namespace BRINOLIO.UI.Functions.InfoFunction.Info
                 consoleKeys.Clear();
 
                 consoleKeys.Add(BRINOLIO.Managers.Input.InputPlayerIndex.None,
-                    BRINOLIO.Managers.Input.Manager.InputKey.Cross, this.keyOk, this.OnYes);
+                    BRINOLIO.Managers.Input.Manager.InputKey.A, this.keyOk, this.OnYes);
                 this.buttonComponent.Hide();
             }
             else

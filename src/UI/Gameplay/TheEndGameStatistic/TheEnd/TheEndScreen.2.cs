@@ -150,7 +150,7 @@ namespace BRINOLIO.UI.Gameplay.TheEndGameStatistic.TheEnd
                 });
                 // Console navigation starts on the back button, the same one GetNavigationDefault
                 // returns.
-                consoleKeys.AddSelector(this.GetNavigationDefault(), ConsoleKeys.Axis.BothAxis);
+                consoleKeys.AddSelector(this.GetNavigationDefault(), ConsoleKeys.Axis.Both);
 
             }
 

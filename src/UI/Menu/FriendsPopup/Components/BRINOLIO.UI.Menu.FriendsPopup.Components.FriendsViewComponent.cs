@@ -240,7 +240,7 @@ namespace BRINOLIO.UI.Menu.FriendsPopup.Components {
             // may be a header.
             var keys = this.GetWindow().GetModule<ConsoleKeys>();
             if (keys != null && (this.IsVisible() == true)) {
-                keys.AddSelector(this.GetFirst(), ConsoleKeys.Axis.LeftRight);
+                keys.AddSelector(this.GetFirst(), ConsoleKeys.Axis.Horizontal);
             }
         }
 

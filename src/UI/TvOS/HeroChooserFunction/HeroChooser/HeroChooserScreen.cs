@@ -161,7 +161,7 @@ namespace BRINOLIO.UI.TvOS.HeroChooserFunction.HeroChooser {
                 consoleKeys.RegisterInput(() => {
 
                     // With controller input, Up moves focus to the Go button.
-                    consoleKeys.AddSelector(this.GetNavigationDefault(), ConsoleKeys.Axis.Up);
+                    consoleKeys.AddSelector(this.GetNavigationDefault(), ConsoleKeys.Axis.Vertical);
 
                 });
 

@@ -120,7 +120,7 @@ namespace BRINOLIO.UI.TvOS.Single.CampaignMap
                         // the current default point.
                         consoleKeys.RegisterInput(() =>
                         {
-                            consoleKeys.AddSelector(GetNavigationDefault(), ConsoleKeys.Axis.Y);
+                            consoleKeys.AddSelector(GetNavigationDefault(), ConsoleKeys.Axis.Vertical);
                         });
 
                         consoleKeys.RegisterNoInput(() =>

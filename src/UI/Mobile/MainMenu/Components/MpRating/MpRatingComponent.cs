@@ -294,7 +294,7 @@ namespace BRINOLIO.UI.Mobile.MainMenu.Components.MpRating
 				{
 					WindowSystem.Show<RequestPopupScreen>(x =>
 					{
-						x.OnParametersPass(RequestPopupScreen.Buttons.All,
+						x.OnParametersPass(RequestPopupScreen.Buttons.Button1 | RequestPopupScreen.Buttons.Button2,
 						                   new LocalizationKey {key = "MobileUI|PvPWarning|Header"},
 						                   new LocalizationKey {key = "MobileUI|PvPWarning|Text"},
 						                   new LocalizationKey {key = "MobileUI|PvPWarning|ButtonNo"},

@@ -328,7 +328,7 @@ namespace BRINOLIO.UI.TvOS.Multiplayer.Custom.CustomRoom
                         routes.FlowWaiting(matchData.matchingParameters, matchData.matchingResult);
                     }
                 },
-                HeroChooserFunction.HeroChooser.HeroChooserScreen.Type.ConfirmOnly);
+                HeroChooserFunction.HeroChooser.HeroChooserScreen.Type.Custom);
             }
         }
 
