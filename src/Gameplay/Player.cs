@@ -653,7 +653,7 @@ namespace BRINOLIO.Gameplay {
 
 		public void Quit() {
 			Debug.Log(string.Format("Quit: {0}", (this.isBot == false && this.isLocal == true ? true : false)));
-			if (this.isBot == false && this.isLocal == true) this.battle.Quit(isFinal: true);
+			if (this.isBot == false && this.isLocal == true) this.battle.Quit(forced: true);
 		}
 
 		private void DefeatAllUnits(Battle.Results.DefeatStatus reason) {

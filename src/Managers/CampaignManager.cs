@@ -289,7 +289,7 @@ namespace BRINOLIO.Managers
 				var tip = tipsInfo.Where(x => x.ConstainsMap(mapInfo) == true).Shuffle().FirstOrDefault();
 				if (tip == null)
 				{
-					tip = tipsInfo.Where(x => x.ConstainsMap(mapInfo, anyMap: true) == true).Shuffle().FirstOrDefault();
+					tip = tipsInfo.Where(x => x.ConstainsMap(mapInfo, returnByDefault: true) == true).Shuffle().FirstOrDefault();
 				}
 				if (tip != null) return tip.GetText();
 			}
@@ -324,7 +324,7 @@ namespace BRINOLIO.Managers
 			}
 		}
 
-		public static void SetInactive(Action onComplete, bool resetMap = true)
+		public static void SetInactive(Action onComplete = null, bool resetMap = true)
 		{
 			if (CampaignManager.instance.inactiveSupressed == false)
 			{

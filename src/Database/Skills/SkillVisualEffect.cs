@@ -270,7 +270,7 @@ namespace BRINOLIO.Database.Skills {
             }
             for (var i = 0; i < this.effectAnimators.Count; ++i) {
 
-                this.effectAnimators[i].SetState(SkillEffectAnimator.State.End, delay: this.delayAfterDie);
+                this.effectAnimators[i].SetState(SkillEffectAnimator.State.End, postEffectDelay: this.delayAfterDie);
 
             }
 

@@ -31,7 +31,7 @@ namespace BRINOLIO.Gameplay.HUD.Components
             MultiplayerManager.Disconnect(() => {
                 
                 // The battle is quit only after the disconnect has finished.
-                Battle.current.Quit(disconnect: true, isReplay: false);
+                Battle.current.Quit(forced: true, withTimeout: false);
 
             });
         }

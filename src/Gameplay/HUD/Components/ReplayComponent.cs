@@ -47,7 +47,7 @@ namespace BRINOLIO.Gameplay.HUD.Components
 
             // A replay starts paused when these controls appear.
             if (Battle.current.HasMode(Battle.Mode.Replay)) {
-                Battle.current.Pause(writeCommand: false);
+                Battle.current.Pause(forced: false);
             }
 
             this.ApplyStatus(Battle.current.status);
@@ -56,7 +56,7 @@ namespace BRINOLIO.Gameplay.HUD.Components
             base.OnShowEnd();
 
             if (Battle.current.HasMode(Battle.Mode.Replay)) {
-                Battle.current.Pause(writeCommand: false);
+                Battle.current.Pause(forced: false);
             }
             this.ApplyStatus(Battle.current.status);
         }
@@ -73,7 +73,7 @@ namespace BRINOLIO.Gameplay.HUD.Components
 
         private void OnPause()
         {
-            Battle.current.Pause(writeCommand: false);
+            Battle.current.Pause(forced: false);
             this.ApplyStatus(Battle.current.status);
         }
 
@@ -147,7 +147,7 @@ namespace BRINOLIO.Gameplay.HUD.Components
             var toTick = (int)(value * Battle.current.network.GetMaxReplayTick());
             Debug.Log($"Rewind to: {toTick}");
 
-            Battle.current.Pause(writeCommand: false);
+            Battle.current.Pause(forced: false);
             Battle.current.network.RewindTo(toTick);
             Battle.current.Play();
         }

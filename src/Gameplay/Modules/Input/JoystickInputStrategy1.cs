@@ -857,7 +857,7 @@ namespace BRINOLIO.Gameplay.Modules.Input
 				return;
 			module.SetUnitsPercent(value);
 			if (eventData.inputSource == InputSource.Joystick)
-				module.OnMoveUnits(from.viewController, targetPoint.viewController, suppressCellVibrator: false);
+				module.OnMoveUnits(from.viewController, targetPoint.viewController, hideArrow: false);
 		}
 
 		private void OnDrag(PointInfo from, PointInfo to)

@@ -14,7 +14,7 @@ namespace BRINOLIO.Managers.Console.SubModules
             screen.AddLine("Waiting...");
             // Completion is asynchronous: "Completed!" is printed from the callback, later than
             // this method returns.
-            CampaignManager.SetInactive(() => screen.AddLine("Completed!"), finishLastMapFight: true);
+            CampaignManager.SetInactive(() => screen.AddLine("Completed!"), resetMap: true);
             return string.Empty;
         }
 

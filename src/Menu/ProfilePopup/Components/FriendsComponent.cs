@@ -25,7 +25,7 @@ namespace BRINOLIO.Menu.ProfilePopup.Components {
             // The view is resolved once from the linker here; Refresh before OnInit would hit a
             // null view.
             this.friendsViewLinker.Get(out this.friendsView);
-            this.friendsView.SetFlags(FriendsViewComponent.Flags.AllowTapOnEmpty | FriendsViewComponent.Flags.ExcludeSelf);
+            this.friendsView.SetFlags(FriendsViewComponent.Flags.AddButton | FriendsViewComponent.Flags.RemoveButton);
 
             this.searchFriends.SetCallbacks(onChoose: this.OnChoose, onAdd: this.OnAddFromSearch, onRemove: this.OnRemove);
 

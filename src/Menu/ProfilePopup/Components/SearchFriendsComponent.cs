@@ -131,11 +131,10 @@ namespace BRINOLIO.Menu.ProfilePopup.Components {
 
                     if (wwwResult.WithError() == false) {
 
-                        // Local player and known friends are dropped from the results even before
-                        // the view's own self exclusion.
+                        // Local player and known friends are dropped from the results.
                         var profiles = Managers.SocialPlatforms.UserProfile.Create(wwwResult.data.profiles, profile => profile.serverUserId != SocialUtils.GetActive().GetLocalProfile().serverUserId && FriendsManager.IsMyFriend(profile.serverUserId) == false);
 
-                        this.friendsView.SetFlags(FriendsViewComponent.Flags.AllowTapOnEmpty | FriendsViewComponent.Flags.ExcludeSelf);
+                        this.friendsView.SetFlags(FriendsViewComponent.Flags.AddButton | FriendsViewComponent.Flags.RemoveButton);
                         this.friendsView.SetIgnoreList(this.ignoreList);
                         this.friendsView.SetDataCustom(profiles, (profile, customUserId) => {
 

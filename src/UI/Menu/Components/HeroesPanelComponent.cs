@@ -41,11 +41,11 @@ namespace BRINOLIO.UI.Menu.Components
 				this.content[this.lastIndex].Hide(AppearanceParameters.Default().ReplaceForced(true).ReplaceManual(true));
 				// The tab being left becomes clickable again. The chosen tab is set inactive below
 				// so it cannot be picked twice.
-				this.tabs.SetIndexState(this.lastIndex, -1, isActive: true, isAnimated: false);
+				this.tabs.SetIndexState(this.lastIndex, -1, state: true, sendOnClickAfter: false);
 			}
 			this.lastIndex = mainIndex;
 
-			this.tabs.SetIndexState(this.lastIndex, subIndex, isActive: false, isAnimated: false);
+			this.tabs.SetIndexState(this.lastIndex, subIndex, state: false, sendOnClickAfter: false);
 			this.content[this.lastIndex].Show(AppearanceParameters.Default().ReplaceForced(true).ReplaceResetAnimation(true).ReplaceManual(true));
 		}
 

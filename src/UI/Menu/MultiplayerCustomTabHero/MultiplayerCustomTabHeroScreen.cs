@@ -85,7 +85,7 @@ namespace BRINOLIO.UI.Menu.MultiplayerCustomTabHero {
             
             // Selects the profile's current hero silently before the console selector is attached
             // to the selected slot.
-            this.grid.OnClick(SocialUtils.GetActive().GetLocalProfile().GetHeroInfo(), silent: true);
+            this.grid.OnClick(SocialUtils.GetActive().GetLocalProfile().GetHeroInfo(), forced: true);
             if (consoleKeys != null) {
                 consoleKeys.AddSelector(this.grid.GetSelectedSlot().linker);
             }
@@ -148,7 +148,7 @@ namespace BRINOLIO.UI.Menu.MultiplayerCustomTabHero {
                 var top = WindowSystem.FindOpened<TopMenuScreen>();
                 top.OnTabSelect(top.multiplayerCustomTabIndex, top.multiplayerCustomTabSubIndex);
 
-            }, forced: true, type: MessageType.Warning, this.keyDisconnectText);
+            }, closeable: true, messageType: MessageType.Warning, this.keyDisconnectText);
             
         }
         
@@ -288,7 +288,7 @@ namespace BRINOLIO.UI.Menu.MultiplayerCustomTabHero {
             SocialUtils.GetActive().GetLocalProfileForEdit().SetHeroClientId(heroInfo.clientId);
             
             WindowSystem.SendManualEvent<IRaceInfo>(heroInfo.race, false);
-            this.hero.SetInfo(heroInfo, silent: false);
+            this.hero.SetInfo(heroInfo, forced: false);
             this.heroBackground.SetMovieTexture(heroInfo.movieTextureResource, onLoaded: () => this.heroBackground.Play());
             
             var isUnlocked = this.UpdateGoButton();
@@ -325,7 +325,7 @@ namespace BRINOLIO.UI.Menu.MultiplayerCustomTabHero {
         /// </summary>
         public void GoFight() {
 
-            CampaignManager.SetInactive(silent: true);
+            CampaignManager.SetInactive();
 
             var profile = SocialUtils.GetActive().GetLocalProfile();
             var isHeroUnlocked = profile.GetHeroItem().CanPlay();

@@ -67,7 +67,7 @@ namespace BRINOLIO.UI.Menu.MultiplayerLeaguesPopup {
             var module = this.GetModule<ConsoleKeys>();
             if (module != null) {
                 
-                module.Clear(updateController: true);
+                module.Clear(withSelector: true);
                 module.AddDefaults();
                 module.AddBackButton();
 

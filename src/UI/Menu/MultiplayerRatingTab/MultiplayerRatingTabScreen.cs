@@ -80,7 +80,7 @@ namespace BRINOLIO.UI.Menu.MultiplayerRatingTab {
 
             var module = this.GetModule<ConsoleKeys>();
             if (module != null) {
-                module.Clear(updateController: true);
+                module.Clear(withSelector: true);
                 module.AddDefaults();
             }
             
@@ -209,7 +209,7 @@ namespace BRINOLIO.UI.Menu.MultiplayerRatingTab {
         /// </summary>
         public void GoFight() {
 
-            CampaignManager.SetInactive(callback: null, immediately: true);
+            CampaignManager.SetInactive(onComplete: null, resetMap: true);
 
             var localProfile = SocialUtils.GetActive().GetLocalProfile();
             var goStatus = localProfile.GetHeroItem().CanPlay() == true && (localProfile.HasFlag(BRINOLIO.User.UserFlags.EnergyUnlim) == true || localProfile.energy > 0);

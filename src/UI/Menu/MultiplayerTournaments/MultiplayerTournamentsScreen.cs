@@ -49,14 +49,14 @@ namespace BRINOLIO.UI.Menu.MultiplayerTournaments {
 
             // The grid is reselected to the profile's hero at both the start and the end of
             // showing, so the hero info and the lock state match the profile.
-            this.grid.OnClick(SocialUtils.GetActive().GetLocalProfile().GetHeroInfo(), isInitial: true);
+            this.grid.OnClick(SocialUtils.GetActive().GetLocalProfile().GetHeroInfo(), forced: true);
             
         }
 
         public override void OnShowEnd() {
             base.OnShowEnd();
 
-            this.grid.OnClick(SocialUtils.GetActive().GetLocalProfile().GetHeroInfo(), isInitial: true);
+            this.grid.OnClick(SocialUtils.GetActive().GetLocalProfile().GetHeroInfo(), forced: true);
         }
 
         public void OpenGrid() {

@@ -56,7 +56,7 @@ namespace BRINOLIO.UI.Menu.MultiplayerVersusAITab
 
             // Reselects the saved hero instantly, which also runs OnHeroChanged to set the
             // buttons.
-            this.grid.OnClick(profile.GetHeroInfo(), instant: true);
+            this.grid.OnClick(profile.GetHeroInfo(), forced: true);
 
             if (input != null)
             {
@@ -78,7 +78,7 @@ namespace BRINOLIO.UI.Menu.MultiplayerVersusAITab
             SocialUtils.GetActive().GetLocalProfileForEdit().SetHeroClientId(heroInfo.clientId);
             WindowSystem.SendManualEvent(heroInfo.race, false);
 
-            this.hero.SetInfo(heroInfo, dirtyOutline: false);
+            this.hero.SetInfo(heroInfo, forced: false);
 
             var profile = SocialUtils.GetActive().GetLocalProfile();
             var can = profile.GetHeroItem(heroInfo).CanPlay();
@@ -113,13 +113,13 @@ namespace BRINOLIO.UI.Menu.MultiplayerVersusAITab
         private void BuyHero(HeroInfo heroInfo)
         {
             var profile = SocialUtils.GetActive().GetLocalProfile();
-            profile.BuyHero(heroInfo, onComplete: () =>
+            profile.BuyHero(heroInfo, onSuccess: () =>
             {
                 // After a purchase the grid is refreshed and the hero reapplied so the go button
                 // replaces the price.
                 grid.UpdateList();
                 this.OnHeroChanged(heroInfo);
-            }, onFailure: null);
+            }, onFail: null);
         }
 
         public void GoFight()

@@ -222,7 +222,7 @@ namespace BRINOLIO.UI.Menu.NotificationsPopup {
             if (consoleKeys != null) {
                 consoleKeys.Show();
                 // Hints are rebuilt from scratch each time; Y is hidden and back closes the panel.
-                consoleKeys.Clear(fixate: true);
+                consoleKeys.Clear(withSelector: true);
                 consoleKeys.AddDefaults();
                 consoleKeys.AddBackButton(this.HidePanel);
                 consoleKeys.Hide(BRINOLIO.Managers.Input.Manager.InputKey.Y);

@@ -316,7 +316,7 @@ namespace BRINOLIO.UI.Menu.ProfilePopup {
 
             if (this.socials != null) {
                 this.socials.ShowHide(userInfo.socials.IsReady());
-                this.socials.SetInfo(this.userInfo, forceUpdate: true);
+                this.socials.SetInfo(this.userInfo, editable: true);
             }
 
             this.tabs.SetIndexShowState(2, -1, isMine);

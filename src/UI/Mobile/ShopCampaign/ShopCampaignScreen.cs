@@ -81,7 +81,7 @@ namespace BRINOLIO.UI.Mobile.ShopCampaign {
             var consoleKeys = this.GetModule<ConsoleKeys>();
             if (consoleKeys != null) {
 
-                consoleKeys.Clear(resetCurrentComponent: true);
+                consoleKeys.Clear(withSelector: true);
                 consoleKeys.AddBackButton(null);
                 consoleKeys.AddAction(null);
                 consoleKeys.RegisterInput(() => {

@@ -69,7 +69,7 @@ namespace BRINOLIO.UI.Other.MainLoader
                     {
                         BugReportManager.SendProgress("MainLoader: LoadingInit");
                         NetworkManager.CheckServer(
-                            onResponse: (response) =>
+                            callback: (response) =>
                             {
                                 BugReportManager.SendProgress($"MainLoader: CheckServer. Error: {response.WithError()}");
 

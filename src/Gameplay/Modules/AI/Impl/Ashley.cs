@@ -188,7 +188,7 @@ namespace BRINOLIO.Gameplay.Modules.AI.Impl {
                 // yet, and at least one other house would remain.
                 if (this.player.GetUnitsCount() >= this.player.GetUnitsMaxCount() - diff && !IsAnyPoint(v => v.baseModule.type == PointInfo.Type.Smithy && v.GetOwner() == this.player) && houses > 1) {
                     if (source.baseModule.CanUpgradeTo(this.GetBuildingInfo(PointInfo.Type.Smithy, 1))) {
-                        source.baseModule.UpgradeTo(this.GetBuildingInfo(PointInfo.Type.Smithy, 1), this.player, isApply: true);
+                        source.baseModule.UpgradeTo(this.GetBuildingInfo(PointInfo.Type.Smithy, 1), this.player, useRPC: true);
                     } else {
                         // The ContainsKey guard matters because Dictionary.Add throws on a
                         // duplicate key. LookForTarget can add owned points to this dictionary
@@ -208,7 +208,7 @@ namespace BRINOLIO.Gameplay.Modules.AI.Impl {
             // a house.
             if (type == PointInfo.Type.Smithy && this.GetPointsCount(v => v.baseModule.type == PointInfo.Type.Smithy && v.GetOwner() == this.player) > 1) {
                 if (source.baseModule.CanUpgradeTo(this.GetBuildingInfo(PointInfo.Type.House, 1))) {
-                    source.baseModule.UpgradeTo(this.GetBuildingInfo(PointInfo.Type.House, 1), this.player, isApply: true);
+                    source.baseModule.UpgradeTo(this.GetBuildingInfo(PointInfo.Type.House, 1), this.player, useRPC: true);
                 } else {
                     var info = this.GetBuildingInfo(PointInfo.Type.House, 1);
                     if (info != null) {
@@ -222,7 +222,7 @@ namespace BRINOLIO.Gameplay.Modules.AI.Impl {
 
             if (type == PointInfo.Type.Tower && source.baseModule.level >= 1) {
                 if (source.baseModule.CanUpgradeTo(GetBuildingInfo(PointInfo.Type.House, 1))) {
-                    source.baseModule.UpgradeTo(GetBuildingInfo(PointInfo.Type.House, 1), player, isApply: true);
+                    source.baseModule.UpgradeTo(GetBuildingInfo(PointInfo.Type.House, 1), player, useRPC: true);
                 } else {
                     var info = this.GetBuildingInfo(PointInfo.Type.House, 1);
                     if (info != null) {
@@ -233,7 +233,7 @@ namespace BRINOLIO.Gameplay.Modules.AI.Impl {
             }
 
             if (source.baseModule.CanUpgradeTo(this.GetBuildingInfo(source.baseModule.type, source.baseModule.level + 1))) {
-                source.baseModule.UpgradeTo(this.GetBuildingInfo(source.baseModule.type, source.baseModule.level + 1), this.player, isApply: true);
+                source.baseModule.UpgradeTo(this.GetBuildingInfo(source.baseModule.type, source.baseModule.level + 1), this.player, useRPC: true);
             }
             else {
                 var info = this.GetBuildingInfo(PointInfo.Type.House, source.baseModule.buildingInfo.parameters.level + 1);

@@ -26,8 +26,7 @@ namespace BRINOLIO.Managers.Console.SubModules.Battle
 
             foreach (var unit in resultUnits)
             {
-                // Killed without network sending, so the kills happen on this client only.
-                unit.Kill(BRINOLIO.Gameplay.PlayerStatistic.Key.UnitsDeadBySkills, isForce: false, isNetSend: false, isSkillKill: false, killEffectType: BRINOLIO.Gameplay.Scene.UnitSoulDrawer.EffectType.None);
+                unit.Kill(BRINOLIO.Gameplay.PlayerStatistic.Key.UnitsDeadBySkills, noSoul: false, noDecrease: false, noPuff: false, effectType: BRINOLIO.Gameplay.Scene.UnitSoulDrawer.EffectType.None);
                 ++i;
             }
 

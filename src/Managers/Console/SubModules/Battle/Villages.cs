@@ -105,7 +105,7 @@ namespace BRINOLIO.Managers.Console.SubModules.Battle
                 PointInfo module = point.info as PointInfo;
                 // Goes through the owner's add path, so the value is added on behalf of the
                 // current owner, not as a capture.
-                module.baseModule.InsideWithAdd(module.GetOwner(), value, 1f, null, null, isBaseTake: false);
+                module.baseModule.InsideWithAdd(module.GetOwner(), value, 1f, null, null, ignorePlayerDamage: false);
             }
             else
             {

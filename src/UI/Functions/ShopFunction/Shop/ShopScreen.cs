@@ -75,7 +75,7 @@ namespace BRINOLIO.UI.Functions.ShopFunction.Shop {
 				
 				var con = this.GetModule<ConsoleKeys>();
 				if (con != null) {
-					con.Clear(waitNextFrame: true);
+					con.Clear(withSelector: true);
 					con.AddBackButton(null);
 					con.AddAction(null);
 					con.RegisterInput(() => {

@@ -110,7 +110,7 @@ namespace BRINOLIO.UI.Gameplay.TheEndGameStatistic.TheEnd
 
                 this.OnReplay();
 
-            }, onSaveReplay: OnSaveReplay);
+            }, onSave: OnSaveReplay);
 
             this.table.SetInfo((ModType)this.historyItem.winMode, this.historyItem.players);
 

@@ -79,7 +79,7 @@ namespace BRINOLIO.UI.Mobile.Common.Friends
 
         public void UpdateFriendsView()
         {
-            friendsView.SetFlags(FriendsViewComponent.Flags.Friends | FriendsViewComponent.Flags.Suggested);
+            friendsView.SetFlags(FriendsViewComponent.Flags.AddButton | FriendsViewComponent.Flags.RemoveButton);
             friendsView.SetIgnoreList(this.ignoreIds);
             // A change made in the friends list refreshes the search view, and the reverse happens
             // in UpdateSearchView.

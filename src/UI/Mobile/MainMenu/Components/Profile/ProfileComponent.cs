@@ -236,7 +236,7 @@ namespace BRINOLIO.UI.Mobile.MainMenu.Components.Profile
             FriendsManager.Add(profile.serverUserId, onSuccess: () =>
             {
                 // do nothing
-            }, onError: (err) =>
+            }, onFailed: (err) =>
             {
                 if (this != null) addFriendButton.Show();
             });

@@ -411,7 +411,7 @@ namespace BRINOLIO.UI.Mobile.Multiplayer.CustomPopup.Components
                             mapId = maps[0].mapId;
                         }
 
-                        var map = MapsManager.instance.LoadMap(mapId, isLanguageProhibited: AIComplexity.Any);
+                        var map = MapsManager.instance.LoadMap(mapId, complexity: AIComplexity.Any);
                         this.changeMapButton.SetImage(map.preferences.preview);
                         this.changeMapButton.SetText(map.title);
                         this.changeMapButton.SetEnabled();
@@ -422,7 +422,7 @@ namespace BRINOLIO.UI.Mobile.Multiplayer.CustomPopup.Components
                 else
                 {
                     // Non-hosts see the chosen map but cannot open the chooser.
-                    var map = MapsManager.instance.LoadMap(room.matchingResult.mapId, isLanguageProhibited: AIComplexity.Any);
+                    var map = MapsManager.instance.LoadMap(room.matchingResult.mapId, complexity: AIComplexity.Any);
                     if (map != null)
                     {
                         this.changeMapButton.SetImage(map.preferences.preview);

@@ -72,7 +72,7 @@ namespace BRINOLIO.UI.Mobile.Multiplayer.CustomPopup.Components
             // selection changes.
             if (mapId > 0)
             {
-                var map = MapsManager.instance.LoadMap(mapId, isLanguageProhibited: AIComplexity.Any);
+                var map = MapsManager.instance.LoadMap(mapId, complexity: AIComplexity.Any);
 
                 for (int i = 0; i < modes.Length; i++)
                 {

@@ -34,7 +34,7 @@ namespace BRINOLIO.UI.Mobile.Multiplayer.CustomPopup.Components
 
                 var slots = room.GetSlots();
                 var mapInfo = BRINOLIO.Managers.MapsManager.instance.LoadMap(mapId, 
-                    isLanguageProhibited: BRINOLIO.Managers.AIComplexity.Any);
+                    complexity: BRINOLIO.Managers.AIComplexity.Any);
                 // Rows follow the matching result's player count, not the slot array, so slots
                 // must hold at least that many entries.
                 var playersCount = room.matchingResult.players;

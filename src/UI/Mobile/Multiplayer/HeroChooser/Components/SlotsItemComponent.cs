@@ -32,7 +32,7 @@ namespace BRINOLIO.UI.Mobile.Multiplayer.HeroChooser.Components
             this.username.SetText(slot.userInfo.name);
 
             // The map is loaded on every refresh of each slot, just to read this slot's flag.
-            var map = MapsManager.instance.LoadMap(mapId: room.matchingParameters.mapId);
+            var map = MapsManager.instance.LoadMap(id: room.matchingParameters.mapId);
             PlayerInfo info = map.GetPlayers()[slotIndex];
             this.flag.SetImage(info.player.flag);
 
