@@ -551,7 +551,7 @@ namespace BRINOLIO.Managers
 			});
 		}
 
-		public static bool IsCompleted(CampaignMapInfo campaignMapInfo, MapBaseInfo mapInfo, AIComplexity complexity)
+		public static bool IsCompleted(CampaignMapInfo campaignMapInfo, MapBaseInfo mapInfo, AIComplexity complexity = AIComplexity.Any)
 		{
 			return SocialUtils.GetActive().GetLocalProfile().binData.campaign.IsCompleted(mapInfo, complexity);
 		}

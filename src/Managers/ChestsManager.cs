@@ -94,7 +94,7 @@ namespace BRINOLIO.Managers
 
 			if (slotId >= 0)
 			{
-				var profileChest = profile.chests.GetSlotChest(slotId);
+				var profileChest = ((IProfileChests)profile.chests).GetSlotChest(slotId);
 
 				// not ready -> show chest_info dialog:
 				if (!profileChest.ready)

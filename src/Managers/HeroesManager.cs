@@ -176,7 +176,7 @@ namespace BRINOLIO.Managers
             {
             }
 
-            public HeroItem(HeroInfo info, bool canPlayForFree, int[] souls)
+            public HeroItem(HeroInfo info, bool canPlayForFree = false, int[] souls = null)
             {
                 this.info = info;
                 this.canPlayForFree = canPlayForFree;

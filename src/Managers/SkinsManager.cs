@@ -197,7 +197,7 @@ namespace BRINOLIO.Managers
 					// Converts the normalized rect to pixels, for example x 0.25 on a 2048-wide
 					// atlas gives 512, and centres the pivot.
 					var sp = Sprite.Create(packTexture, new UnityEngine.Rect(rt.x * width, rt.y * height, rt.width * width, rt.height * height), Vector2.one * 0.5f);
-					item.gameRects[j] = sp.ConvertToTextureCoords();
+					item.gameRects[j] = ConvertToTextureCoords(sp);
 				}
 				// Releases the source references so the UnloadUnusedAssets call below can free
 				// them.

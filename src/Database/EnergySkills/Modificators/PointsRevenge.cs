@@ -99,7 +99,7 @@ namespace BRINOLIO.Database.EnergySkills.Modificators {
                 float remainder;
                 // The full stored amount is used as damage at a multiplier of 1; the remainder is
                 // not used.
-                point.baseModule.Attack(this.accumulatedDamage, this.owner, 1f, out remainder, this);
+                point.baseModule.Attack(this.accumulatedDamage, this.owner, 1f, out remainder, this, false);
 
                 this.accumulatedDamage = 0f;
 

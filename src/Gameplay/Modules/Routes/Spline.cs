@@ -227,7 +227,7 @@ namespace BRINOLIO.Gameplay.Modules.Routes {
                 offset = -offset;
         }
 
-        public Vector2 InterpolateByDistance( float currentDistance, float progress, int splineIndex, bool direction, bool fast ) {
+        public Vector2 InterpolateByDistance( float currentDistance, float progress, int splineIndex, bool direction, bool fast = false ) {
 
             float alpha;
             int orientation;
@@ -236,7 +236,7 @@ namespace BRINOLIO.Gameplay.Modules.Routes {
             return this.InterpolateByDistance( currentDistance, progress, splineIndex, direction, out alpha, out orientation, out zoneType, out temp, fast );
         }
 
-        public Vector2 InterpolateByDistance( float currentDistance, float progress, int splineIndex, bool direction, out ZoneType zoneType, out float slowdown, bool fast ) {
+        public Vector2 InterpolateByDistance( float currentDistance, float progress, int splineIndex, bool direction, out ZoneType zoneType, out float slowdown, bool fast = false ) {
 
             float alpha;
             int orientation;

@@ -673,7 +673,7 @@ namespace BRINOLIO.Menu.Settings.Components {
 					w.OnParametersPass(new UI.Other.FullscreenVideo.Parameters() {
 						skipOnPress = true,
 						resource = this.introMovie
-					});
+					}, null);
 					
 				});
 			}

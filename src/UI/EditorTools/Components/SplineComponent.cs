@@ -1031,7 +1031,7 @@ namespace BRINOLIO.UI.EditorTools.Components
 			// The first and last two nodes are never moved.
 			for (int i = 2; i < this.spline.spline.points.Length - 2; ++i)
 			{
-				var currentEllipse = ellipses.FirstOrDefault(x => x.HasValue && this.spline.spline.subSplines.Any(subPoints => subPoints.points[i].IsInEllipse(x.Value.origin, x.Value.radius.x, x.Value.radius.y) == true));
+				var currentEllipse = ellipses.FirstOrDefault(x => x.HasValue && this.spline.spline.subSplines.Any(subPoints => BRINOLIO.Math.IsInEllipse(subPoints.points[i], x.Value.origin, x.Value.radius.x, x.Value.radius.y) == true));
 				
 				if (currentEllipse == null) continue;
 

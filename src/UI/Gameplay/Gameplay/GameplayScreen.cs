@@ -385,7 +385,7 @@ namespace BRINOLIO.UI.Gameplay.Gameplay {
                                         } else if (SocialUtils.GetActive().GetLocalProfile().testVariant == BRINOLIO.User.TestVariant.A && aTestMission == true && alreadyCompleted == false) {
                                             WindowSystem.FindOpened<UI.Mobile.MainMenu.MainMenuScreen>().MoveToDefault();
                                         } else {
-                                            WindowSystem.Show<UI.Mobile.Campaign.Campaign.CampaignScreen>((x) => x.OnParametersPass(mapGroupInfo)).ShowAfterAnimation();
+                                            WindowSystem.Show<UI.Mobile.Campaign.Campaign.CampaignScreen>((x) => x.OnParametersPass(mapGroupInfo, null)).ShowAfterAnimation();
                                         }
 
                                         WindowSystem.HideAsyncLoader();

@@ -153,7 +153,7 @@ namespace BRINOLIO.UI.Menu.CampaignMapInfo
                         this.closeButton.Hide();
                         return;
                     }
-                }, null);
+                });
                 module.RegisterNoInput(delegate
                 {
                     if (this.closeButton != null)
@@ -161,7 +161,7 @@ namespace BRINOLIO.UI.Menu.CampaignMapInfo
                         this.closeButton.Show();
                         return;
                     }
-                }, null);
+                });
                 module.ChangeInput();
             }
             else if (this.closeButton != null)

@@ -501,7 +501,7 @@ namespace BRINOLIO.UI.Menu.MultiplayerCustomTab
                 // Guests see all player tabs disabled and dimmed.
                 if (this.clientType == ClientType.Host)
                 {
-                    var isSelected = this.prefPlayers.IsSelected(i);
+                    var isSelected = this.prefPlayers.IsSelected(i, -1);
                     // Tab i opens player count i + 2, so a tab stays enabled only if it is not
                     // selected and holds at least the occupied slots; e.g. with 3 occupied slots,
                     // tabs 1, 2 and 3 (3, 4 and 4 co-op players) stay enabled and tab 0 does not.

@@ -52,7 +52,7 @@ namespace BRINOLIO.Gameplay.TheEndGameStatistic.TheEnd.Components {
 			// Max throws on an empty sequence, so at least one award item must exist here.
 			var maxExperience = all.Max((x) => x.experience.Get());
 			
-			this.icon.SetImage(info.award.GetIcon());
+			this.icon.SetImage(info.award.GetIcon(IconSize.Normal));
 			
 			Debug.Log(myExperience + " / " + maxExperience);
 			this.progress.SetStep(0f, maxExperience, false);

@@ -36,7 +36,7 @@ namespace BRINOLIO.Menu.CampaignTab.Components.Map {
             var distance = this.distanceBetweenPoints;
             while (distance < this.spline.length) {
 
-                var pos = this.spline.InterpolateByDistance(distance);
+                var pos = this.spline.InterpolateByDistance(distance, 0f, 0, true, false);
                 var item = this.pointSource.Spawn();
                 item.SetParent(this, true, true);
                 item.SetTransformAs(this.pointSource);

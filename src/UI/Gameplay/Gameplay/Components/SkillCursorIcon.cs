@@ -31,7 +31,7 @@ namespace BRINOLIO.UI.Gameplay.Gameplay.Components {
             if (this.skillInfo == skillInfo) return;
 
             this.skillInfo = skillInfo;
-            this.SetImage(skillInfo.GetIcon());
+            this.SetImage(skillInfo.GetIcon(IconSize.Normal));
 
         }
 

@@ -27,7 +27,7 @@ namespace BRINOLIO.UI.Mobile.NewThingPopup.Components
             // The old view is unloaded first, so the linker builds the prefab of this thing.
             this.linker.Unload();
             this.linker.prefabResource = info.info.view;
-            this.linker.Get<ThingItemComponent>().SetInfo(profile, info);
+            this.linker.Get<ThingItemComponent>().SetInfo(profile, info, null);
         }
     }
 }

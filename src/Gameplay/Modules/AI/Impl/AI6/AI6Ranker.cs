@@ -253,7 +253,7 @@ namespace BRINOLIO.Gameplay.Modules.AI.Impl.AI6 {
             }
             destinationDistance *= difficulty.attackDistanceFactor;
             var travelTime = destinationDistance / player.unitsSpeed;
-            var morale = AI6Shared.GetMoralePointsForPlayerMoraleLevel(attackedPointOwner);
+            var morale = AI6Shared.GetMoralePointsForPlayerMoraleLevel(attackedPointOwner, 1);
             var value = point.baseModule.GetFullDefenseCoefficientForMorale(morale);
             var damageCoefficient = player.GetDamageCoefficient();
             var teamUnitsCount = pointState.teamUnitsOnTheWay[(byte)player.team];

@@ -51,7 +51,7 @@ namespace BRINOLIO.UI.Mobile.MainMenu.Components.Profile
 			{
 				noElements.Hide();
 				slots.Show();
-				slots.SetInfo(profile.things);
+				slots.SetInfo(profile.things, null, null);
 			}
 		}
 	}
