@@ -88,7 +88,7 @@ namespace BRINOLIO.Gameplay.Modules
             this.zoneSource = DatabaseManager.GetSource<BRINOLIO.MapEditor.ZoneVisualizer>(db => db.editorZoneSource);
             for (int i = 0; i < this.zones.Count; i++)
             {
-                zones[i].Recycle();
+                this.zones[i].Recycle();
             }
             this.zones.Clear();
             this.InitSplines();

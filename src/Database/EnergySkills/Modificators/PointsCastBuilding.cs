@@ -135,7 +135,7 @@ namespace BRINOLIO.Database.EnergySkills.Modificators
                 
                 // The result is looked up again from the owner's building list for the reached
                 // level and original type.
-                var castInfo = this.FindCastInfo(pointinfo.GetOwner(), changedParameters.level, changedParameters.type);
+                var castInfo = FindCastInfo(pointinfo.GetOwner(), changedParameters.level, changedParameters.type);
                 if (castInfo == null) return;
 
                 this.castedPoints[pointinfo] = castInfo;

@@ -205,13 +205,13 @@ namespace BRINOLIO.Gameplay.Modules.Input
             joystickEvent.inputSource = lastInputSource;
             if (isActionChanged)
             {
-                Manager.onActionFired (activeAction, lastInputSource);
+                Manager.onActionFired.Invoke(activeAction, lastInputSource);
                 isActionChanged = false;
                 joystickEvent.action = activeAction;
             }
             if (isModeChanged)
             {
-                Manager.onModeChanged(activeMode, lastInputSource);
+                Manager.onModeChanged.Invoke(activeMode, lastInputSource);
                 isModeChanged = false;
                 joystickEvent.mode = activeMode;
             }

@@ -114,7 +114,7 @@ namespace BRINOLIO.Gameplay.Modules.Input {
 			eventData.actionButton = module.selectedPoints.Count != 0 ? PointerEventData.InputButton.Right : PointerEventData.InputButton.Left;
 			
 			module.OnPointerClick(eventData, -1f);
-			module.onHideBuildingMenu(null);
+			module.onHideBuildingMenu.Invoke(null);
 
 		}
 
@@ -272,12 +272,12 @@ namespace BRINOLIO.Gameplay.Modules.Input {
 				// Touching a different point, or empty ground, closes the menu. Touching the same
 				// point again leaves it for OnTouchUp to toggle.
 				if( lastSelectedPoint != point || point == null) {
-					module.onHideBuildingMenu( null);
+					module.onHideBuildingMenu.Invoke( null);
 				}
 			}
 			else {
 
-				module.onHideBuildingMenu( null);
+				module.onHideBuildingMenu.Invoke( null);
 				
 				eventData.actionButton = PointerEventData.InputButton.Right;
 				float secondTouchNearestThreshold = Battle.current.parameters.input.secondTouchNearestThreshold;
@@ -356,10 +356,10 @@ namespace BRINOLIO.Gameplay.Modules.Input {
 				PointInfo pointInfo = point.info as PointInfo;
 				// The menu is not toggled while the building is upgrading.
 				if(pointInfo == null || !pointInfo.baseModule.IsUpgrading())
-					module.onToggleBuildingMenu( point);
+					module.onToggleBuildingMenu.Invoke( point);
 				
 			}else
-				module.onHideBuildingMenu( null);
+				module.onHideBuildingMenu.Invoke( null);
 			
 			if( touchDownPoint == point && point == lastPoint && point != null) {
 				if( fingerUpTime.HasValue) {
@@ -371,7 +371,7 @@ namespace BRINOLIO.Gameplay.Modules.Input {
 						module.OnPointerClick( eventData, touchNearestThreshold );
 						// Clearing the time stops a third tap from counting as another double tap.
 						fingerUpTime = null;
-						module.onHideBuildingMenu( null);
+						module.onHideBuildingMenu.Invoke( null);
 						return;
 					}
 				}

@@ -254,7 +254,7 @@ namespace BRINOLIO.Gameplay.Modules.Routes {
             return this.subSplines[ splineIndex ].GetProgress( currentDistance, direction );
         }
 
-        public Vector2 InterpolateByDistance( float currentDistance, float progress, int splineIndex, bool direction, out float alpha, out int orientation, out ZoneType zoneType, out float slowdown, bool fast ) {
+        public Vector2 InterpolateByDistance( float currentDistance, float progress, int splineIndex, bool direction, out float alpha, out int orientation, out ZoneType zoneType, out float slowdown, bool fast = false ) {
 
             // fast resolves the position from progress times this lane's length, otherwise the raw
             // distance is used.

@@ -16,7 +16,7 @@ namespace BRINOLIO.Managers.Console.SubModules.Battle
                 // Setting points does not raise the change event itself, so the event is fired by
                 // hand to refresh listeners.
                 player.SetMoralePoints(value);
-                player.onMoraleChanged(player);
+                player.onMoraleChanged.Invoke(player);
             }
             
             return string.Empty;
@@ -32,7 +32,7 @@ namespace BRINOLIO.Managers.Console.SubModules.Battle
                 // The event is fired for each player after the level changes so listeners see the
                 // new value.
                 player.SetMoraleLevel(value);
-                player.onMoraleChanged(player);
+                player.onMoraleChanged.Invoke(player);
             }
 
             return string.Empty;

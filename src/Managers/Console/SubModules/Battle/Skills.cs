@@ -16,7 +16,7 @@ namespace BRINOLIO.Managers.Console.SubModules.Battle
                 // The unit-lost event is fired as a refresh signal after energy is written
                 // directly, since the field set raises nothing.
                 player.skillEnergy = value;
-                player.onUnitLost(player);
+                player.onUnitLost.Invoke(player);
             }
 
             return string.Empty;
@@ -28,7 +28,7 @@ namespace BRINOLIO.Managers.Console.SubModules.Battle
             // Acts only on the local player; use SetEnergy to target others.
             var player = battle.players.me;
             player.skillEnergy = value;
-            player.onUnitLost(player);
+            player.onUnitLost.Invoke(player);
 
             return string.Empty;
         }
