@@ -137,7 +137,7 @@ namespace BRINOLIO.UI.Menu.CampaignMapInfo
             this.complexityChooser.Select(num);
             // With only Easy or no difficulty supported there is nothing to choose, so the chooser
             // is hidden.
-            this.complexityChooser.ShowHide(this.mapInfo.campaign.availableComplexity != Map.AIComplexitySupport.Easy && this.mapInfo.campaign.availableComplexity != Map.AIComplexitySupport.None);
+            this.complexityChooser.ShowHide(this.mapInfo.campaign.availableComplexity != BRINOLIO.Database.Map.AIComplexitySupport.Easy && this.mapInfo.campaign.availableComplexity != BRINOLIO.Database.Map.AIComplexitySupport.None);
             ConsoleKeys module = base.GetModule<ConsoleKeys>();
             if (module != null)
             {
@@ -153,7 +153,7 @@ namespace BRINOLIO.UI.Menu.CampaignMapInfo
                         this.closeButton.Hide();
                         return;
                     }
-                }, null);
+                });
                 module.RegisterNoInput(delegate
                 {
                     if (this.closeButton != null)
@@ -161,7 +161,7 @@ namespace BRINOLIO.UI.Menu.CampaignMapInfo
                         this.closeButton.Show();
                         return;
                     }
-                }, null);
+                });
                 module.ChangeInput();
             }
             else if (this.closeButton != null)

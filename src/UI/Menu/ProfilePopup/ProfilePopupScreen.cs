@@ -103,7 +103,7 @@ namespace BRINOLIO.UI.Menu.ProfilePopup {
                 HeroesManager.GetItems(),
                 heroInfo => this.OnHeroChanged(heroInfo),
                 Menu.Components.HeroesGridComponent.GenerateType.None
-                | Menu.Components.HeroesGridComponent.GenerateType.All
+                | Menu.Components.HeroesGridComponent.GenerateType.ShowAll
             );
 
             this.GetLayoutComponent(out this.friendsView, LayoutTag.Tag0);
@@ -316,7 +316,7 @@ namespace BRINOLIO.UI.Menu.ProfilePopup {
 
             if (this.socials != null) {
                 this.socials.ShowHide(userInfo.socials.IsReady());
-                this.socials.SetInfo(this.userInfo, forceUpdate: true);
+                this.socials.SetInfo(this.userInfo, editable: true);
             }
 
             this.tabs.SetIndexShowState(2, -1, isMine);

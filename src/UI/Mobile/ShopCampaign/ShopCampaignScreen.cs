@@ -81,14 +81,14 @@ namespace BRINOLIO.UI.Mobile.ShopCampaign {
             var consoleKeys = this.GetModule<ConsoleKeys>();
             if (consoleKeys != null) {
 
-                consoleKeys.Clear(resetCurrentComponent: true);
+                consoleKeys.Clear(withSelector: true);
                 consoleKeys.AddBackButton(null);
                 consoleKeys.AddAction(null);
                 consoleKeys.RegisterInput(() => {
 
                     // Selectors are added only with controller input, starting from the pack item
                     // and moving left and right.
-                    consoleKeys.AddSelector(this.shopCampaignComponent.GetNavigationDefault(), ConsoleKeys.Axis.LeftRight);
+                    consoleKeys.AddSelector(this.shopCampaignComponent.GetNavigationDefault(), ConsoleKeys.Axis.Horizontal);
 
                 });
                 consoleKeys.RegisterNoInput(() => {
