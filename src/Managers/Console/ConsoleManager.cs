@@ -40,6 +40,11 @@ namespace BRINOLIO.Managers.Console
 		/// </summary>
 		private static readonly Dictionary<Type, SubModuleBase> instances = new Dictionary<Type, SubModuleBase>();
 
+		/// <summary>
+		/// The groups whose OnStart has run; a group is started once, on the first screen.
+		/// </summary>
+		private static readonly HashSet<SubModuleBase> started = new HashSet<SubModuleBase>();
+
 		public Bind bind = new Bind();
 
 		private Dictionary<string, SubModuleBase> modules;
@@ -106,7 +111,11 @@ namespace BRINOLIO.Managers.Console
 				ConsoleManager.instances.Add(type, module);
 
 				var manager = instance;
-				if (manager.screen != null) module.OnStart(manager.screen);
+				if (manager.screen != null)
+				{
+					manager.StartModule(module);
+					module.OnStartLate();
+				}
 			}
 
 			return module;
@@ -163,13 +172,14 @@ namespace BRINOLIO.Managers.Console
 
 				this.screen.Register(this.OnCommand, this.OnCommandCheck);
 
-				var started = ConsoleManager.instances.Values.ToList();
-				foreach (var module in started)
+				var modules = ConsoleManager.instances.Values.ToList();
+				var starting = modules.Where(x => ConsoleManager.started.Contains(x) == false).ToList();
+				foreach (var module in modules)
 				{
-					module.OnStart(this.screen);
+					this.StartModule(module);
 				}
 
-				foreach (var module in started)
+				foreach (var module in starting)
 				{
 					module.OnStartLate();
 				}
@@ -178,6 +188,21 @@ namespace BRINOLIO.Managers.Console
 			}
 
 			return this.screen;
+		}
+
+		/// <summary>
+		/// Starts a group on the current screen, or hands an already started one the new screen.
+		/// </summary>
+		private void StartModule(SubModuleBase module)
+		{
+			if (ConsoleManager.started.Add(module) == true)
+			{
+				module.OnStart(this.screen);
+			}
+			else
+			{
+				module.SetScreen(this.screen);
+			}
 		}
 
 		private void Update()

@@ -23,6 +23,15 @@ namespace BRINOLIO.Managers.Console
 		}
 
 		/// <summary>
+		/// Hands a started group the console screen opened again after the window system cleaned
+		/// the old one away, without starting it a second time.
+		/// </summary>
+		internal void SetScreen(ConsoleScreen screen)
+		{
+			this.screen = screen;
+		}
+
+		/// <summary>
 		/// Called once every group has been started.
 		/// </summary>
 		public virtual void OnStartLate()
