@@ -8,7 +8,6 @@ using BRINOLIO.UI.BattlePreparing.Waiting;
 using BRINOLIO.Database;
 using static BRINOLIO.Gameplay.Battle;
 using BRINOLIO.Menu;
-using ME.Extensions;
 using UnityEngine.Events;
 using UnityEngine.Networking;
 using UnityEngine.UI.Windows;

@@ -20,7 +20,6 @@ using BRINOLIO.Managers.Multiplayer;
 using BRINOLIO.Gameplay.Modules.AI;
 using UnityEngine;
 using ME;
-using OneSignalPush.MiniJSON;
 using BRINOLIO.UI.BattlePreparing.Waiting;
 
 namespace BRINOLIO.Managers.Console.SubModules

@@ -4,7 +4,6 @@ using BRINOLIO.Database;
 using UnityEngine.UI.Windows;
 using System;
 using BRINOLIO.Managers;
-using XInputDotNetPure;
 
 
 namespace BRINOLIO.Menu.TutorialTab.Components {

@@ -7,7 +7,6 @@ using UnityEngine.UI.Windows;
 using BRINOLIO.UI.Mobile.Campaign.Victory;
 using BRINOLIO.Gameplay.Modules.AI;
 using BRINOLIO.Menu;
-using ME.UI.Net;
 using BRINOLIO.UI.Mobile.MainMenu;
 using UnityEngine.UI;
 using UnityEngine.Events;
