@@ -223,8 +223,8 @@ namespace ServerStandIn
                 && (p.mode == 0 || ((int)map.modes & p.mode) != 0)
                 && (p.winMode == 0 || ((int)map.winModes & p.winMode) != 0)).ToList();
 
-        static bool Fits(Match m, M.Parameters p) =>
-            !m.custom && !m.countdown && m.group == (p.group ?? "") && m.conditions == p.conditions && m.real == p.real
+        static bool Fits(Match m, M.Parameters p, User u) =>
+            !m.custom && !m.slots.Any(x => x.Id == u.id) && !m.countdown && m.group == (p.group ?? "") && m.conditions == p.conditions && m.real == p.real
             && MapsFor(p).Any(x => x.mapId == m.mapId) && ((int)m.mode & (p.mode == 0 ? 0xff : p.mode)) != 0
             && ((int)m.winMode & (p.winMode == 0 ? 0xff : p.winMode)) != 0 && m.slots.Any(x => x.info.user == null);
 
@@ -241,7 +241,7 @@ namespace ServerStandIn
             if (p == null) return;
             Leave(s);
             if (!Playable(s.user, p.heroClientId)) { s.Send("Disconnected"); return; }
-            var m = matches.FirstOrDefault(x => Fits(x, p));
+            var m = matches.FirstOrDefault(x => Fits(x, p, s.user));
             if (m == null)
             {
                 var maps = MapsFor(p);
@@ -618,7 +618,7 @@ namespace ServerStandIn
                 if (u.slots.Count < D.chests.capacity.slots && D.chestRules.winDrops.Length > 0)
                 {
                     var used = u.slots.Select(x => x.slotId).ToList();
-                    var chest = new SlotChest { slotId = Enumerable.Range(0, D.chests.capacity.slots).First(i => !used.Contains(i)), clientId = D.chestRules.winDrops[u.dropIndex++ % D.chestRules.winDrops.Length] };
+                    var chest = new SlotChest { slotId = Enumerable.Range(1, D.chests.capacity.slots).First(i => !used.Contains(i)), clientId = D.chestRules.winDrops[u.dropIndex++ % D.chestRules.winDrops.Length] };
                     u.slots.Add(chest);
                     drop.slotChest = new ChestsTO.BaseTO { id = chest.slotId, clientId = chest.clientId, ready = false };
                 }
@@ -656,7 +656,7 @@ namespace ServerStandIn
             if (m.spectators.Remove(s)) { Update(m); return; }
             var slot = m.slots.FirstOrDefault(x => x.session == s);
             if (slot == null) return;
-            if (m.started) { slot.left = true; slot.session = null; return; }
+            if (m.readySent) { slot.left = true; slot.session = null; return; }
             slot.session = null;
             slot.info = Empty(slot.info.info);
             if (m.custom && m.host == s) { End(m); foreach (var x in m.Sessions) x.Send("onClose"); return; }

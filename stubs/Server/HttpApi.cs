@@ -30,6 +30,15 @@ namespace ServerStandIn
         public T BodyOrNull<T>() where T : class => Json.Read<T>(body);
     }
 
+    /// <summary>Body of v/admin/notify: a system message, or a console action when action is set, to one user (0: everyone online).</summary>
+    public class AdminNotify
+    {
+        public long userId;
+        public string subject;
+        public string body;
+        public string action;
+    }
+
     public partial class HttpApi
     {
         /// <summary>Calls the client makes before it has a token.</summary>
@@ -68,7 +77,7 @@ namespace ServerStandIn
                 answer = ErrorAnswer(ErrorCode.INTERNAL_ERROR, e.Message);
             }
             var bytes = Encoding.UTF8.GetBytes(answer);
-            ctx.Response.StatusCode = routes.ContainsKey(path) ? 200 : 404;
+            ctx.Response.StatusCode = 200;
             ctx.Response.ContentType = "application/json; charset=utf-8";
             ctx.Response.ContentLength64 = bytes.Length;
             ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
@@ -659,6 +668,19 @@ namespace ServerStandIn
                 var roomId = c.Body<CustomGameCheckTO>().roomId;
                 var like = GameServer.IsInvited(roomId, c.user.id);
                 return new GameCheckResponseTO { isLike = like, host = like ? s.host : null, port = like ? s.gamePort : 0 };
+            });
+            // Not a client call: what an admin (by the server's settings) sends to players.
+            On("admin/notify", c =>
+            {
+                Require(IsAdmin(c.user), ErrorCode.NOT_AVAILABLE, "admins only");
+                var to = c.Body<AdminNotify>();
+                var targets = to.userId != 0 ? new[] { to.userId } : ChatServer.Online();
+                foreach (var id in targets)
+                {
+                    if (!string.IsNullOrEmpty(to.action)) ChatServer.Notify(id, new BRINOLIO.ServerApi.Chat.NotifyConsoleActionTO { action = to.action });
+                    else ChatServer.Notify(id, new BRINOLIO.ServerApi.Chat.NotifySystemTO { subjectRK = to.subject, bodyRK = to.body });
+                }
+                return Ok;
             });
             On("game/decline", c =>
             {
