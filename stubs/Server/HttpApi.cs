@@ -180,6 +180,7 @@ namespace ServerStandIn
                         // Steam and PSN tickets, Game Center ids and social tokens can't be checked here.
                         throw new ApiError(ErrorCode.WRONG_AUTH, "sign-in by " + (AuthTO.AuthType)to.authType + " can't be verified by this server");
                 }
+                u.values["client"] = to.client;
                 u.token = NewKey();
                 u.accessId = u.accessId ?? NewKey();
                 u.secureLink = u.secureLink ?? NewKey();
@@ -631,7 +632,7 @@ namespace ServerStandIn
             On("history/get", c =>
             {
                 var id = c.BodyOrNull<IdTO>()?.id ?? c.user.id;
-                return new HistoryListTO { list = history.Values.Select(m => m.item).Where(i => i.players.Any(p => p.userInfo.userId == id)).OrderByDescending(i => i.endBattleTime).Take(30).ToList() };
+                return new HistoryListTO { list = history.Values.Select(m => m.item).Where(i => i.endBattleTime > 0 && i.players.Any(p => p.userInfo.userId == id)).OrderByDescending(i => i.endBattleTime).Take(30).ToList() };
             });
             On("history/getById", c =>
             {

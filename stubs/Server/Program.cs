@@ -22,7 +22,6 @@ namespace ServerStandIn
         public string upgradeUrl;
         /// <summary>Seconds a lone player waits in Match before the free slots are given to bots.</summary>
         public int botFillSeconds = 10;
-        public int countdownSeconds = 3;
         /// <summary>Start time of a match: this many ms after every player has loaded.</summary>
         public int startDelayMs = 3000;
         public bool logCalls = true;
