@@ -163,7 +163,11 @@ namespace ServerStandIn
             foreach (var x in sessions.Where(x => x != s))
                 x.Send(new ChatMember { ts = Now, room = s.room, senderId = s.user.id, sender = s.user.name, added = true, count = sessions.Count, whereIs = s.whereIs, state = s.state });
             Presence(s.user.id, Item(s));
-            if (pending.TryGetValue(s.user.id, out var waiting)) foreach (var n in waiting) s.Send(n);
+            if (pending.TryGetValue(s.user.id, out var waiting))
+            {
+                foreach (var n in waiting) s.Send(n);
+                waiting.RemoveAll(OneShot);
+            }
         }
 
         static void Gone(ChatSession s)
@@ -197,9 +201,20 @@ namespace ServerStandIn
         public static void Notify(long userId, NotifyTO n)
         {
             n.id = ++nextNotifyId;
+            var online = sessions.Where(x => x.user.id == userId).ToList();
+            foreach (var s in online) s.Send(n);
+            // Requests wait for an answer; system messages and console actions are delivered once.
+            if (online.Count > 0 && OneShot(n)) return;
             if (!pending.TryGetValue(userId, out var list)) pending[userId] = list = new List<NotifyTO>();
             list.Add(n);
-            foreach (var s in sessions.Where(x => x.user.id == userId)) s.Send(n);
+        }
+
+        static bool OneShot(NotifyTO n) => n is NotifySystemTO || n is NotifyConsoleActionTO || n is NotifyFriendAcceptTO || n is NotifyFriendDeclineTO;
+
+        /// <summary>Drops the notifications of a user that no longer need an answer.</summary>
+        public static void Forget(long userId, Func<NotifyTO, bool> which)
+        {
+            if (pending.TryGetValue(userId, out var list)) list.RemoveAll(n => which(n));
         }
 
         void Answer(ChatSession s, ChatType answer, long id)

@@ -142,6 +142,7 @@ namespace ServerStandIn
             var slot = m?.slots.FirstOrDefault(s => s.info.custom.invitedUserId == userId && s.info.user == null);
             if (slot == null) return false;
             slot.info = Empty(slot.info.info);
+            ChatServer.Forget(userId, n => n is BRINOLIO.ServerApi.Chat.NotifyGameRequestTO g && g.roomId == roomId);
             Update(m);
             return true;
         }
@@ -362,6 +363,7 @@ namespace ServerStandIn
             s.match = m;
             s.parameters = p;
             s.Send("Custom.onJoin", new M.CustomJoined { roomId = m.id.ToString() });
+            ChatServer.Forget(s.user.id, n => n is BRINOLIO.ServerApi.Chat.NotifyGameRequestTO g && g.roomId == m.id);
             Update(m);
         }
 
@@ -611,7 +613,7 @@ namespace ServerStandIn
             var hero = u.Hero(me.heroClientId);
             if (hero != null) { hero.stat.gameCount++; if (win) hero.stat.victoryCount++; }
             u.rouletteStep = 0;
-            if (win && m.real)
+            if (win && m.real && !m.custom)
             {
                 u.gold += D.rating.goldWin;
                 if (u.winsCount < D.chestRules.winsCountMax) { u.winsCount++; drop.winChestDelta = 1; }
@@ -625,14 +627,14 @@ namespace ServerStandIn
             }
             me.score = u.rating - before;
             me.scoreTotal = u.rating;
-            me.gold = win && m.real ? D.rating.goldWin : 0;
+            me.gold = win && m.real && !m.custom ? D.rating.goldWin : 0;
             me.boardPos = Place(u);
             me.heroLevel = hero?.level ?? me.heroLevel;
             s.Send("onBattleDrop", drop);
             s.Send("onBattleResults", item);
-            // When all other players have lost, the one left wins.
+            // When all other players have lost (and no bot plays on), the one left wins.
             var open = m.Humans.Where(x => !x.win.HasValue && !x.left).ToList();
-            if (open.Count == 1 && m.Humans.Where(x => x.win.HasValue).All(x => x.win == false) && m.slots.Where(x => !x.Human).All(x => x.info.isBot))
+            if (open.Count == 1 && m.Humans.Where(x => x.win.HasValue).All(x => x.win == false) && !m.slots.Any(x => x.info.isBot))
                 open[0].session?.Send("onVictory");
             if (m.Humans.All(x => x.win.HasValue || x.left)) End(m);
         }

@@ -610,6 +610,7 @@ namespace ServerStandIn
                 Require(other != null && other != c.user, ErrorCode.NOT_FOUND, "no such user");
                 Require(c.user.friends.Add(other.id), ErrorCode.ALREADY_HAVE, "already asked");
                 var accepted = other.friends.Contains(c.user.id);
+                ChatServer.Forget(c.user.id, n => n is BRINOLIO.ServerApi.Chat.NotifyFriendRequestTO r && r.senderId == other.id);
                 ChatServer.Notify(other.id, accepted
                     ? (BRINOLIO.ServerApi.Chat.NotifyFriendTO)new BRINOLIO.ServerApi.Chat.NotifyFriendAcceptTO { senderId = c.user.id, senderName = c.user.name }
                     : new BRINOLIO.ServerApi.Chat.NotifyFriendRequestTO { senderId = c.user.id, senderName = c.user.name });
@@ -623,6 +624,8 @@ namespace ServerStandIn
                 Require(was != FriendConnection.None, ErrorCode.NOT_FOUND, "not a friend");
                 c.user.friends.Remove(other.id);
                 other.friends.Remove(c.user.id);
+                ChatServer.Forget(c.user.id, n => n is BRINOLIO.ServerApi.Chat.NotifyFriendRequestTO r && r.senderId == other.id);
+                ChatServer.Forget(other.id, n => n is BRINOLIO.ServerApi.Chat.NotifyFriendRequestTO r && r.senderId == c.user.id);
                 // Removing a request someone sent declines it.
                 if (was == FriendConnection.BtoA) ChatServer.Notify(other.id, new BRINOLIO.ServerApi.Chat.NotifyFriendDeclineTO { senderId = c.user.id, senderName = c.user.name });
                 return Ok;
