@@ -35,7 +35,7 @@ namespace ServerStandIn
             new Message(func, msg ?? "").WriteToStream(new BinaryWriter(ms));
             try { lock (this) { ms.WriteTo(stream); stream.Flush(); } }
             catch (Exception) { }
-            if (Program.settings.logCalls && func != "onPing" && func != "onNotifyGame") Program.Log(string.Format("game > {0} {1}: {2}", user?.id, func, msg != null && msg.Length > 200 ? msg.Substring(0, 200) + "..." : msg));
+            if (Program.settings.logCalls && func != "onPing" && func != "onNotifyGame") Program.Log(string.Format("game > {0} {1} ({2} bytes): {3}", user?.id, func, ms.Length, msg != null && msg.Length > 200 ? msg.Substring(0, 200) + "..." : msg));
         }
 
         public void Send<T>(string func, T value) => Send(func, Json.Write(value));
