@@ -19,6 +19,7 @@ namespace UnityEngine
         static readonly object gate = new object();
         static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>(StringComparer.OrdinalIgnoreCase);
         static Dictionary<string, List<string>> index;
+        static string indexRoot;
         static string foundRoot;
         static readonly string[] preferredExtensions = { ".json", ".asset", ".prefab", ".txt", ".bytes", ".xml", ".csv" };
 
@@ -45,6 +46,7 @@ namespace UnityEngine
             {
                 cache.Clear();
                 index = null;
+                indexRoot = null;
                 foundRoot = null;
             }
         }
@@ -60,9 +62,11 @@ namespace UnityEngine
         {
             get
             {
-                if (index != null) return index;
-                var idx = new Dictionary<string, List<string>>(StringComparer.OrdinalIgnoreCase);
                 var root = Root;
+                if (index != null && indexRoot == root) return index;
+                if (indexRoot != null && indexRoot != root) cache.Clear();
+                indexRoot = root;
+                var idx = new Dictionary<string, List<string>>(StringComparer.OrdinalIgnoreCase);
                 if (Directory.Exists(root))
                     foreach (var file in Directory.EnumerateFiles(root, "*", SearchOption.AllDirectories))
                     {
