@@ -301,7 +301,7 @@ namespace FullSerializer {
                 var dict = data.AsDictionary;
                 fsData typeData;
                 if (dict.TryGetValue(Key_InstanceType, out typeData) == true && typeData.IsString == true) {
-                    var type = fsTypeCache.GetType(typeData.AsString);
+                    var type = fsTypeCache.GetType(typeData.AsString, storageType);
                     if (type == null) return fsResult.Fail("Unable to find the type " + typeData.AsString);
                     if (storageType.IsAssignableFrom(type) == false) return fsResult.Fail("Type " + type + " of the data is not a " + storageType);
                     objectType = type;
@@ -497,6 +497,17 @@ namespace FullSerializer {
     public static class fsTypeCache {
 
         private static readonly Dictionary<string, Type> cache = new Dictionary<string, Type>();
+
+        /// <summary>The type of that name which is a storageType (where several assemblies have one of that name).</summary>
+        public static Type GetType(string name, Type storageType) {
+            var type = GetType(name);
+            if (type == null || storageType == null || storageType.IsAssignableFrom(type) == true) return type;
+            foreach (var asm in AppDomain.CurrentDomain.GetAssemblies()) {
+                var t = asm.GetType(name, false);
+                if (t != null && storageType.IsAssignableFrom(t) == true) return t;
+            }
+            return type;
+        }
 
         public static Type GetType(string name) {
             lock (cache) {
