@@ -310,6 +310,11 @@ namespace Rewired {
         private const float DoublePressTime = 0.3f;
 
         private static void Ensure() {
+            if (ReferenceEquals(behaviour, null) == false && behaviour == null) {
+                // The scene was dropped with everything in it (EngineLoop.Reset): start over.
+                playerHelper = null;
+                states.Clear();
+            }
             if (playerHelper == null) {
                 controllerHelper = new ControllerHelper();
                 mappingHelper = new MappingHelper();
