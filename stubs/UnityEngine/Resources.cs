@@ -19,6 +19,7 @@ namespace UnityEngine
         static readonly object gate = new object();
         static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>(StringComparer.OrdinalIgnoreCase);
         static Dictionary<string, List<string>> index;
+        static string indexRoot;
         static string foundRoot;
         static readonly string[] preferredExtensions = { ".json", ".asset", ".prefab", ".txt", ".bytes", ".xml", ".csv" };
 
@@ -45,6 +46,7 @@ namespace UnityEngine
             {
                 cache.Clear();
                 index = null;
+                indexRoot = null;
                 foundRoot = null;
             }
         }
@@ -60,9 +62,11 @@ namespace UnityEngine
         {
             get
             {
-                if (index != null) return index;
-                var idx = new Dictionary<string, List<string>>(StringComparer.OrdinalIgnoreCase);
                 var root = Root;
+                if (index != null && indexRoot == root) return index;
+                if (indexRoot != null && indexRoot != root) cache.Clear();
+                indexRoot = root;
+                var idx = new Dictionary<string, List<string>>(StringComparer.OrdinalIgnoreCase);
                 if (Directory.Exists(root))
                     foreach (var file in Directory.EnumerateFiles(root, "*", SearchOption.AllDirectories))
                     {
@@ -357,21 +361,7 @@ namespace UnityEngine
                 foreach (var k in cache.Where(p => ReferenceEquals(p.Value, assetToUnload)).Select(p => p.Key).ToList()) cache.Remove(k);
         }
 
-        public static Object[] FindObjectsOfTypeAll(Type type)
-        {
-            var result = new List<Object>();
-            foreach (var go in EngineLoop.AllGameObjects())
-            {
-                if (type.IsInstanceOfType(go)) result.Add(go);
-                foreach (var c in go.__components) if (c.IsAlive && type.IsInstanceOfType(c)) result.Add(c);
-            }
-            foreach (var a in EngineLoop.Assets()) if (a.IsAlive && type.IsInstanceOfType(a) && !result.Contains(a)) result.Add(a);
-            return result.ToArray();
-        }
-        public static T[] FindObjectsOfTypeAll<T>() where T : Object => FindObjectsOfTypeAll(typeof(T)).Cast<T>().ToArray();
 
-        public static T GetBuiltinResource<T>(string path) where T : Object => GetBuiltinResource(typeof(T), path) as T;
-        public static Object GetBuiltinResource(Type type, string path) { lock (gate) return Placeholder("builtin/" + Normalize(path), type); }
 
         sealed class FrameOperation : AsyncOperation
         {
