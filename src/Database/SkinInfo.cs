@@ -39,7 +39,7 @@ namespace BRINOLIO.Database {
                 if (this.buildingsByTypeCache.ContainsKey((byte)item.parameters.type) == true) {
                     this.buildingsByTypeCache[(byte)item.parameters.type].Add(item);
                 } else {
-                    this.buildingsByTypeCache.Add(item.parameters.type, new List<BuildingInfo>() { item });
+                    this.buildingsByTypeCache.Add((byte)item.parameters.type, new List<BuildingInfo>() { item });
                 }
             }
 

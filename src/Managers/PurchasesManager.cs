@@ -29,7 +29,7 @@ namespace BRINOLIO.Managers
                 else
                 {
                     SetSecondsForCardsChange(result.data.validSec);
-                    SocialUtils.GetActive().GetLocalProfileForEdit(false).SetShop(result.data);
+                    SocialUtils.GetActive().GetLocalProfileForEdit().SetShop(result.data);
                 }
                 callback();
             });
@@ -102,7 +102,7 @@ namespace BRINOLIO.Managers
                                 ChestDropResponseTO drop = profileResponse.data.chests.drops[i];
                                 ChestsManager.OpenChestCustom(dropChestId, drop);
                             }
-                            SocialUtils.GetActive().GetLocalProfileForEdit(false).chests.ClearDrops();
+                            SocialUtils.GetActive().GetLocalProfileForEdit().chests.ClearDrops();
                         }
 
                         RequestShop((shop) =>

@@ -243,7 +243,7 @@ namespace BRINOLIO.MapEditor
 
         public void Invalidate()
         {
-            this.screenPoints = this.points.Select(x => WindowSystem.ConvertPointWindowToGLScreen(x, this.battle.GetRoot().GetWindow<GameplayScreen>().editor).XY()).ToArray();
+            this.screenPoints = this.points.Select(x => WindowSystem.ConvertPointWindowToGLScreen(x, this.battle.GetRoot().GetWindow<GameplayScreen>().editor)).ToArray();
         }
 
         public void Save()

@@ -352,7 +352,7 @@ namespace BRINOLIO.Gameplay.Modules
 
             foreach (var player in this.battle.players.allPlayers)
             {
-                var bt = player.GetBuildingInfo(PointInfo.Type.Tower);
+                var bt = player.GetBuildingInfo(PointInfo.Type.Tower, 1);
                 if (bt == null || bt.parameters == null || bt.parameters.bulletViewSource == null) continue;
                 var viewSource = bt.parameters.bulletViewSource;
                 viewSource.CreatePool(this.battle.parameters.pool.bullets, battle.GetRoot().transform);

@@ -87,7 +87,7 @@ namespace BRINOLIO.Managers.Input {
                 KeyCode keyCode = KeyCode.None;
                 // Secondary priority means keyboard, so the icon comes from the action's key; the
                 // joystick button argument is ignored.
-                if (JoystickInputModule.instance.inputConfig.GetKeyboardButton(action, out keyCode) == false) return null;
+                if (JoystickInputModule.instance.inputConfig.GetKeyboardButton(action, ref keyCode) == false) return null;
 
                 return info.GetIcon(keyCode);
 
@@ -95,7 +95,7 @@ namespace BRINOLIO.Managers.Input {
 
                 // An explicit joystick button wins; the action-to-button lookup is used only when
                 // the button is None.
-                if (joystickButton == JoystickButton.None && JoystickInputModule.instance.inputConfig.GetJoystickButton(action, mode, out joystickButton) == false) return null;
+                if (joystickButton == JoystickButton.None && JoystickInputModule.instance.inputConfig.GetJoystickButton(action, mode, ref joystickButton) == false) return null;
 
                 return info.GetIcon(joystickButton);
 

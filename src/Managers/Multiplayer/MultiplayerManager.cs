@@ -1066,7 +1066,7 @@ namespace BRINOLIO.Managers.Multiplayer {
             }
         }
 
-        public static void SetProgress(float value, bool completed) {
+        public static void SetProgress(float value, bool completed = false) {
             if (IsEmulator()) {
                 // In emulator mode every player is reported at the same progress value. Setting
                 // completed lets the TestProgress loop finish.

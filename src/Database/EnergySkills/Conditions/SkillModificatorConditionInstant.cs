@@ -28,7 +28,7 @@ namespace BRINOLIO.Database.EnergySkills.Conditions
                 {
                     // OnBegin is ready while the drag is under way; DragEnd is ready only once
                     // dragging stops.
-                    if (element.owner.isSkillDragging == true && element.element.touchControl == SkillDataElement.TouchActivationControl.OnBegin)
+                    if (element.owner.isSkillDragging == true && element.element.touchControl == SkillDataElement.TouchActivationControl.DragBegin)
                     {
                         this.isReady = true;
                     }

@@ -112,7 +112,7 @@ namespace BRINOLIO.UI.BattlePreparing.Waiting
             this.matchParameters = new Parameters();
             this.matchParameters.FillHeroInfos(SocialUtils.GetActive().GetLocalProfiles());
             this.matchParameters.heroClientId = localProfile.heroClientId;
-            this.matchParameters.mode = Battle.Mode.Default;
+            this.matchParameters.mode = (int)BRINOLIO.Database.Map.Mode.Default;
             this.matchParameters.winMode = BattleResult.WinMode.DeathMatch;
             this.matchParameters.mapId = 0;
             this.matchParameters.maps = MapsManager.GetMapsForMatching();
@@ -879,12 +879,12 @@ namespace BRINOLIO.UI.BattlePreparing.Waiting
                                     w.audio.id = mapData.audio.id;
                                 }
                             },
-                            mapData: mapData,
+                            map: mapData,
                             mode: battleMode,
-                            inputProgressCallback: callback,
-                            matchingResult: result,
-                            battleParameters: this.matchParameters,
-                            replayData: this.historyItem);
+                            onProgress: callback,
+                            result: result,
+                            matchingParameters: this.matchParameters,
+                            historyItem: this.historyItem);
                             
                             this.gameplay.OnLoadBegin(() =>
                             {
@@ -920,7 +920,7 @@ namespace BRINOLIO.UI.BattlePreparing.Waiting
                                             // PrepareBattle calls ClearAndStart, so a live battle
                                             // becomes visible only after every client reports done
                                             // here.
-                                            MultiplayerManager.SetProgress(1.0f, markAsDone: true);
+                                            MultiplayerManager.SetProgress(1.0f, completed: true);
                                         }
                                     }
                                     else

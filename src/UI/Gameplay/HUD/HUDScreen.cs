@@ -307,7 +307,7 @@ namespace BRINOLIO.UI.Gameplay.HUD {
 
          if (Battle.current.HasMode(Battle.Mode.Replay)) {
 
-            this.FlowPopupMenu(BRINOLIO.UI.Menu.PopupMenu.PopupMenuScreen.Variant.InReplay);
+            this.FlowPopupMenu(BRINOLIO.UI.Menu.PopupMenu.PopupMenuScreen.Variant.InReplay, true);
 
          } else if (Battle.current.status == Battle.Status.Started) {
 
@@ -329,11 +329,11 @@ namespace BRINOLIO.UI.Gameplay.HUD {
 
                if (CampaignManager.IsActive() == true) {
 
-                  this.FlowPopupMenu(BRINOLIO.UI.Menu.PopupMenu.PopupMenuScreen.Variant.InCampaign);
+                  this.FlowPopupMenu(BRINOLIO.UI.Menu.PopupMenu.PopupMenuScreen.Variant.InCampaign, true);
 
                } else {
 
-                  this.FlowPopupMenu(BRINOLIO.UI.Menu.PopupMenu.PopupMenuScreen.Variant.InLocalMatch);
+                  this.FlowPopupMenu(BRINOLIO.UI.Menu.PopupMenu.PopupMenuScreen.Variant.InLocalMatch, true);
 
                }
 

@@ -123,10 +123,7 @@ namespace BRINOLIO.UI.Menu.CampaignTab
             {
                 module.Clear(true);
                 module.AddDefaults();
-                module.Hide(new string[]
-                {
-                    Manager.InputKey.Y
-                });
+                module.Hide(Manager.InputKey.Y);
                 module.AddSelector(this.grid.GetFirst(), ConsoleKeys.Axis.Horizontal);
             }
             TopMenuScreen topMenuScreen = WindowSystem.FindOpened<TopMenuScreen>();
@@ -141,10 +138,7 @@ namespace BRINOLIO.UI.Menu.CampaignTab
                 module.Clear(true);
                 module.AddDefaults();
                 module.AddBackButton(new Action(this.OnBackButton));
-                module.Hide(new string[]
-                {
-                    Manager.InputKey.Y
-                });
+                module.Hide(Manager.InputKey.Y);
                 // Assumes the map is loaded, since the selector takes the map's first point.
                 module.AddSelector(this.map.GetFirstPoint().button, ConsoleKeys.Axis.Vertical);
             }

@@ -306,7 +306,7 @@ namespace BRINOLIO.UI.Menu.NotificationsPopup {
                                 }
                             });
                         });
-                        this.friendsView.Refresh(this.onFriendSelect);
+                        this.friendsView.Refresh(this.onFriendSelect, null, null);
                     } else if (component is NotificationsViewComponent) {
                         this.notificationsView = component as NotificationsViewComponent;
                         this.notificationsView.BeginLoad();

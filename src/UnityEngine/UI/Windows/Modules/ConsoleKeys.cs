@@ -309,13 +309,13 @@ namespace UnityEngine.UI.Windows.Modules {
 
 		}
 
-		public void AddSelector(UI.Windows.Components.LinkerComponent navigationSelected, Axis axis) {
+		public void AddSelector(UI.Windows.Components.LinkerComponent navigationSelected, Axis axis = Axis.Both) {
 			
 			this.AddSelector(navigationSelected.Get<IWindowNavigation>(), axis);
 			
 		}
 		
-		public void AddSelector(WindowComponent navigationSelected, Axis axis) {
+		public void AddSelector(WindowComponent navigationSelected, Axis axis = Axis.Both) {
 			
 			this.AddSelector(navigationSelected as IWindowNavigation, axis);
 			
@@ -325,7 +325,7 @@ namespace UnityEngine.UI.Windows.Modules {
 		/// The key items and the Move subscriptions are created only once, until Clear resets
 		/// selectorAdded. Later calls only change the axis and the selection.
 		/// </summary>
-		public void AddSelector(IWindowNavigation navigationSelected, Axis axis) {
+		public void AddSelector(IWindowNavigation navigationSelected, Axis axis = Axis.Both) {
 
 			this.axis = axis;
 

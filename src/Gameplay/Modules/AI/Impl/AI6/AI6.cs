@@ -39,7 +39,7 @@ namespace BRINOLIO.Gameplay.Modules.AI.Impl.AI6
                 worker = difficulty.customAI.CreateWorker(this, player, mapState);
             }
 
-            if ((Battle.current.matchingParameters.winMode & ModType.Domination) != 0)
+            if (((ModType)Battle.current.matchingParameters.winMode & ModType.Domination) != 0)
             {
                 if (ranker == null)
                 {
@@ -50,7 +50,7 @@ namespace BRINOLIO.Gameplay.Modules.AI.Impl.AI6
                     worker = new Modes.AI6DominationWorker(this, player, mapState);
                 }
             }
-            else if ((Battle.current.matchingParameters.winMode & ModType.KingOfTheHill) != 0)
+            else if (((ModType)Battle.current.matchingParameters.winMode & ModType.KingOfTheHill) != 0)
             {
                 if (ranker == null)
                 {
@@ -216,7 +216,7 @@ namespace BRINOLIO.Gameplay.Modules.AI.Impl.AI6
         {
             if (!interrupted)
             {
-                PointInfo info = point.info;
+                PointInfo info = point.info as PointInfo;
                 Player owner = info.GetOwner();
                 OnAction(owner);
             }
