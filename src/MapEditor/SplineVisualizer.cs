@@ -15,6 +15,7 @@ namespace BRINOLIO.MapEditor
 	using UnityEngine.UI.Windows;
 	using Database;
 	using ME;
+	using Tools;
 
     [ExecuteInEditMode]
     public class SplineVisualizer : MonoBehaviour
@@ -121,7 +122,7 @@ namespace BRINOLIO.MapEditor
             Vector2 prevPoint = Vector2.zero;
 
             var editor = battle.GetRoot().GetWindow<GameplayScreen>().editor;
-            var switchDrawStepFlag = editor.GetLayoutComponent<SplineComponent>(EditorHUDScreen.Tab_Spline).switchDrawStepFlag;
+            var switchDrawStepFlag = editor.GetLayoutComponent<SplineComponent>().switchDrawStepFlag;
             var drawStep = editor.splineDrawStep;
             
             GUIExt.GLBeginDrawLines();
@@ -242,7 +243,7 @@ namespace BRINOLIO.MapEditor
 
         public void Invalidate()
         {
-            this.screenPoints = this.points.Select(x => x.ConvertPointWindowToGLScreen(this.battle.GetRoot().GetWindow<GameplayScreen>().editor).XY()).ToArray();
+            this.screenPoints = this.points.Select(x => WindowSystem.ConvertPointWindowToGLScreen(x, this.battle.GetRoot().GetWindow<GameplayScreen>().editor)).ToArray();
         }
 
         public void Save()
@@ -320,7 +321,7 @@ namespace BRINOLIO.MapEditor
         {
             var p1 = this.points[0];
             for (int i = 1; i < this.points.Length - 1; ++i) {
-                if (Math.IsPointInsideTriangle(position, p1, this.points[i], this.points[i + 1])) {
+                if (BRINOLIO.Math.IsPointInsideTriangle(position, p1, this.points[i], this.points[i + 1])) {
                     return true;
                 }
             }

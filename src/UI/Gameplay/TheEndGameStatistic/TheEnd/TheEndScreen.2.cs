@@ -110,7 +110,7 @@ namespace BRINOLIO.UI.Gameplay.TheEndGameStatistic.TheEnd
 
                 this.OnReplay();
 
-            }, onSaveReplay: OnSaveReplay);
+            }, onSave: OnSaveReplay);
 
             this.table.SetInfo((ModType)this.historyItem.winMode, this.historyItem.players);
 
@@ -150,7 +150,7 @@ namespace BRINOLIO.UI.Gameplay.TheEndGameStatistic.TheEnd
                 });
                 // Console navigation starts on the back button, the same one GetNavigationDefault
                 // returns.
-                consoleKeys.AddSelector(this.GetNavigationDefault(), ConsoleKeys.Axis.BothAxis);
+                consoleKeys.AddSelector(this.GetNavigationDefault(), ConsoleKeys.Axis.Both);
 
             }
 
