@@ -7,7 +7,7 @@ namespace BRINOLIO.Gameplay.Modules.AI.Skills
     /// Coarse grid of unit counts: the 2048 by 1536 map is split into 20 by 15 cells of about 102
     /// by 102 units.
     /// </summary>
-    public class AIHeatmap
+    public partial class AIHeatmap
     {
         public static readonly float mapWidth = 2048;
         public static readonly float mapHeight = 1536;
