@@ -35,18 +35,9 @@ namespace BRINOLIO.Managers
             return ++manager.lastId;
         }
 
-        /// <summary>
-        /// A notification with an id already held is not added again.
-        /// </summary>
         public static void AddNew(INotification notification)
         {
             var manager = instance;
-            if (manager.items.Any(x => x.GetId() == notification.GetId()) == true)
-            {
-                Debug.LogWarning(string.Format("[ NotificationsManager ] Notification #{0} is already added", notification.GetId()));
-                return;
-            }
-
             manager.items.Add(notification);
 
             if (manager.onNew != null) manager.onNew(notification);
