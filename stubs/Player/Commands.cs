@@ -1,0 +1,312 @@
+// The engine's part of the start: a stand-in for the Unity player, not Unity's code.
+// What a player does, one command a line: clicks on the buttons of open windows, typing into input
+// fields, keys, the mouse, waiting game time; and 'screen', which prints what the open windows show.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Text;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using UnityEngine.UI.Windows;
+using UnityEngine.UI.Windows.Components;
+
+namespace Player {
+
+	public class Commands {
+
+		public const string CONSOLE_MANAGER = "BRINOLIO.Managers.Console.ConsoleManager";
+
+		public static bool echoDefault;
+		public bool echo = echoDefault;
+
+		readonly float step;
+
+		public Commands(float step) { this.step = step; }
+
+		const string HELP =
+@"commands (one a line; # starts a comment):
+  screen [all]              the open windows, each with its components: [index] Type ""text"" (all: hidden ones too)
+  click <window> <index>    clicks a button: <window> is its number in 'screen' or its type name, <index> the component's
+  click <text>              clicks the visible button whose text is <text> (else the one that contains it), topmost window first
+  focus <window> <index>    focuses an input field
+  type <text>               types <text> into the focused input field (else the only visible one)
+  submit                    presses Enter in that field (the field's edit-end, e.g. the console runs its line)
+  enter <text>              type <text>, then submit
+  key <KeyCode> [down|up]   presses a key for one frame (down/up: holds or releases it); 'key console' is the developer
+                            console's key (ConsoleManager.KEY)
+  mouse <x> <y> [left|right|middle] [click|down|up]   moves the mouse to a screen point, with a button
+  wait <seconds>            runs that much game time
+  frames <n>                runs n frames
+  log on|off                prints the game's plain log lines or not (warnings and errors always)
+  quit                      stops the player (as Application.Quit)
+  help                      this text";
+
+		/// <summary>Runs one line; answers the frames to run before the next one (-1: stop).</summary>
+		public int Execute(string line, int after) {
+			var text = line.Trim();
+			if (text.Length == 0 || text.StartsWith("#")) return 0;
+			var words = text.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+			var name = words[0].ToLowerInvariant();
+			var rest = text.Substring(words[0].Length).Trim();
+			switch (name) {
+				case "help": case "?": Program.Say(HELP); return 0;
+				case "screen": this.Screen(rest == "all"); return 0;
+				case "click": this.Click(words, rest); return after;
+				case "focus": this.Focus(words); return after;
+				case "type": this.Type(rest, false); return after;
+				case "submit": this.Type(null, true); return after;
+				case "enter": this.Type(rest, true); return after;
+				case "key": return this.Key(words) ? after : 0;
+				case "mouse": return this.Mouse(words) ? after : 0;
+				case "wait": {
+					if (words.Length == 2 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out var seconds) && seconds >= 0f) {
+						return Mathf.CeilToInt(seconds / this.step);
+					}
+					Program.Say("wait expects a number of seconds of game time: wait 2");
+					return 0;
+				}
+				case "frames": {
+					if (words.Length == 2 && int.TryParse(words[1], out var n) && n >= 0) return n;
+					Program.Say("frames expects a number of frames: frames 10");
+					return 0;
+				}
+				case "log":
+					if (words.Length == 2 && (words[1] == "on" || words[1] == "off")) {
+						Program.quietLog = words[1] == "off";
+						Program.Say("the game's plain log lines are " + (Program.quietLog ? "not printed" : "printed"));
+					} else {
+						Program.Say("log expects on or off: log off");
+					}
+					return 0;
+				case "quit": case "exit": Application.Quit(); return 1;
+				default:
+					Program.Say(string.Format("'{0}' is not a command: expected screen, click, focus, type, submit, enter, key, mouse, wait, frames, log, quit or help", words[0]));
+					return 0;
+			}
+		}
+
+		#region Windows
+		static List<WindowBase> Windows() {
+			return WindowSystem.GetActiveWindows().Where(x => x != null).ToList();
+		}
+
+		void Screen(bool all) {
+			var windows = Windows();
+			var sb = new StringBuilder();
+			sb.AppendFormat("time {0:0.00} s, {1} open window(s)\n", Time.time, windows.Count);
+			for (int i = 0; i < windows.Count; ++i) {
+				string listing;
+				try {
+					listing = windows[i].GetListing(all == false);
+				} catch (Exception e) {
+					listing = windows[i].GetType().Name + " (listing failed: " + e.Message + ")\n";
+				}
+				sb.AppendFormat("#{0} {1}", i, listing);
+			}
+			Program.Say(sb.ToString().TrimEnd('\n'));
+		}
+
+		static WindowBase FindWindow(string arg) {
+			var windows = Windows();
+			if (int.TryParse(arg, out var index)) {
+				if (index >= 0 && index < windows.Count) return windows[index];
+				Program.Say(string.Format("there is no window #{0}: 'screen' lists {1}", index, windows.Count));
+				return null;
+			}
+			for (int i = windows.Count - 1; i >= 0; --i) {
+				if (string.Equals(windows[i].GetType().Name, arg, StringComparison.OrdinalIgnoreCase) || string.Equals(windows[i].GetType().FullName, arg, StringComparison.OrdinalIgnoreCase)) return windows[i];
+			}
+			Program.Say(string.Format("no open window '{0}': 'screen' lists the open windows", arg));
+			return null;
+		}
+
+		static WindowObjectElement FindElement(string windowArg, string indexArg) {
+			var window = FindWindow(windowArg);
+			if (window == null) return null;
+			var list = window.GetComponentsForListing();
+			if (int.TryParse(indexArg, out var index) && index >= 0 && index < list.Count) return list[index];
+			Program.Say(string.Format("{0} has no component [{1}]: its components are [0]..[{2}] ('screen')", window.GetType().Name, indexArg, list.Count - 1));
+			return null;
+		}
+
+		static string Plain(string text) {
+			return Regex.Replace(text ?? string.Empty, "<[^>]*>", string.Empty).Trim();
+		}
+
+		static string Describe(WindowObjectElement e) {
+			return string.Format("{0}/{1}", e.GetWindow() != null ? e.GetWindow().GetType().Name : "?", e);
+		}
+
+		void Click(string[] words, string rest) {
+			if (words.Length < 2) {
+				Program.Say("click expects a window and a component index (click 0 3, click MainMenuScreen 3) or a button's text (click Play)");
+				return;
+			}
+			ButtonComponent button = null;
+			if (words.Length == 3 && int.TryParse(words[2], out _) && (int.TryParse(words[1], out _) || Regex.IsMatch(words[1], @"^[A-Za-z_][\w.]*Screen$") || Windows().Any(w => string.Equals(w.GetType().Name, words[1], StringComparison.OrdinalIgnoreCase)))) {
+				var element = FindElement(words[1], words[2]);
+				if (element == null) return;
+				button = element as ButtonComponent;
+				if (button == null) {
+					Program.Say(string.Format("{0} is not a button", Describe(element)));
+					return;
+				}
+			} else {
+				button = FindButtonByText(rest);
+				if (button == null) return;
+			}
+			if (button.TryClick() == true) {
+				Program.Say("clicked " + Describe(button));
+			} else {
+				Program.Say(string.Format("{0} takes no click now ({1})", Describe(button), button.IsVisible() == false ? "hidden" : button.IsInteractable() == false ? "disabled" : "clicks are held by the window system"));
+			}
+		}
+
+		static ButtonComponent FindButtonByText(string text) {
+			var wanted = Plain(text);
+			var windows = Windows();
+			ButtonComponent contains = null;
+			for (int i = windows.Count - 1; i >= 0; --i) {
+				foreach (var e in windows[i].GetComponentsForListing()) {
+					var b = e as ButtonComponent;
+					if (b == null || b is InputFieldComponent || b.IsVisible() == false) continue;
+					var caption = Plain(b.GetText());
+					if (string.Equals(caption, wanted, StringComparison.OrdinalIgnoreCase)) return b;
+					if (contains == null && caption.Length > 0 && caption.IndexOf(wanted, StringComparison.OrdinalIgnoreCase) >= 0) contains = b;
+				}
+			}
+			if (contains == null) Program.Say(string.Format("no visible button with the text '{0}': 'screen' lists the buttons", wanted));
+			return contains;
+		}
+		#endregion
+
+		#region Input fields
+		InputFieldComponent focused;
+
+		void Focus(string[] words) {
+			if (words.Length != 3) {
+				Program.Say("focus expects a window and the index of an input field: focus 0 4");
+				return;
+			}
+			var element = FindElement(words[1], words[2]);
+			if (element == null) return;
+			var field = element as InputFieldComponent;
+			if (field == null) {
+				Program.Say(string.Format("{0} is not an input field", Describe(element)));
+				return;
+			}
+			if (this.focused != null && this.focused != field) this.focused.SetFocus(false);
+			field.SetFocus(true);
+			this.focused = field;
+			Program.Say("focused " + Describe(field));
+		}
+
+		InputFieldComponent FindField() {
+			var visible = new List<InputFieldComponent>();
+			var windows = Windows();
+			for (int i = windows.Count - 1; i >= 0; --i) {
+				foreach (var e in windows[i].GetComponentsForListing()) {
+					if (e is InputFieldComponent f && f.IsVisible() == true) {
+						if (f.HasFocus() == true) return f;
+						visible.Add(f);
+					}
+				}
+			}
+			if (this.focused != null && visible.Contains(this.focused)) return this.focused;
+			if (visible.Count == 1) return visible[0];
+			Program.Say(visible.Count == 0
+				? "no visible input field: open one first (e.g. 'key console' opens the developer console)"
+				: "several input fields and none focused: 'focus <window> <index>' first (" + string.Join(", ", visible.Select(Describe)) + ")");
+			return null;
+		}
+
+		void Type(string text, bool submit) {
+			if (text != null && text.Length == 0) {
+				Program.Say(submit ? "enter expects the text to type: enter help" : "type expects the text to type: type help");
+				return;
+			}
+			var field = this.FindField();
+			if (field == null) return;
+			if (text != null) {
+				if (field.Type(text) == false) {
+					Program.Say(string.Format("{0} takes no typing now (disabled)", Describe(field)));
+					return;
+				}
+				Program.Say(string.Format("typed into {0}", Describe(field)));
+			}
+			if (submit == true) {
+				if (field.Submit() == true) Program.Say(string.Format("submitted {0}", Describe(field)));
+				else Program.Say(string.Format("{0} takes no Enter now (disabled)", Describe(field)));
+			}
+		}
+		#endregion
+
+		#region Keys and mouse
+		static bool ParseKey(string name, out KeyCode key) {
+			key = KeyCode.None;
+			if (string.Equals(name, "console", StringComparison.OrdinalIgnoreCase)) {
+				var type = Program.FindGameType(CONSOLE_MANAGER);
+				var field = type != null ? type.GetField("KEY") : null;
+				if (field == null) {
+					Program.Say(CONSOLE_MANAGER + " is not in Game.dll (it doesn't build yet): name the key itself, e.g. key BackQuote");
+					return false;
+				}
+				key = (KeyCode)field.GetValue(null);
+				return true;
+			}
+			if (Enum.TryParse(name, true, out key) && Enum.IsDefined(typeof(KeyCode), key) && int.TryParse(name, out _) == false) return true;
+			Program.Say(string.Format("'{0}' is not a KeyCode name (e.g. BackQuote, Return, Escape, A, Alpha1, F1, UpArrow) nor 'console'", name));
+			return false;
+		}
+
+		bool Key(string[] words) {
+			if (words.Length < 2 || words.Length > 3) {
+				Program.Say("key expects a KeyCode name and optionally down or up: key BackQuote, key LeftShift down");
+				return false;
+			}
+			if (ParseKey(words[1], out var key) == false) return false;
+			var how = words.Length == 3 ? words[2].ToLowerInvariant() : "tap";
+			switch (how) {
+				case "tap": Input.TapKey(key); break;
+				case "down": Input.SetKey(key, true); break;
+				case "up": Input.SetKey(key, false); break;
+				default: Program.Say("key takes down or up after the key's name: key LeftShift down"); return false;
+			}
+			Program.Say(string.Format("key {0} {1}", key, how == "tap" ? "pressed for a frame" : how));
+			return true;
+		}
+
+		bool Mouse(string[] words) {
+			if (words.Length < 3 || words.Length > 5
+				|| float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out var x) == false
+				|| float.TryParse(words[2], NumberStyles.Float, CultureInfo.InvariantCulture, out var y) == false) {
+				Program.Say("mouse expects a screen point (pixels from the bottom left) and optionally a button and click/down/up: mouse 640 360 left click");
+				return false;
+			}
+			int button = 0;
+			string how = null;
+			for (int i = 3; i < words.Length; ++i) {
+				switch (words[i].ToLowerInvariant()) {
+					case "left": case "0": button = 0; break;
+					case "right": case "1": button = 1; break;
+					case "middle": case "2": button = 2; break;
+					case "click": case "down": case "up": how = words[i].ToLowerInvariant(); break;
+					default: Program.Say("mouse takes left, right or middle and click, down or up after the point: mouse 640 360 left click"); return false;
+				}
+			}
+			if (how == null && words.Length > 3) how = "click";
+			Input.SetMousePosition(new Vector3(x, y, 0f));
+			switch (how) {
+				case "click": Input.TapMouseButton(button); break;
+				case "down": Input.SetMouseButton(button, true); break;
+				case "up": Input.SetMouseButton(button, false); break;
+			}
+			Program.Say(string.Format("mouse at ({0}, {1}) of {2}x{3}{4}", x, y, UnityEngine.Screen.width, UnityEngine.Screen.height, how == null ? string.Empty : string.Format(", button {0} {1}", button, how)));
+			return true;
+		}
+		#endregion
+
+	}
+
+}
