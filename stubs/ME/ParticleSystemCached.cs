@@ -37,10 +37,11 @@ namespace ME {
             }
         }
 
-        /// <summary>Stops emitting; with a fade duration the effect is left to die out over that time.</summary>
-        public void Stop(bool bySelf = false, float duration = 0f) {
+        /// <summary>Stops emitting (the particles alive die out); immediately also removes the particles alive.</summary>
+        public void Stop(bool bySelf = false, float duration = 0f, bool immediately = false) {
             foreach (var ps in this.GetSystems()) {
-                if (ps != null) ps.Stop(false);
+                if (ps == null) continue;
+                ps.Stop(false, immediately == true ? ParticleSystemStopBehavior.StopEmittingAndClear : ParticleSystemStopBehavior.StopEmitting);
             }
         }
 

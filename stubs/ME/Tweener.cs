@@ -34,7 +34,26 @@ namespace ME {
             internal abstract bool TargetLost();
         }
 
-        public class Tween<T> : TweenBase {
+        /// <summary>
+        /// The callbacks without the target: in a base class, so that an anonymous method without a parameter
+        /// list (delegate { ... }) binds to the typed callbacks of Tween&lt;T&gt; first.
+        /// </summary>
+        public abstract class TweenCallbacks<TTween> : TweenBase where TTween : TweenCallbacks<TTween> {
+            internal Action completeAction;
+            internal Action cancelAction;
+
+            public TTween onComplete(Action callback) {
+                this.completeAction += callback;
+                return (TTween)this;
+            }
+
+            public TTween onCancel(Action callback) {
+                this.cancelAction += callback;
+                return (TTween)this;
+            }
+        }
+
+        public class Tween<T> : TweenCallbacks<Tween<T>> {
 
             private readonly T target;
             private readonly float duration;
@@ -110,18 +129,8 @@ namespace ME {
                 return this;
             }
 
-            public Tween<T> onComplete(Action callback) {
-                if (callback != null) this.completeCallback += _ => callback();
-                return this;
-            }
-
             public Tween<T> onComplete(Action<T> callback) {
                 this.completeCallback += callback;
-                return this;
-            }
-
-            public Tween<T> onCancel(Action callback) {
-                if (callback != null) this.cancelCallback += _ => callback();
                 return this;
             }
 
@@ -167,6 +176,7 @@ namespace ME {
                         this.forward = true;
                     } else {
                         if (this.completeCallback != null) this.completeCallback(this.target);
+                        if (this.completeAction != null) this.completeAction();
                         return true;
                     }
                     if (this.duration <= 0f) return false;
@@ -176,6 +186,7 @@ namespace ME {
 
             internal override void Cancel() {
                 if (this.cancelCallback != null) this.cancelCallback(this.target);
+                if (this.cancelAction != null) this.cancelAction();
             }
 
         }

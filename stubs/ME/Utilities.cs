@@ -23,10 +23,11 @@ namespace ME {
 
         /// <summary>
         /// Calls each(item, next) for every item and then callback once all items have called next.
-        /// With forceWait the next item starts only after the previous one called next; otherwise all start at once.
-        /// With retActive the callback does not wait for the items: it is called once every item has been started.
+        /// With syncMode (or forceWait) the next item starts only after the previous one called next; otherwise all
+        /// start at once. With retActive the callback does not wait for the items: it is called once every item has
+        /// been started.
         /// </summary>
-        public static void CallInSequence<T>(Action callback, IEnumerable<T> collection, Action<T, Action> each, bool forceWait = false, bool retActive = false) {
+        public static void CallInSequence<T>(Action callback, IEnumerable<T> collection, Action<T, Action> each, bool syncMode = false, bool forceWait = false, bool retActive = false) {
             var items = (collection == null ? new List<T>() : collection.ToList());
             if (items.Count == 0) {
                 if (callback != null) callback();
@@ -39,7 +40,7 @@ namespace ME {
                 return;
             }
 
-            if (forceWait == true) {
+            if (syncMode == true || forceWait == true) {
                 var index = 0;
                 Action next = null;
                 next = () => {
@@ -69,12 +70,12 @@ namespace ME {
             }
         }
 
-        public static void CallInSequence<T>(Action callback, bool forceWait, Action<T, Action> each, params T[] collection) {
-            CallInSequence<T>(callback, (IEnumerable<T>)collection, each, forceWait);
+        public static void CallInSequence<T>(Action callback, bool syncMode, Action<T, Action> each, params T[] collection) {
+            CallInSequence<T>(callback, (IEnumerable<T>)collection, each, syncMode);
         }
 
-        public static void CallInSequence<T>(Action callback, Action<T, Action> each, IEnumerable<T> collection, bool forceWait = false) {
-            CallInSequence<T>(callback, collection, each, forceWait);
+        public static void CallInSequence<T>(Action callback, Action<T, Action> each, IEnumerable<T> collection, bool syncMode = false) {
+            CallInSequence<T>(callback, collection, each, syncMode);
         }
 
         /// <summary>The first T found on the object or one of its parents.</summary>

@@ -10,6 +10,7 @@ public static class ObjectPoolExtensions {
     public static T Spawn<T>(this T prefab, Vector3 position) where T : Component { return ObjectPool.Spawn(prefab, position); }
     public static T Spawn<T>(this T prefab, Vector3 position, Quaternion rotation) where T : Component { return ObjectPool.Spawn(prefab, position, rotation); }
     public static void Recycle<T>(this T instance, bool immediately = false) where T : Component { ObjectPool.Recycle(instance, immediately); }
+    public static void RecycleAll<T>(this T prefab) where T : Component { ObjectPool.RecycleAll(prefab); }
     public static void ClearPool<T>(this T prefab) where T : Component { ObjectPool.ClearPool(prefab); }
 
 }

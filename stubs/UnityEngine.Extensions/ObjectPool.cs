@@ -98,6 +98,16 @@ namespace UnityEngine.Extensions {
             }
         }
 
+        /// <summary>Gives every instance of the prefab that is out back to its pool.</summary>
+        public static void RecycleAll<T>(T prefab) where T : Component {
+            if (ReferenceEquals(prefab, null) == true) return;
+            var list = new List<Component>();
+            foreach (var kv in spawned) {
+                if (ReferenceEquals(kv.Value.prefab, prefab) == true) list.Add(kv.Key);
+            }
+            foreach (var item in list) Recycle(item);
+        }
+
         /// <summary>Destroys the prefab's ready instances and drops its pool.</summary>
         public static void ClearPool<T>(T prefab) where T : Component {
             if (ReferenceEquals(prefab, null) == true) return;
