@@ -73,12 +73,14 @@ public static class ComponentExtensions {
 
 public static class VectorExtensions {
 
+    /// <summary>The x and y of the vector.</summary>
     public static Vector2 XY(this Vector3 v) {
         return new Vector2(v.x, v.y);
     }
 
-    public static Vector2 XY(this Vector2 v) {
-        return v;
+    /// <summary>The vector in the XY plane (z 0).</summary>
+    public static Vector3 XY(this Vector2 v) {
+        return new Vector3(v.x, v.y, 0f);
     }
 
 }
