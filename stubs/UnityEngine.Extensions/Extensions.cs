@@ -10,6 +10,7 @@ public static class ObjectPoolExtensions {
     public static T Spawn<T>(this T prefab, Vector3 position) where T : Component { return ObjectPool.Spawn(prefab, position); }
     public static T Spawn<T>(this T prefab, Vector3 position, Quaternion rotation) where T : Component { return ObjectPool.Spawn(prefab, position, rotation); }
     public static void Recycle<T>(this T instance, bool immediately = false) where T : Component { ObjectPool.Recycle(instance, immediately); }
+    public static void RecycleAll<T>(this T prefab) where T : Component { ObjectPool.RecycleAll(prefab); }
     public static void ClearPool<T>(this T prefab) where T : Component { ObjectPool.ClearPool(prefab); }
 
 }
@@ -72,12 +73,14 @@ public static class ComponentExtensions {
 
 public static class VectorExtensions {
 
+    /// <summary>The x and y of the vector.</summary>
     public static Vector2 XY(this Vector3 v) {
         return new Vector2(v.x, v.y);
     }
 
-    public static Vector2 XY(this Vector2 v) {
-        return v;
+    /// <summary>The vector in the XY plane (z 0).</summary>
+    public static Vector3 XY(this Vector2 v) {
+        return new Vector3(v.x, v.y, 0f);
     }
 
 }
