@@ -13,6 +13,9 @@ namespace BRINOLIO.Managers.Replays
    /// </summary>
    public class LocalReplayStorage : ReplayStorageBase
    {
+      private const string REPLAY_HISTORY_ITEM_EXTENTION = Config.ReplaysStorage.HEADER_FILE_EXTENSION;
+      private const string REPLAY_ACTIONS_ITEM_EXTENTION = Config.ReplaysStorage.ACTIONS_FILE_EXTENSION;
+
       private class ReplayHistoryData : IReplayHistoryData
       {
 
