@@ -724,6 +724,29 @@ namespace BRINOLIO {
 
                 return !(intersectionsCount % 2 == 0);
             }
+
+            /// <summary>
+            /// Axis-aligned bounds of the points: centre and size. False when there is no polygon
+            /// (fewer than 3 points), as in TestPoint.
+            /// </summary>
+            public bool GetBound(out Vector2 center, out Vector2 size) {
+                center = Vector2.zero;
+                size = Vector2.zero;
+                if (points == null || points.Count < 3) {
+                    return false;
+                }
+
+                Vector2 min = points[0];
+                Vector2 max = points[0];
+                for (int i = 1; i < points.Count; i++) {
+                    min = Vector2.Min(min, points[i]);
+                    max = Vector2.Max(max, points[i]);
+                }
+
+                center = (min + max) * 0.5f;
+                size = max - min;
+                return true;
+            }
         }
         #endregion
         #endregion

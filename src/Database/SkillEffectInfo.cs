@@ -29,6 +29,7 @@ namespace BRINOLIO.Database {
             Freeze = 0x4,
             Slowdown = 0x5,
             Exploring = 0x6,
+            Despell = 0x7,
 
         }
 

@@ -48,7 +48,9 @@ namespace BRINOLIO.Gameplay
             Replay = 1 << 1,
             NoHUD = 1 << 2,
             MapPreferences = 1 << 3,
-            Spectator = 1 << 4
+            Spectator = 1 << 4,
+            Random = 1 << 5,
+            Draw = 1 << 6
         }
 
         public static Action onStarted;

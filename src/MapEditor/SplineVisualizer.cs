@@ -163,7 +163,7 @@ namespace BRINOLIO.MapEditor
             var halfScreen = new Vector2(Screen.width, Screen.height) * 0.5f;
             var scrollPoint = new Vector2(point.x * sizeMultiplier.x, point.y * sizeMultiplier.y);
             Vector2 screenPoint = scrollPoint + halfScreen;
-            var toWindow = (Battle.current == null || Battle.current.HasMode(Battle.Mode.Editor)) ? (gameplayWindow as GameplayScreen).editor : (gameplayWindow as GameplayScreen).GetHUD();
+            var toWindow = (Battle.current == null || Battle.current.HasMode(Battle.Mode.Editor)) ? (UI.Container)(gameplayWindow as GameplayScreen).editor : (gameplayWindow as GameplayScreen).GetHUD();
             screenPoint = WindowSystem.ConvertPoint(screenPoint, gameplayWindow, toWindow, true);
             return screenPoint;
         }

@@ -13,7 +13,7 @@ namespace BRINOLIO.Database.EnergySkills {
     [Serializable]
     public class SkillDataElement {
 
-        public enum ControlType {Local, Remote}
+        public enum ControlType {Local, Remote, OnProc}
         public enum ConditionType { Any, All }
 
         [Header("Execute for")] public Gameplay.Modules.PlayersModule.PlayersFilter executeFilter;

@@ -40,7 +40,7 @@ namespace BRINOLIO.Database.Skills {
             // the division is by zero.
             var vNew = oneGroupToAllPoints ? v / points.Count() : v;
             foreach (var point in points) {
-                point.baseModule.Inside(this.owner, 1, -1, vNew);
+                point.baseModule.Inside(this.owner, 1, -1, vNew, true, true, null, null);
             }
 
             // The owner list also includes buildings that just received units, so part of the
@@ -83,7 +83,7 @@ namespace BRINOLIO.Database.Skills {
                     }
                 }
 
-                point.baseModule.Inside(this.owner, 1, -1, addValue);
+                point.baseModule.Inside(this.owner, 1, -1, addValue, true, true, null, null);
             }
 
             // The unit total is recalculated because Inside changed building values directly.

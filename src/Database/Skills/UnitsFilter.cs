@@ -93,8 +93,8 @@ namespace BRINOLIO.Database.Skills
                     // Units being thrown back by a skill are never picked.
                     if (current.throwBackSkill != null) continue;
 
-                    // Units inside a spawn zone are never picked.
-                    if ((current.zone & Unit.Zone.Spawn) == Unit.Zone.Spawn) continue;
+                    // Units inside a blind zone are never picked.
+                    if ((current.zone & Map.ZoneType.BlindZone) == Map.ZoneType.BlindZone) continue;
 
                     var valid = false;
                     if (value >= 0f) {

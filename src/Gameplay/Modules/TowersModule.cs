@@ -744,7 +744,7 @@ namespace BRINOLIO.Gameplay.Modules
 
                 if (towerModule.isBlind == true) continue;
 
-                if (towerModule.values.state != PointModule.State.Active || p.baseModule.values.isDisabled == true) continue;
+                if (towerModule.values.state != TowerModule.State.Idle || p.baseModule.values.isDisabled == true) continue;
 
                 var isInTarget = false;
 

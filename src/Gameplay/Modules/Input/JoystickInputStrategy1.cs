@@ -624,7 +624,7 @@ namespace BRINOLIO.Gameplay.Modules.Input
 					if (x == originPoint)
 						sqrMagnitude *= avoidOriginBuildingCoeff;// чем больше коэфициент, тем дальше становятся все не занятые здания перед тем на котором мы стоим
 	
-					return new ff<PointInfo, float>(x, sqrMagnitude);
+					return new { point = x, sqrMagnitude };
 				})
 				.OrderBy(x => x.sqrMagnitude)
 				.FirstOrDefault();

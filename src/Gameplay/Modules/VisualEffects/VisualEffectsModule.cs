@@ -84,7 +84,7 @@ namespace BRINOLIO.Gameplay.Modules.VisualEffects
             var skillElement = owner as SkillElement;
             // On-proc skill elements are matched by element and player instead of an owner id, so
             // they never get an id assigned here.
-            if (skillElement != null && skillElement.element.activationControl == SkillActivationControlType.OnProc)
+            if (skillElement != null && skillElement.element.activationControl == SkillDataElement.ControlType.OnProc)
                 skillDataElement = skillElement.element;
             else if (owner.effectOwnerId < 0)
                 owner.effectOwnerId = lastEffectOwnerId++;
@@ -267,7 +267,7 @@ namespace BRINOLIO.Gameplay.Modules.VisualEffects
         {
             SkillDataElement skillDataElement = null;
             var skillElement = owner as SkillElement;
-            if (skillElement != null && skillElement.element.activationControl == SkillActivationControlType.OnProc)
+            if (skillElement != null && skillElement.element.activationControl == SkillDataElement.ControlType.OnProc)
                 skillDataElement = skillElement.element;
 
             IEnumerable<VisualEffectHolder> holders = null;

@@ -113,7 +113,7 @@ namespace BRINOLIO.UI.BattlePreparing.Waiting
             this.matchParameters.FillHeroInfos(SocialUtils.GetActive().GetLocalProfiles());
             this.matchParameters.heroClientId = localProfile.heroClientId;
             this.matchParameters.mode = (int)BRINOLIO.Database.Map.Mode.Default;
-            this.matchParameters.winMode = BattleResult.WinMode.DeathMatch;
+            this.matchParameters.winMode = (int)BRINOLIO.Gameplay.Modules.Mods.ModType.TowerDestroy;
             this.matchParameters.mapId = 0;
             this.matchParameters.maps = MapsManager.GetMapsForMatching();
             this.matchParameters.real = NetworkManager.instance.board.realMatch;

@@ -729,13 +729,13 @@ namespace BRINOLIO.Gameplay.Modules.AI.Impl
 
             float averagePotencialDamage = clusterPoints.Average(x => x.potencialDamageValueWithTime);
 
-            List<dg<float, float, float, float, PointData>> allPoints = clusterPoints.Select(x =>
-            new dg<float, float, float, float, PointData>(x.point.baseModule.value, (averagePotencialDamage - x.potencialDamageValueWithTime) * myCount / averagePotencialDamage, x.potencialDamageValueWithTime, x.incomeDamage, x)).ToList();
+            var allPoints = clusterPoints.Select(x =>
+            new { value = x.point.baseModule.value, diff = (averagePotencialDamage - x.potencialDamageValueWithTime) * myCount / averagePotencialDamage, x.potencialDamageValueWithTime, x.incomeDamage, data = x }).ToList();
 
-            List<dg<float, float, float, float, PointData>> sourcePoints = allPoints.Where(x => x.diff > 0 && x.incomeDamage <= 0).ToList();
+            var sourcePoints = allPoints.Where(x => x.diff > 0 && x.incomeDamage <= 0).ToList();
             if (sourcePoints.Count == 0) return false;
 
-            List<dg<float, float, float, float, PointData>> needPoints = allPoints.Where(x => x.diff <= -16 && x.incomeDamage <= 0).OrderBy(x => x.diff).ToList();
+            var needPoints = allPoints.Where(x => x.diff <= -16 && x.incomeDamage <= 0).OrderBy(x => x.diff).ToList();
             if (needPoints.Count == 0) return false;
 
             BishopRouteModule routes = Battle.current.routes;
@@ -743,10 +743,10 @@ namespace BRINOLIO.Gameplay.Modules.AI.Impl
 
             for (int q = 0; q < needPoints.Count; q++)
             {
-                dg<float, float, float, float, PointData> weakPoint = needPoints[q];
+                var weakPoint = needPoints[q];
                 float needCount = -weakPoint.diff; //16 на добивание неизвестности.
 
-                List<dg<float, float, float, float, PointData>> sortedByLengthSources = sourcePoints.OrderBy(x =>
+                var sortedByLengthSources = sourcePoints.OrderBy(x =>
                 {
                     bool isMirror;
                     BishopRouteModule.Route route = routes.FindUnlocked(weakPoint.data.point, x.data.point, out isMirror);
