@@ -131,7 +131,7 @@ namespace UnityEngine.UI.Windows {
 			return Object.Instantiate(source);
 		}
 
-		public static void Destroy(this Object obj) {
+		public static void Destroy<T>(this T obj) where T : Object {
 			if (obj == null) return;
 			if (obj is Component c) Object.Destroy(c.gameObject);
 			else Object.Destroy(obj);

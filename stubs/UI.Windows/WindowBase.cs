@@ -25,23 +25,28 @@ namespace UnityEngine.UI.Windows {
 		public virtual void Unload() { }
 	}
 
-	/// <summary>What the window does on its back action (back button, Escape).</summary>
+	/// <summary>What the window does on its back action (back button, Escape): a callback set on it, else its BackAction.</summary>
 	[Serializable]
 	public class BackButtonBehaviour {
 
-		public bool hideWindow = true;
-		[NonSerialized] public Action backAction;
+		public enum BackAction : byte {
+			/// <summary>The back action does nothing (closing by back is locked).</summary>
+			None = 0,
+			HideCurrentWindow = 1,
+		}
+
+		public BackAction backAction = BackAction.HideCurrentWindow;
+		[NonSerialized] private Action callback;
 		[NonSerialized] internal WindowBase window;
 
-		public void SetCallback(Action callback) { this.backAction = callback; }
-		public void Clear() { this.backAction = null; }
+		public void SetCallback(Action callback) { this.callback = callback; }
+		public void Clear() { this.callback = null; }
 
 		/// <summary>The back key (Escape) while the window is the top one runs the back action.</summary>
 		public void LateUpdate(WindowBase window) {
 			if (window == null || Input.GetKeyDown(KeyCode.Escape) == false) return;
 			if (WindowSystem.GetTopWindow() != window) return;
-			if (this.backAction != null) this.backAction.Invoke();
-			else window.events.backButtonBehaviour.Call();
+			window.events.backButtonBehaviour.Call();
 		}
 
 		/// <summary>A back button's click: the window's back action.</summary>
@@ -51,13 +56,13 @@ namespace UnityEngine.UI.Windows {
 		}
 
 		public void Call() {
-			if (this.backAction != null) {
-				this.backAction.Invoke();
+			if (this.callback != null) {
+				this.callback.Invoke();
 				return;
 			}
-			if (this.window != null) {
+			if (this.window != null && this.backAction == BackAction.HideCurrentWindow) {
 				this.window.OnBackButtonAction();
-				if (this.hideWindow == true) this.window.Hide();
+				this.window.Hide();
 			}
 		}
 

@@ -261,7 +261,7 @@ namespace UnityEngine.UI.Windows {
 
 		public virtual void ShowHide(bool show) { if (show == true) this.Show(); else this.Hide(); }
 		public virtual void ShowHide(bool show, AppearanceParameters parameters) { if (show == true) this.Show(parameters); else this.Hide(parameters); }
-		public virtual void ShowHide(bool show, bool immediately) { this.ShowHide(show, AppearanceParameters.Default().ReplaceImmediately(immediately)); }
+		public virtual void ShowHide(bool isEnabled, bool immediately = false) { this.ShowHide(isEnabled, AppearanceParameters.Default().ReplaceImmediately(immediately)); }
 
 		public virtual void ShowExcludeChilds() { this.ShowExcludeChilds(false); }
 		public virtual void ShowExcludeChilds(bool immediately) { this.SetVisibleSelf(true, false); }

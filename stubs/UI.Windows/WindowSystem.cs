@@ -58,6 +58,8 @@ namespace UnityEngine.UI.Windows {
 
 		public static event Action<WindowBase> onWindowOpened;
 		public static event Func<WindowBase, bool> onShowValidation;
+		/// <summary>Raised on each flow transition with (attach item index, from id, to id, hide).</summary>
+		public static readonly ComponentEvent<int, int, int, bool> onTransition = new ComponentEvent<int, int, int, bool>();
 
 		private static bool asyncLoaderState;
 		private static int asyncLoaderCounter;
@@ -100,6 +102,7 @@ namespace UnityEngine.UI.Windows {
 			volumes.Clear();
 			onWindowOpened = null;
 			onShowValidation = null;
+			onTransition.RemoveAllListeners();
 			asyncLoaderState = false;
 			asyncLoaderCounter = 0;
 			instanceInternal = null;
@@ -586,6 +589,7 @@ namespace UnityEngine.UI.Windows {
 
 		public static void OnDoTransition(int screenIndex, int screenIndex2, int index, bool hide) {
 			WindowSystemFlow.RecordTransition(screenIndex, screenIndex2, index, hide);
+			onTransition.Invoke(screenIndex, screenIndex2, index, hide);
 		}
 
 		public static void RegisterFunctionCallback(WindowBase window, Action<int> callback) {

@@ -125,6 +125,9 @@ namespace UnityEngine.UI.Windows.Components {
 			}
 		}
 
+		/// <summary>Makes the list hold count items of type T, with nothing set on them.</summary>
+		public virtual void SetItems<T>(int count) where T : class { this.SetItems<T>(count, null); }
+
 		public virtual void SetItems<T>(int count, Action<T, int> onItem, bool left) where T : class { this.SetItems<T>(count, onItem); }
 
 		public virtual void SetItemsAsync<T>(int count, Action onComplete, Action<T, int> onItem) where T : class {
@@ -229,6 +232,13 @@ namespace UnityEngine.UI.Windows.Components {
 
 		public virtual void SetMaxOutputCount(int count) { this.maxOutputCount = count; }
 		public virtual void SetMaxOutputCount(int count, bool refresh) { this.maxOutputCount = count; }
+
+		/// <summary>Sets how many rows are shown, reloads the rows, then calls back.</summary>
+		public virtual void SetMaxOutputCount(int count, Action onComplete) {
+			this.maxOutputCount = count;
+			this.ReloadData();
+			if (onComplete != null) onComplete.Invoke();
+		}
 
 		public virtual void ReloadData() {
 			for (int i = 0; i < this.list.Count; ++i) {

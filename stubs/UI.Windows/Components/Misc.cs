@@ -41,6 +41,22 @@ namespace UnityEngine.UI.Windows.Components {
 
 	}
 
+	/// <summary>A list of callbacks taking four values.</summary>
+	public class ComponentEvent<T0, T1, T2, T3> {
+
+		private readonly List<Action<T0, T1, T2, T3>> listeners = new List<Action<T0, T1, T2, T3>>();
+
+		public virtual void AddListener(Action<T0, T1, T2, T3> callback) { if (callback != null) this.listeners.Add(callback); }
+		public virtual void RemoveListener(Action<T0, T1, T2, T3> callback) { this.listeners.Remove(callback); }
+		public virtual void RemoveAllListeners() { this.listeners.Clear(); }
+
+		public virtual void Invoke(T0 arg0, T1 arg1, T2 arg2, T3 arg3) {
+			var arr = this.listeners.ToArray();
+			for (int i = 0; i < arr.Length; ++i) arr[i].Invoke(arg0, arg1, arg2, arg3);
+		}
+
+	}
+
 	/// <summary>A progress bar: a value in [min, max], a normalized value, callbacks on change.</summary>
 	public class ProgressComponent : WindowComponent {
 
@@ -69,8 +85,8 @@ namespace UnityEngine.UI.Windows.Components {
 			if (callback != null) callback.Invoke();
 		}
 
-		/// <summary>The value is read from the getter every frame.</summary>
-		public virtual void SetValue(Func<float> valueGetter) {
+		/// <summary>The value is read from the getter every frame (no animation in the stand-in: animated changes nothing).</summary>
+		public virtual void SetValue(Func<float> valueGetter, bool animated = true) {
 			this.valueGetter = valueGetter;
 			if (valueGetter != null) this.SetValueInternal(valueGetter());
 		}
