@@ -25,7 +25,7 @@ namespace  BRINOLIO.Gameplay.Modules.Input
         private class AxisInputListener
         {
             private readonly JoystickInputModule module;
-            private readonly Player player;
+            private readonly Rewired.Player player;
 
             private readonly int horizontalAxisActionId;
             private readonly bool listenHorizontalAxis;
@@ -38,7 +38,7 @@ namespace  BRINOLIO.Gameplay.Modules.Input
 
             private Vector2 prevValue;
 
-            public AxisInputListener(Player player, JoystickInputModule module, string horizontalAxisActionName, string verticalAxisActionName, BRINOLIO.Database.Input.Action action, float threshold = 0.1f)
+            public AxisInputListener(Rewired.Player player, JoystickInputModule module, string horizontalAxisActionName, string verticalAxisActionName, BRINOLIO.Database.Input.Action action, float threshold = 0.1f)
             {
                 this.module = module;
                 this.player = player;
@@ -184,7 +184,7 @@ namespace  BRINOLIO.Gameplay.Modules.Input
             public readonly HashSet<int> joysticks;
             public readonly string stringValue;
 
-            public PlayerInfo(Player player, IEnumerable<int> joysticks)
+            public PlayerInfo(Rewired.Player player, IEnumerable<int> joysticks)
             {
                 this.id = player.id;
                 this.name = player.name;
