@@ -1,6 +1,6 @@
 // Stand-in for the UI.Windows window framework: written from the game's calls; not the framework's code.
 // UnityEngine.UI.Windows.Extensions: Cache (key to value maps filled from lists), the framework's
-// ScrollRect, UIPolygon, marker interfaces, Tiny.Json; and the Audio plugin.
+// ScrollRect, UIPolygon, UIMeshRenderer, Triangulator, marker interfaces, Tiny.Json; and the Audio plugin.
 using System;
 using System.Collections.Generic;
 
@@ -67,6 +67,81 @@ namespace UnityEngine.UI.Windows.Extensions {
 		public float thickness = 5f;
 		public float[] VerticesDistances = new float[0];
 		public float rotation;
+	}
+
+	/// <summary>A UI element that shows a mesh (kept; nothing drawn). It holds an empty mesh until one is set.</summary>
+	public class UIMeshRenderer : MonoBehaviour {
+
+		[NonSerialized] private Mesh meshInternal;
+
+		public Mesh mesh {
+			get {
+				if (this.meshInternal == null) this.meshInternal = new Mesh();
+				return this.meshInternal;
+			}
+			set { this.meshInternal = value; }
+		}
+
+	}
+
+	/// <summary>Splits a simple polygon (its points in order, either winding) into triangles by ear clipping.</summary>
+	public class Triangulator {
+
+		private readonly Vector2[] points;
+
+		public Triangulator(Vector2[] points) { this.points = points ?? new Vector2[0]; }
+
+		/// <summary>Indices into the points, three per triangle.</summary>
+		public int[] Triangulate() {
+			var result = new List<int>();
+			var n = this.points.Length;
+			if (n < 3) return result.ToArray();
+			// Work on a counter-clockwise order of the point indices.
+			var ccw = this.SignedArea() > 0f;
+			var left = new List<int>(n);
+			for (int i = 0; i < n; ++i) left.Add(ccw == true ? i : n - 1 - i);
+			var guard = 2 * left.Count;
+			var k = 0;
+			while (left.Count > 3 && guard-- > 0) {
+				var c = left.Count;
+				var a = left[(k + c - 1) % c];
+				var b = left[k % c];
+				var d = left[(k + 1) % c];
+				if (this.IsEar(a, b, d, left) == true) {
+					result.Add(a); result.Add(b); result.Add(d);
+					left.RemoveAt(k % c);
+					guard = 2 * left.Count;
+				} else {
+					++k;
+				}
+				k %= left.Count;
+			}
+			if (left.Count == 3) { result.Add(left[0]); result.Add(left[1]); result.Add(left[2]); }
+			return result.ToArray();
+		}
+
+		private float SignedArea() {
+			var area = 0f;
+			for (int i = 0, j = this.points.Length - 1; i < this.points.Length; j = i++) {
+				area += this.points[j].x * this.points[i].y - this.points[i].x * this.points[j].y;
+			}
+			return area * 0.5f;
+		}
+
+		private static float Cross(Vector2 o, Vector2 a, Vector2 b) { return (a.x - o.x) * (b.y - o.y) - (a.y - o.y) * (b.x - o.x); }
+
+		private bool IsEar(int a, int b, int c, List<int> left) {
+			Vector2 pa = this.points[a], pb = this.points[b], pc = this.points[c];
+			if (Cross(pa, pb, pc) <= Mathf.Epsilon) return false;
+			for (int i = 0; i < left.Count; ++i) {
+				var p = left[i];
+				if (p == a || p == b || p == c) continue;
+				var pp = this.points[p];
+				if (Cross(pa, pb, pp) >= 0f && Cross(pb, pc, pp) >= 0f && Cross(pc, pa, pp) >= 0f) return false;
+			}
+			return true;
+		}
+
 	}
 
 }

@@ -207,3 +207,20 @@ namespace UnityEngine.UI.Windows.Modules {
 	}
 
 }
+
+namespace UnityEngine.UI.Windows.Components {
+
+	/// <summary>The parts of an element's transform that ResetTransform puts back to their defaults.</summary>
+	[Flags]
+	public enum TransformEntity : int {
+		None = 0,
+		PositionX = 1 << 0,
+		PositionY = 1 << 1,
+		PositionZ = 1 << 2,
+		AnchoredPosition = 1 << 3,
+		Rotation = 1 << 4,
+		Scale = 1 << 5,
+		All = PositionX | PositionY | PositionZ | AnchoredPosition | Rotation | Scale,
+	}
+
+}

@@ -313,6 +313,21 @@ namespace UnityEngine.UI.Windows {
 		public virtual void SetOutState() { }
 		public virtual void ResetTransform() { }
 		public virtual void ResetTransform(bool resetPosition) { }
+
+		/// <summary>Puts the chosen parts of the transform back to their defaults (zero position, no rotation, unit scale).</summary>
+		public virtual void ResetTransform(TransformEntity entity) {
+			var t = this.transform;
+			if ((entity & (TransformEntity.PositionX | TransformEntity.PositionY | TransformEntity.PositionZ)) != 0) {
+				var position = t.localPosition;
+				if ((entity & TransformEntity.PositionX) != 0) position.x = 0f;
+				if ((entity & TransformEntity.PositionY) != 0) position.y = 0f;
+				if ((entity & TransformEntity.PositionZ) != 0) position.z = 0f;
+				t.localPosition = position;
+			}
+			if ((entity & TransformEntity.AnchoredPosition) != 0 && t is RectTransform rect) rect.anchoredPosition = Vector2.zero;
+			if ((entity & TransformEntity.Rotation) != 0) t.localRotation = Quaternion.identity;
+			if ((entity & TransformEntity.Scale) != 0) t.localScale = Vector3.one;
+		}
 		#endregion
 
 	}
