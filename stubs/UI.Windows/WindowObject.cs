@@ -395,6 +395,9 @@ namespace UnityEngine.UI.Windows {
 		public virtual void Setup(IComponentParameters parameters) { }
 		public virtual void Setup(WindowBase window) { this.SetupInternal(window, this.parentElement); }
 
+		/// <summary>Gives the component back to the pool it was spawned from (one that no pool gave out is destroyed).</summary>
+		public virtual void Recycle() { UnityEngine.Extensions.ObjectPool.Recycle(this); }
+
 	}
 
 	/// <summary>A window module (background closer, console keys...): an element attached to the window.</summary>
