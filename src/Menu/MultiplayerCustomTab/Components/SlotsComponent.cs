@@ -273,7 +273,7 @@ namespace BRINOLIO.Menu.MultiplayerCustomTab.Components
             var rect = sourcePlayer.rectTransform;
             var rectBounds = RectTransformUtility.CalculateRelativeRectTransformBounds(this.transform, rect);
             // Growing the bounds lets a near miss still count as a hit.
-            rectBounds.size += (Vector3)this.dropSizeDelta.XY();
+            rectBounds.size += this.dropSizeDelta.XY();
             for (int i = 0; i < this.count; ++i)
             {
                 SlotComponent slot = this.playersLink[i].Get<SlotComponent>();
