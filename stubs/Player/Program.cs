@@ -19,6 +19,11 @@ namespace Player {
 		public const string GAME_START = "BRINOLIO.UI.Other.MainLoader.MainLoaderScreen";
 		public const string EXAMPLE_START = "ExampleProject.UI.Other.MainLoader.MainLoaderScreen";
 		public const string MAP_LOADER = "BRINOLIO.MapEditor.MapLoader";
+		public const string EVENT_SYSTEM = "BRINOLIO.Gameplay.Modules.Input.AdvancedEventSystem";
+		public const string JOYSTICK_INPUT = "BRINOLIO.Gameplay.Modules.Input.JoystickInputModule";
+		public const string MOUSE_INPUT = "BRINOLIO.Gameplay.Modules.Input.MouseInputModule";
+		/// <summary>The input settings asset the scene's JoystickInputModule refers to (a blank one when there is none).</summary>
+		public const string INPUT_CONFIG = "Data/Input/InputConfig";
 
 		static readonly object outGate = new object();
 		static readonly ConcurrentQueue<string> lines = new ConcurrentQueue<string>();
@@ -92,8 +97,8 @@ The working directory should hold local.xml (start.sh sees to that). Type 'help'
 			bool started;
 			switch (start) {
 				case "example": started = StartFlow(EXAMPLE_START, "the window framework's sample flow"); break;
-				case "map-editor": started = StartMapEditor(mapArgs[0], mapArgs[1], mapArgs[2]); break;
-				default: started = StartFlow(GAME_START, "the game's flow"); break;
+				case "map-editor": started = AddEventSystem() && StartMapEditor(mapArgs[0], mapArgs[1], mapArgs[2]); break;
+				default: started = AddEventSystem() && StartFlow(GAME_START, "the game's flow"); break;
 			}
 			if (started == false) return 2;
 
@@ -164,6 +169,43 @@ The working directory should hold local.xml (start.sh sees to that). Type 'help'
 			}
 		}
 
+		/// <summary>
+		/// The scene's event system: the game's AdvancedEventSystem with its input modules on one
+		/// GameObject (JoystickInputModule finds MouseInputModule beside it; both set their static
+		/// instance in Awake, which Input.Manager's first start phase uses), the joystick module's
+		/// InputConfig set as the scene would.
+		/// </summary>
+		static bool AddEventSystem() {
+			var eventSystem = FindGameType(EVENT_SYSTEM);
+			var joystick = FindGameType(JOYSTICK_INPUT);
+			var mouse = FindGameType(MOUSE_INPUT);
+			if (eventSystem == null || joystick == null || mouse == null) {
+				Say(string.Format("[player] CANNOT START: the game's event system or input modules are missing from Game.dll ({0}{1}{2})",
+					eventSystem == null ? EVENT_SYSTEM + NotBuiltReason(EVENT_SYSTEM) + " " : string.Empty,
+					joystick == null ? JOYSTICK_INPUT + NotBuiltReason(JOYSTICK_INPUT) + " " : string.Empty,
+					mouse == null ? MOUSE_INPUT + NotBuiltReason(MOUSE_INPUT) : string.Empty));
+				return false;
+			}
+			var go = new GameObject("EventSystem");
+			go.SetActive(false);
+			go.AddComponent(eventSystem);
+			go.AddComponent(mouse);
+			var module = go.AddComponent(joystick);
+			var configField = joystick.GetField("inputConfig");
+			if (configField != null) {
+				var config = Resources.Load(INPUT_CONFIG, configField.FieldType);
+				if (config == null) {
+					config = ScriptableObject.CreateInstance(configField.FieldType);
+					config.name = "InputConfig (blank)";
+					Say(string.Format("[player] no {0} in Resources: the event system's input config is blank", INPUT_CONFIG));
+				}
+				configField.SetValue(module, config);
+			}
+			UnityEngine.Object.DontDestroyOnLoad(go);
+			go.SetActive(true);
+			return true;
+		}
+
 		/// <summary>The start scene of a flow: the window system with the start window given by name, shown.</summary>
 		static bool StartFlow(string startName, string what) {
 			var type = FindGameType(startName);
@@ -171,7 +213,7 @@ The working directory should hold local.xml (start.sh sees to that). Type 'help'
 				Say(string.Format("[player] CANNOT START {0}: {1} is missing from Game.dll (it doesn't build yet{2})", what, startName, NotBuiltReason(startName)));
 				return false;
 			}
-			Say(string.Format("[player] start scene: the window system, start window {0}", type.FullName));
+			Say(string.Format("[player] start scene: {0}the window system, start window {1}", GameObject.Find("EventSystem") != null ? "the event system, " : string.Empty, type.FullName));
 			WindowSystem.GetInstance();
 			WindowSystemFlow.SetStart(type);
 			try {
@@ -204,7 +246,7 @@ The working directory should hold local.xml (start.sh sees to that). Type 'help'
 				Say(string.Format("[player] CANNOT START the map editor: '{0}' is not a mode ({1})", modeArg, string.Join(", ", Enum.GetNames(modeField.FieldType))));
 				return false;
 			}
-			Say(string.Format("[player] start scene: the window system and a GameObject with MapLoader (map {0}, mode {1}, uid {2})", map.name, mode, uid));
+			Say(string.Format("[player] start scene: the event system, the window system and a GameObject with MapLoader (map {0}, mode {1}, uid {2})", map.name, mode, uid));
 			WindowSystem.GetInstance();
 			var go = new GameObject("MapLoader");
 			go.SetActive(false);
