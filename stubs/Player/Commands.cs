@@ -102,7 +102,7 @@ namespace Player {
 				} catch (Exception e) {
 					listing = windows[i].GetType().Name + " (listing failed: " + e.Message + ")\n";
 				}
-				sb.AppendFormat("#{0} {1}", i, listing);
+				sb.AppendFormat("#{0} {1}", i, RichText(listing));
 			}
 			Program.Say(sb.ToString().TrimEnd('\n'));
 		}
@@ -130,8 +130,13 @@ namespace Player {
 			return null;
 		}
 
+		/// <summary>The text as the player sees it: without the rich-text tags the UI renders.</summary>
+		static string RichText(string text) {
+			return Regex.Replace(text ?? string.Empty, "</?(color|b|i|u|s|size|material|quad|sprite|alpha|mark|sup|sub)(=[^>]*)?>", string.Empty, RegexOptions.IgnoreCase);
+		}
+
 		static string Plain(string text) {
-			return Regex.Replace(text ?? string.Empty, "<[^>]*>", string.Empty).Trim();
+			return RichText(text).Trim();
 		}
 
 		static string Describe(WindowObjectElement e) {

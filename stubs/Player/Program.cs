@@ -32,7 +32,10 @@ namespace Player {
 
 		/// <summary>Writes a line of the player's own output.</summary>
 		public static void Say(string text) {
-			lock (outGate) Console.Out.WriteLine(text);
+			lock (outGate) {
+				FlushRepeated();
+				Console.Out.WriteLine(text);
+			}
 		}
 
 		public static Type FindGameType(string fullName) {
@@ -115,7 +118,8 @@ The working directory should hold local.xml (start.sh sees to that). Type 'help'
 					try {
 						frames = commands.Execute(line, after);
 					} catch (Exception e) {
-						Say("[player] the command failed: " + e);
+						// What the game's callbacks throw is logged, as the engine's event system would.
+						Debug.LogException(e);
 						frames = after;
 					}
 					if (frames < 0) return false;
@@ -152,6 +156,10 @@ The working directory should hold local.xml (start.sh sees to that). Type 'help'
 			thread.Start();
 		}
 
+		// Lines repeated within the last few printed ones (a fault raised every frame) are counted, not printed again.
+		static readonly System.Collections.Generic.List<string> recent = new System.Collections.Generic.List<string>();
+		static int repeated;
+
 		static void PrintLog(string message, string stackTrace, LogType type) {
 			string prefix;
 			switch (type) {
@@ -160,13 +168,29 @@ The working directory should hold local.xml (start.sh sees to that). Type 'help'
 				case LogType.Exception: prefix = "  exc| "; break;
 				default: prefix = "error| "; break;
 			}
+			// A long message (a stack trace written into the log) keeps its first lines.
+			var lines = (message ?? string.Empty).TrimEnd('\n').Split('\n');
+			var text = prefix + string.Join("\n" + prefix, lines.Take(10)) + (lines.Length > 10 ? string.Format("\n{0}... ({1} more lines)", prefix, lines.Length - 10) : string.Empty);
 			lock (outGate) {
-				Console.Out.WriteLine(prefix + (message ?? string.Empty).Replace("\n", "\n" + prefix));
+				if (recent.Contains(text)) {
+					++repeated;
+					return;
+				}
+				recent.Add(text);
+				if (recent.Count > 6) recent.RemoveAt(0);
+				FlushRepeated();
+				Console.Out.WriteLine(text);
 				if (type == LogType.Exception && string.IsNullOrEmpty(stackTrace) == false) {
 					var trace = stackTrace.Split('\n').Where(x => x.Trim().Length > 0).Take(12);
 					foreach (var t in trace) Console.Out.WriteLine("  exc|    " + t.Trim());
 				}
 			}
+		}
+
+		static void FlushRepeated() {
+			if (repeated == 0) return;
+			Console.Out.WriteLine(string.Format("  ...| {0} repeats of the messages above, not printed again", repeated));
+			repeated = 0;
 		}
 
 		/// <summary>
@@ -246,7 +270,7 @@ The working directory should hold local.xml (start.sh sees to that). Type 'help'
 				Say(string.Format("[player] CANNOT START the map editor: '{0}' is not a mode ({1})", modeArg, string.Join(", ", Enum.GetNames(modeField.FieldType))));
 				return false;
 			}
-			Say(string.Format("[player] start scene: the event system, the window system and a GameObject with MapLoader (map {0}, mode {1}, uid {2})", map.name, mode, uid));
+			Say(string.Format("[player] start scene: the event system, the window system and a GameObject with MapLoader (map {0} '{1}', mode {2}, uid {3})", mapArg, map.name, mode, uid));
 			WindowSystem.GetInstance();
 			var go = new GameObject("MapLoader");
 			go.SetActive(false);
