@@ -19,6 +19,11 @@ namespace Player {
 		public const string GAME_START = "BRINOLIO.UI.Other.MainLoader.MainLoaderScreen";
 		public const string EXAMPLE_START = "ExampleProject.UI.Other.MainLoader.MainLoaderScreen";
 		public const string MAP_LOADER = "BRINOLIO.MapEditor.MapLoader";
+		public const string EVENT_SYSTEM = "BRINOLIO.Gameplay.Modules.Input.AdvancedEventSystem";
+		public const string JOYSTICK_INPUT = "BRINOLIO.Gameplay.Modules.Input.JoystickInputModule";
+		public const string MOUSE_INPUT = "BRINOLIO.Gameplay.Modules.Input.MouseInputModule";
+		/// <summary>The input settings asset the scene's JoystickInputModule refers to (a blank one when there is none).</summary>
+		public const string INPUT_CONFIG = "Data/Input/InputConfig";
 
 		static readonly object outGate = new object();
 		static readonly ConcurrentQueue<string> lines = new ConcurrentQueue<string>();
@@ -27,7 +32,10 @@ namespace Player {
 
 		/// <summary>Writes a line of the player's own output.</summary>
 		public static void Say(string text) {
-			lock (outGate) Console.Out.WriteLine(text);
+			lock (outGate) {
+				FlushRepeated();
+				Console.Out.WriteLine(text);
+			}
 		}
 
 		public static Type FindGameType(string fullName) {
@@ -92,8 +100,8 @@ The working directory should hold local.xml (start.sh sees to that). Type 'help'
 			bool started;
 			switch (start) {
 				case "example": started = StartFlow(EXAMPLE_START, "the window framework's sample flow"); break;
-				case "map-editor": started = StartMapEditor(mapArgs[0], mapArgs[1], mapArgs[2]); break;
-				default: started = StartFlow(GAME_START, "the game's flow"); break;
+				case "map-editor": started = AddEventSystem() && StartMapEditor(mapArgs[0], mapArgs[1], mapArgs[2]); break;
+				default: started = AddEventSystem() && StartFlow(GAME_START, "the game's flow"); break;
 			}
 			if (started == false) return 2;
 
@@ -110,7 +118,8 @@ The working directory should hold local.xml (start.sh sees to that). Type 'help'
 					try {
 						frames = commands.Execute(line, after);
 					} catch (Exception e) {
-						Say("[player] the command failed: " + e);
+						// What the game's callbacks throw is logged, as the engine's event system would.
+						Debug.LogException(e);
 						frames = after;
 					}
 					if (frames < 0) return false;
@@ -147,6 +156,10 @@ The working directory should hold local.xml (start.sh sees to that). Type 'help'
 			thread.Start();
 		}
 
+		// Lines repeated within the last few printed ones (a fault raised every frame) are counted, not printed again.
+		static readonly System.Collections.Generic.List<string> recent = new System.Collections.Generic.List<string>();
+		static int repeated;
+
 		static void PrintLog(string message, string stackTrace, LogType type) {
 			string prefix;
 			switch (type) {
@@ -155,13 +168,66 @@ The working directory should hold local.xml (start.sh sees to that). Type 'help'
 				case LogType.Exception: prefix = "  exc| "; break;
 				default: prefix = "error| "; break;
 			}
+			// A long message (a stack trace written into the log) keeps its first lines.
+			var lines = (message ?? string.Empty).TrimEnd('\n').Split('\n');
+			var text = prefix + string.Join("\n" + prefix, lines.Take(10)) + (lines.Length > 10 ? string.Format("\n{0}... ({1} more lines)", prefix, lines.Length - 10) : string.Empty);
 			lock (outGate) {
-				Console.Out.WriteLine(prefix + (message ?? string.Empty).Replace("\n", "\n" + prefix));
+				if (recent.Contains(text)) {
+					++repeated;
+					return;
+				}
+				recent.Add(text);
+				if (recent.Count > 6) recent.RemoveAt(0);
+				FlushRepeated();
+				Console.Out.WriteLine(text);
 				if (type == LogType.Exception && string.IsNullOrEmpty(stackTrace) == false) {
 					var trace = stackTrace.Split('\n').Where(x => x.Trim().Length > 0).Take(12);
 					foreach (var t in trace) Console.Out.WriteLine("  exc|    " + t.Trim());
 				}
 			}
+		}
+
+		static void FlushRepeated() {
+			if (repeated == 0) return;
+			Console.Out.WriteLine(string.Format("  ...| {0} repeats of the messages above, not printed again", repeated));
+			repeated = 0;
+		}
+
+		/// <summary>
+		/// The scene's event system: the game's AdvancedEventSystem with its input modules on one
+		/// GameObject (JoystickInputModule finds MouseInputModule beside it; both set their static
+		/// instance in Awake, which Input.Manager's first start phase uses), the joystick module's
+		/// InputConfig set as the scene would.
+		/// </summary>
+		static bool AddEventSystem() {
+			var eventSystem = FindGameType(EVENT_SYSTEM);
+			var joystick = FindGameType(JOYSTICK_INPUT);
+			var mouse = FindGameType(MOUSE_INPUT);
+			if (eventSystem == null || joystick == null || mouse == null) {
+				Say(string.Format("[player] CANNOT START: the game's event system or input modules are missing from Game.dll ({0}{1}{2})",
+					eventSystem == null ? EVENT_SYSTEM + NotBuiltReason(EVENT_SYSTEM) + " " : string.Empty,
+					joystick == null ? JOYSTICK_INPUT + NotBuiltReason(JOYSTICK_INPUT) + " " : string.Empty,
+					mouse == null ? MOUSE_INPUT + NotBuiltReason(MOUSE_INPUT) : string.Empty));
+				return false;
+			}
+			var go = new GameObject("EventSystem");
+			go.SetActive(false);
+			go.AddComponent(eventSystem);
+			go.AddComponent(mouse);
+			var module = go.AddComponent(joystick);
+			var configField = joystick.GetField("inputConfig");
+			if (configField != null) {
+				var config = Resources.Load(INPUT_CONFIG, configField.FieldType);
+				if (config == null) {
+					config = ScriptableObject.CreateInstance(configField.FieldType);
+					config.name = "InputConfig (blank)";
+					Say(string.Format("[player] no {0} in Resources: the event system's input config is blank", INPUT_CONFIG));
+				}
+				configField.SetValue(module, config);
+			}
+			UnityEngine.Object.DontDestroyOnLoad(go);
+			go.SetActive(true);
+			return true;
 		}
 
 		/// <summary>The start scene of a flow: the window system with the start window given by name, shown.</summary>
@@ -171,7 +237,7 @@ The working directory should hold local.xml (start.sh sees to that). Type 'help'
 				Say(string.Format("[player] CANNOT START {0}: {1} is missing from Game.dll (it doesn't build yet{2})", what, startName, NotBuiltReason(startName)));
 				return false;
 			}
-			Say(string.Format("[player] start scene: the window system, start window {0}", type.FullName));
+			Say(string.Format("[player] start scene: {0}the window system, start window {1}", GameObject.Find("EventSystem") != null ? "the event system, " : string.Empty, type.FullName));
 			WindowSystem.GetInstance();
 			WindowSystemFlow.SetStart(type);
 			try {
@@ -204,7 +270,7 @@ The working directory should hold local.xml (start.sh sees to that). Type 'help'
 				Say(string.Format("[player] CANNOT START the map editor: '{0}' is not a mode ({1})", modeArg, string.Join(", ", Enum.GetNames(modeField.FieldType))));
 				return false;
 			}
-			Say(string.Format("[player] start scene: the window system and a GameObject with MapLoader (map {0}, mode {1}, uid {2})", map.name, mode, uid));
+			Say(string.Format("[player] start scene: the event system, the window system and a GameObject with MapLoader (map {0} '{1}', mode {2}, uid {3})", mapArg, map.name, mode, uid));
 			WindowSystem.GetInstance();
 			var go = new GameObject("MapLoader");
 			go.SetActive(false);
