@@ -124,10 +124,34 @@ namespace ME {
 
     }
 
+    /// <summary>The list pools of every element type, to drop them all at once.</summary>
+    public abstract class ListPoolBase {
+
+        private static readonly List<Action> clears = new List<Action>();
+
+        protected static void RegisterPool(Action clear) {
+            lock (clears) clears.Add(clear);
+        }
+
+        /// <summary>Drops the pooled lists of every ListPool.</summary>
+        public static void Destroy() {
+            Action[] list;
+            lock (clears) list = clears.ToArray();
+            foreach (var clear in list) clear();
+        }
+
+    }
+
     /// <summary>Pool of reusable lists: Get hands out an empty list, Release clears it and keeps it.</summary>
-    public static class ListPool<T> {
+    public sealed class ListPool<T> : ListPoolBase {
 
         private static readonly Stack<List<T>> pool = new Stack<List<T>>();
+
+        static ListPool() {
+            RegisterPool(() => { lock (pool) pool.Clear(); });
+        }
+
+        private ListPool() { }
 
         public static List<T> Get() {
             lock (pool) {
