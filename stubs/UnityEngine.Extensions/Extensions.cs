@@ -108,3 +108,13 @@ public static class TextureExtensions {
     }
 
 }
+
+public static class EnumerableExtensions {
+
+    /// <summary>The items from the last to the first.</summary>
+    public static System.Collections.Generic.IEnumerable<T> Reverse<T>(System.Collections.Generic.IEnumerable<T> source) {
+        var list = new System.Collections.Generic.List<T>(source);
+        for (int i = list.Count - 1; i >= 0; --i) yield return list[i];
+    }
+
+}
