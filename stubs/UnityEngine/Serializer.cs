@@ -150,7 +150,7 @@ namespace UnityEngine
         /// Gives a freshly created object what Unity's deserializer would: "" for null strings, empty arrays and lists,
         /// new instances of [Serializable] classes; and, where owner is a component, a blank child object holding the
         /// component (or the GameObject) of each still-null field of a Component or GameObject type, unless that type
-        /// is already on the chain of blanks above.
+        /// is already on the chain of blanks above or the field is [HideInInspector] (set at run time, not in a prefab).
         /// </summary>
         internal static void FillDefaults(object target, Component owner, List<Type> chain, int depth = 0)
         {
@@ -174,7 +174,8 @@ namespace UnityEngine
                 else if (ElementType(ft) != null) fill = Activator.CreateInstance(ft);
                 else if (typeof(Object).IsAssignableFrom(ft))
                 {
-                    if (owner != null) fill = Blank(owner, f.Name, ft, chain);
+                    // A [HideInInspector] reference is set at run time, never in a prefab: it stays null.
+                    if (owner != null && !f.IsDefined(typeof(HideInInspector), true)) fill = Blank(owner, f.Name, ft, chain);
                 }
                 else if (IsSerializableCustom(ft) && !f.IsDefined(typeof(SerializeReference), false))
                 {
