@@ -373,9 +373,14 @@ namespace UnityEngine.UI.Windows.Types {
 			return this.currentLayout;
 		}
 
-		/// <summary>The layout container with the tag (made once and kept).</summary>
+		/// <summary>The layout container with the tag: the window prefab's (Prefabs.cs), else made once and kept.</summary>
 		public virtual WindowLayoutElement GetLayoutContainer(LayoutTag tag) {
 			if (this.containers.TryGetValue(tag, out var container) == true && container != null) return container;
+			container = WindowPrefabs.FindContainer(this, tag);
+			if (container != null) {
+				this.containers[tag] = container;
+				return container;
+			}
 			var root = this.GetCurrentLayout().GetLayoutInstance().root;
 			var go = new GameObject("Container " + tag);
 			go.transform.SetParent(root.transform, false);
@@ -386,11 +391,20 @@ namespace UnityEngine.UI.Windows.Types {
 			return container;
 		}
 
-		/// <summary>The component of type T with the tag: found among those already given, else made once under the tag's container and kept.</summary>
+		/// <summary>
+		/// The component of type T with the tag: found among those already given, else the window
+		/// prefab's (Prefabs.cs), else made once under the tag's container (from its component
+		/// prefab when there is one) and kept.
+		/// </summary>
 		public virtual T GetLayoutComponent<T>(LayoutTag tag = LayoutTag.None) where T : class {
 			for (int i = 0; i < this.layoutComponents.Count; ++i) {
 				var item = this.layoutComponents[i];
 				if (item.Key == tag && item.Value != null && item.Value is T found) return found;
+			}
+			var inPrefab = WindowPrefabs.FindComponent<T>(this, tag);
+			if (inPrefab != null) {
+				this.layoutComponents.Add(new KeyValuePair<LayoutTag, WindowComponent>(tag, inPrefab as WindowComponent));
+				return inPrefab;
 			}
 			var componentType = typeof(T);
 			if (componentType.IsInterface == true || componentType.IsAbstract == true || typeof(WindowComponent).IsAssignableFrom(componentType) == false) {
@@ -402,9 +416,7 @@ namespace UnityEngine.UI.Windows.Types {
 				if (typeof(T).IsAssignableFrom(componentType) == false) return null;
 			}
 			var container = this.GetLayoutContainer(tag);
-			var go = new GameObject(componentType.Name);
-			go.transform.SetParent(container.transform, false);
-			var component = (WindowComponent)go.AddComponent(componentType);
+			var component = WindowPrefabs.MakeComponent(componentType, container.transform);
 			this.layoutComponents.Add(new KeyValuePair<LayoutTag, WindowComponent>(tag, component));
 			container.RegisterSubComponent(component);
 			return component as T;

@@ -344,7 +344,7 @@ namespace UnityEngine.UI.Windows {
 			this.Load<WindowComponent>(source, onLoaded);
 		}
 
-		/// <summary>Makes a copy of the source component (or a new T) in this container and calls back with it.</summary>
+		/// <summary>Makes a copy of the source component (or of T's prefab, or a new T) in this container and calls back with it.</summary>
 		public virtual void Load<T>(T source, Action<T> onLoaded, Action<WindowObjectElement> onElement = null, bool async = false) where T : WindowComponent {
 			T component;
 			if (source != null) {
@@ -352,7 +352,7 @@ namespace UnityEngine.UI.Windows {
 				copy.SetActive(true);
 				component = copy.GetComponent<T>();
 			} else {
-				component = new GameObject(typeof(T).Name).AddComponent<T>();
+				component = (T)WindowPrefabs.MakeComponent(typeof(T), this.transform);
 			}
 			component.transform.SetParent(this.transform, false);
 			component.visibleSelf = true;

@@ -1,6 +1,7 @@
 // Stand-in for the UI.Windows window framework: written from the game's calls; not the framework's code.
-// WindowSystem: creates windows by type (no prefab files), runs their life cycle, keeps the list
-// and history of windows, function callbacks, manual events, the async loader and the queries.
+// WindowSystem: creates windows by type (a copy of the type's prefab when Resources holds one, see
+// Prefabs.cs), runs their life cycle, keeps the list and history of windows, function callbacks,
+// manual events, the async loader and the queries.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -169,8 +170,13 @@ namespace UnityEngine.UI.Windows {
 					if (w != null && w.GetType() == type && w.currentState == WindowObjectState.Hidden) return w;
 				}
 			}
-			sources.TryGetValue(type, out var source);
-			return CreateFrom(type, source);
+			return CreateFrom(type, FindSource(type));
+		}
+
+		/// <summary>The registered source of the type, else its prefab from Resources (UI/Windows/, Prefabs.cs), else null.</summary>
+		private static WindowBase FindSource(Type type) {
+			if (sources.TryGetValue(type, out var source) == true && source != null) return source;
+			return WindowPrefabs.Find(WindowPrefabs.WINDOWS, type) as WindowBase;
 		}
 
 		private static WindowBase CreateFrom(Type type, WindowBase source) {
@@ -533,7 +539,7 @@ namespace UnityEngine.UI.Windows {
 			if (sources.TryGetValue(typeof(T), out var source) == true && source != null) return (T)source;
 			var opened = FindOpened<T>(null, false);
 			if (opened != null) return opened;
-			var created = (T)CreateFrom(typeof(T), null);
+			var created = (T)CreateFrom(typeof(T), WindowPrefabs.Find(WindowPrefabs.WINDOWS, typeof(T)) as WindowBase);
 			created.gameObject.SetActive(false);
 			created.currentState = WindowObjectState.Hidden;
 			return created;

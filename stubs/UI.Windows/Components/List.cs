@@ -29,7 +29,7 @@ namespace UnityEngine.UI.Windows.Components {
 		void OnItemBecomeInvisible();
 	}
 
-	/// <summary>Makes a component of type T: a copy of the source when the source is a T, else a new object with T.</summary>
+	/// <summary>Makes a component of type T: a copy of the source when the source is a T, else a copy of T's prefab (Prefabs.cs) or a new object with T.</summary>
 	internal static class ComponentMaker {
 
 		public static T Make<T>(Component source, Transform parent) where T : class {
@@ -47,9 +47,7 @@ namespace UnityEngine.UI.Windows.Components {
 					else type = typeof(WindowComponent);
 					if (typeof(T).IsAssignableFrom(type) == false) return null;
 				}
-				var go = new GameObject(type.Name);
-				go.transform.SetParent(parent, false);
-				result = (WindowComponent)go.AddComponent(type);
+				result = WindowPrefabs.MakeComponent(type, parent);
 			}
 			return result as T;
 		}
