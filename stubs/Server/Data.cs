@@ -24,7 +24,7 @@ namespace ServerStandIn
         public FairDataTO fair;
         public RatingRules rating;
         public List<AwardData> awards;
-        public List<Wire.ProfileResponseTO.TaskTO> tasks;
+        public List<ProfileResponseTO.TaskTO> tasks;
         public RouletteRules roulette;
         /// <summary>Gold bought with gems: gems = ceil(gold * rate) of the first step whose upTo holds the gold (upTo 0: no limit).</summary>
         public List<GoldStep> goldToGems;
@@ -84,7 +84,7 @@ namespace ServerStandIn
         public int mapId;
         public BRINOLIO.Database.Map.Mode modes;
         public BRINOLIO.Gameplay.Modules.Mods.ModType winModes;
-        public List<Wire.Matching.PlayerInfo> players;
+        public List<BRINOLIO.Managers.Multiplayer.MultiplayerManager.Matching.Result.PlayerConnectionInfo.PlayerInfo> players;
     }
 
     public class BotData

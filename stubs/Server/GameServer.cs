@@ -10,21 +10,13 @@ using System.Net.Sockets;
 using System.Threading;
 using BRINOLIO.Managers;
 using BRINOLIO.ServerApi;
-using ServerStandIn.Wire;
-using BoardTO = ServerStandIn.Wire.BoardTO;
-using FriendListTO = ServerStandIn.Wire.FriendListTO;
-using HistoryListTO = ServerStandIn.Wire.HistoryListTO;
-using ProfileResponseTO = ServerStandIn.Wire.ProfileResponseTO;
-using UserInfoSocialBaseTO = ServerStandIn.Wire.UserInfoSocialBaseTO;
-using UserProfileResponseTO = ServerStandIn.Wire.UserProfileResponseTO;
-using BuyHeroResponseTO = ServerStandIn.Wire.BuyHeroResponseTO;
-using ArenaTO = ServerStandIn.Wire.ArenaTO;
-using SearchUsersResponseTO = ServerStandIn.Wire.SearchUsersResponseTO;
-using UserInfoBaseTO = ServerStandIn.Wire.UserInfoBaseTO;
 using static ServerStandIn.State;
-using M = ServerStandIn.Wire.Matching;
 using Mode = BRINOLIO.Database.Map.Mode;
 using ModType = BRINOLIO.Gameplay.Modules.Mods.ModType;
+using BRINOLIO.Gameplay;
+using BRINOLIO.Managers.Multiplayer;
+using Matching = BRINOLIO.Managers.Multiplayer.MultiplayerManager.Matching;
+using Connection = BRINOLIO.Managers.Multiplayer.MultiplayerManager.Matching.Result.PlayerConnectionInfo;
 
 namespace ServerStandIn
 {
@@ -35,7 +27,7 @@ namespace ServerStandIn
         public User user;
         public Match match;
         public bool spectator;
-        public M.Parameters parameters;
+        public Matching.Parameters parameters;
         public long waitingSince;
         public int syncTick;
 
@@ -54,7 +46,7 @@ namespace ServerStandIn
     /// <summary>One slot of a match or room.</summary>
     public class Slot
     {
-        public M.PlayerConnectionInfo info;
+        public Connection info;
         public GameSession session;
         public bool ready;
         public float progress;
@@ -174,10 +166,10 @@ namespace ServerStandIn
             var m = s.match;
             switch (func)
             {
-                case "Match": Matchmake(s, Json.Read<M.Parameters>(msg)); break;
-                case "Custom.Create": CreateRoom(s, Json.Read<M.Parameters>(msg)); break;
-                case "Custom.Join": JoinRoom(s, Json.Read<M.Parameters>(msg)); break;
-                case "Custom.Update": if (m != null && m.host == s && !m.started) RoomUpdate(m, Json.Read<M.CustomUpdate>(msg)); break;
+                case "Match": Matchmake(s, Json.Read<Matching.Parameters>(msg)); break;
+                case "Custom.Create": CreateRoom(s, Json.Read<Matching.Parameters>(msg)); break;
+                case "Custom.Join": JoinRoom(s, Json.Read<Matching.Parameters>(msg)); break;
+                case "Custom.Update": if (m != null && m.host == s && !m.started) RoomUpdate(m, Json.Read<Matching.CustomUpdate>(msg)); break;
                 case "Custom.UpdateHero": if (m != null && !m.started) RoomHero(s, m, (int)ReadLong(msg)); break;
                 case "Custom.UpdateReady":
                     var slot = m?.slots.FirstOrDefault(x => x.session == s);
@@ -191,17 +183,17 @@ namespace ServerStandIn
                         ChatServer.Notify(to.userId, new BRINOLIO.ServerApi.Chat.NotifySpectatorInviteTO { senderId = s.user.id, senderName = s.user.name, roomId = m.id });
                     }
                     break;
-                case "Spectate": Spectate(s, Json.Read<M.SpectateTO>(msg)); break;
+                case "Spectate": Spectate(s, Json.Read<Matching.SpectateTO>(msg)); break;
                 case "Match.Ready": Ready(s); break;
                 case "SubscribeProgressReceived": if (m != null) Progress(m); break;
-                case "Match.SetProgress": SetProgress(s, Json.Read<M.SetProgressData>(msg)); break;
+                case "Match.SetProgress": SetProgress(s, Json.Parse(msg)); break;
                 case "NotifyGame": Relay(s, msg); break;
                 case "SkillUsed":
                 case "SkillReverted":
                     break;
                 case "Sync": Sync(s, (int)ReadLong(msg)); break;
                 case "MatchReconnect": Reconnect(s, Json.Read<ReconnectTO>(msg)); break;
-                case "BattleResults": Results(s, Json.Read<BattleResults>(msg)); break;
+                case "BattleResults": Results(s, Json.Read<Battle.Results>(msg)); break;
                 default: Program.Log("game: unknown message " + func); break;
             }
         }
@@ -210,18 +202,18 @@ namespace ServerStandIn
 
         // ---------------------------------------------------------------- match making
 
-        static M.PlayerConnectionInfo Empty(M.PlayerInfo info) => new M.PlayerConnectionInfo { info = info, custom = new M.CustomInfo() };
+        static Connection Empty(Connection.PlayerInfo info) => new Connection { info = info, custom = new Connection.CustomInfo() };
 
-        static M.UserInfo UserInfo(User u, int heroId, int skin, int skinBuilding)
+        static Connection.UserInfo UserInfo(User u, int heroId, int skin, int skinBuilding)
         {
             var h = u.Hero(heroId == 0 ? u.heroClientId : heroId) ?? u.Hero(u.heroClientId);
             var hero = HeroTO(h);
             hero.skinIndex = skin;
             hero.skinBuildingIndex = skinBuilding;
-            return new M.UserInfo { id = u.id, name = u.name, avatarIndex = u.avatarIndex, avatarBorderIndex = u.avatarBorderIndex, hero = hero };
+            return new Connection.UserInfo { id = u.id, name = u.name, avatarIndex = u.avatarIndex, avatarBorderIndex = u.avatarBorderIndex, hero = hero };
         }
 
-        static M.UserInfo UserInfo(User u, M.Parameters p) => UserInfo(u, p?.heroClientId ?? 0, p?.heroSkinIndex ?? 0, p?.heroSkinBuildingIndex ?? 0);
+        static Connection.UserInfo UserInfo(User u, Matching.Parameters p) => UserInfo(u, p?.heroClientId ?? 0, p?.heroSkinIndex ?? 0, p?.heroSkinBuildingIndex ?? 0);
 
         static bool Playable(User u, int heroId)
         {
@@ -229,12 +221,12 @@ namespace ServerStandIn
             return h != null && (h.level > 0 || D.heroes.Any(x => x.clientId == h.clientId && x.free));
         }
 
-        static List<MapData> MapsFor(M.Parameters p) =>
+        static List<MapData> MapsFor(Matching.Parameters p) =>
             D.maps.Where(map => (p.mapId > 0 ? map.mapId == p.mapId : p.maps == null || p.maps.Any(x => x.id == map.mapId))
                 && (p.mode == 0 || ((int)map.modes & p.mode) != 0)
                 && (p.winMode == 0 || ((int)map.winModes & p.winMode) != 0)).ToList();
 
-        static bool Fits(Match m, M.Parameters p, User u) =>
+        static bool Fits(Match m, Matching.Parameters p, User u) =>
             !m.custom && !m.slots.Any(x => x.Id == u.id) && !m.countdown && m.group == (p.group ?? "") && m.conditions == p.conditions && m.real == p.real
             && MapsFor(p).Any(x => x.mapId == m.mapId) && ((int)m.mode & (p.mode == 0 ? 0xff : p.mode)) != 0
             && ((int)m.winMode & (p.winMode == 0 ? 0xff : p.winMode)) != 0 && m.slots.Any(x => x.info.user == null);
@@ -247,7 +239,7 @@ namespace ServerStandIn
             return (T)Enum.ToObject(typeof(T), flags.Count == 0 ? 0 : Pick(flags));
         }
 
-        void Matchmake(GameSession s, M.Parameters p)
+        void Matchmake(GameSession s, Matching.Parameters p)
         {
             if (p == null) return;
             Leave(s);
@@ -293,7 +285,7 @@ namespace ServerStandIn
                     var bot = Pick(bots.Where(b => !m.slots.Any(x => x.Id == b.userId)).DefaultIfEmpty(bots[0]).ToList());
                     var hero = Pick(D.heroes);
                     slot.info.isBot = true;
-                    slot.info.user = new M.UserInfo
+                    slot.info.user = new Connection.UserInfo
                     {
                         id = bot.userId, name = bot.name, avatarIndex = bot.avatarIndex,
                         hero = new ProfileResponseTO.HeroClientTO { clientId = hero.clientId, level = bot.heroLevel, stat = new ProfileResponseTO.StatisticTO(), cards = new int[4], charges = new ProfileResponseTO.ChargesTO() },
@@ -306,11 +298,11 @@ namespace ServerStandIn
             }
         }
 
-        static M.Result Result(Match m) => new M.Result
+        static Matching.Result Result(Match m) => new Matching.Result
         {
             mapId = m.mapId, mode = m.mode, winMode = m.winMode, conditions = m.conditions, players = m.slots.Count, roomId = m.id,
             connectedPlayers = m.slots.Select(x => x.info).ToArray(),
-            spectators = m.spectators.Select(x => new M.SpectatorConnectionInfo { id = x.user.id, name = x.user.name }).ToArray(),
+            spectators = m.spectators.Select(x => new Matching.Result.SpectatorConnectionInfo { id = x.user.id, name = x.user.name }).ToArray(),
         };
 
         static void Update(Match m)
@@ -328,7 +320,7 @@ namespace ServerStandIn
 
         // ---------------------------------------------------------------- custom rooms
 
-        void CreateRoom(GameSession s, M.Parameters p)
+        void CreateRoom(GameSession s, Matching.Parameters p)
         {
             if (p == null) return;
             Leave(s);
@@ -344,19 +336,19 @@ namespace ServerStandIn
             s.match = m;
             s.parameters = p;
             matches.Add(m);
-            s.Send("Custom.onJoin", new M.CustomJoined { roomId = m.id.ToString() });
+            s.Send("Custom.onJoin", new Matching.CustomJoined { roomId = m.id.ToString() });
             Update(m);
         }
 
         /// <summary>The seats of a room: the map's players where the server knows the map, else colours 1.. for the count asked (2 at least, 4 at most).</summary>
         static List<Slot> Seats(MapData map, int count)
         {
-            if (map != null) return map.players.Select(pi => new Slot { info = Empty(new M.PlayerInfo { color = pi.color, team = pi.team }) }).ToList();
+            if (map != null) return map.players.Select(pi => new Slot { info = Empty(new Connection.PlayerInfo { color = pi.color, team = pi.team }) }).ToList();
             count = Math.Max(2, Math.Min(4, count));
-            return Enumerable.Range(1, count).Select(i => new Slot { info = Empty(new M.PlayerInfo { color = i }) }).ToList();
+            return Enumerable.Range(1, count).Select(i => new Slot { info = Empty(new Connection.PlayerInfo { color = i }) }).ToList();
         }
 
-        void JoinRoom(GameSession s, M.Parameters p)
+        void JoinRoom(GameSession s, Matching.Parameters p)
         {
             long.TryParse(p?.group, out var id);
             var m = Find(id);
@@ -372,12 +364,12 @@ namespace ServerStandIn
             slot.session = s;
             s.match = m;
             s.parameters = p;
-            s.Send("Custom.onJoin", new M.CustomJoined { roomId = m.id.ToString() });
+            s.Send("Custom.onJoin", new Matching.CustomJoined { roomId = m.id.ToString() });
             ChatServer.Forget(s.user.id, n => n is BRINOLIO.ServerApi.Chat.NotifyGameRequestTO g && g.roomId == m.id);
             Update(m);
         }
 
-        void RoomUpdate(Match m, M.CustomUpdate u)
+        void RoomUpdate(Match m, Matching.CustomUpdate u)
         {
             if (u == null) return;
             if (u.map != null)
@@ -415,7 +407,7 @@ namespace ServerStandIn
             if (u.drop != null && u.drop.idx > 0 && u.drop.idx < m.slots.Count)
             {
                 var slot = m.slots[u.drop.idx];
-                if (slot.session != null) { slot.session.match = null; slot.session.Send("Match.onUpdate", Json.Write(new M.Result { mapId = m.mapId, roomId = m.id, connectedPlayers = new M.PlayerConnectionInfo[0] })); }
+                if (slot.session != null) { slot.session.match = null; slot.session.Send("Match.onUpdate", Json.Write(new Matching.Result { mapId = m.mapId, roomId = m.id, connectedPlayers = new Connection[0] })); }
                 slot.session = null;
                 slot.info = Empty(slot.info.info);
             }
@@ -441,19 +433,19 @@ namespace ServerStandIn
             Update(m);
         }
 
-        void Spectate(GameSession s, M.SpectateTO to)
+        void Spectate(GameSession s, Matching.SpectateTO to)
         {
             var m = to == null ? null : Find(to.roomId);
             if (m == null || !m.custom || !(m.spectatorInvites.Contains(s.user.id) || m.slots.Any(x => x.Id == s.user.id)))
             {
-                s.Send("onSpectateJoin", new M.SpectateJoinTO { error = "Errors|NOT_AVAILABLE" });
+                s.Send("onSpectateJoin", new Matching.SpectateJoinTO { error = "Errors|NOT_AVAILABLE" });
                 return;
             }
             Leave(s);
             s.spectator = true;
             s.match = m;
             m.spectators.Add(s);
-            s.Send("onSpectateJoin", new M.SpectateJoinTO());
+            s.Send("onSpectateJoin", new Matching.SpectateJoinTO());
             Update(m);
             if (m.readySent)
             {
@@ -500,26 +492,28 @@ namespace ServerStandIn
 
         static void Progress(Match m)
         {
-            var json = Json.Write(new M.ProgressData
+            var json = Json.Write(new MultiplayerManager.ProgressData
             {
-                items = m.slots.Where(x => x.info.user != null).Select(x => new M.ProgressData.Item { userId = x.Id, value = x.progress, connected = !x.Human || (x.session != null && !x.left) }).ToArray(),
+                items = m.slots.Where(x => x.info.user != null).Select(x => new MultiplayerManager.ProgressData.Item { userId = x.Id, value = x.progress, connected = !x.Human || (x.session != null && !x.left) }).ToArray(),
             });
             foreach (var s in m.Sessions) s.Send("Match.onProgressUpdate", json);
         }
 
-        void SetProgress(GameSession s, M.SetProgressData p)
+        /// <summary>The body is MultiplayerManager's private SetProgressData: {value, completed}.</summary>
+        void SetProgress(GameSession s, FullSerializer.fsData p)
         {
             var m = s.match;
             var slot = m?.slots.FirstOrDefault(x => x.session == s);
-            if (slot == null || p == null || !m.readySent) return;
-            slot.progress = p.value;
-            slot.loaded |= p.completed;
+            if (slot == null || !p.IsDictionary || !m.readySent) return;
+            var d = p.AsDictionary;
+            if (d.TryGetValue("value", out var v)) slot.progress = v.IsDouble ? (float)v.AsDouble : v.IsInt64 ? v.AsInt64 : slot.progress;
+            slot.loaded |= d.TryGetValue("completed", out var c) && c.IsBool && c.AsBool;
             Progress(m);
             if (m.started || !m.Humans.All(x => x.loaded)) return;
             m.started = true;
             var start = Now + Program.settings.startDelayMs;
             m.record.item.startBattleTime = start;
-            foreach (var x in m.Sessions) x.Send("Match.onProgressReady", new M.LoadedTO { gameStartTime = start });
+            foreach (var x in m.Sessions) x.Send("Match.onProgressReady", new MultiplayerManager.LoadedTO { gameStartTime = start });
         }
 
         // ---------------------------------------------------------------- during the match
@@ -552,7 +546,7 @@ namespace ServerStandIn
             var slot = m?.slots.FirstOrDefault(x => x.Id == s.user.id);
             if (slot == null || !m.started || slot.win.HasValue)
             {
-                s.Send("onSyncComplete", new M.SyncComplete { error = "match " + to?.roomId + " is not running" });
+                s.Send("onSyncComplete", new MultiplayerManager.SyncComplete { error = "match " + to?.roomId + " is not running" });
                 return;
             }
             if (slot.session != null && slot.session != s) slot.session.match = null;
@@ -560,7 +554,7 @@ namespace ServerStandIn
             slot.left = false;
             s.match = m;
             foreach (var p in m.record.packages.Where(p => (PackageTick(p) ?? long.MaxValue) >= to.lastTick)) s.Send("onNotifyGame", Message.ByteArrayToString(p));
-            s.Send("onSyncComplete", new M.SyncComplete());
+            s.Send("onSyncComplete", new MultiplayerManager.SyncComplete());
         }
 
         /// <summary>The tick of a NotifyGame package (MessagePack array whose first member, the header, starts with the tick); null if it can't be read.</summary>
@@ -589,13 +583,13 @@ namespace ServerStandIn
 
         // ---------------------------------------------------------------- end of a match
 
-        void Results(GameSession s, BattleResults r)
+        void Results(GameSession s, Battle.Results r)
         {
             var m = s.match;
             var slot = m?.slots.FirstOrDefault(x => x.session == s);
             if (slot == null || !m.started || slot.win.HasValue || r == null) return;
             var mine = r.matchStatistic?.FirstOrDefault(x => x.playerInfo != null && x.playerInfo.color == slot.info.info.color);
-            slot.win = r.localStatus == BattleResults.LocalStatus.Victory || (r.localStatus == BattleResults.LocalStatus.None && mine != null && mine.winner);
+            slot.win = r.localStatus == Battle.Results.LocalStatus.Victory || (r.localStatus == Battle.Results.LocalStatus.None && mine != null && mine.winner);
             var item = m.record.item;
             // The first report gives the statistics of every player (all clients simulate the same battle).
             foreach (var p in item.players)
@@ -608,7 +602,7 @@ namespace ServerStandIn
             var me = item.players.First(p => p.userInfo.userId == u.id);
             me.win = slot.win.Value;
             var win = slot.win.Value;
-            var drop = new BattleDropTO { slotChest = new ChestsTO.BaseTO() };
+            var drop = new Battle.BattleDropTO { slotChest = new ChestsTO.BaseTO() };
             var before = u.rating;
             if (m.real && !m.custom)
             {

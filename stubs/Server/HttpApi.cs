@@ -9,17 +9,6 @@ using System.Text;
 using System.Threading;
 using BRINOLIO.ServerApi;
 using FullSerializer;
-using ServerStandIn.Wire;
-using BoardTO = ServerStandIn.Wire.BoardTO;
-using FriendListTO = ServerStandIn.Wire.FriendListTO;
-using HistoryListTO = ServerStandIn.Wire.HistoryListTO;
-using ProfileResponseTO = ServerStandIn.Wire.ProfileResponseTO;
-using UserInfoSocialBaseTO = ServerStandIn.Wire.UserInfoSocialBaseTO;
-using UserProfileResponseTO = ServerStandIn.Wire.UserProfileResponseTO;
-using BuyHeroResponseTO = ServerStandIn.Wire.BuyHeroResponseTO;
-using ArenaTO = ServerStandIn.Wire.ArenaTO;
-using SearchUsersResponseTO = ServerStandIn.Wire.SearchUsersResponseTO;
-using UserInfoBaseTO = ServerStandIn.Wire.UserInfoBaseTO;
 using static ServerStandIn.State;
 
 namespace ServerStandIn

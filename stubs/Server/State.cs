@@ -4,17 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using BRINOLIO.ServerApi;
-using ServerStandIn.Wire;
-using BoardTO = ServerStandIn.Wire.BoardTO;
-using FriendListTO = ServerStandIn.Wire.FriendListTO;
-using HistoryListTO = ServerStandIn.Wire.HistoryListTO;
-using ProfileResponseTO = ServerStandIn.Wire.ProfileResponseTO;
-using UserInfoSocialBaseTO = ServerStandIn.Wire.UserInfoSocialBaseTO;
-using UserProfileResponseTO = ServerStandIn.Wire.UserProfileResponseTO;
-using BuyHeroResponseTO = ServerStandIn.Wire.BuyHeroResponseTO;
-using ArenaTO = ServerStandIn.Wire.ArenaTO;
-using SearchUsersResponseTO = ServerStandIn.Wire.SearchUsersResponseTO;
-using UserInfoBaseTO = ServerStandIn.Wire.UserInfoBaseTO;
 
 namespace ServerStandIn
 {
