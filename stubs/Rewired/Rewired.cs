@@ -312,6 +312,7 @@ namespace Rewired {
         private static void Ensure() {
             if (ReferenceEquals(behaviour, null) == false && behaviour == null) {
                 // The scene was dropped with everything in it (EngineLoop.Reset): start over.
+                behaviour = null;
                 playerHelper = null;
                 states.Clear();
             }
