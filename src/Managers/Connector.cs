@@ -166,7 +166,7 @@ namespace BRINOLIO.Managers
 
         public void GetSeasonData(Action<ResponseData<CampaignSeasonDataTO>> callback)
         {
-            Call<ServerApi.CampaignSeasonDataTO>("v/campaign/seasons", null, callback);
+            Call<ServerApi.CampaignSeasonDataTO>("v/db/seasons", null, callback);
         }
 
         public void GetLeaderBoard(long userId, Action<ResponseData<BoardTO>> callback)
