@@ -199,7 +199,7 @@ The working directory should hold local.xml (start.sh sees to that). Type 'help'
 		/// instance in Awake, which Input.Manager's first start phase uses), the joystick module's
 		/// InputConfig set as the scene would.
 		/// </summary>
-		static bool AddEventSystem() {
+		public static bool AddEventSystem() {
 			var eventSystem = FindGameType(EVENT_SYSTEM);
 			var joystick = FindGameType(JOYSTICK_INPUT);
 			var mouse = FindGameType(MOUSE_INPUT);
@@ -231,7 +231,7 @@ The working directory should hold local.xml (start.sh sees to that). Type 'help'
 		}
 
 		/// <summary>The start scene of a flow: the window system with the start window given by name, shown.</summary>
-		static bool StartFlow(string startName, string what) {
+		public static bool StartFlow(string startName, string what) {
 			var type = FindGameType(startName);
 			if (type == null || typeof(WindowBase).IsAssignableFrom(type) == false) {
 				Say(string.Format("[player] CANNOT START {0}: {1} is missing from Game.dll (it doesn't build yet{2})", what, startName, NotBuiltReason(startName)));
