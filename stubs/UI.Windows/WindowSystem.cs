@@ -120,6 +120,11 @@ namespace UnityEngine.UI.Windows {
 			return ShowInternal<T>(null, null, null, null, parameters, false);
 		}
 
+		/// <summary>One callback alone is the parameters pass (callers give it OnParametersPass), so OnEmptyPass is not called.</summary>
+		public static T Show<T>(Action<T> onParametersPass) where T : WindowBase {
+			return ShowInternal<T>(null, null, onParametersPass, null, null, false);
+		}
+
 		public static T Show<T>(Action<T> onInstance = null, AttachItem item = null, Action<T> onParametersPass = null, params object[] parameters) where T : WindowBase {
 			return ShowInternal<T>(onInstance, item, onParametersPass, null, parameters, false);
 		}
