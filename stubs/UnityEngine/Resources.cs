@@ -282,7 +282,7 @@ namespace UnityEngine
         static Object Placeholder(string path, Type type)
         {
             var key = "blank:" + type.FullName + ":" + path;
-            if (cache.TryGetValue(key, out var cached) && cached) return cached;
+            if (cache.TryGetValue(key, out var cached) && cached) return Fit(cached, type);
             var name = Path.GetFileName(path);
             Object obj;
             if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
