@@ -59,6 +59,8 @@ namespace UnityEngine.UI.Windows.Components {
 
 		[Header("Button Component")]
 		public Button button;
+		/// <summary>The button's picture (the image a prefab's button shows its sprite with).</summary>
+		[SerializeField] private Image imageSource;
 		[NonSerialized] public ButtonComponentParameters parameters;
 		public bool hoverIsActive = true;
 		public bool hoverCursorDefaultOnInactive = false;
@@ -196,7 +198,7 @@ namespace UnityEngine.UI.Windows.Components {
 		#endregion
 
 		#region Image and colors
-		public virtual Image GetImageSource() { return null; }
+		public virtual Image GetImageSource() { return this.imageSource; }
 		public virtual RawImage GetRawImageSource() { return null; }
 
 		public virtual void SetImage(Sprite sprite) { this.imageValue.Set(sprite); }
