@@ -23,6 +23,8 @@ namespace UnityEngine
         public float maxParticleSize { get; set; } = 0.5f;
     }
 
+    // As in Unity, a particle system comes with its renderer.
+    [RequireComponent(typeof(ParticleSystemRenderer))]
     public sealed class ParticleSystem : Component
     {
         public struct MinMaxCurve

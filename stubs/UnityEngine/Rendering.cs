@@ -13,7 +13,7 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        private Material[] m_Materials = new Material[0];
+        [SerializeField] private Material[] m_Materials = new Material[0];
         [NonSerialized] private bool m_MaterialsInstanced;
 
         public bool enabled { get; set; } = true;
