@@ -313,6 +313,7 @@ namespace Rewired {
             if (ReferenceEquals(behaviour, null) == false && behaviour == null) {
                 // The scene was dropped with everything in it (EngineLoop.Reset): start over.
                 playerHelper = null;
+                behaviour = null;
                 states.Clear();
             }
             if (playerHelper == null) {
