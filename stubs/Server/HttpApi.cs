@@ -30,7 +30,7 @@ namespace ServerStandIn
     }
 
     /// <summary>Body of v/admin/notify: a system message, or a console action when action is set, to one user (0: everyone online).</summary>
-    public class AdminNotify
+    public class AdminNotify : ModelTO
     {
         public long userId;
         public string subject;
