@@ -281,7 +281,8 @@ namespace Game.Tests
 
         // ---- game server
 
-        public void ConnectGame()
+        /// <summary>Connects to the game server and sends Connect with the token; answers the server's reply (Connected, or Disconnected for a token it refuses).</summary>
+        public Message ConnectGame(string answer = "Connected")
         {
             game = new TcpClient();
             game.Connect(IPAddress.Loopback, ports.game);
@@ -293,7 +294,7 @@ namespace Game.Tests
                 catch (Exception) { }
             }) { IsBackground = true }.Start();
             Send("Connect", token);
-            Expect("Connected");
+            return Expect(answer);
         }
 
         public void Send(string func, string msg)
