@@ -12,7 +12,8 @@ namespace Game.Tests
 {
     // J6, J15, J16: the game client accepts a friend request that came over chat, opens a custom
     // room, invites that friend (the invitation reaches the friend over chat), the friend joins and
-    // both get ready; then they write to each other in the chat.
+    // both get ready; meanwhile the client sees the friend's presence; then they write to each
+    // other in the chat.
     [Collection(ClientCollection.Collection)]
     public class RoomAndChatTests
     {
@@ -39,6 +40,13 @@ namespace Game.Tests
                 friend.ExpectChat<NotifyFriendAcceptTO>(Type.OnNotifyFriendAccept, n => n.senderId == me);
                 var friends = ClientSession.Call<IProfile[]>(cb => FriendsManager.GetFriends(cb));
                 var friendProfile = friends.Single(f => f.serverUserId == friend.userId);
+
+                // Presence: the client watches its friend, who turns busy.
+                ChatOnStateList.Item presence = null;
+                ChatManager.instance.RegisterOnStateChanged(friendProfile, item => presence = item);
+                Assert.True(TempHarness.RunUntil(() => presence != null && presence.state == 0), "no presence of the friend");
+                friend.SendChat(new ChatSetState { whereIs = 2, state = 2 });
+                Assert.True(TempHarness.RunUntil(() => presence.state == 2 && presence.whereIs == 2), "the friend's new state did not arrive");
 
                 // The host's custom room (CustomRoomComponent's parameters), the friend invited to slot 1.
                 var parameters = new Matching.Parameters();
