@@ -312,8 +312,8 @@ namespace Rewired {
         private static void Ensure() {
             if (ReferenceEquals(behaviour, null) == false && behaviour == null) {
                 // The scene was dropped with everything in it (EngineLoop.Reset): start over.
-                playerHelper = null;
                 behaviour = null;
+                playerHelper = null;
                 states.Clear();
             }
             if (playerHelper == null) {
