@@ -128,31 +128,11 @@ namespace Game.Tests
             return port;
         }
 
-        /// <summary>The server stand-in's Main on a background thread, its settings copied with free ports; one for the test run.</summary>
+        /// <summary>The server stand-in of the test run (GameHarness's: one server a process, its settings are static).</summary>
         public static ServerPorts Server()
         {
-            lock (typeof(TempHarness))
-            {
-                if (server != null) return server;
-                var ports = new ServerPorts { http = FreePort(), game = FreePort(), chat = FreePort() };
-                var dir = Path.Combine(RepoRoot, "stubs", "Server");
-                var settings = File.ReadAllText(Path.Combine(dir, "settings.json"))
-                    .Replace("18080", ports.http.ToString()).Replace("18081", ports.game.ToString()).Replace("18082", ports.chat.ToString())
-                    .Replace("\"logCalls\": true", "\"logCalls\": false");
-                var folder = Path.Combine(Path.GetTempPath(), "server2-tests", "server-" + Guid.NewGuid().ToString("N"));
-                Directory.CreateDirectory(folder);
-                File.WriteAllText(Path.Combine(folder, "settings.json"), settings);
-                var args = new[] { "--settings", Path.Combine(folder, "settings.json"), "--data", Path.Combine(dir, "data.json") };
-                var entry = typeof(ServerStandIn.Program).Assembly.EntryPoint;
-                new Thread(() => entry.Invoke(null, new object[] { args })) { IsBackground = true, Name = "server stand-in" }.Start();
-                var until = DateTime.UtcNow.AddSeconds(20);
-                while (true)
-                {
-                    try { using (var c = new TcpClient()) { c.Connect(IPAddress.Loopback, ports.http); break; } }
-                    catch (SocketException) { if (DateTime.UtcNow > until) throw; Thread.Sleep(50); }
-                }
-                return server = ports;
-            }
+            var ports = GameHarness.StartServer();
+            return server = new ServerPorts { http = ports.http, game = ports.game, chat = ports.chat };
         }
     }
 

@@ -12,6 +12,9 @@ using UnityEngine;
 using UnityEngine.UI.Windows;
 using Xunit;
 
+// Every test that starts the game shares the engine's static state and the one in-process server.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Game.Tests
 {
     /// <summary>
