@@ -1,5 +1,4 @@
 using System.Linq;
-using BRINOLIO.Database;
 using BRINOLIO.Managers;
 using BRINOLIO.Managers.Console;
 using BRINOLIO.Managers.SocialPlatforms;
@@ -29,17 +28,13 @@ namespace Game.Tests
         public void BootsToTheMainMenuWithAGuestAndATabClickOpensThatTab()
         {
             var game = GameHarness.Reset(withServer: true);
-            var firstStart = Resources.Load<FirstStartInfo>("Data/Database/Settings/FirstStart");
-            var binData = new BinDataEditable((BRINOLIO.ServerApi.ClientDataTO)null);
-            foreach (var mapId in new[] { firstStart.mapId1, firstStart.mapId2, firstStart.mapId3 })
-                binData.campaign.completed.Add(new BinData.Campaign.Item { mapId = mapId, stars = 1, waitForSync = true });
-            BinDataSerializer.Save(binData, 0, r => { });
+            game.SaveFirstStartCompleted();
             game.ShowStart(GameHarness.GameStart);
 
-            Assert.True(game.RunUntil(() => WindowSystem.FindOpened<MainMenuScreen>() is MainMenuScreen m && m.GetState() == WindowObjectState.Shown, 60f),
+            Assert.True(game.RunUntilShown<MainMenuScreen>(60f),
                 "no main menu; shown: " + GameHarness.Screen() + "\nerrors:\n" + string.Join("\n", game.Errors().Take(5)));
             foreach (var phase in new[] { "[ Initialize ] Loaded in", "[ InitializeLate ] Loaded in", "[ InitializeAfterAuth ] Loaded in", "MainLoader: CheckServer. Error: False", "LoginScreen: AuthGuest. Error: False" })
-                Assert.Contains(game.Log, x => x.Value.StartsWith(phase) || x.Value.Contains(phase));
+                Assert.True(game.Logged(phase), "not logged: " + phase);
             var platform = SocialUtils.GetActive();
             Assert.False(platform.offlineMode);
             Assert.True(platform.GetLocalProfile().serverUserId > 0);

@@ -23,7 +23,12 @@ namespace Game.Tests
     /// (where the game reads local.xml), optionally the server stand-in (stubs/Server) in this
     /// process on free ports, then the game's flow from its start window, run frame by frame.
     ///   var game = GameHarness.Start(withServer: true);      // resets, writes local.xml, shows MainLoaderScreen
-    ///   game.RunUntil(() => WindowSystem.FindOpened&lt;MainMenuScreen&gt;() != null, 60f);
+    ///   game.RunUntil(() => ..., 60f);                       // a new guest: the first-start battle
+    /// or, to the main menu:
+    ///   var game = GameHarness.Reset(withServer: true);
+    ///   game.SaveFirstStartCompleted();                      // a device that has played the first-start maps
+    ///   game.ShowStart(GameHarness.GameStart);
+    ///   game.RunUntilShown&lt;MainMenuScreen&gt;(60f);
     /// Tests that use it share the engine's static state: they run one at a time (the collection below).
     /// </summary>
     public sealed class GameHarness
@@ -105,6 +110,12 @@ namespace Game.Tests
             lock (Log) Log.Add(new KeyValuePair<LogType, string>(type, type == LogType.Exception ? message + "\n" + stackTrace : message));
         }
 
+        /// <summary>True when a logged line holds the text.</summary>
+        public bool Logged(string text)
+        {
+            lock (Log) return Log.Any(x => x.Value != null && x.Value.Contains(text));
+        }
+
         /// <summary>The lines logged as errors and exceptions.</summary>
         public List<string> Errors()
         {
@@ -119,6 +130,30 @@ namespace Game.Tests
         {
             if (!global::Player.Program.AddEventSystem() || !global::Player.Program.StartFlow(startWindow, "the flow"))
                 throw new InvalidOperationException("the start scene could not be built: " + startWindow);
+        }
+
+        /// <summary>
+        /// The device's local profile (PlayerPrefs "LocalProfile.BinData", saved by the game's own
+        /// BinDataSerializer) with the first-start maps of FirstStartInfo completed, waiting for
+        /// sync, not yet bound to a server user: what a device holds after those maps were played
+        /// offline. Call it after Reset and before ShowStart: at login BinDataSerializer.Load keeps
+        /// it (more progress than a new guest's server copy), CampaignManager.TryToSendOfflineCache
+        /// sends it, and LoginScreen routes to the main menu instead of the first-start battle (with
+        /// all three done, MainMenuScreen's guided first steps of test variant A wait for no click).
+        /// </summary>
+        public void SaveFirstStartCompleted()
+        {
+            var firstStart = Resources.Load<BRINOLIO.Database.FirstStartInfo>("Data/Database/Settings/FirstStart");
+            var binData = new BRINOLIO.Managers.SocialPlatforms.BinDataEditable((BRINOLIO.ServerApi.ClientDataTO)null);
+            foreach (var mapId in new[] { firstStart.mapId1, firstStart.mapId2, firstStart.mapId3 })
+                binData.campaign.completed.Add(new BRINOLIO.Managers.SocialPlatforms.BinData.Campaign.Item { mapId = mapId, stars = 1, waitForSync = true });
+            BRINOLIO.Managers.SocialPlatforms.BinDataSerializer.Save(binData, 0, r => { });
+        }
+
+        /// <summary>Runs frames until a window of type T is shown (true), or timeout seconds of game time pass (false).</summary>
+        public bool RunUntilShown<T>(float timeout) where T : WindowBase
+        {
+            return RunUntil(() => WindowSystem.FindOpened<T>() is T w && w.GetState() == WindowObjectState.Shown, timeout);
         }
 
         /// <summary>Runs frames of game time until the condition holds (true) or timeout seconds of game time pass (false).</summary>
