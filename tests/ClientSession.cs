@@ -21,142 +21,6 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// The least of a start harness these tests need until the shared one (tests/GameHarness.cs,
-    /// branch boot) lands: the engine and the managers reset, Resources at src/Resources, a fresh
-    /// run folder as working directory (local.xml) and persistent data, the server stand-in in this
-    /// process on free ports, frames until a condition.
-    /// </summary>
-    public static class TempHarness
-    {
-        public sealed class ServerPorts { public int http, game, chat; }
-
-        static ServerPorts server;
-        static string repoRoot;
-        static StreamWriter log;
-
-        /// <summary>The game's log of the current run, in game.log of its run folder.</summary>
-        static void OnLog(string message, string stackTrace, LogType type)
-        {
-            lock (typeof(TempHarness)) log?.WriteLine(type + ": " + message + (type == LogType.Exception ? "\n" + stackTrace : ""));
-        }
-
-        public static string RepoRoot
-        {
-            get
-            {
-                if (repoRoot != null) return repoRoot;
-                for (var dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
-                    if (File.Exists(Path.Combine(dir.FullName, "src", "Game.csproj"))) return repoRoot = dir.FullName;
-                throw new InvalidOperationException("no src/Game.csproj above " + AppContext.BaseDirectory);
-            }
-        }
-
-        /// <summary>Resets the engine and points the game at a new run folder whose local.xml names the server stand-in and the device id.</summary>
-        public static string Reset(string duid)
-        {
-            EngineLoop.Reset();
-            WindowSystem.ResetState();
-            ResetManagers();
-            EngineLoop.paced = false;
-            EngineLoop.logToConsole = false;
-            EngineLoop.resourcesPath = Path.Combine(RepoRoot, "src", "Resources");
-            var run = Path.Combine(Path.GetTempPath(), "server2-tests", Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(run);
-            EngineLoop.persistentDataPath = Path.Combine(run, "userdata");
-            Directory.SetCurrentDirectory(run);
-            lock (typeof(TempHarness))
-            {
-                if (log == null) Application.logMessageReceivedThreaded += OnLog;
-                log?.Dispose();
-                log = new StreamWriter(Path.Combine(run, "game.log")) { AutoFlush = true };
-            }
-            var ports = Server();
-            AddEventSystem();
-            File.WriteAllText(Path.Combine(run, "local.xml"),
-                "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<properties>\n  <duid>" + duid + "</duid>\n  <authHost>127.0.0.1</authHost>\n  <authPort>" + ports.http + "</authPort>\n</properties>\n");
-            return run;
-        }
-
-        /// <summary>The start scene's event system, as stubs/Player builds it (the input manager's first phase needs its modules).</summary>
-        static void AddEventSystem()
-        {
-            var go = new GameObject("EventSystem");
-            go.SetActive(false);
-            go.AddComponent<BRINOLIO.Gameplay.Modules.Input.AdvancedEventSystem>();
-            go.AddComponent<BRINOLIO.Gameplay.Modules.Input.MouseInputModule>();
-            var joystick = go.AddComponent<BRINOLIO.Gameplay.Modules.Input.JoystickInputModule>();
-            joystick.inputConfig = ScriptableObject.CreateInstance<BRINOLIO.Gameplay.Modules.Input.InputConfig>();
-            UnityEngine.Object.DontDestroyOnLoad(go);
-            go.SetActive(true);
-        }
-
-        /// <summary>Frames until the condition holds; false after timeout seconds of real time.</summary>
-        public static bool RunUntil(Func<bool> condition, float timeout = 15f)
-        {
-            var end = DateTime.UtcNow.AddSeconds(timeout);
-            while (true)
-            {
-                if (condition()) return true;
-                if (DateTime.UtcNow > end) return false;
-                EngineLoop.Step(1f / 30f);
-                Thread.Sleep(2);
-            }
-        }
-
-        static void ResetManagers()
-        {
-            var baseManager = typeof(GameManager).Assembly.GetType("BRINOLIO.Managers.BaseManager`1");
-            foreach (var t in typeof(GameManager).Assembly.GetTypes())
-            {
-                if (t.IsAbstract || t.ContainsGenericParameters) continue;
-                for (var b = t.BaseType; b != null; b = b.BaseType)
-                {
-                    if (!b.IsGenericType || b.GetGenericTypeDefinition() != baseManager) continue;
-                    foreach (var f in b.GetFields(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public))
-                        if (!f.IsLiteral && !f.IsInitOnly && f.FieldType == b.GetGenericArguments()[0]) f.SetValue(null, null);
-                    break;
-                }
-            }
-        }
-
-        static int FreePort()
-        {
-            var l = new TcpListener(IPAddress.Loopback, 0);
-            l.Start();
-            var port = ((IPEndPoint)l.LocalEndpoint).Port;
-            l.Stop();
-            return port;
-        }
-
-        /// <summary>The server stand-in's Main on a background thread, its settings copied with free ports; one for the test run.</summary>
-        public static ServerPorts Server()
-        {
-            lock (typeof(TempHarness))
-            {
-                if (server != null) return server;
-                var ports = new ServerPorts { http = FreePort(), game = FreePort(), chat = FreePort() };
-                var dir = Path.Combine(RepoRoot, "stubs", "Server");
-                var settings = File.ReadAllText(Path.Combine(dir, "settings.json"))
-                    .Replace("18080", ports.http.ToString()).Replace("18081", ports.game.ToString()).Replace("18082", ports.chat.ToString())
-                    .Replace("\"logCalls\": true", "\"logCalls\": false");
-                var folder = Path.Combine(Path.GetTempPath(), "server2-tests", "server-" + Guid.NewGuid().ToString("N"));
-                Directory.CreateDirectory(folder);
-                File.WriteAllText(Path.Combine(folder, "settings.json"), settings);
-                var args = new[] { "--settings", Path.Combine(folder, "settings.json"), "--data", Path.Combine(dir, "data.json") };
-                var entry = typeof(ServerStandIn.Program).Assembly.EntryPoint;
-                new Thread(() => entry.Invoke(null, new object[] { args })) { IsBackground = true, Name = "server stand-in" }.Start();
-                var until = DateTime.UtcNow.AddSeconds(20);
-                while (true)
-                {
-                    try { using (var c = new TcpClient()) { c.Connect(IPAddress.Loopback, ports.http); break; } }
-                    catch (SocketException) { if (DateTime.UtcNow > until) throw; Thread.Sleep(50); }
-                }
-                return server = ports;
-            }
-        }
-    }
-
-    /// <summary>
     /// One game client in this process, started the way the login screen starts it: GameManager.Setup
     /// and the start phases, the server check, a guest sign-in with local.xml's device id, the
     /// profile, the after-auth phase. Then tests call the managers as the screens do.
@@ -164,29 +28,37 @@ namespace Game.Tests
     public sealed class ClientSession : IDisposable
     {
         public readonly string duid;
-        public readonly TempHarness.ServerPorts ports;
+        public readonly GameHarness game;
+        public GameHarness.ServerPorts ports => game.Server;
         public ILocalProfile Profile => SocialUtils.GetActive().GetLocalProfile(0);
         public readonly List<string> errors = new List<string>();
+        static GameHarness current;
 
         ClientSession(string duid)
         {
             this.duid = duid;
-            TempHarness.Reset(duid);
-            ports = TempHarness.Server();
-            Application.logMessageReceivedThreaded += OnLog;
+            game = NewRun(duid);
+            if (!global::Player.Program.AddEventSystem()) throw new InvalidOperationException("no event system");
         }
 
-        void OnLog(string message, string stackTrace, LogType type)
+        /// <summary>A new run (GameHarness.Reset with the server) whose local.xml also names a device id of its own, so each run signs in a new guest.</summary>
+        public static GameHarness NewRun(string duid)
         {
-            if (type == LogType.Exception || type == LogType.Error) lock (errors) errors.Add(message);
+            var game = current = GameHarness.Reset(withServer: true);
+            File.WriteAllText(Path.Combine(game.RunDir, "local.xml"),
+                "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<properties>\n  <duid>" + duid + "</duid>\n  <authHost>127.0.0.1</authHost>\n  <authPort>" + game.Server.http + "</authPort>\n</properties>\n");
+            return game;
         }
+
+        /// <summary>Frames of the current run until the condition holds (false after timeout seconds of game time).</summary>
+        public static bool RunUntil(Func<bool> condition, float timeout = 60f) => current.RunUntil(condition, timeout);
 
         /// <summary>Runs a coroutine of the game on GameManager and frames until it ends.</summary>
-        static void RunCoroutine(IEnumerator routine, float timeout = 30f)
+        static void RunCoroutine(IEnumerator routine, float timeout = 120f)
         {
             var done = false;
             GameManager.instance.StartCoroutine(Then(routine, () => done = true));
-            Assert.True(TempHarness.RunUntil(() => done, timeout), "a start phase did not end");
+            Assert.True(ClientSession.RunUntil(() => done, timeout), "a start phase did not end");
         }
 
         static IEnumerator Then(IEnumerator routine, Action done)
@@ -196,11 +68,11 @@ namespace Game.Tests
         }
 
         /// <summary>Calls a manager's method that answers through a callback, and frames until it answers.</summary>
-        public static T Call<T>(Action<Action<T>> call, float timeout = 15f) where T : class
+        public static T Call<T>(Action<Action<T>> call, float timeout = 60f) where T : class
         {
             T result = null;
             call(r => result = r);
-            Assert.True(TempHarness.RunUntil(() => result != null, timeout), "no answer");
+            Assert.True(ClientSession.RunUntil(() => result != null, timeout), "no answer");
             return result;
         }
 
@@ -228,13 +100,12 @@ namespace Game.Tests
             platform.SetLocalProfile(profile.data);
             var sent = false;
             CampaignManager.TryToSendOfflineCache(() => sent = true);
-            Assert.True(TempHarness.RunUntil(() => sent), "campaign offline cache");
+            Assert.True(ClientSession.RunUntil(() => sent), "campaign offline cache");
             RunCoroutine(GameManager.WaitForStartAfterAuth());
         }
 
         public void Dispose()
         {
-            Application.logMessageReceivedThreaded -= OnLog;
             if (MultiplayerManager.instance != null) MultiplayerManager.Disconnect(() => { });
             if (ChatManager.instance != null) ChatManager.instance.Close();
         }
@@ -247,7 +118,7 @@ namespace Game.Tests
     /// </summary>
     public sealed class Peer : IDisposable
     {
-        readonly TempHarness.ServerPorts ports;
+        readonly GameHarness.ServerPorts ports;
         readonly HttpClient http = new HttpClient();
         public string token;
         public long userId;
@@ -258,7 +129,7 @@ namespace Game.Tests
         TcpClient chat;
         readonly List<KeyValuePair<int, string>> chatIn = new List<KeyValuePair<int, string>>();
 
-        public Peer(TempHarness.ServerPorts ports, string duid = null)
+        public Peer(GameHarness.ServerPorts ports, string duid = null)
         {
             this.ports = ports;
             var auth = Post<AuthResponseTO>("v/profile/auth", new AuthTO { client = BRINOLIO.ProductInfo.VERSION.ToString(), authType = (byte)AuthTO.AuthType.GUEST, duid = duid ?? "peer-" + Guid.NewGuid().ToString("N") });
@@ -307,10 +178,10 @@ namespace Game.Tests
         public void Send<T>(string func, T value) => Send(func, JSON.Serialize(value));
 
         /// <summary>The first received frame of that func not taken yet (frames run meanwhile, so the game client goes on too).</summary>
-        public Message Expect(string func, float timeout = 15f)
+        public Message Expect(string func, float timeout = 60f)
         {
             Message found = null;
-            TempHarness.RunUntil(() =>
+            ClientSession.RunUntil(() =>
             {
                 lock (gameIn)
                 {
@@ -371,10 +242,10 @@ namespace Game.Tests
 
         public void SendChat<T>(T to) where T : BRINOLIO.ServerApi.Chat.ChatTO => SendChat((short)to.GetTypeTO(), to);
 
-        public T ExpectChat<T>(BRINOLIO.ServerApi.Chat.Type type, Func<T, bool> which = null, float timeout = 15f) where T : class
+        public T ExpectChat<T>(BRINOLIO.ServerApi.Chat.Type type, Func<T, bool> which = null, float timeout = 60f) where T : class
         {
             T found = null;
-            TempHarness.RunUntil(() =>
+            ClientSession.RunUntil(() =>
             {
                 lock (chatIn)
                 {
@@ -399,12 +270,5 @@ namespace Game.Tests
             chat?.Close();
             http.Dispose();
         }
-    }
-
-    [CollectionDefinition(Collection, DisableParallelization = true)]
-    public class ClientCollection
-    {
-        /// <summary>Tests that boot the game share its static managers and the engine: one at a time.</summary>
-        public const string Collection = "client";
     }
 }

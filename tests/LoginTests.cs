@@ -3,28 +3,25 @@ using BRINOLIO.Managers;
 using BRINOLIO.Managers.SocialPlatforms;
 using BRINOLIO.ServerApi;
 using BRINOLIO.UI.BattlePreparing.Waiting;
-using BRINOLIO.UI.Other.MainLoader;
 using UnityEngine.UI.Windows;
 using Xunit;
 
 namespace Game.Tests
 {
     // J1: the boot from the loader window, the guest sign-in by local.xml's device id, the profile.
-    [Collection(ClientCollection.Collection)]
+    [Collection(GameHarness.Collection)]
     public class LoginTests
     {
         [Fact]
         public void GuestBootsFromTheLoaderSignsInAndGetsItsProfile()
         {
             var duid = "login-" + System.Guid.NewGuid().ToString("N").Substring(0, 10);
-            TempHarness.Reset(duid);
-            var ports = TempHarness.Server();
-            WindowSystem.GetInstance();
-            WindowSystemFlow.SetStart(typeof(MainLoaderScreen));
-            WindowSystemFlow.ShowStart();
+            var game = ClientSession.NewRun(duid);
+            var ports = game.Server;
+            game.ShowStart(GameHarness.GameStart);
 
             // The login screen routes on once the after-auth phase is over: a new player to the first map.
-            Assert.True(TempHarness.RunUntil(() => WindowSystem.FindOpened<WaitingScreen>() != null, 60f), "the login screen did not route on");
+            Assert.True(game.RunUntil(() => WindowSystem.FindOpened<WaitingScreen>() != null, 120f), "the login screen did not route on; shown: " + GameHarness.Screen());
 
             ServerStandIn.User user;
             lock (ServerStandIn.State.Gate) user = ServerStandIn.State.users.Values.Single(u => u.duid == duid);

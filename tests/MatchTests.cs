@@ -12,7 +12,7 @@ namespace Game.Tests
     // J5: a rating match. The game client makes the waiting screen's calls (save hero, choose the
     // game server, connect, match, ready, progress, start time, NotifyGame, results); the other
     // player is a peer scripted from the game's Message frames.
-    [Collection(ClientCollection.Collection)]
+    [Collection(GameHarness.Collection)]
     public class MatchTests
     {
         /// <summary>What a finished match left with the game client.</summary>
@@ -66,14 +66,14 @@ namespace Game.Tests
             Assert.False(server.WithError());
             bool connected = false, countdown = false, disconnected = false;
             MultiplayerManager.Connect(server.data.host, server.data.port, parameters, () => connected = true, () => disconnected = true);
-            Assert.True(TempHarness.RunUntil(() => connected), "the game server did not answer Connect");
+            Assert.True(ClientSession.RunUntil(() => connected), "the game server did not answer Connect");
             MultiplayerManager.Match(parameters, r => { }, () => countdown = true);
 
             peer.ConnectGame();
             var peerParameters = new Matching.Parameters().FillForRatingMatch();
             peerParameters.heroClientId = 101;
             peer.Send("Match", peerParameters);
-            Assert.True(TempHarness.RunUntil(() => countdown), "no countdown for the client");
+            Assert.True(ClientSession.RunUntil(() => countdown), "no countdown for the client");
             peer.Expect("Match.onReadyToCountdown");
             played.matching = MultiplayerManager.GetMatchingResult();
 
@@ -81,7 +81,7 @@ namespace Game.Tests
             Matching.Result ready = null;
             MultiplayerManager.Ready(r => ready = r);
             peer.Send("Match.Ready", string.Empty);
-            Assert.True(TempHarness.RunUntil(() => ready != null), "no Match.onReady");
+            Assert.True(ClientSession.RunUntil(() => ready != null), "no Match.onReady");
             peer.Expect("Match.onReady");
             MultiplayerManager.LoadedTO loaded = null;
             MultiplayerManager.SetLoaded(t => played.gameStartTime = t);
@@ -89,7 +89,7 @@ namespace Game.Tests
             MultiplayerManager.SetProgress(0.5f);
             MultiplayerManager.SetProgress(1f, completed: true);
             peer.Send("Match.SetProgress", "{\"value\":1.0,\"completed\":true}");
-            Assert.True(TempHarness.RunUntil(() => loaded != null), "no start time");
+            Assert.True(ClientSession.RunUntil(() => loaded != null), "no start time");
             peer.Expect("Match.onProgressReady");
 
             // The battle's RPCs: NotifyGame relayed to the other player, in order.
@@ -98,13 +98,13 @@ namespace Game.Tests
             MultiplayerManager.NotifyGame(NetworkRPC.Serialize(Package(5, 0, "SendEmotion_RPC", 2)));
             played.toPeer = NetworkRPC.Deserialize(Message.StringToByteArray(peer.Expect("onNotifyGame").msg));
             peer.Send("NotifyGame", Message.ByteArrayToString(NetworkRPC.Serialize(Package(7, 1, "OnPlayerSurrender_RPC"))));
-            Assert.True(TempHarness.RunUntil(() => received.Count == 1), "the peer's NotifyGame was not relayed");
+            Assert.True(ClientSession.RunUntil(() => received.Count == 1), "the peer's NotifyGame was not relayed");
             played.fromPeer = NetworkRPC.Deserialize(received[0]);
 
             // GameplayScreen.OnEndGame: both report; the client won.
             MultiplayerManager.EndGame(Results(played.matching, client.Profile.serverUserId, true), d => played.drop = d, h => played.history = h);
             peer.Send("BattleResults", Results(played.matching, client.Profile.serverUserId, false));
-            Assert.True(TempHarness.RunUntil(() => played.history != null && played.drop != null), "no battle results");
+            Assert.True(ClientSession.RunUntil(() => played.history != null && played.drop != null), "no battle results");
             peer.Expect("onBattleResults");
             Assert.False(disconnected);
             return played;

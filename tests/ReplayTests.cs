@@ -11,7 +11,7 @@ namespace Game.Tests
 {
     // J10: a finished match read back as a replay through the client's server replay storage:
     // the history list, the item by id, the recorded RPC packages in the order they were relayed.
-    [Collection(ClientCollection.Collection)]
+    [Collection(GameHarness.Collection)]
     public class ReplayTests
     {
         [Fact]

@@ -14,7 +14,7 @@ namespace Game.Tests
     // room, invites that friend (the invitation reaches the friend over chat), the friend joins and
     // both get ready; meanwhile the client sees the friend's presence; then they write to each
     // other in the chat.
-    [Collection(ClientCollection.Collection)]
+    [Collection(GameHarness.Collection)]
     public class RoomAndChatTests
     {
         [Fact]
@@ -29,14 +29,14 @@ namespace Game.Tests
                 // The friend asks; the request reaches the client as a notification, which it accepts.
                 Assert.False(friend.Post<ModelTO>("v/friend/add", new IdTO(me)).WithError());
                 INotification request = null;
-                Assert.True(TempHarness.RunUntil(() =>
+                Assert.True(ClientSession.RunUntil(() =>
                 {
                     NotificationsManager.GetList(list => request = list.FirstOrDefault(n => n is INotificationFriendRequest r && r.GetSenderId() == friend.userId));
                     return request != null;
                 }), "no friend request notification");
                 var accepted = false;
                 NotificationsManager.ApplyAccept(request, () => accepted = true, r => { }, false);
-                Assert.True(TempHarness.RunUntil(() => accepted));
+                Assert.True(ClientSession.RunUntil(() => accepted));
                 friend.ExpectChat<NotifyFriendAcceptTO>(Type.OnNotifyFriendAccept, n => n.senderId == me);
                 var friends = ClientSession.Call<IProfile[]>(cb => FriendsManager.GetFriends(cb));
                 var friendProfile = friends.Single(f => f.serverUserId == friend.userId);
@@ -44,9 +44,9 @@ namespace Game.Tests
                 // Presence: the client watches its friend, who turns busy.
                 ChatOnStateList.Item presence = null;
                 ChatManager.instance.RegisterOnStateChanged(friendProfile, item => presence = item);
-                Assert.True(TempHarness.RunUntil(() => presence != null && presence.state == 0), "no presence of the friend");
+                Assert.True(ClientSession.RunUntil(() => presence != null && presence.state == 0), "no presence of the friend");
                 friend.SendChat(new ChatSetState { whereIs = 2, state = 2 });
-                Assert.True(TempHarness.RunUntil(() => presence.state == 2 && presence.whereIs == 2), "the friend's new state did not arrive");
+                Assert.True(ClientSession.RunUntil(() => presence.state == 2 && presence.whereIs == 2), "the friend's new state did not arrive");
 
                 // The host's custom room (CustomRoomComponent's parameters), the friend invited to slot 1.
                 var parameters = new Matching.Parameters();
@@ -54,11 +54,11 @@ namespace Game.Tests
                 parameters.SetWinMode(BRINOLIO.Gameplay.Modules.Mods.ModType.Conquest);
                 var created = false;
                 CustomGameManager.CreateRoom(parameters, () => created = true, () => { });
-                Assert.True(TempHarness.RunUntil(() => created), "no room");
+                Assert.True(ClientSession.RunUntil(() => created), "no room");
                 var room = CustomGameManager.GetRoom();
                 room.SetMeAsHost();
                 CustomGameManager.SendInvite(friendProfile, 1);
-                Assert.True(TempHarness.RunUntil(() => room.GetSlot(1).IsInviting() && room.GetSlot(1).invitedUserId == friend.userId), "the invitation is not in the room");
+                Assert.True(ClientSession.RunUntil(() => room.GetSlot(1).IsInviting() && room.GetSlot(1).invitedUserId == friend.userId), "the invitation is not in the room");
 
                 var invitation = friend.ExpectChat<NotifyGameRequestTO>(Type.OnNotifyGameRequest);
                 Assert.Equal(me, invitation.senderId);
@@ -67,17 +67,17 @@ namespace Game.Tests
                 friend.ConnectGame();
                 friend.Send("Custom.Join", new Matching.Parameters { group = invitation.roomId.ToString() });
                 friend.Expect("Custom.onJoin");
-                Assert.True(TempHarness.RunUntil(() => room.GetSlot(1).userInfo != null && room.GetSlot(1).userInfo.id == friend.userId), "the friend is not in slot 1");
+                Assert.True(ClientSession.RunUntil(() => room.GetSlot(1).userInfo != null && room.GetSlot(1).userInfo.id == friend.userId), "the friend is not in slot 1");
 
                 CustomGameManager.SetReady(true);
                 friend.Send("Custom.UpdateReady", "true");
-                Assert.True(TempHarness.RunUntil(() => room.IsAllReady()), "not all ready");
+                Assert.True(ClientSession.RunUntil(() => room.IsAllReady()), "not all ready");
 
                 // Chat: the friend's line reaches the client's chat manager, and the client's reaches the friend.
                 var heard = new List<ChatMsg>();
                 ChatManager.instance.RegisterOnMessage(m => heard.Add(m));
                 friend.SendChat(new ChatMsg { room = string.Empty, msg = "ready when you are" });
-                Assert.True(TempHarness.RunUntil(() => heard.Any(m => m.senderId == friend.userId && m.msg == "ready when you are")), "the client heard nothing");
+                Assert.True(ClientSession.RunUntil(() => heard.Any(m => m.senderId == friend.userId && m.msg == "ready when you are")), "the client heard nothing");
                 ChatManager.instance.SendMsg(new ChatMsg { room = string.Empty, msg = "go" });
                 var line = friend.ExpectChat<ChatMsg>(Type.OnMsg, m => m.senderId == me);
                 Assert.Equal("go", line.msg);

@@ -7,7 +7,7 @@ using Xunit;
 namespace Game.Tests
 {
     // The server's rules the jobs rest on, each met through the client's own calls where it has one.
-    [Collection(ClientCollection.Collection)]
+    [Collection(GameHarness.Collection)]
     public class ServerRulesTests
     {
         [Fact]
