@@ -94,7 +94,7 @@ namespace UnityEngine
 
     public class LineRenderer : Renderer
     {
-        private List<Vector3> m_Positions = new List<Vector3>();
+        [SerializeField] private List<Vector3> m_Positions = new List<Vector3>();
 
         public bool useWorldSpace { get; set; } = true;
         public bool loop { get; set; }
