@@ -57,7 +57,10 @@ namespace UnityEngine.UI.Windows.Components {
 
 	}
 
-	/// <summary>A progress bar: a value in [min, max], a normalized value, callbacks on change.</summary>
+	/// <summary>
+	/// A progress bar: SetValue takes the normalized value (0..1, as every caller passes it); SetStep(min, max)
+	/// gives the range of the value handed to the callbacks (min + normalized * (max - min)).
+	/// </summary>
 	public class ProgressComponent : WindowComponent {
 
 		[Header("Progress Component")]
@@ -96,16 +99,15 @@ namespace UnityEngine.UI.Windows.Components {
 			this.value = value;
 			var normalized = this.GetValueNormalized();
 			if (this.bar != null) this.bar.value = normalized;
-			if (this.callback != null) this.callback.Invoke(normalized);
-			if (this.callbackWithComponent != null) this.callbackWithComponent.Invoke(this, normalized);
+			var stepped = this.minValue + normalized * (this.maxValue - this.minValue);
+			if (this.callback != null) this.callback.Invoke(stepped);
+			if (this.callbackWithComponent != null) this.callbackWithComponent.Invoke(this, stepped);
 		}
 
 		public virtual float GetValue() { return this.value; }
 
 		public virtual float GetValueNormalized() {
-			var range = this.maxValue - this.minValue;
-			var n = range <= 0f ? 0f : Mathf.Clamp01((this.value - this.minValue) / range);
-			return Mathf.Max(n, this.minNormalizedValue);
+			return Mathf.Max(Mathf.Clamp01(this.value), this.minNormalizedValue);
 		}
 
 		public virtual void SetStep(float minValue, float maxValue, bool immediately = false) {
@@ -128,7 +130,7 @@ namespace UnityEngine.UI.Windows.Components {
 
 		private void UpdateProgressValue() {
 			var v = this.progressMax <= 0 ? 0f : Mathf.Clamp01(this.progressCurrent / (float)this.progressMax);
-			this.SetValue(this.minValue + v * (this.maxValue - this.minValue));
+			this.SetValue(v);
 		}
 
 		public virtual void ResetProgressValues() {
