@@ -55,6 +55,8 @@ namespace ServerStandIn
         public int priceGems;
         /// <summary>Souls needed at each level (index = level).</summary>
         public int[] souls;
+        /// <summary>The hero's skill slots: its kinds of cards (skill ids 1..skills).</summary>
+        public int skills = 4;
     }
 
     public class ChestRules

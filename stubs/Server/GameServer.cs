@@ -288,7 +288,7 @@ namespace ServerStandIn
                     slot.info.user = new Connection.UserInfo
                     {
                         id = bot.userId, name = bot.name, avatarIndex = bot.avatarIndex,
-                        hero = new ProfileResponseTO.HeroClientTO { clientId = hero.clientId, level = bot.heroLevel, stat = new ProfileResponseTO.StatisticTO(), cards = new int[4], charges = new ProfileResponseTO.ChargesTO() },
+                        hero = new ProfileResponseTO.HeroClientTO { clientId = hero.clientId, level = bot.heroLevel, stat = new ProfileResponseTO.StatisticTO(), cards = new int[hero.skills], charges = new ProfileResponseTO.ChargesTO() },
                     };
                     slot.ready = slot.loaded = true;
                     slot.progress = 1;

@@ -107,7 +107,7 @@ namespace ServerStandIn
             u.freeAt = Now;
             foreach (var h in D.heroes)
             {
-                u.heroes[h.clientId] = new Hero { clientId = h.clientId, level = h.free ? 1 : 0, charges = s.heroChargesMax };
+                u.heroes[h.clientId] = new Hero { clientId = h.clientId, level = h.free ? 1 : 0, charges = s.heroChargesMax, cards = new int[h.skills] };
             }
             users[u.id] = u;
             return u;
@@ -204,7 +204,8 @@ namespace ServerStandIn
                 for (int i = 0; i < kinds; i++)
                 {
                     var count = i == kinds - 1 ? total - cards.Sum(c => c.count) : total / kinds;
-                    var card = new ChestDropResponseTO.CardTO { heroId = owned[Rand(0, owned.Count - 1)], skillId = Rand(1, 4), count = count };
+                    var heroId = owned[Rand(0, owned.Count - 1)];
+                    var card = new ChestDropResponseTO.CardTO { heroId = heroId, skillId = Rand(1, u.Hero(heroId).cards.Length), count = count };
                     var same = cards.FirstOrDefault(c => c.heroId == card.heroId && c.skillId == card.skillId);
                     if (same != null) same.count += count; else cards.Add(card);
                 }
