@@ -57,6 +57,12 @@ namespace Game.Tests
                 Assert.True(ClientSession.RunUntil(() => created), "no room");
                 var room = CustomGameManager.GetRoom();
                 room.SetMeAsHost();
+                // The room component's first player count (ApplyPlayersChanged): two players, FFA, the first map that fits.
+                room.matchingParameters.playersCount = 2;
+                room.matchingParameters.SetMode(BRINOLIO.Database.Map.Mode.FFA);
+                room.matchingParameters.mapId = MapsManager.GetMapsForMatching(2, BRINOLIO.Database.Map.Mode.FFA).First().id;
+                CustomGameManager.SetDirty();
+                Assert.True(ClientSession.RunUntil(() => room.matchingResult != null && room.matchingResult.mapId == 1001 && room.matchingResult.players == 2), "the room's map did not come back");
                 CustomGameManager.SendInvite(friendProfile, 1);
                 Assert.True(ClientSession.RunUntil(() => room.GetSlot(1).IsInviting() && room.GetSlot(1).invitedUserId == friend.userId), "the invitation is not in the room");
 
