@@ -94,9 +94,18 @@ namespace ServerStandIn
                 return 1;
             }
 
-            new HttpApi().Start();
-            new GameServer().Start();
-            new ChatServer().Start();
+            try
+            {
+                new HttpApi().Start();
+                new GameServer().Start();
+                new ChatServer().Start();
+            }
+            catch (Exception e) when (e is System.Net.HttpListenerException || e is System.Net.Sockets.SocketException)
+            {
+                // A port taken by another program: say so and stop (the caller may try other ports).
+                Console.Error.WriteLine("server stand-in: cannot listen on its ports: " + e.Message);
+                return 2;
+            }
             Log(string.Format("server stand-in: http://{0}:{1}/ game {0}:{2} chat {0}:{3}", settings.host, settings.httpPort, settings.gamePort, settings.chatPort));
             Thread.Sleep(Timeout.Infinite);
             return 0;
