@@ -455,7 +455,6 @@ namespace ServerStandIn
                 seasons = D.seasons.Select(s => new CampaignSeasonDataTO.SeasonTO { id = s.id, stars = s.stars, chests = s.chests }).ToArray(),
             };
             On("db/seasons", seasons);
-            On("campaign/seasons", seasons);
             On("campaign/game", c =>
             {
                 CampaignGame(c.user, c.Body<CampaignGameTO>());
