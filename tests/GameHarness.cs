@@ -253,9 +253,12 @@ namespace Game.Tests
                 var thread = new Thread(() => entry.Invoke(null, new object[] { args })) { IsBackground = true, Name = "server stand-in" };
                 thread.Start();
                 var until = DateTime.UtcNow.AddSeconds(20);
-                while (!Listening(ports.http))
+                // The chat port is the last the server opens (after the HTTP and game ports). A probe of
+                // the HTTP port could arrive while HttpListener.Start is still making its endpoint,
+                // which the runtime's listener does not survive (ArgumentNullException in ProcessAccept).
+                while (!Listening(ports.chat))
                 {
-                    if (DateTime.UtcNow > until || !thread.IsAlive) throw new InvalidOperationException("the server stand-in did not start on 127.0.0.1:" + ports.http);
+                    if (DateTime.UtcNow > until || !thread.IsAlive) throw new InvalidOperationException("the server stand-in did not start on 127.0.0.1:" + ports.chat);
                     Thread.Sleep(50);
                 }
                 return server = ports;
