@@ -67,6 +67,13 @@ namespace Game.Tests
             bool connected = false, countdown = false, disconnected = false;
             MultiplayerManager.Connect(server.data.host, server.data.port, parameters, () => connected = true, () => disconnected = true);
             Assert.True(ClientSession.RunUntil(() => connected), "the game server did not answer Connect");
+            // The time sync's ping: the server answers with the client's stamp and its own clock.
+            var sent = MultiplayerManager.DateTimeToJavaTimeStamp(System.DateTime.UtcNow);
+            long[] pong = null;
+            MultiplayerManager.Ping(sent, (s, r) => pong = new[] { s, r });
+            Assert.True(ClientSession.RunUntil(() => pong != null), "no onPing");
+            Assert.Equal(sent, pong[0]);
+            Assert.InRange(pong[1], sent - 5000, sent + 5000);
             MultiplayerManager.Match(parameters, r => { }, () => countdown = true);
 
             peer.ConnectGame();
