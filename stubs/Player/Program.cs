@@ -17,6 +17,9 @@ namespace Player {
 	public static class Program {
 
 		public const string GAME_START = "BRINOLIO.UI.Other.MainLoader.MainLoaderScreen";
+		// The flow's default window (WindowSystem.ShowDefault: after a battle, a broken match): the
+		// main menu that LoginScreen routes to on this platform.
+		public const string GAME_DEFAULT = "BRINOLIO.UI.Mobile.MainMenu.MainMenuScreen";
 		public const string EXAMPLE_START = "ExampleProject.UI.Other.MainLoader.MainLoaderScreen";
 		public const string MAP_LOADER = "BRINOLIO.MapEditor.MapLoader";
 		public const string EVENT_SYSTEM = "BRINOLIO.Gameplay.Modules.Input.AdvancedEventSystem";
@@ -240,6 +243,7 @@ The working directory should hold local.xml (start.sh sees to that). Type 'help'
 			Say(string.Format("[player] start scene: {0}the window system, start window {1}", GameObject.Find("EventSystem") != null ? "the event system, " : string.Empty, type.FullName));
 			WindowSystem.GetInstance();
 			WindowSystemFlow.SetStart(type);
+			if (startName == GAME_START) WindowSystemFlow.SetDefaults(FindGameType(GAME_DEFAULT));
 			try {
 				WindowSystemFlow.ShowStart();
 			} catch (Exception e) {
