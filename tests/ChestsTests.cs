@@ -20,7 +20,7 @@ namespace Game.Tests
     [Collection(GameHarness.Collection)]
     public class ChestsTests
     {
-        static ServerStandIn.Data D => ServerStandIn.Program.data;
+        static ServerStandIn.Data D => MainMenuRun.Data;
 
         /// <summary>The chest opening screen's taps: open the chest, show the drop, turn the cards, close.</summary>
         internal static void TapThrough(GameHarness game, OpenChestScreen screen)

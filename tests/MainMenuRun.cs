@@ -57,6 +57,12 @@ namespace Game.Tests
             return game;
         }
 
+        /// <summary>The server stand-in's game data (data.json), the server started if it was not yet.</summary>
+        public static ServerStandIn.Data Data
+        {
+            get { GameHarness.StartServer(); return ServerStandIn.Program.data; }
+        }
+
         public static MainMenuScreen Menu => WindowSystem.FindOpened<MainMenuScreen>();
 
         public static T Item<T>() where T : class => Menu.carouselComponent.FindItem<T>();

@@ -19,7 +19,7 @@ namespace Game.Tests
     [Collection(GameHarness.Collection)]
     public class ShopTests
     {
-        static ServerStandIn.Data D => ServerStandIn.Program.data;
+        static ServerStandIn.Data D => MainMenuRun.Data;
 
         [Fact]
         public void TheShopListsTheServersItems()
