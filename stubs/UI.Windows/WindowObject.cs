@@ -123,6 +123,8 @@ namespace UnityEngine.UI.Windows {
 
 		internal void DoWindowHideEnd() {
 			this.currentState = WindowObjectState.Hidden;
+			// A part that does not show on start is hidden again with its window: the next show starts without it.
+			if (this.showOnStart == false) this.visibleSelf = false;
 			this.OnHideEnd();
 			this.OnWindowClose();
 			WindowSystem.RaiseEvent(this, WindowEventType.OnHideEnd);
