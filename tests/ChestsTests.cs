@@ -30,6 +30,7 @@ namespace Game.Tests
                 WindowSystemInput.RaisePointerDown();
                 game.Run(1f);
             }
+            Assert.NotEqual(WindowObjectState.Shown, screen.GetState());
         }
 
         [Fact]
@@ -93,6 +94,106 @@ namespace Game.Tests
             Assert.Equal(2, server.Hero(101).level);
             Assert.Equal(server.gold, profile.resources.gold);
             Assert.Equal(need.exp, server.exp);
+            game.NoExceptions();
+        }
+
+        // ---- the rules these rest on
+
+        /// <summary>
+        /// One slot chest opens at a time: while slot 1 opens, slot 2's screen offers no free start
+        /// and the server refuses to start it; a chest still opening is not opened without gems.
+        /// Neither refusal changes the profile.
+        /// </summary>
+        [Fact]
+        public void OneChestOpensAtATimeAndAChestNotReadyIsRefused()
+        {
+            var game = MainMenuRun.Start(u =>
+            {
+                u.slots.Add(new ServerStandIn.SlotChest { slotId = 1, clientId = 11, started = true, readyAt = ServerStandIn.State.Now + 3600000L });
+                u.slots.Add(new ServerStandIn.SlotChest { slotId = 2, clientId = 12 });
+            });
+            var profile = MainMenuRun.Profile;
+            Assert.True(profile.chests.GetSlotChest(1).started);
+
+            game.Click(MainMenuRun.Item<MpRatingComponent>().chests.slots[1]);
+            var start = game.WaitShown<StartChestScreen>();
+            Assert.False(start.openButton.IsVisible());
+            Assert.True(start.openButtonByGems.IsVisible());
+
+            var startAnswer = ClientSession.Call<IResponse>(cb => NetworkManager.StartChest(2, cb));
+            Assert.Equal(ErrorCode.NOT_AVAILABLE, startAnswer.error.code);
+            var openAnswer = ClientSession.Call<ResponseData<ChestDropResponseTO>>(cb => NetworkManager.OpenChest(1, false, cb));
+            Assert.Equal(ErrorCode.NOT_AVAILABLE, openAnswer.error.code);
+
+            var server = MainMenuRun.ServerUser;
+            Assert.Equal(2, server.slots.Count);
+            Assert.False(server.slots.Single(x => x.slotId == 2).started);
+            Assert.Equal(server.gold, profile.resources.gold);
+            Assert.Equal(server.gems, profile.resources.gems);
+            game.NoExceptions();
+        }
+
+        /// <summary>
+        /// The free chests: each one opened takes one of the stack; with none left a tap shows the
+        /// time hint and sends nothing, and the server refuses one asked directly. The wins chest
+        /// stays shut until the wins are there.
+        /// </summary>
+        [Fact]
+        public void FreeChestsRunOutAndTheWinsChestNeedsItsWins()
+        {
+            var game = MainMenuRun.Start();
+            var profile = MainMenuRun.Profile;
+            var chests = MainMenuRun.Item<MpRatingComponent>().chests;
+            var free = profile.chests.GetFreeChest();
+            Assert.Equal(D.chestRules.freeCountMax, free.count);
+
+            for (int i = 0; i < D.chestRules.freeCountMax; i++)
+            {
+                var gold = profile.resources.gold;
+                game.Click(chests.freeChest);
+                TapThrough(game, game.WaitShown<OpenChestScreen>());
+                Assert.True(profile.resources.gold > gold);
+            }
+            Assert.Equal(0, profile.chests.GetFreeChest().count);
+            Assert.False(profile.chests.GetFreeChest().ready);
+            Assert.Equal(0, MainMenuRun.ServerUser.freeCount);
+
+            var goldAfter = profile.resources.gold;
+            game.Click(chests.freeChest, 0.1f);
+            Assert.False(MainMenuRun.IsShown<OpenChestScreen>());
+            Assert.True(chests.freeChest.hintTime.IsVisible());
+            var refused = ClientSession.Call<ResponseData<ChestDropResponseTO>>(cb => NetworkManager.OpenChest(D.chestRules.freeChestId, false, cb));
+            Assert.Equal(ErrorCode.NOT_AVAILABLE, refused.error.code);
+
+            game.Click(chests.winsChest);
+            Assert.False(MainMenuRun.IsShown<OpenChestScreen>());
+            var wins = ClientSession.Call<ResponseData<ChestDropResponseTO>>(cb => NetworkManager.OpenChest(D.chestRules.winsChestId, false, cb));
+            Assert.Equal(ErrorCode.NOT_AVAILABLE, wins.error.code);
+            Assert.Equal(goldAfter, MainMenuRun.ServerUser.gold);
+            Assert.Equal(goldAfter, profile.resources.gold);
+            game.NoExceptions();
+        }
+
+        /// <summary>
+        /// An upgrade the hero's cards don't cover: the craft button takes no click, and the server
+        /// refuses the upgrade asked directly, taking no gold.
+        /// </summary>
+        [Fact]
+        public void AnUpgradeWithoutItsCardsIsRefused()
+        {
+            var need = D.craft.Single(x => x.level == 1);
+            var game = MainMenuRun.Start(u => u.heroes[101].cards = new[] { need.cards, need.cards - 1, need.cards });
+            var gold = MainMenuRun.Profile.resources.gold;
+
+            game.Click(HeroItem(101));
+            var craft = game.WaitShown<CraftScreen>();
+            Assert.False(craft.craftButton.TryClick());
+
+            var answer = ClientSession.Call<ResponseData<ModelTO>>(cb => NetworkManager.Craft(101, cb));
+            Assert.Equal(ErrorCode.NOT_AVAILABLE, answer.error.code);
+            Assert.Equal(1, MainMenuRun.ServerUser.Hero(101).level);
+            Assert.Equal(gold, MainMenuRun.ServerUser.gold);
+            Assert.Equal(1, MainMenuRun.Profile.GetHeroItem(101).level);
             game.NoExceptions();
         }
 

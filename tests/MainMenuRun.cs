@@ -75,7 +75,8 @@ namespace Game.Tests
             get { lock (ServerState.Gate) return ServerState.Get(Profile.serverUserId); }
         }
 
-        public static T Opened<T>() where T : WindowBase => WindowSystem.FindOpened<T>();
+        /// <summary>True when a window of type T is shown now.</summary>
+        public static bool IsShown<T>() where T : WindowBase => WindowSystem.FindOpened<T>() is T w && w.GetState() == WindowObjectState.Shown;
 
         /// <summary>Runs frames until a window of type T is shown; fails with what is shown otherwise.</summary>
         public static T WaitShown<T>(this GameHarness game, float timeout = 10f) where T : WindowBase

@@ -89,5 +89,75 @@ namespace Game.Tests
             Assert.Equal(cardsBefore + 1, server.Hero(fairCard.heroId).cards[fairCard.skillId - 1]);
             game.NoExceptions();
         }
+        // ---- the rules these rest on
+
+        /// <summary>
+        /// Ten cards cost more gold than the player holds: ShopBuyGoldScreen offers exactly the
+        /// missing gold for the gems the server's exchange asks (the same steps as Math.GoldToGems),
+        /// and the ten cards are bought once the gold is there; each card of a step costs one step
+        /// more than the one before.
+        /// </summary>
+        [Fact]
+        public void MissingGoldIsExchangedForGemsAndEachCardCostsOneStepMore()
+        {
+            var game = MainMenuRun.Start();
+            var profile = MainMenuRun.Profile;
+            var fairCard = D.fair.cards[1];
+            var card = MainMenuRun.Item<ShopComponent>().cards.list.Cast<ShopCardItemComponent>().ElementAt(1);
+            var gold = profile.resources.gold;
+            var gems = profile.resources.gems;
+            // Cards 1..10 of this card's steps.
+            var price = Enumerable.Range(1, ShopCardPopupScreen.CARDS_COUNT).Sum() * D.fair.cardStepGold;
+            Assert.True(price > gold, "the data's prices make ten cards dearer than a new player's gold");
+            var missing = price - gold;
+            var missingGems = BRINOLIO.Math.GoldToGems(missing);
+
+            game.Click(card);
+            var popup = game.WaitShown<ShopCardPopupScreen>();
+            var content = popup.GetComponentInChildren<CardContentComponent>();
+            var buyTen = (BuyCardButtonComponent)typeof(CardContentComponent).GetField("buy10Cards", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(content);
+            game.Click(buyTen);
+            var exchange = game.WaitShown<BRINOLIO.UI.Mobile.ShopBuyGold.ShopBuyGoldScreen>();
+            var exchangeButton = (ButtonComponent)typeof(BRINOLIO.UI.Mobile.ShopBuyGold.ShopBuyGoldScreen).GetField("button", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(exchange);
+            Assert.Equal(missingGems.ToString(), exchangeButton.GetText());
+            game.Click(exchangeButton, 3f);
+
+            Assert.Equal(gems - missingGems, profile.resources.gems);
+            Assert.Equal(0, profile.resources.gold);
+            Assert.Equal(ShopCardPopupScreen.CARDS_COUNT, profile.GetHeroItem(fairCard.heroId).cards[fairCard.skillId - 1]);
+            var server = MainMenuRun.ServerUser;
+            Assert.Equal(profile.resources.gems, server.gems);
+            Assert.Equal(profile.resources.gold, server.gold);
+            Assert.Equal(ShopCardPopupScreen.CARDS_COUNT, server.fairBought[fairCard.id]);
+            // The next card of this step costs eleven steps.
+            Assert.Equal((ShopCardPopupScreen.CARDS_COUNT + 1) * D.fair.cardStepGold, profile.shop.GetCards()[1].GetPrice());
+            game.NoExceptions();
+        }
+
+        /// <summary>
+        /// Gold for gems with too few gems: the confirmation offers no buy button, and the server
+        /// refuses the same purchase asked directly, changing nothing.
+        /// </summary>
+        [Fact]
+        public void GoldForGemsIsRefusedWithoutEnoughGems()
+        {
+            var goldItem = D.fair.items.Single(x => x.chestId == 0 && x.gold > 0);
+            var game = MainMenuRun.Start(u => u.gems = goldItem.price - 1);
+            var profile = MainMenuRun.Profile;
+            var gold = profile.resources.gold;
+            var shopGold = MainMenuRun.Item<ShopComponent>().goldForGems.list.Cast<ShopGoldItemComponent>().Single();
+
+            game.Click(shopGold.buttonLinker.Get<ButtonComponent>());
+            var confirm = game.WaitShown<ShopConfirmationScreen>();
+            var yes = (ButtonComponent)typeof(ShopConfirmationScreen).GetField("button", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(confirm);
+            Assert.False(yes.IsVisible());
+
+            var answer = ClientSession.Call<ResponseData<ChestDropResponseTO>>(cb => NetworkManager.BuyShopFair(goldItem.id, cb));
+            Assert.Equal(ErrorCode.NOT_ENOUGH_MONEY, answer.error.code);
+            Assert.Equal(goldItem.price - 1, MainMenuRun.ServerUser.gems);
+            Assert.Equal(gold, MainMenuRun.ServerUser.gold);
+            Assert.Equal(gold, profile.resources.gold);
+            game.NoExceptions();
+        }
     }
 }
