@@ -81,5 +81,47 @@ namespace Game.Tests
             Assert.Equal(0, server.souls);
             game.NoExceptions();
         }
+        // ---- the rules these rest on
+
+        /// <summary>
+        /// The server's prices for a hero: LocalProfile.BuyHero (hero/buyHero, the call the desktop
+        /// tabs make) is refused while the gold is short and changes nothing, then buys the hero
+        /// once the gold is there; a locked hero's unlock by souls is refused without its souls.
+        /// </summary>
+        [Fact]
+        public void AHeroIsSoldOnlyForItsPrice()
+        {
+            var hero = D.heroes.Single(x => x.clientId == 103);
+            var game = MainMenuRun.Start();
+            var profile = MainMenuRun.Profile;
+            // The gold the server holds is one short of the price.
+            lock (ServerStandIn.State.Gate) MainMenuRun.ServerUser.gold = hero.priceGold - 1;
+            var localGold = profile.resources.gold;
+            var info = HeroesManager.GetItem(103).info;
+
+            var craft = ClientSession.Call<ResponseData<ModelTO>>(cb => NetworkManager.Craft(103, cb));
+            Assert.Equal(ErrorCode.NOT_AVAILABLE, craft.error.code);
+
+            Error refused = null;
+            profile.BuyHero(info, () => { }, e => refused = e);
+            Assert.True(game.RunUntil(() => refused != null, 10f));
+            Assert.Equal(ErrorCode.NOT_ENOUGH_MONEY, refused.code);
+            Assert.Equal(0, profile.GetHeroItem(103).level);
+            Assert.Equal(localGold, profile.resources.gold);
+            Assert.Equal(hero.priceGold - 1, MainMenuRun.ServerUser.gold);
+            Assert.Equal(0, MainMenuRun.ServerUser.Hero(103).level);
+
+            lock (ServerStandIn.State.Gate) MainMenuRun.ServerUser.gold += 1;
+            var bought = false;
+            profile.BuyHero(info, () => bought = true);
+            Assert.True(game.RunUntil(() => bought, 10f));
+            Assert.Equal(1, profile.GetHeroItem(103).level);
+            Assert.Equal(103, profile.heroClientId);
+            Assert.Equal(0, profile.resources.gold);
+            Assert.Equal(1, MainMenuRun.ServerUser.Hero(103).level);
+            Assert.Equal(0, MainMenuRun.ServerUser.gold);
+            Assert.True(profile.GetHeroItem(103).CanPlay());
+            game.NoExceptions();
+        }
     }
 }

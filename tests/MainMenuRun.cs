@@ -63,6 +63,9 @@ namespace Game.Tests
             get { GameHarness.StartServer(); return ServerStandIn.Program.data; }
         }
 
+        /// <summary>The server stand-in's ports (started if it was not yet).</summary>
+        public static GameHarness.ServerPorts StartServerPorts() => GameHarness.StartServer();
+
         public static MainMenuScreen Menu => WindowSystem.FindOpened<MainMenuScreen>();
 
         public static T Item<T>() where T : class => Menu.carouselComponent.FindItem<T>();

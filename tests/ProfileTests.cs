@@ -1,5 +1,6 @@
 using System.Linq;
 using BRINOLIO.Managers;
+using BRINOLIO.ServerApi;
 using BRINOLIO.Menu.ProfilePopup.Components;
 using BRINOLIO.UI.Menu.Components;
 using BRINOLIO.UI.Mobile.MainMenu.Components.Profile;
@@ -63,6 +64,72 @@ namespace Game.Tests
             tab = MainMenuRun.Item<MyProfileComponent>();
             Assert.Equal(name, tab.username.GetText());
             Assert.False(tab.usernameEditButton.IsVisible());
+            game.NoExceptions();
+        }
+        // ---- the rules these rest on
+
+        /// <summary>
+        /// A name the server won't take (too short, or another player's) is refused: the screen
+        /// shows the server's error and takes a new try, and the profile keeps its name.
+        /// </summary>
+        [Fact]
+        public void ANameTooShortOrTakenIsRefused()
+        {
+            var other = new Peer(MainMenuRun.StartServerPorts());
+            var taken = "Taken" + other.userId;
+            Assert.False(other.Post<ProfileNameResponseTO>("v/profile/saveName", new ProfileNameTO { name = taken }).WithError());
+            other.Dispose();
+
+            var game = MainMenuRun.Start();
+            var tab = MainMenuRun.Item<MyProfileComponent>();
+            var before = MainMenuRun.Profile.userName;
+            game.Click(tab.usernameEditButton);
+            var rename = game.WaitShown<UsernameScreen>();
+            var field = rename.GetComponentsInChildren<InputFieldComponent>(true).Single();
+            var save = Private<ButtonComponent>(rename, typeof(UsernameScreen), "saveButton");
+            var input = rename.GetComponentInChildren<BRINOLIO.UI.Social.Username.Components.UsernameInputComponent>(true);
+
+            foreach (var pair in new[] { ("ab", ErrorCode.VALIDATION), (taken.ToUpperInvariant(), ErrorCode.ALREADY_HAVE) })
+            {
+                Assert.True(field.Type(pair.Item1));
+                game.Click(save, 2f);
+                Assert.True(MainMenuRun.IsShown<UsernameScreen>());
+                Assert.True(input.errorText.IsVisible());
+                Assert.Equal(UnityEngine.UI.Windows.Plugins.Localization.LocalizationSystem.Get(new Error { code = pair.Item2 }.GetLocalizationKey()), input.errorText.GetText());
+                Assert.True(save.IsInteractable());
+                Assert.Equal(before, MainMenuRun.Profile.userName);
+                Assert.Equal(before, MainMenuRun.ServerUser.name);
+                Assert.True(MainMenuRun.ServerUser.nameIsDefault);
+            }
+            game.NoExceptions();
+        }
+
+        /// <summary>
+        /// An avatar the player doesn't have: the server refuses it and the profile goes back to
+        /// the one it had; the statistics screen shows the server's statistics of the profile.
+        /// </summary>
+        [Fact]
+        public void AnAvatarNotOwnedIsRefusedAndTheStatisticsAreTheServers()
+        {
+            var game = MainMenuRun.Start(u =>
+            {
+                u.stat = new ProfileResponseTO.StatisticTO { gameCount = 8, victoryCount = 6, victorySeries = 4, defeatSeries = 1, hoursInBattle = 2 };
+            });
+            var profile = MainMenuRun.Profile;
+            var avatar = profile.avatarIndex;
+            var notOwned = profile.availableAvatars.Max() + 1;
+            SocialUtils.GetActive().GetLocalProfileForEdit().SetAvatarIndex(notOwned);
+            game.Run(2f);
+            Assert.Equal(avatar, profile.avatarIndex);
+            Assert.Equal(avatar, MainMenuRun.ServerUser.avatarIndex);
+
+            var tab = MainMenuRun.Item<MyProfileComponent>();
+            game.Click(tab.statistic);
+            var screen = game.WaitShown<BRINOLIO.UI.Mobile.Profile.Statistics.StatisticsScreen>();
+            var grid = screen.GetComponentInChildren<BRINOLIO.UI.Mobile.Profile.Statistics.Components.StatisticGridComponent>();
+            var values = grid.list.Cast<BRINOLIO.UI.Mobile.Profile.Statistics.Components.StatisticGridItemComponent>().Select(x => x.value.GetText()).ToArray();
+            // Games, victories, defeats, win rate (percent), best and worst streaks, hours.
+            Assert.Equal(new[] { "8", "6", "2", "75%", "4", "1", "2" }, values);
             game.NoExceptions();
         }
     }
