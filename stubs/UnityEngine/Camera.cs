@@ -17,7 +17,9 @@ namespace UnityEngine
         private Matrix4x4? m_Projection;
 
         public float fieldOfView { get; set; } = 60f;
-        public bool orthographic { get; set; }
+        // Serialized (as in Unity) so a prefab data file can give an orthographic camera.
+        [SerializeField] private bool m_Orthographic;
+        public bool orthographic { get { return this.m_Orthographic; } set { this.m_Orthographic = value; } }
         public float orthographicSize { get; set; } = 5f;
         public float nearClipPlane { get; set; } = 0.3f;
         public float farClipPlane { get; set; } = 1000f;
