@@ -485,10 +485,9 @@ namespace UnityEngine.UI.Windows {
 			if (this.canvas == null) this.canvas = this.gameObject.GetComponent<Canvas>();
 			if (this.canvas == null) this.canvas = this.gameObject.AddComponent<Canvas>();
 			if (this.canvasScaler == null) this.canvasScaler = this.gameObject.GetComponent<UnityEngine.UI.CanvasScaler>();
-			if (this.canvasScaler == null) {
-				this.canvasScaler = this.gameObject.AddComponent<UnityEngine.UI.CanvasScaler>();
-				if (this.layoutPreferences != null) this.canvasScaler.referenceResolution = this.layoutPreferences.fixedScale;
-			}
+			if (this.canvasScaler == null) this.canvasScaler = this.gameObject.AddComponent<UnityEngine.UI.CanvasScaler>();
+			// The scaler follows the layout's preferences (a window may set them before its layout is made).
+			if (this.layoutPreferences != null) this.canvasScaler.referenceResolution = this.layoutPreferences.fixedScale;
 			return this;
 		}
 
