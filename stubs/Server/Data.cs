@@ -68,6 +68,8 @@ namespace ServerStandIn
         public int winsSec;
         /// <summary>Chest client ids a won match may drop into a free slot, picked in turn.</summary>
         public int[] winDrops;
+        /// <summary>The first-start missions (FirstStartInfo.mapId1..3): a test-variant A player's first win of one drops a chest into a free slot, as a won match does (the client shows slot 1 as that mission's drop).</summary>
+        public int[] firstMaps;
     }
 
     public class SeasonData

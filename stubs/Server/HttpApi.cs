@@ -477,6 +477,11 @@ namespace ServerStandIn
             if (g.stars <= had) return;
             u.campaign[g.game] = g.stars;
             u.gold += g.stars - had;
+            if (had == 0 && u.testVariant == 1 && (D.chestRules.firstMaps ?? new int[0]).Contains(g.game) && u.slots.Count < D.chests.capacity.slots && D.chestRules.winDrops.Length > 0)
+            {
+                var used = u.slots.Select(x => x.slotId).ToList();
+                u.slots.Add(new SlotChest { slotId = Enumerable.Range(1, D.chests.capacity.slots).First(i => !used.Contains(i)), clientId = D.chestRules.winDrops[u.dropIndex++ % D.chestRules.winDrops.Length] });
+            }
         }
 
         // ---------------------------------------------------------------- market
