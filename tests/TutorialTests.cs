@@ -1,0 +1,52 @@
+using System;
+using System.Linq;
+using BRINOLIO.Gameplay;
+using BRINOLIO.Managers;
+using BRINOLIO.UI.GameplayTutorial.CatchNeutral;
+using BRINOLIO.UI.GameplayTutorial.SingleSelection;
+using BRINOLIO.UI.GameplayTutorial.UnitsGo;
+using UnityEngine.EventSystems;
+using UnityEngine.UI.Windows;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>J4: the first start, from the loader window with a new guest.</summary>
+    [Collection(GameHarness.Collection)]
+    public class TutorialTests
+    {
+        /// <summary>
+        /// A new guest's login routes to the first-start map (FirstStartInfo) as a campaign battle;
+        /// its tutorial (MapTutorialModule's windows for this platform) asks first to select a
+        /// house: a click elsewhere on the map leaves it waiting, a click on the player's house
+        /// moves it to the next step (send units), and sending units to the neutral house (a
+        /// right click there) to the one after (catch it).
+        /// </summary>
+        [Fact]
+        public void FirstStartTutorialAdvancesWhenThePlayerSelectsTheHouseThenSendsUnits()
+        {
+            var game = ClientSession.NewRun("tutorial-" + Guid.NewGuid().ToString("N").Substring(0, 12));
+            game.ShowStart(GameHarness.GameStart);
+            Assert.True(BattleRun.RunUntil(() => WindowSystem.FindOpened<SingleSelectionScreen>() != null, 30), "no tutorial step: " + GameHarness.Screen());
+            var battle = Battle.current;
+            Assert.Equal(FirstStartManager.GetFirstMapId(), battle.map.mapId);
+            Assert.True(CampaignManager.IsActive());
+            var me = battle.players.me;
+            var home = BattleRun.PointsOf(battle, me).Single();
+            var neutral = battle.gameplay.points.Single(p => p.GetOwner().info.isNeutral);
+
+            BattleRun.Click(battle, neutral, PointerEventData.InputButton.Left);
+            BattleRun.RunUntil(() => false, 0.5);
+            Assert.NotNull(WindowSystem.FindOpened<SingleSelectionScreen>());
+
+            BattleRun.Click(battle, home, PointerEventData.InputButton.Left);
+            Assert.True(BattleRun.RunUntil(() => WindowSystem.FindOpened<UnitsGoScreen>() != null, 5), "step 1 did not advance: " + GameHarness.Screen());
+            Assert.Null(WindowSystem.FindOpened<SingleSelectionScreen>());
+
+            BattleRun.Click(battle, neutral, PointerEventData.InputButton.Right);
+            Assert.True(BattleRun.RunUntil(() => WindowSystem.FindOpened<CatchNeutralScreen>() != null, 5), "step 2 did not advance: " + GameHarness.Screen());
+            Assert.Contains(battle.units.groups, g => g.owner == me && g.toPoint == neutral);
+            Assert.DoesNotContain(game.Errors(), e => !e.StartsWith("StoreService"));
+        }
+    }
+}
