@@ -7,7 +7,7 @@ using UnityEngine.UI.Windows.Components;
 
 namespace UnityEngine.UI.Windows {
 
-	/// <summary>Plain values the framework keeps per window (depth, fullscreen, history flags).</summary>
+	/// <summary>Plain values the framework keeps per window (depth, fullscreen, history flags; dontDestroyOnClean: HideAllAndClean and Clean leave the window as it is).</summary>
 	[Serializable]
 	public class WindowPreferences {
 		public int depth;

@@ -431,10 +431,15 @@ namespace UnityEngine.UI.Windows {
 			HideAllAndClean(null, callback, destroy, immediately);
 		}
 
+		/// <summary>A window kept by a clean: its preferences say dontDestroyOnClean (an overlay that lives through HideAllAndClean and Clean).</summary>
+		private static bool KeptByClean(WindowBase w) {
+			return w.preferences != null && w.preferences.dontDestroyOnClean == true;
+		}
+
 		private static void HideAllInternal(List<WindowBase> except, bool clean, Action callback) {
 			var toHide = new List<WindowBase>();
 			foreach (var w in windows.ToArray()) {
-				if (w == null || except.Contains(w) == true) continue;
+				if (w == null || except.Contains(w) == true || (clean == true && KeptByClean(w) == true)) continue;
 				var state = w.GetState();
 				if (state == WindowObjectState.Showing || state == WindowObjectState.Shown || state == WindowObjectState.Hiding) toHide.Add(w);
 			}
@@ -443,7 +448,7 @@ namespace UnityEngine.UI.Windows {
 				if (--pending > 0) return;
 				if (clean == true) {
 					foreach (var w in windows.ToArray()) {
-						if (w == null || except.Contains(w) == true) continue;
+						if (w == null || except.Contains(w) == true || KeptByClean(w) == true) continue;
 						var state = w.GetState();
 						if (state == WindowObjectState.Showing || state == WindowObjectState.Shown) continue;
 						DestroyWindow(w);
@@ -461,7 +466,7 @@ namespace UnityEngine.UI.Windows {
 		/// <summary>Destroys every hidden window (or every window, forced).</summary>
 		public static void Clean(bool forced = false) {
 			foreach (var w in windows.ToArray()) {
-				if (w == null) continue;
+				if (w == null || (forced == false && KeptByClean(w) == true)) continue;
 				var state = w.GetState();
 				if (forced == false && (state == WindowObjectState.Showing || state == WindowObjectState.Shown)) continue;
 				DestroyWindow(w);
