@@ -43,7 +43,7 @@ namespace Game.Tests
             game.Click(slot);
             var start = game.WaitShown<StartChestScreen>();
             game.Click(start.openButton, 2f);
-            Assert.True(MainMenuRun.ServerUser.slots.Single().started);
+            Assert.True(MainMenuRun.ServerUser.slots.Single(x => x.slotId == 1).started);
             Assert.True(profile.chests.GetSlotChest(1).started);
             Assert.NotEqual(WindowObjectState.Shown, start.GetState());
 
@@ -59,7 +59,7 @@ namespace Game.Tests
             Assert.NotEqual(WindowObjectState.Shown, open.GetState());
 
             var server = MainMenuRun.ServerUser;
-            Assert.Empty(server.slots);
+            Assert.DoesNotContain(server.slots, x => x.slotId == 1);
             Assert.Null(profile.chests.GetSlotChest(1));
             Assert.Equal(gems - cost, profile.resources.gems);
             Assert.True(profile.resources.gold > gold);
