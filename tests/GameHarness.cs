@@ -87,6 +87,7 @@ namespace Game.Tests
             EngineLoop.Reset();
             WindowSystem.ResetState();
             ResetManagers();
+            ResetMouseEvents();
             // The game's own log listeners of an earlier run go with its objects.
             typeof(Application).GetField("logMessageReceived", BindingFlags.Static | BindingFlags.NonPublic)?.SetValue(null, null);
             EngineLoop.quitRequested = false;
@@ -207,6 +208,19 @@ namespace Game.Tests
                     break;
                 }
             }
+        }
+
+        /// <summary>
+        /// The game's mouse input module hands its events to listeners through static events; a
+        /// gameplay screen of an earlier run, dropped by the engine reset without its OnDeinit,
+        /// would still get them (a new process starts without them).
+        /// </summary>
+        static void ResetMouseEvents()
+        {
+            var mouse = typeof(WindowSystem).Assembly.GetType("BRINOLIO.Gameplay.Modules.Input.MouseInputModule");
+            if (mouse == null) return;
+            foreach (var f in mouse.GetFields(BindingFlags.Static | BindingFlags.Public))
+                if (!f.IsInitOnly && f.FieldType.Name.StartsWith("ComponentEvent")) f.SetValue(null, Activator.CreateInstance(f.FieldType));
         }
 
         #region Server stand-in
