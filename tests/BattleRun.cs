@@ -54,14 +54,15 @@ namespace Game.Tests
         /// <summary>Shows the waiting screen with the parameters and runs until the battle has started.</summary>
         public static Battle Start(MultiplayerManager.Matching.Parameters parameters)
         {
+            var earlier = Battle.current;
             WindowSystem.Show<WaitingScreen>(w => w.OnParametersPass(parameters));
-            return Started();
+            return Started(earlier);
         }
 
-        /// <summary>Runs until a battle exists and has started (after its start countdown).</summary>
-        public static Battle Started()
+        /// <summary>Runs until a battle other than the earlier one (Battle.current stays set after a battle) exists and has started (after its start countdown).</summary>
+        public static Battle Started(Battle earlier)
         {
-            Assert.True(RunUntil(() => Battle.current != null && Battle.current.status == Battle.Status.Started, 30),
+            Assert.True(RunUntil(() => Battle.current != null && Battle.current != earlier && Battle.current.status == Battle.Status.Started, 30),
                 "the battle did not start; shown: " + GameHarness.Screen() + "; status " + Battle.current?.status);
             return Battle.current;
         }

@@ -77,8 +77,9 @@ namespace Game.Tests
             Assert.Equal(2001, map.mapId);
             Assert.False(CampaignManager.IsCompleted(group, map));
 
+            var earlier = Battle.current;
             CampaignManager.StartMap(group, map, AIComplexity.Normal, point.maxComplexity, session.Profile.heroClientId, 1, null, true);
-            var battle = BattleRun.Started();
+            var battle = BattleRun.Started(earlier);
             Assert.True(CampaignManager.IsActive());
             Assert.True(BattleRun.RunUntil(() => battle.maxTick > 30, 10));
             battle.gameMod.DefeatEnemies(battle.players.me, Battle.Results.DefeatStatus.Surrender);

@@ -28,6 +28,7 @@ namespace Game.Tests
             Assert.True(global::Player.Program.AddEventSystem());
             WindowSystem.GetInstance();
             var map = Resources.Load<MapBaseInfo>("Data/Maps/TwinFords/Map");
+            var earlier = Battle.current;
             var go = new GameObject("MapLoader");
             go.SetActive(false);
             var loader = go.AddComponent<MapLoader>();
@@ -39,6 +40,7 @@ namespace Game.Tests
             Assert.True(BattleRun.RunUntil(() => WindowSystem.FindOpened<EditorHUDScreen>() is EditorHUDScreen w && w.GetState() == WindowObjectState.Shown, 30),
                 "no editor HUD: " + GameHarness.Screen() + "\n" + string.Join("\n", game.Errors().Take(3)));
             var battle = Battle.current;
+            Assert.NotSame(earlier, battle);
             Assert.True(battle.HasMode(Battle.Mode.Editor));
             Assert.NotNull(battle.editor);
             Assert.Equal(map.mapId, battle.map.mapId);

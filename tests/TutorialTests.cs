@@ -26,8 +26,9 @@ namespace Game.Tests
         public void FirstStartTutorialAdvancesWhenThePlayerSelectsTheHouseThenSendsUnits()
         {
             var game = ClientSession.NewRun("tutorial-" + Guid.NewGuid().ToString("N").Substring(0, 12));
+            var earlier = Battle.current;
             game.ShowStart(GameHarness.GameStart);
-            Assert.True(BattleRun.RunUntil(() => WindowSystem.FindOpened<SingleSelectionScreen>() != null, 30), "no tutorial step: " + GameHarness.Screen());
+            Assert.True(BattleRun.RunUntil(() => Battle.current != earlier && WindowSystem.FindOpened<SingleSelectionScreen>() != null, 30), "no tutorial step: " + GameHarness.Screen());
             var battle = Battle.current;
             Assert.Equal(FirstStartManager.GetFirstMapId(), battle.map.mapId);
             Assert.True(CampaignManager.IsActive());
