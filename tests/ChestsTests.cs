@@ -114,6 +114,7 @@ namespace Game.Tests
             });
             var profile = MainMenuRun.Profile;
             Assert.True(profile.chests.GetSlotChest(1).started);
+            var chests = MainMenuRun.ServerUser.slots.Count;
 
             game.Click(MainMenuRun.Item<MpRatingComponent>().chests.slots[1]);
             var start = game.WaitShown<StartChestScreen>();
@@ -126,7 +127,8 @@ namespace Game.Tests
             Assert.Equal(ErrorCode.NOT_AVAILABLE, openAnswer.error.code);
 
             var server = MainMenuRun.ServerUser;
-            Assert.Equal(2, server.slots.Count);
+            Assert.Equal(chests, server.slots.Count);
+            Assert.True(server.slots.Single(x => x.slotId == 1).started);
             Assert.False(server.slots.Single(x => x.slotId == 2).started);
             Assert.Equal(server.gold, profile.resources.gold);
             Assert.Equal(server.gems, profile.resources.gems);
