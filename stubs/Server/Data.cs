@@ -40,6 +40,8 @@ namespace ServerStandIn
         public int energyMax;
         public int energyChargeSec;
         public int heroChargesMax;
+        /// <summary>Seconds a hero's charge takes to come back (the client counts its charges from the seconds missing).</summary>
+        public int heroChargeSec;
         public int[] avatars;
         public int[] avatarBorders;
         public int testVariant;

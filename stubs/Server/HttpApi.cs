@@ -236,10 +236,12 @@ namespace ServerStandIn
                 var u = c.user;
                 var h = u.Hero(u.heroClientId);
                 Require(h != null, ErrorCode.NOT_FOUND, "no hero");
+                TickCharges(h);
                 var cost = D.chests.chargeInGems * (D.start.heroChargesMax - h.charges);
                 Require(u.gems >= cost, ErrorCode.NOT_ENOUGH_MONEY, "gems");
                 u.gems -= cost;
                 h.charges = D.start.heroChargesMax;
+                h.chargedAt = Now;
                 return new ChargeResponseTO();
             });
             On("profile/rouletteSpin", c =>

@@ -16,6 +16,8 @@ namespace ServerStandIn
         public int souls;
         public int[] cards = new int[4];
         public int charges;
+        /// <summary>Since when the missing charges come back (unix ms).</summary>
+        public long chargedAt = State.Now;
         public ProfileResponseTO.StatisticTO stat = new ProfileResponseTO.StatisticTO();
     }
 
@@ -254,17 +256,38 @@ namespace ServerStandIn
             return to;
         }
 
-        public static ProfileResponseTO.HeroClientTO HeroTO(Hero h) => new ProfileResponseTO.HeroClientTO
+        /// <summary>A hero's missing charges come back one each heroChargeSec, worked out when read.</summary>
+        public static void TickCharges(Hero h)
         {
-            clientId = h.clientId,
-            level = h.level,
-            skinIndex = h.skinIndex,
-            skinBuildingIndex = h.skinBuildingIndex,
-            stat = h.stat,
-            cards = (int[])h.cards.Clone(),
-            souls = h.souls,
-            charges = new ProfileResponseTO.ChargesTO { count = h.charges, countMax = D.start.heroChargesMax },
-        };
+            var max = D.start.heroChargesMax;
+            var period = D.start.heroChargeSec * 1000L;
+            if (h.charges >= max || period <= 0) { h.chargedAt = Now; return; }
+            var gained = (int)((Now - h.chargedAt) / period);
+            if (gained <= 0) return;
+            h.charges = Math.Min(max, h.charges + gained);
+            h.chargedAt = h.charges >= max ? Now : h.chargedAt + gained * period;
+        }
+
+        public static ProfileResponseTO.HeroClientTO HeroTO(Hero h)
+        {
+            TickCharges(h);
+            return new ProfileResponseTO.HeroClientTO
+            {
+                clientId = h.clientId,
+                level = h.level,
+                skinIndex = h.skinIndex,
+                skinBuildingIndex = h.skinBuildingIndex,
+                stat = h.stat,
+                cards = (int[])h.cards.Clone(),
+                souls = h.souls,
+                charges = new ProfileResponseTO.ChargesTO
+                {
+                    count = h.charges, countMax = D.start.heroChargesMax,
+                    secMax = D.start.heroChargesMax * D.start.heroChargeSec,
+                    sec = Math.Max(0, (D.start.heroChargesMax - h.charges) * D.start.heroChargeSec - (int)((Now - h.chargedAt) / 1000)),
+                },
+            };
+        }
 
         public static ThingsTO Things(User u) => new ThingsTO { things = u.things.ToArray(), slots = u.thingSlots.ToArray(), lastMs = u.things.Count > 0 ? u.things.Max(t => t.ms) : 0 };
 
