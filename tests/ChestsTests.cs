@@ -199,6 +199,36 @@ namespace Game.Tests
             game.NoExceptions();
         }
 
+        /// <summary>
+        /// A hero's charges as the server holds them: the craft screen counts the missing ones and
+        /// prices their refill (profile/charge) at the server's gems per charge; once refilled
+        /// there is nothing left to pay for.
+        /// </summary>
+        [Fact]
+        public void MissingChargesAreRefilledForTheServersGems()
+        {
+            var game = MainMenuRun.Start(u => u.heroes[101].charges = 2);
+            var profile = MainMenuRun.Profile;
+            var missing = D.start.heroChargesMax - 2;
+            var cost = D.chests.chargeInGems * missing;
+            var gems = profile.resources.gems;
+
+            game.Click(HeroItem(101));
+            var craft = game.WaitShown<CraftScreen>();
+            var component = craft.craftComponent;
+            Assert.Equal(2 + "/" + D.start.heroChargesMax, component.skillsValue.GetText());
+            Assert.Equal(cost.ToString(), component.refillButton.GetText());
+            game.Click(component.refillButton, 2f);
+
+            Assert.Equal(gems - cost, profile.resources.gems);
+            Assert.Equal(profile.resources.gems, MainMenuRun.ServerUser.gems);
+            Assert.Equal(D.start.heroChargesMax, MainMenuRun.ServerUser.Hero(101).charges);
+            Assert.Equal(D.start.heroChargesMax, profile.GetHeroItem(101).charges.count);
+            Assert.Equal(D.start.heroChargesMax + "/" + D.start.heroChargesMax, component.skillsValue.GetText());
+            Assert.False(component.refillButton.IsInteractable());
+            game.NoExceptions();
+        }
+
         /// <summary>The heroes tab's item of a hero (the tab lists HeroesManager's heroes in its order).</summary>
         internal static HeroItemComponent HeroItem(int clientId)
         {
