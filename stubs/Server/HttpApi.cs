@@ -575,7 +575,8 @@ namespace ServerStandIn
             On("arena/get", c => new ArenaTO { board = Board(c.user), conditions = D.arena.conditions, finishTs = started + D.arena.hours * 3600000L });
             On("tournament/get", c => new TournamentTO
             {
-                conditions = D.tournament.conditions, members = D.tournament.members, startTs = started + D.tournament.startInHours * 3600000L,
+                // members: the registered players, as reg/unreg answer it (the client counts its own registration into it).
+                conditions = D.tournament.conditions, members = users.Values.Count(u => u.tournament), startTs = started + D.tournament.startInHours * 3600000L,
                 currentMembers = users.Values.Count(u => u.tournament), takePart = c.user.tournament,
             });
             On("tournament/reg", c =>
