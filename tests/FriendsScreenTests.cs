@@ -19,11 +19,18 @@ namespace Game.Tests
     [Collection(GameHarness.Collection)]
     public class FriendsScreenTests
     {
-        /// <summary>The main menu with a guest who has played the first-start maps (the game's own boot).</summary>
+        /// <summary>A new run whose local.xml names a device of its own (a new guest), with the first-start maps played.</summary>
+        public static GameHarness NewDevice()
+        {
+            var game = ClientSession.NewRun("menu-" + Guid.NewGuid().ToString("N").Substring(0, 12));
+            game.SaveFirstStartCompleted();
+            return game;
+        }
+
+        /// <summary>The main menu with a new guest who has played the first-start maps (the game's own boot).</summary>
         public static GameHarness ToMainMenu()
         {
-            var game = GameHarness.Reset(withServer: true);
-            game.SaveFirstStartCompleted();
+            var game = NewDevice();
             game.ShowStart(GameHarness.GameStart);
             Assert.True(game.RunUntilShown<MainMenuScreen>(60f), "no main menu; shown: " + GameHarness.Screen() + "\nerrors:\n" + string.Join("\n", game.Errors().Take(5)));
             return game;

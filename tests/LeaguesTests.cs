@@ -20,11 +20,10 @@ namespace Game.Tests
         [Fact]
         public void TheLeaguesScreenShowsTheBoardAndMyPlace()
         {
-            var game = GameHarness.Reset(withServer: true);
+            var game = FriendsScreenTests.NewDevice();
             // Another player, signed in first with the same rating, is ranked above the new guest.
             using (var other = new Peer(game.Server))
             {
-                game.SaveFirstStartCompleted();
                 game.ShowStart(GameHarness.GameStart);
                 Assert.True(game.RunUntilShown<MainMenuScreen>(60f), "no main menu: " + GameHarness.Screen());
                 var me = SocialUtils.GetActive().GetLocalProfile();
