@@ -52,8 +52,12 @@ namespace Game.Tests
         }
 
         /// <summary>A rating match between the game client and the peer, played as the waiting screen and the battle drive it; the client wins.</summary>
-        public static Played PlayRatingMatch(ClientSession client, Peer peer)
+        public static Played PlayRatingMatch(ClientSession client, Peer peer) => PlayRatingMatch(peer);
+
+        /// <summary>The same for the signed-in local profile of any run (a client booted through its screens too).</summary>
+        public static Played PlayRatingMatch(Peer peer)
         {
+            var client = new { Profile = BRINOLIO.Managers.SocialUtils.GetActive().GetLocalProfile(0) };
             var played = new Played();
             var parameters = new Matching.Parameters().FillForRatingMatch();
             parameters.heroClientId = client.Profile.heroClientId;
