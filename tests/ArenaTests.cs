@@ -40,6 +40,7 @@ namespace Game.Tests
                 parameters.conditions = ArenaManager.GetConditions();
                 parameters.maps = MapsManager.GetMapsForMatching();
                 parameters.playersCount = 0;
+                var earlier = Battle.current; // a battle of an earlier run stays the static current until a new one starts
                 WindowSystem.Show<WaitingScreen>(x => x.OnParametersPass(parameters));
                 Assert.True(ArenaManager.IsActive());
 
@@ -54,7 +55,7 @@ namespace Game.Tests
                 peer.Expect("Match.onReady");
                 peer.Send("Match.SetProgress", "{\"value\":1.0,\"completed\":true}");
 
-                Assert.True(game.RunUntil(() => Battle.current != null && Battle.current.status == Battle.Status.Started, 120f),
+                Assert.True(game.RunUntil(() => Battle.current != null && Battle.current != earlier && Battle.current.status == Battle.Status.Started, 120f),
                     "the battle did not start: " + GameHarness.Screen() + "\n" + string.Join("\n", game.Errors().Take(5)));
                 var flags = Battle.current.GetFlags();
                 foreach (var rule in new[] { BattleFlags.NoConvertToHouse, BattleFlags.NoConvertToSmithy, BattleFlags.NoConvertToTower, BattleFlags.NoUpgrade })

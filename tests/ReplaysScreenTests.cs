@@ -35,9 +35,10 @@ namespace Game.Tests
                 Assert.True(game.RunUntil(() => (item = screen.GetComponentsForListing().OfType<ReplaysItemComponent>().FirstOrDefault(x => x.IsVisible() && x.matchId.GetText().Contains(matchId.ToString()))) != null, 20f),
                     "the match is not listed: " + screen.GetListing());
 
+                var earlier = Battle.current; // a battle of an earlier run stays the static current until a new one starts
                 Assert.True(item.playButtonLinker.Get<ButtonComponent>().TryClick());
-                Assert.True(game.RunUntil(() => WindowSystem.FindOpened<WaitingScreen>() != null || Battle.current != null, 10f), "no waiting screen: " + GameHarness.Screen());
-                Assert.True(game.RunUntil(() => Battle.current != null && Battle.current.HasMode(Battle.Mode.Replay) && Battle.current.status == Battle.Status.Started, 60f),
+                Assert.True(game.RunUntil(() => WindowSystem.FindOpened<WaitingScreen>() != null || Battle.current != earlier, 10f), "no waiting screen: " + GameHarness.Screen());
+                Assert.True(game.RunUntil(() => Battle.current != null && Battle.current != earlier && Battle.current.HasMode(Battle.Mode.Replay) && Battle.current.status == Battle.Status.Started, 60f),
                     "the replay did not start: " + GameHarness.Screen() + "\n" + string.Join("\n", game.Errors().Take(5)));
                 var battle = Battle.current;
                 var last = battle.network.GetMaxReplayTick();
