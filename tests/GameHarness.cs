@@ -88,6 +88,8 @@ namespace Game.Tests
             WindowSystem.ResetState();
             ResetManagers();
             ResetMouseEvents();
+            // A battle of an earlier run is no battle of this one (a new process starts with none).
+            BRINOLIO.Gameplay.Battle.current = null;
             // The game's own log listeners of an earlier run go with its objects.
             typeof(Application).GetField("logMessageReceived", BindingFlags.Static | BindingFlags.NonPublic)?.SetValue(null, null);
             EngineLoop.quitRequested = false;

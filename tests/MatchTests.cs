@@ -51,11 +51,11 @@ namespace Game.Tests
             };
         }
 
-        /// <summary>A rating match between the game client and the peer, played as the waiting screen and the battle drive it; the client wins.</summary>
+        /// <summary>A rating match between the game client and the peer, played as the waiting screen and the battle drive it; the client wins (unless told otherwise).</summary>
         public static Played PlayRatingMatch(ClientSession client, Peer peer) => PlayRatingMatch(peer);
 
         /// <summary>The same for the signed-in local profile of any run (a client booted through its screens too).</summary>
-        public static Played PlayRatingMatch(Peer peer)
+        public static Played PlayRatingMatch(Peer peer, bool clientWins = true)
         {
             var client = new { Profile = BRINOLIO.Managers.SocialUtils.GetActive().GetLocalProfile(0) };
             var played = new Played();
@@ -113,9 +113,10 @@ namespace Game.Tests
             played.fromPeer = NetworkRPC.Deserialize(received[0]);
 
             // GameplayScreen.OnEndGame: both report; the client won.
-            MultiplayerManager.EndGame(Results(played.matching, client.Profile.serverUserId, true), d => played.drop = d, h => played.history = h);
-            peer.Send("BattleResults", Results(played.matching, client.Profile.serverUserId, false));
-            Assert.True(ClientSession.RunUntil(() => played.history != null && played.drop != null), "no battle results");
+            var winner = clientWins ? client.Profile.serverUserId : peer.userId;
+            MultiplayerManager.EndGame(Results(played.matching, winner, clientWins), d => played.drop = d, h => played.history = h);
+            peer.Send("BattleResults", Results(played.matching, winner, !clientWins));
+            Assert.True(ClientSession.RunUntil(() => played.history != null && (played.drop != null || clientWins == false)), "no battle results");
             peer.Expect("onBattleResults");
             Assert.False(disconnected);
             return played;
