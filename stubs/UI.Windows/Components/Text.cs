@@ -39,7 +39,7 @@ namespace UnityEngine.UI.Windows.Components {
 		public FullTextFormat fullTextFormat = FullTextFormat.None;
 
 		public void Set(string text) {
-			this.key = null;
+			this.key = default(LocalizationKey);
 			this.parameters = null;
 			this.text = ApplyFormat(text ?? string.Empty, this.fullTextFormat);
 		}
@@ -61,14 +61,14 @@ namespace UnityEngine.UI.Windows.Components {
 		}
 
 		public void SetValue(double value, TextValueFormat format) {
-			this.key = null;
+			this.key = default(LocalizationKey);
 			this.parameters = null;
 			this.text = ApplyFormat(TextComponent.FormatValue(value, format), this.fullTextFormat);
 		}
 
 		/// <summary>Takes the text again from the current language (after a language change).</summary>
 		public void Refresh() {
-			if (this.key != null) this.text = ApplyFormat(LocalizationSystem.Get(this.key, this.parameters), this.fullTextFormat);
+			if (this.key.IsNone() == false) this.text = ApplyFormat(LocalizationSystem.Get(this.key, this.parameters), this.fullTextFormat);
 		}
 
 		public static string ApplyFormat(string text, FullTextFormat format) {

@@ -16,16 +16,15 @@ namespace UnityEngine.UI.Windows.Plugins.Localization {
 
 	/// <summary>A key of a localized text ("Category|Name") and how many parameters its text takes.</summary>
 	[Serializable]
-	public class LocalizationKey {
+	public struct LocalizationKey {
 
 		public string key;
 		public int parameters;
 
-		public LocalizationKey() { }
-		public LocalizationKey(string key) { this.key = key; }
+		public LocalizationKey(string key) { this.key = key; this.parameters = 0; }
 		public LocalizationKey(string key, int parameters) { this.key = key; this.parameters = parameters; }
 
-		public virtual bool IsNone() { return string.IsNullOrEmpty(this.key) == true; }
+		public bool IsNone() { return string.IsNullOrEmpty(this.key) == true; }
 
 		public override string ToString() { return this.key ?? string.Empty; }
 
@@ -117,7 +116,7 @@ namespace UnityEngine.UI.Windows.Plugins.Localization {
 		}
 
 		public static string Get(LocalizationKey key, SystemLanguage language, params object[] parameters) {
-			if (key == null) return string.Empty;
+			if (key.key == null) return string.Empty;
 			return Get(key.key, language, parameters);
 		}
 
