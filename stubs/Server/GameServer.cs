@@ -628,6 +628,8 @@ namespace ServerStandIn
                     u.slots.Add(chest);
                     drop.slotChest = new ChestsTO.BaseTO { id = chest.slotId, clientId = chest.clientId, ready = false };
                 }
+                // Slots full: the chest the win would have brought, in no slot (id 0), as the end screen shows it.
+                else if (D.chestRules.winDrops.Length > 0) drop.slotChest.clientId = D.chestRules.winDrops[u.dropIndex % D.chestRules.winDrops.Length];
             }
             me.score = u.rating - before;
             me.scoreTotal = u.rating;
