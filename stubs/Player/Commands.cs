@@ -29,6 +29,7 @@ namespace Player {
   screen [all]              the open windows, each with its components: [index] Type ""text"" (all: hidden ones too)
   click <window> <index>    clicks a button: <window> is its number in 'screen' or its type name, <index> the component's
   click <text>              clicks the visible button whose text is <text> (else the one that contains it), topmost window first
+  where <window> <index>    the screen point of a component, as its window's camera shows it (a place for 'mouse')
   focus <window> <index>    focuses an input field
   type <text>               types <text> into the focused input field (else the only visible one)
   submit                    presses Enter in that field (the field's edit-end, e.g. the console runs its line)
@@ -53,6 +54,7 @@ namespace Player {
 				case "help": case "?": Program.Say(HELP); return 0;
 				case "screen": this.Screen(rest == "all"); return 0;
 				case "click": this.Click(words, rest); return after;
+				case "where": this.Where(words); return 0;
 				case "focus": this.Focus(words); return after;
 				case "type": this.Type(rest, false); return after;
 				case "submit": this.Type(null, true); return after;
@@ -81,7 +83,7 @@ namespace Player {
 					return 0;
 				case "quit": case "exit": Application.Quit(); return 1;
 				default:
-					Program.Say(string.Format("'{0}' is not a command: expected screen, click, focus, type, submit, enter, key, mouse, wait, frames, log, quit or help", words[0]));
+					Program.Say(string.Format("'{0}' is not a command: expected screen, click, where, focus, type, submit, enter, key, mouse, wait, frames, log, quit or help", words[0]));
 					return 0;
 			}
 		}
@@ -166,6 +168,23 @@ namespace Player {
 			} else {
 				Program.Say(string.Format("{0} takes no click now ({1})", Describe(button), button.IsVisible() == false ? "hidden" : button.IsInteractable() == false ? "disabled" : "clicks are held by the window system"));
 			}
+		}
+
+		void Where(string[] words) {
+			if (words.Length != 3) {
+				Program.Say("where expects a window and a component index: where GameplayScreen 7");
+				return;
+			}
+			var element = FindElement(words[1], words[2]);
+			if (element == null) return;
+			var window = element.GetWindow();
+			var camera = window != null && window.workCamera != null ? window.workCamera : Camera.main;
+			if (camera == null) {
+				Program.Say(string.Format("{0} is seen by no camera", Describe(element)));
+				return;
+			}
+			var point = camera.WorldToScreenPoint(element.transform.position);
+			Program.Say(string.Format(CultureInfo.InvariantCulture, "{0} at ({1:0}, {2:0}) of {3}x{4}", Describe(element), point.x, point.y, UnityEngine.Screen.width, UnityEngine.Screen.height));
 		}
 
 		static ButtonComponent FindButtonByText(string text) {
