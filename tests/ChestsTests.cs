@@ -75,10 +75,10 @@ namespace Game.Tests
         public void AHeroIsUpgradedInCraftWhenTheServersRulesAllow()
         {
             var need = D.craft.Single(x => x.level == 1);
-            var game = MainMenuRun.Start(u => u.heroes[101].cards = new[] { need.cards, need.cards + 1, need.cards });
+            var game = MainMenuRun.Start(u => u.heroes[1].cards = new[] { need.cards, need.cards + 1, need.cards });
             var profile = MainMenuRun.Profile;
             var gold = profile.resources.gold;
-            var item = HeroItem(101);
+            var item = HeroItem(1);
 
             game.Click(item);
             var craft = game.WaitShown<CraftScreen>();
@@ -86,12 +86,12 @@ namespace Game.Tests
             game.Click(craft.craftButton, 2f);
             game.WaitShown<HeroUpgradedScreen>();
 
-            var hero = profile.GetHeroItem(101);
+            var hero = profile.GetHeroItem(1);
             Assert.Equal(2, hero.level);
             Assert.Equal(new[] { 0, 1, 0 }, hero.cards);
             Assert.Equal(gold - need.gold, profile.resources.gold);
             var server = MainMenuRun.ServerUser;
-            Assert.Equal(2, server.Hero(101).level);
+            Assert.Equal(2, server.Hero(1).level);
             Assert.Equal(server.gold, profile.resources.gold);
             Assert.Equal(need.exp, server.exp);
             game.NoExceptions();
@@ -184,18 +184,18 @@ namespace Game.Tests
         public void AnUpgradeWithoutItsCardsIsRefused()
         {
             var need = D.craft.Single(x => x.level == 1);
-            var game = MainMenuRun.Start(u => u.heroes[101].cards = new[] { need.cards, need.cards - 1, need.cards });
+            var game = MainMenuRun.Start(u => u.heroes[1].cards = new[] { need.cards, need.cards - 1, need.cards });
             var gold = MainMenuRun.Profile.resources.gold;
 
-            game.Click(HeroItem(101));
+            game.Click(HeroItem(1));
             var craft = game.WaitShown<CraftScreen>();
             Assert.False(craft.craftButton.TryClick());
 
-            var answer = ClientSession.Call<ResponseData<ModelTO>>(cb => NetworkManager.Craft(101, cb));
+            var answer = ClientSession.Call<ResponseData<ModelTO>>(cb => NetworkManager.Craft(1, cb));
             Assert.Equal(ErrorCode.NOT_AVAILABLE, answer.error.code);
-            Assert.Equal(1, MainMenuRun.ServerUser.Hero(101).level);
+            Assert.Equal(1, MainMenuRun.ServerUser.Hero(1).level);
             Assert.Equal(gold, MainMenuRun.ServerUser.gold);
-            Assert.Equal(1, MainMenuRun.Profile.GetHeroItem(101).level);
+            Assert.Equal(1, MainMenuRun.Profile.GetHeroItem(1).level);
             game.NoExceptions();
         }
 
@@ -207,13 +207,13 @@ namespace Game.Tests
         [Fact]
         public void MissingChargesAreRefilledForTheServersGems()
         {
-            var game = MainMenuRun.Start(u => u.heroes[101].charges = 2);
+            var game = MainMenuRun.Start(u => u.heroes[1].charges = 2);
             var profile = MainMenuRun.Profile;
             var missing = D.start.heroChargesMax - 2;
             var cost = D.chests.chargeInGems * missing;
             var gems = profile.resources.gems;
 
-            game.Click(HeroItem(101));
+            game.Click(HeroItem(1));
             var craft = game.WaitShown<CraftScreen>();
             var component = craft.craftComponent;
             Assert.Equal(2 + "/" + D.start.heroChargesMax, component.skillsValue.GetText());
@@ -222,8 +222,8 @@ namespace Game.Tests
 
             Assert.Equal(gems - cost, profile.resources.gems);
             Assert.Equal(profile.resources.gems, MainMenuRun.ServerUser.gems);
-            Assert.Equal(D.start.heroChargesMax, MainMenuRun.ServerUser.Hero(101).charges);
-            Assert.Equal(D.start.heroChargesMax, profile.GetHeroItem(101).charges.count);
+            Assert.Equal(D.start.heroChargesMax, MainMenuRun.ServerUser.Hero(1).charges);
+            Assert.Equal(D.start.heroChargesMax, profile.GetHeroItem(1).charges.count);
             Assert.Equal(D.start.heroChargesMax + "/" + D.start.heroChargesMax, component.skillsValue.GetText());
             Assert.False(component.refillButton.IsInteractable());
             game.NoExceptions();

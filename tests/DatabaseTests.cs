@@ -31,7 +31,7 @@ namespace Game.Tests
             }
 
             var heroes = HeroesManager.GetItems();
-            Assert.Equal(new[] { 101, 102, 103 }, heroes.Select(h => h.info.clientId).OrderBy(x => x));
+            Assert.Equal(new[] { 1, 2, 3 }, heroes.Select(h => h.info.clientId).OrderBy(x => x));
             foreach (var hero in heroes)
             {
                 Assert.NotNull(hero.info.race);

@@ -41,8 +41,8 @@ namespace Game.Tests
             Assert.Equal(D.heroes.Select(x => x.clientId).OrderBy(x => x), data);
 
             // A hero's card: its title and each skill's title in the tabs.
-            var thorn = heroes.Single(x => x.info.clientId == 103);
-            game.Click(ChestsTests.HeroItem(103));
+            var thorn = heroes.Single(x => x.info.clientId == 3);
+            game.Click(ChestsTests.HeroItem(3));
             var craft = game.WaitShown<CraftScreen>();
             var tabs = Tabs(craft);
             var heroTab = (TabContentHeroComponent)tabs.items[0].content;
@@ -62,21 +62,21 @@ namespace Game.Tests
         [Fact]
         public void ALockedHeroIsBoughtWithItsSouls()
         {
-            var hero = D.heroes.Single(x => x.clientId == 102);
-            var game = MainMenuRun.Start(u => u.heroes[102].souls = hero.souls[0]);
+            var hero = D.heroes.Single(x => x.clientId == 2);
+            var game = MainMenuRun.Start(u => u.heroes[2].souls = hero.souls[0]);
             var profile = MainMenuRun.Profile;
-            Assert.Equal(0, profile.GetHeroItem(102).level);
+            Assert.Equal(0, profile.GetHeroItem(2).level);
 
-            game.Click(ChestsTests.HeroItem(102));
+            game.Click(ChestsTests.HeroItem(2));
             var craft = game.WaitShown<CraftScreen>();
             Assert.True(craft.craftButton.IsInteractable());
             game.Click(craft.craftButton, 2f);
             game.WaitShown<HeroUpgradedScreen>();
 
-            Assert.Equal(1, profile.GetHeroItem(102).level);
-            Assert.Equal(0, profile.GetHeroItem(102).souls);
-            Assert.True(profile.GetHeroItem(102).CanPlay());
-            var server = MainMenuRun.ServerUser.Hero(102);
+            Assert.Equal(1, profile.GetHeroItem(2).level);
+            Assert.Equal(0, profile.GetHeroItem(2).souls);
+            Assert.True(profile.GetHeroItem(2).CanPlay());
+            var server = MainMenuRun.ServerUser.Hero(2);
             Assert.Equal(1, server.level);
             Assert.Equal(0, server.souls);
             game.NoExceptions();
@@ -91,36 +91,36 @@ namespace Game.Tests
         [Fact]
         public void AHeroIsSoldOnlyForItsPrice()
         {
-            var hero = D.heroes.Single(x => x.clientId == 103);
+            var hero = D.heroes.Single(x => x.clientId == 3);
             var game = MainMenuRun.Start();
             var profile = MainMenuRun.Profile;
             // The gold the server holds is one short of the price.
             lock (ServerStandIn.State.Gate) MainMenuRun.ServerUser.gold = hero.priceGold - 1;
             var localGold = profile.resources.gold;
-            var info = HeroesManager.GetItem(103).info;
+            var info = HeroesManager.GetItem(3).info;
 
-            var craft = ClientSession.Call<ResponseData<ModelTO>>(cb => NetworkManager.Craft(103, cb));
+            var craft = ClientSession.Call<ResponseData<ModelTO>>(cb => NetworkManager.Craft(3, cb));
             Assert.Equal(ErrorCode.NOT_AVAILABLE, craft.error.code);
 
             Error refused = null;
             profile.BuyHero(info, () => { }, e => refused = e);
             Assert.True(game.RunUntil(() => refused != null, 10f));
             Assert.Equal(ErrorCode.NOT_ENOUGH_MONEY, refused.code);
-            Assert.Equal(0, profile.GetHeroItem(103).level);
+            Assert.Equal(0, profile.GetHeroItem(3).level);
             Assert.Equal(localGold, profile.resources.gold);
             Assert.Equal(hero.priceGold - 1, MainMenuRun.ServerUser.gold);
-            Assert.Equal(0, MainMenuRun.ServerUser.Hero(103).level);
+            Assert.Equal(0, MainMenuRun.ServerUser.Hero(3).level);
 
             lock (ServerStandIn.State.Gate) MainMenuRun.ServerUser.gold += 1;
             var bought = false;
             profile.BuyHero(info, () => bought = true);
             Assert.True(game.RunUntil(() => bought, 10f));
-            Assert.Equal(1, profile.GetHeroItem(103).level);
-            Assert.Equal(103, profile.heroClientId);
+            Assert.Equal(1, profile.GetHeroItem(3).level);
+            Assert.Equal(3, profile.heroClientId);
             Assert.Equal(0, profile.resources.gold);
-            Assert.Equal(1, MainMenuRun.ServerUser.Hero(103).level);
+            Assert.Equal(1, MainMenuRun.ServerUser.Hero(3).level);
             Assert.Equal(0, MainMenuRun.ServerUser.gold);
-            Assert.True(profile.GetHeroItem(103).CanPlay());
+            Assert.True(profile.GetHeroItem(3).CanPlay());
             game.NoExceptions();
         }
     }

@@ -82,7 +82,7 @@ namespace Game.Tests
 
             peer.ConnectGame();
             var peerParameters = new Matching.Parameters().FillForRatingMatch();
-            peerParameters.heroClientId = 101;
+            peerParameters.heroClientId = 1;
             peer.Send("Match", peerParameters);
             Assert.True(ClientSession.RunUntil(() => countdown), "no countdown for the client");
             peer.Expect("Match.onReadyToCountdown");
