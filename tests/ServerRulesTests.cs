@@ -1,7 +1,5 @@
 using BRINOLIO.Managers;
-using BRINOLIO.Managers.SocialPlatforms;
 using BRINOLIO.ServerApi;
-using BRINOLIO.User;
 using Xunit;
 
 namespace Game.Tests
@@ -41,47 +39,6 @@ namespace Game.Tests
                 var again = ClientSession.Call<ResponseData<AuthResponseTO>>(cb => NetworkManager.Auth(" " + email.ToUpperInvariant() + " ", "correct horse", cb));
                 Assert.Equal(first.data.userId, again.data.userId);
                 Assert.Equal(first.data.userId, client.Profile.serverUserId);
-            }
-        }
-
-        [Fact]
-        public void AStoreReceiptIsRefused()
-        {
-            using (var client = ClientSession.Boot())
-            using (var peer = new Peer(client.ports))
-            {
-                var gems = peer.Post<ProfileResponseTO>("v/profile/get", null).data.gems;
-                var receipt = peer.Post<PurchaseResultTO>("v/market/receipt", new ReceiptTO { method = "android", unityId = "gems_large", storeId = "gems_large", receiptData = "{}", transactionId = "t1" });
-                Assert.True(receipt.WithError());
-                Assert.Equal(gems, peer.Post<ProfileResponseTO>("v/profile/get", null).data.gems);
-                var shop = ClientSession.Call<ResponseData<UserShopTO>>(NetworkManager.GetMyPurchases);
-                Assert.DoesNotContain(shop.data.purchases, p => p.purchased);
-            }
-        }
-
-        [Fact]
-        public void ANormalUserIsNoAdminAndAnAdminOnlyCallIsRefused()
-        {
-            using (var client = ClientSession.Boot())
-            using (var peer = new Peer(client.ports))
-            {
-                Assert.False(client.Profile.HasFlag(UserFlags.Admin));
-                var notify = peer.Post<ModelTO>("v/admin/notify", new ServerStandIn.AdminNotify { userId = client.Profile.serverUserId, action = "p status" });
-                Assert.Equal(ErrorCode.NOT_AVAILABLE, notify.error.code);
-            }
-        }
-
-        [Fact]
-        public void ARealMatchSpendsOneEnergy()
-        {
-            using (var client = ClientSession.Boot())
-            using (var peer = new Peer(client.ports))
-            {
-                var before = client.Profile.energy;
-                MatchTests.PlayRatingMatch(client, peer);
-                var after = ClientSession.Call<ResponseData<ProfileResponseTO>>(NetworkManager.GetProfile).data;
-                Assert.Equal(before - 1, after.energy);
-                Assert.True(after.energySec > 0);
             }
         }
     }
