@@ -34,7 +34,8 @@ namespace Game.Tests
             parameters = parameters,
         };
 
-        static Battle.Results Results(Matching.Result matching, long winnerId, bool iWon)
+        /// <summary>A battle's results as a client reports them: its stamps are the game clock's milliseconds (a 1:35 battle from the start time).</summary>
+        static Battle.Results Results(Matching.Result matching, long winnerId, bool iWon, long start)
         {
             return new Battle.Results
             {
@@ -46,8 +47,8 @@ namespace Game.Tests
                     experience = 10,
                     values = new float[] { 1, 2, 3 },
                 }).ToList(),
-                startBattleTime = 1,
-                endBattleTime = 2,
+                startBattleTime = start,
+                endBattleTime = start + 95000,
             };
         }
 
@@ -114,8 +115,8 @@ namespace Game.Tests
 
             // GameplayScreen.OnEndGame: both report; the client won.
             var winner = clientWins ? client.Profile.serverUserId : peer.userId;
-            MultiplayerManager.EndGame(Results(played.matching, winner, clientWins), d => played.drop = d, h => played.history = h);
-            peer.Send("BattleResults", Results(played.matching, winner, !clientWins));
+            MultiplayerManager.EndGame(Results(played.matching, winner, clientWins, played.gameStartTime), d => played.drop = d, h => played.history = h);
+            peer.Send("BattleResults", Results(played.matching, winner, !clientWins, played.gameStartTime));
             Assert.True(ClientSession.RunUntil(() => played.history != null && (played.drop != null || clientWins == false)), "no battle results");
             peer.Expect("onBattleResults");
             Assert.False(disconnected);

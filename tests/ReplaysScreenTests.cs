@@ -34,6 +34,9 @@ namespace Game.Tests
                 ReplaysItemComponent item = null;
                 Assert.True(game.RunUntil(() => (item = screen.GetComponentsForListing().OfType<ReplaysItemComponent>().FirstOrDefault(x => x.IsVisible() && x.matchId.GetText().Contains(matchId.ToString()))) != null, 20f),
                     "the match is not listed: " + screen.GetListing());
+                // Its times as the list formats the battle's millisecond stamps: the length and the start.
+                Assert.Equal("01:35.00", item.duration.GetText());
+                Assert.Matches(@"^\d\d\.\d\d\.\d{4} \d\d:\d\d$", item.datetime.GetText());
 
                 var earlier = Battle.current; // a battle of an earlier run stays the static current until a new one starts
                 Assert.True(item.playButtonLinker.Get<ButtonComponent>().TryClick());

@@ -160,7 +160,8 @@ namespace UnityEngine.UI.Windows.Components {
 		public static string FormatValue(int value, TextValueFormat format) { return FormatValue((double)value, format); }
 		public static string FormatValue(float value, TextValueFormat format) { return FormatValue((double)value, format); }
 
-		/// <summary>A number in a format: plain, grouped, a time span in seconds, or a date from unix seconds.</summary>
+		/// <summary>A number in a format: plain, grouped, a time span in seconds (MMSSTT: in milliseconds, as ReplayComponent
+		/// passes it), or a date from unix milliseconds (the battle stamps ReplaysCellComponent passes).</summary>
 		public static string FormatValue(double value, TextValueFormat format) {
 			var ci = CultureInfo.InvariantCulture;
 			switch (format) {
@@ -189,13 +190,13 @@ namespace UnityEngine.UI.Windows.Components {
 					return string.Format(ci, "{0:00}:{1:00}", (int)t.TotalMinutes, t.Seconds);
 				}
 				case TextValueFormat.MMSSTT: {
-					var t = TimeSpan.FromSeconds(Math.Max(0, value));
+					var t = TimeSpan.FromMilliseconds(Math.Max(0, value));
 					return string.Format(ci, "{0:00}:{1:00}.{2:00}", (int)t.TotalMinutes, t.Seconds, t.Milliseconds / 10);
 				}
 				case TextValueFormat.Date:
-					return DateTimeOffset.FromUnixTimeSeconds((long)value).ToLocalTime().ToString("dd.MM.yyyy", ci);
+					return DateTimeOffset.FromUnixTimeMilliseconds((long)value).ToLocalTime().ToString("dd.MM.yyyy", ci);
 				case TextValueFormat.DateTime:
-					return DateTimeOffset.FromUnixTimeSeconds((long)value).ToLocalTime().ToString("dd.MM.yyyy HH:mm", ci);
+					return DateTimeOffset.FromUnixTimeMilliseconds((long)value).ToLocalTime().ToString("dd.MM.yyyy HH:mm", ci);
 			}
 			if (Math.Abs(value - Math.Round(value)) < 1e-9) return ((long)Math.Round(value)).ToString(ci);
 			return value.ToString("0.##", ci);
