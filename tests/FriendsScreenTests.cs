@@ -68,6 +68,9 @@ namespace Game.Tests
                 Assert.True(profile.friendsButtonLinker.Get<ButtonComponent>().TryClick());
                 Assert.True(game.RunUntil(() => WindowSystem.FindOpened<FriendsScreen>() is FriendsScreen s && s.GetListing().Contains(friend.name), 20f),
                     "the friends screen does not list the friend: " + GameHarness.Screen());
+                // Under its section's header (a header row first).
+                var header = WindowSystem.FindOpened<FriendsScreen>().GetComponentsInChildren<BRINOLIO.UI.Menu.FriendsPopup.Components.FriendsCellComponent>().First(c => c.IsVisible());
+                Assert.Equal("Friends", header.header.GetText());
             }
         }
     }
