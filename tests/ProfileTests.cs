@@ -106,7 +106,8 @@ namespace Game.Tests
 
         /// <summary>
         /// An avatar the player doesn't have: the server refuses it and the profile goes back to
-        /// the one it had; the statistics screen shows the server's statistics of the profile.
+        /// the one it had; the statistics screen shows the server's statistics of the profile, and
+        /// the tab's trophy slot its trophy.
         /// </summary>
         [Fact]
         public void AnAvatarNotOwnedIsRefusedAndTheStatisticsAreTheServers()
@@ -114,6 +115,8 @@ namespace Game.Tests
             var game = MainMenuRun.Start(u =>
             {
                 u.stat = new ProfileResponseTO.StatisticTO { gameCount = 8, victoryCount = 6, victorySeries = 4, defeatSeries = 1, hoursInBattle = 2 };
+                u.things.Add(new ThingTO { id = 1, type = "season", ms = 1, caption = "Trophies|Season1|Caption", description = "Trophies|Season1|Description", icon = 1, data = "{\"p\":3,\"r\":5324,\"li\":2}" });
+                u.thingSlots.Add(new ThingSlotTO { slotId = 1, objId = 1 });
             });
             var profile = MainMenuRun.Profile;
             var avatar = profile.avatarIndex;
@@ -124,6 +127,9 @@ namespace Game.Tests
             Assert.Equal(avatar, MainMenuRun.ServerUser.avatarIndex);
 
             var tab = MainMenuRun.Item<MyProfileComponent>();
+            var trophy = tab.things.GetComponentInChildren<BRINOLIO.UI.Mobile.Profile.Things.Components.Types.ThingItemSeasonComponent>();
+            Assert.Equal("Season 1", trophy.caption.GetText());
+            Assert.Equal("3", trophy.place.GetText());
             game.Click(tab.statistic);
             var screen = game.WaitShown<BRINOLIO.UI.Mobile.Profile.Statistics.StatisticsScreen>();
             var grid = screen.GetComponentInChildren<BRINOLIO.UI.Mobile.Profile.Statistics.Components.StatisticGridComponent>();
