@@ -62,7 +62,8 @@ namespace Game.Tests
             var server = MainMenuRun.ServerUser;
             Assert.DoesNotContain(server.slots, x => x.slotId == 1);
             Assert.Null(profile.chests.GetSlotChest(1));
-            Assert.Equal(gems - cost, profile.resources.gems);
+            // The price falls as the chest's time runs on; the clock may tick between the two reads.
+            Assert.InRange(profile.resources.gems, gems - cost, gems - cost + 1);
             Assert.True(profile.resources.gold > gold);
             Assert.Equal(server.gold, profile.resources.gold);
             Assert.Equal(server.gems, profile.resources.gems);
