@@ -55,6 +55,8 @@ namespace Game.Tests
             Assert.True(me.dead);
             Assert.Equal(Battle.Results.LocalStatus.Defeat, battle.results.localStatus);
             Assert.True(BattleRun.RunUntil(() => WindowSystem.FindOpened<EndMatchScreen>() != null, 10), "no end screen: " + GameHarness.Screen());
+            // The match's length from its millisecond stamps, as the map panel formats it.
+            Assert.Matches(@"^\d\d:\d\d\.\d\d$", WindowSystem.FindOpened<EndMatchScreen>().GetComponentInChildren<BRINOLIO.UI.Mobile.Multiplayer.EndMatch.Components.MapInfoComponent>().duration.GetText());
             Assert.Empty(session.game.Errors().Skip(bootErrors));
         }
 
