@@ -106,8 +106,8 @@ namespace Game.Tests
 
         /// <summary>
         /// An avatar the player doesn't have: the server refuses it and the profile goes back to
-        /// the one it had; the statistics screen shows the server's statistics of the profile, and
-        /// the tab's trophy slot its trophy.
+        /// the one it had; the statistics screen shows the server's statistics of the profile, the
+        /// tab's trophy slot its trophy, and the trophies screen puts another into a free slot.
         /// </summary>
         [Fact]
         public void AnAvatarNotOwnedIsRefusedAndTheStatisticsAreTheServers()
@@ -117,6 +117,7 @@ namespace Game.Tests
                 u.stat = new ProfileResponseTO.StatisticTO { gameCount = 8, victoryCount = 6, victorySeries = 4, defeatSeries = 1, hoursInBattle = 2 };
                 u.things.Add(new ThingTO { id = 1, type = "season", ms = 1, caption = "Trophies|Season1|Caption", description = "Trophies|Season1|Description", icon = 1, data = "{\"p\":3,\"r\":5324,\"li\":2}" });
                 u.thingSlots.Add(new ThingSlotTO { slotId = 1, objId = 1 });
+                u.things.Add(new ThingTO { id = 2, type = "season", ms = 2, caption = "Trophies|Season1|Caption", description = "Trophies|Season1|Description", icon = 1, data = "{\"p\":5,\"r\":5000,\"li\":2}" });
             });
             var profile = MainMenuRun.Profile;
             var avatar = profile.avatarIndex;
@@ -136,6 +137,14 @@ namespace Game.Tests
             var values = grid.list.Cast<BRINOLIO.UI.Mobile.Profile.Statistics.Components.StatisticGridItemComponent>().Select(x => x.value.GetText()).ToArray();
             // Games, victories, defeats, win rate (percent), best and worst streaks, hours.
             Assert.Equal(new[] { "8", "6", "2", "75%", "4", "1", "2" }, values);
+
+            // The trophies screen puts the trophy not in a slot into the picker's slot 2.
+            game.Click(tab.things);
+            var things = game.WaitShown<BRINOLIO.UI.Mobile.Profile.Things.ThingsScreen>().GetComponentInChildren<BRINOLIO.UI.Mobile.Profile.Things.Components.ThingsComponent>();
+            game.Click(things.GetItems<LinkerComponent>()[1].Get<BRINOLIO.UI.Mobile.Profile.Things.Components.ThingItemComponent>());
+            game.Click(things.selectedActionLinker.Get<ButtonComponent>());
+            game.Click(things.slots.slots[1].linker.Get<ButtonComponent>());
+            Assert.Contains(MainMenuRun.ServerUser.thingSlots, s => s.slotId == 2 && s.objId == 2);
             game.NoExceptions();
         }
     }
