@@ -54,8 +54,8 @@ namespace Game.Tests
         /// <summary>A rating match between the game client and the peer, played as the waiting screen and the battle drive it; the client wins (unless told otherwise).</summary>
         public static Played PlayRatingMatch(ClientSession client, Peer peer) => PlayRatingMatch(peer);
 
-        /// <summary>The same for the signed-in local profile of any run (a client booted through its screens too).</summary>
-        public static Played PlayRatingMatch(Peer peer, bool clientWins = true)
+        /// <summary>The same for the signed-in local profile of any run (a client booted through its screens too); during runs while the match is on.</summary>
+        public static Played PlayRatingMatch(Peer peer, bool clientWins = true, System.Action during = null)
         {
             var client = new { Profile = BRINOLIO.Managers.SocialUtils.GetActive().GetLocalProfile(0) };
             var played = new Played();
@@ -111,6 +111,7 @@ namespace Game.Tests
             peer.Send("NotifyGame", Message.ByteArrayToString(NetworkRPC.Serialize(Package(7, 1, "OnPlayerSurrender_RPC"))));
             Assert.True(ClientSession.RunUntil(() => received.Count == 1), "the peer's NotifyGame was not relayed");
             played.fromPeer = NetworkRPC.Deserialize(received[0]);
+            during?.Invoke();
 
             // GameplayScreen.OnEndGame: both report; the client won.
             var winner = clientWins ? client.Profile.serverUserId : peer.userId;

@@ -1,4 +1,6 @@
+using System.Linq;
 using BRINOLIO.Managers;
+using BRINOLIO.Managers.Multiplayer;
 using BRINOLIO.Managers.SocialPlatforms;
 using BRINOLIO.ServerApi;
 using BRINOLIO.User;
@@ -82,6 +84,26 @@ namespace Game.Tests
                 var after = ClientSession.Call<ResponseData<ProfileResponseTO>>(NetworkManager.GetProfile).data;
                 Assert.Equal(before - 1, after.energy);
                 Assert.True(after.energySec > 0);
+            }
+        }
+
+        [Fact]
+        public void AnEnergySkillUsedInARealMatchSpendsAHeroChargeAndARevertedUseGivesItBack()
+        {
+            using (var client = ClientSession.Boot())
+            using (var peer = new Peer(client.ports))
+            {
+                var hero = client.Profile.heroClientId;
+                var before = client.Profile.GetHeroItem().charges.count;
+                // What SkillsModule reports during the battle: two uses, the second undone by a rollback.
+                MatchTests.PlayRatingMatch(peer, during: () =>
+                {
+                    MultiplayerManager.OnSkillUsed(null, 40, 0);
+                    MultiplayerManager.OnSkillUsed(null, 52, 1);
+                    MultiplayerManager.OnSkillReverted(null, 52, 1);
+                });
+                var after = ClientSession.Call<ResponseData<ProfileResponseTO>>(NetworkManager.GetProfile).data;
+                Assert.Equal(before - 1, after.heroes.Single(h => h.clientId == hero).charges.count);
             }
         }
     }

@@ -1,6 +1,6 @@
 // Server stand-in: the TCP game server. Frames of two length-prefixed strings (the game's Message class):
 // Connect, Ping, matchmaking with bots, custom rooms, spectators, NotifyGame relayed in order, Sync,
-// MatchReconnect, BattleResults, and each match kept with its packages as history for replays.
+// MatchReconnect, skill uses (a hero's charges), BattleResults, and each match kept with its packages as history for replays.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -188,9 +188,8 @@ namespace ServerStandIn
                 case "SubscribeProgressReceived": if (m != null) Progress(m); break;
                 case "Match.SetProgress": SetProgress(s, Json.Parse(msg)); break;
                 case "NotifyGame": Relay(s, msg); break;
-                case "SkillUsed":
-                case "SkillReverted":
-                    break;
+                case "SkillUsed": Charge(s, -1); break;
+                case "SkillReverted": Charge(s, 1); break;
                 case "Sync": Sync(s, (int)ReadLong(msg)); break;
                 case "MatchReconnect": Reconnect(s, Json.Read<ReconnectTO>(msg)); break;
                 case "BattleResults": Results(s, Json.Read<Battle.Results>(msg)); break;
@@ -555,6 +554,20 @@ namespace ServerStandIn
             s.match = m;
             foreach (var p in m.record.packages.Where(p => (PackageTick(p) ?? long.MaxValue) >= to.lastTick)) s.Send("onNotifyGame", Message.ByteArrayToString(p));
             s.Send("onSyncComplete", new MultiplayerManager.SyncComplete());
+        }
+
+        /// <summary>
+        /// A real match's player reports each use of an energy skill (SkillUsed) and each use a rollback
+        /// undid (SkillReverted): the hero it plays loses a charge or gets it back (up to the most).
+        /// </summary>
+        void Charge(GameSession s, int delta)
+        {
+            var m = s.match;
+            var slot = m?.slots.FirstOrDefault(x => x.session == s);
+            var hero = slot == null || !m.real || !m.started ? null : s.user.Hero(slot.info.user?.hero?.clientId ?? 0);
+            if (hero == null) return;
+            TickCharges(hero);
+            hero.charges = Math.Max(0, Math.Min(D.start.heroChargesMax, hero.charges + delta));
         }
 
         /// <summary>The tick of a NotifyGame package (MessagePack array whose first member, the header, starts with the tick); null if it can't be read.</summary>
