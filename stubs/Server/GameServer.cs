@@ -30,6 +30,8 @@ namespace ServerStandIn
         public Matching.Parameters parameters;
         public long waitingSince;
         public int syncTick;
+        /// <summary>A spectator that has the match's start and its packages (it gets the relayed ones from then on).</summary>
+        public bool fed;
 
         public void Send(string func, string msg = "")
         {
@@ -185,7 +187,7 @@ namespace ServerStandIn
                     break;
                 case "Spectate": Spectate(s, Json.Read<Matching.SpectateTO>(msg)); break;
                 case "Match.Ready": Ready(s); break;
-                case "SubscribeProgressReceived": if (m != null) Progress(m); break;
+                case "SubscribeProgressReceived": if (m != null) { BeginRoom(s); Progress(m); } break;
                 case "Match.SetProgress": SetProgress(s, Json.Parse(msg)); break;
                 case "NotifyGame": Relay(s, msg); break;
                 case "SkillUsed": Charge(s, -1); break;
@@ -446,11 +448,8 @@ namespace ServerStandIn
             m.spectators.Add(s);
             s.Send("onSpectateJoin", new Matching.SpectateJoinTO());
             Update(m);
-            if (m.readySent)
-            {
-                s.Send("Match.onReady", Result(m));
-                foreach (var p in m.record.packages) s.Send("onNotifyGame", Message.ByteArrayToString(p));
-            }
+            // The start and the packages so far follow once its battle is loaded (SetProgress).
+            if (m.readySent) s.Send("Match.onReady", Result(m));
         }
 
         // ---------------------------------------------------------------- start of a match
@@ -467,6 +466,23 @@ namespace ServerStandIn
                 return;
             }
             if (!m.Humans.All(x => x.ready)) return;
+            Begin(m, s);
+        }
+
+        /// <summary>
+        /// A room's waiting screen sends no Match.Ready (it has the room's result already): the room's
+        /// match begins when one of its players, all ready in the room, starts loading.
+        /// </summary>
+        void BeginRoom(GameSession s)
+        {
+            var m = s.match;
+            if (m == null || !m.custom || m.readySent || s.spectator || !m.slots.Any(x => x.session == s)) return;
+            if (!m.slots.Where(x => x.info.user != null).All(x => x.info.custom.isReady || x.info.isBot)) return;
+            Begin(m, s);
+        }
+
+        void Begin(Match m, GameSession s)
+        {
             m.readySent = true;
             m.countdown = true;
             foreach (var x in m.slots.Where(x => !x.Human)) { x.ready = x.loaded = true; x.progress = 1; }
@@ -486,7 +502,8 @@ namespace ServerStandIn
             // A real match costs each player one energy.
             if (m.real) foreach (var x in m.Humans) SpendEnergy(Get(x.Id));
             var json = Json.Write(Result(m));
-            foreach (var x in m.Sessions) x.Send("Match.onReady", json);
+            // Only those that asked get Match.onReady: the players of a match, the spectators of a room.
+            foreach (var x in m.Sessions.Where(x => !m.custom || x.spectator)) x.Send("Match.onReady", json);
         }
 
         static void Progress(Match m)
@@ -502,7 +519,16 @@ namespace ServerStandIn
         void SetProgress(GameSession s, FullSerializer.fsData p)
         {
             var m = s.match;
+            BeginRoom(s);
             var slot = m?.slots.FirstOrDefault(x => x.session == s);
+            if (s.spectator && m.started && !s.fed && p.IsDictionary && p.AsDictionary.TryGetValue("completed", out var done) && done.IsBool && done.AsBool)
+            {
+                // A spectator come after the start: the start time, then what was played so far.
+                s.fed = true;
+                s.Send("Match.onProgressReady", new MultiplayerManager.LoadedTO { gameStartTime = m.record.item.startBattleTime });
+                foreach (var x in m.record.packages) s.Send("onNotifyGame", Message.ByteArrayToString(x));
+                return;
+            }
             if (slot == null || !p.IsDictionary || !m.readySent) return;
             var d = p.AsDictionary;
             if (d.TryGetValue("value", out var v)) slot.progress = v.IsDouble ? (float)v.AsDouble : v.IsInt64 ? v.AsInt64 : slot.progress;
@@ -512,6 +538,7 @@ namespace ServerStandIn
             m.started = true;
             var start = Now + Program.settings.startDelayMs;
             m.record.item.startBattleTime = start;
+            foreach (var x in m.spectators) x.fed = true;
             foreach (var x in m.Sessions) x.Send("Match.onProgressReady", new MultiplayerManager.LoadedTO { gameStartTime = start });
         }
 
@@ -524,7 +551,7 @@ namespace ServerStandIn
             byte[] bytes;
             try { bytes = Message.StringToByteArray(hex); } catch (Exception) { return; }
             m.record.packages.Add(bytes);
-            foreach (var x in m.Sessions.Where(x => x != s)) x.Send("onNotifyGame", hex);
+            foreach (var x in m.Sessions.Where(x => x != s && (!x.spectator || x.fed))) x.Send("onNotifyGame", hex);
         }
 
         /// <summary>Sync is a barrier: once every connected player asked for a tick, each gets onSync with the lowest asked.</summary>
@@ -663,7 +690,7 @@ namespace ServerStandIn
             m.over = true;
             matches.Remove(m);
             if (m.record != null && m.record.item.endBattleTime == 0) m.record.item.endBattleTime = Now;
-            foreach (var s in m.Sessions) { if (s.match == m) s.match = null; s.spectator = false; }
+            foreach (var s in m.Sessions) { if (s.match == m) s.match = null; s.spectator = s.fed = false; }
         }
 
         // ---------------------------------------------------------------- leaving
@@ -674,7 +701,7 @@ namespace ServerStandIn
             var m = s.match;
             if (m == null) return;
             s.match = null;
-            if (m.spectators.Remove(s)) { Update(m); return; }
+            if (m.spectators.Remove(s)) { s.spectator = s.fed = false; Update(m); return; }
             var slot = m.slots.FirstOrDefault(x => x.session == s);
             if (slot == null) return;
             if (m.readySent) { slot.left = true; slot.session = null; return; }
