@@ -21,7 +21,8 @@
 //   with that tag before it makes one.
 // - Everything else follows the engine's rules: fields left out keep their defaults, a reference to
 //   an object of the prefab is {"$ref": "#Child/Path"}, and still-null Component fields get blank
-//   parts (the blank-prefab rule).
+//   parts (the blank-prefab rule), but a reference the data sets to null (None: one the code loads
+//   or leaves out at run time) stays null.
 using System;
 
 namespace UnityEngine.UI.Windows {

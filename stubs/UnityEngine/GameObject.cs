@@ -262,6 +262,8 @@ namespace UnityEngine
         internal bool __enabledCalled;
         internal bool __pending;
         internal bool __startQueued;
+        /// <summary>Its reference fields that its prefab's data sets to None (JSON null): the blank-prefab rule leaves them null.</summary>
+        internal HashSet<string> __none;
 
         public GameObject gameObject => __go;
         public Transform transform => __go?.__transform;

@@ -174,8 +174,8 @@ namespace UnityEngine
                 else if (ElementType(ft) != null) fill = Activator.CreateInstance(ft);
                 else if (typeof(Object).IsAssignableFrom(ft))
                 {
-                    // A [HideInInspector] reference is set at run time, never in a prefab: it stays null.
-                    if (owner != null && !f.IsDefined(typeof(HideInInspector), true)) fill = Blank(owner, f.Name, ft, chain);
+                    // A [HideInInspector] reference is set at run time, never in a prefab: it stays null; so does one the prefab sets to None.
+                    if (owner != null && !f.IsDefined(typeof(HideInInspector), true) && !(target == owner && owner.__none != null && owner.__none.Contains(f.Name))) fill = Blank(owner, f.Name, ft, chain);
                 }
                 else if (IsSerializableCustom(ft) && !f.IsDefined(typeof(SerializeReference), false))
                 {
@@ -256,6 +256,7 @@ namespace UnityEngine
                 if (c == null) continue;
                 if (c is Behaviour b) b.__enabled = ((Behaviour)comp).__enabled;
                 c.hideFlags = comp.hideFlags;
+                c.__none = comp.__none;
                 d.AttachComponent(c);
                 map[comp] = c;
                 pairs.Add(new KeyValuePair<Component, Component>(comp, c));
@@ -436,6 +437,7 @@ namespace UnityEngine
             {
                 var v = FindProperty(e, f);
                 if (v == null) continue;
+                if (v.Value.ValueKind == JsonValueKind.Null && target is Component none && typeof(Object).IsAssignableFrom(f.FieldType)) (none.__none ??= new HashSet<string>()).Add(f.Name);
                 try { f.SetValue(target, FromJson(v.Value, f.FieldType, ctx)); }
                 catch (Exception ex) when (!(ex is OutOfMemoryException))
                 {
