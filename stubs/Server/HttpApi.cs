@@ -442,9 +442,6 @@ namespace ServerStandIn
             });
         }
 
-        static int SeasonStars(User u, SeasonData season) =>
-            u.campaign.Where(m => season.mapIds.Any(r => m.Key >= r[0] && m.Key <= r[r.Length - 1])).Sum(m => m.Value);
-
         // ---------------------------------------------------------------- static data and campaign
 
         void DbRoutes()

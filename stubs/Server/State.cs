@@ -315,7 +315,7 @@ namespace ServerStandIn
             p.testVariant = u.testVariant;
             p.availableAvatars = u.avatars.ToArray();
             p.availableAvatarBorders = u.avatarBorders.ToArray();
-            p.data = u.data;
+            p.data = ClientData(u);
             var dayEnd = DateTimeOffset.UtcNow.Date.AddDays(1);
             p.dailyTaskDeadlineTs = new DateTimeOffset(dayEnd, TimeSpan.Zero).ToUnixTimeMilliseconds();
             p.tasks = (D.tasks ?? new List<ProfileResponseTO.TaskTO>()).Select(t => new ProfileResponseTO.TaskTO
@@ -326,6 +326,28 @@ namespace ServerStandIn
             }).ToList();
             return p;
         }
+
+        public static int SeasonStars(User u, SeasonData season) =>
+            u.campaign.Where(m => season.mapIds.Any(r => m.Key >= r[0] && m.Key <= r[r.Length - 1])).Sum(m => m.Value);
+
+        /// <summary>
+        /// The profile's client data from the server's own state: the campaign maps completed with
+        /// their stars, each season's stars with the chests not yet opened, and the awards given.
+        /// </summary>
+        public static ClientDataTO ClientData(User u) => new ClientDataTO
+        {
+            campaign = new ClientDataTO.CampaignTO
+            {
+                items = u.campaign.Select(m => new ClientDataTO.CampaignTO.ItemTO { mapIds = new[] { m.Key }, stars = m.Value }).ToArray(),
+                seasons = D.seasons.Select(s => new ClientDataTO.CampaignTO.SeasonTO
+                {
+                    id = s.id,
+                    stars = SeasonStars(u, s),
+                    chests = s.chests.Where(x => !u.campaignChests.Contains(s.id + "/" + x.id)).Select(x => new ClientDataTO.CampaignTO.ChestTO { id = x.id, clientId = x.clientId }).ToArray(),
+                }).ToArray(),
+            },
+            awards = new ClientDataTO.AwardsTO { ids = u.awards.ToArray() },
+        };
 
         public static UserProfileResponseTO OtherProfile(User u)
         {
