@@ -30,6 +30,8 @@ namespace UnityEngine.UI.Windows {
 		[NonSerialized] internal bool initialized;
 		[NonSerialized] internal bool deinitialized;
 		[NonSerialized] internal bool? visibleSelf;
+		/// <summary>Visible by showOnStart alone (no Show or Hide of the code yet).</summary>
+		[NonSerialized] internal bool visibleByDefault;
 		[NonSerialized] internal WindowObjectState currentState = WindowObjectState.NotInitialized;
 
 		#region Setup and life cycle plumbing
@@ -70,7 +72,10 @@ namespace UnityEngine.UI.Windows {
 			this.deinitialized = false;
 			this.CollectChildElements();
 			this.SetupInternal(this.window, this.parentElement);
-			if (this.visibleSelf.HasValue == false) this.visibleSelf = this.showOnStart;
+			if (this.visibleSelf.HasValue == false) {
+				this.visibleSelf = this.showOnStart;
+				this.visibleByDefault = true;
+			}
 			this.currentState = WindowObjectState.Initializing;
 			var subs = this.subComponents.ToArray();
 			for (int i = 0; i < subs.Length; ++i) if (subs[i] != null && subs[i] != this) subs[i].DoInit();
@@ -100,6 +105,9 @@ namespace UnityEngine.UI.Windows {
 
 		internal void DoWindowShowBegin(AppearanceParameters parameters) {
 			if (this.initialized == false) this.DoInit();
+			// A part that its window's OnInit set not to show on start (after the defaults were taken) starts hidden, unless the code showed it.
+			if (this.visibleByDefault == true && this.showOnStart == false) this.visibleSelf = false;
+			this.visibleByDefault = false;
 			if (this.visibleSelf == true) this.currentState = WindowObjectState.Showing;
 			this.OnWindowOpen();
 			this.OnShowBegin();
@@ -275,6 +283,7 @@ namespace UnityEngine.UI.Windows {
 		protected virtual void ShowInternal(AppearanceParameters parameters) {
 			var wasVisible = (this.visibleSelf != false) && (this.currentState == WindowObjectState.Showing || this.currentState == WindowObjectState.Shown);
 			this.visibleSelf = true;
+			this.visibleByDefault = false;
 			if (this.gameObject.activeSelf == false) this.gameObject.SetActive(true);
 			if (wasVisible == false && this.initialized == true && this.IsWindowShowing() == true) {
 				this.currentState = WindowObjectState.Showing;
@@ -293,6 +302,7 @@ namespace UnityEngine.UI.Windows {
 		protected virtual void HideInternal(AppearanceParameters parameters) {
 			var wasVisible = this.visibleSelf != false && this.currentState != WindowObjectState.Hidden && this.currentState != WindowObjectState.Hiding;
 			this.visibleSelf = false;
+			this.visibleByDefault = false;
 			if (wasVisible == true && this.initialized == true && this.IsWindowShowing() == true) {
 				this.currentState = WindowObjectState.Hiding;
 				this.OnHideBegin();
@@ -307,6 +317,7 @@ namespace UnityEngine.UI.Windows {
 
 		internal void SetVisibleSelf(bool state, bool events) {
 			this.visibleSelf = state;
+			this.visibleByDefault = false;
 			this.currentState = state == true ? WindowObjectState.Shown : WindowObjectState.Hidden;
 		}
 
