@@ -111,7 +111,7 @@ namespace UnityEngine.UI.Windows.Components {
 		public virtual void Click() { this.TryClick(); }
 
 		public bool TryClick() {
-			if (this.IsInteractable() == false || this.IsVisible() == false) return false;
+			if (this.TakesClicks() == false || this.IsVisible() == false) return false;
 			if (WindowSystemInput.IsClickAllowed(this) == false) return false;
 			this.OnClick();
 			WindowSystemInput.OnElementClicked(this);
@@ -157,6 +157,11 @@ namespace UnityEngine.UI.Windows.Components {
 			if (this.interactable == false) return false;
 			if (this.button != null && this.button.interactable == false) return false;
 			return true;
+		}
+
+		/// <summary>Interactable, and its Button enabled: a disabled Button (Behaviour) gets no pointer events.</summary>
+		private bool TakesClicks() {
+			return this.IsInteractable() == true && (this.button == null || this.button.enabled == true);
 		}
 
 		public virtual bool IsInteractableAndHasEvents() { return this.IsInteractable() == true && this.HasCallbacks() == true; }
@@ -226,9 +231,10 @@ namespace UnityEngine.UI.Windows.Components {
 			if (parameters is ButtonComponentParameters p) p.Setup(this);
 		}
 
-		/// <summary>The button's caption and state, for a listing.</summary>
+		/// <summary>The button's caption, its image (when it has one) and state, for a listing.</summary>
 		public override string ToString() {
-			return string.Format("{0} \"{1}\"{2}", this.GetType().Name, this.GetText(), this.IsInteractable() == true ? string.Empty : " (disabled)");
+			var image = this.imageValue.ToString();
+			return string.Format("{0} \"{1}\"{2}{3}", this.GetType().Name, this.GetText(), image.Length > 0 ? " [" + image + "]" : string.Empty, this.TakesClicks() == true ? string.Empty : " (disabled)");
 		}
 
 	}
