@@ -5,6 +5,8 @@ using BRINOLIO.UI.Gameplay.Gameplay;
 using BRINOLIO.UI.Mobile.Campaign.Campaign;
 using BRINOLIO.UI.Mobile.Campaign.CampaignMapInfo;
 using BRINOLIO.UI.Mobile.MainMenu.Components.Campaign;
+using BRINOLIO.UI.Mobile.ShopCampaign;
+using BRINOLIO.UI.Mobile.ShopCampaign.Components;
 using Xunit;
 
 namespace Game.Tests
@@ -17,7 +19,8 @@ namespace Game.Tests
         /// A returning player whose server holds the first-start maps (the server's campaign state,
         /// which the login takes over the device's equal one): the campaign page lists the data's
         /// groups with their stars; the Border Marches item opens the campaign screen with the
-        /// group's map (OldMill, then StoneBridge); OldMill opens its info screen, whose Go starts
+        /// group's map (OldMill, then StoneBridge); StoneBridge, behind the purchase, opens the
+        /// campaign shop, whose buy is refused; OldMill opens its info screen, whose Go starts
         /// the campaign battle on that map with all its modules loaded.
         /// </summary>
         [Fact]
@@ -26,7 +29,7 @@ namespace Game.Tests
             var firstMaps = MainMenuRun.Data.chestRules.firstMaps;
             var game = MainMenuRun.Start(u => { foreach (var mapId in firstMaps) u.campaign[mapId] = 1; });
             var page = MainMenuRun.Item<CampaignComponent>();
-            Assert.Equal(new[] { 1, 2 }, CampaignManager.GetCampaignMapInfoGroups().Select(g => g.groupId));
+            Assert.Equal(new[] { 1, 2, 3, 4, 5 }, CampaignManager.GetCampaignMapInfoGroups().Select(g => g.groupId));
             Assert.Equal("1/4", page.items.Single(x => x.groupId == 1).item.progressValue.GetText());
             Assert.Equal("2/8", page.items.Single(x => x.groupId == 2).item.progressValue.GetText());
 
@@ -34,6 +37,20 @@ namespace Game.Tests
             var screen = game.WaitShown<CampaignScreen>();
             Assert.Contains("\"Border Marches\"", screen.GetListing(true));
             Assert.Equal(new[] { 2001, 2002 }, screen.map.points.Select(p => p.map.mapId));
+
+            // StoneBridge is behind the group's purchase: it opens the campaign shop, which lists the
+            // server's campaign products (the pack, then the episodes); billing refuses the buy, the
+            // shop stays and the map stays locked.
+            game.Click(screen.map.points[1].button, 1f);
+            var shop = game.WaitShown<ShopCampaignScreen>();
+            var row = shop.GetComponentInChildren<ShopCampaignComponent>();
+            Assert.Equal(MainMenuRun.Data.shop.campaignItems.Select(p => p.id), PurchasesManager.GetProductsCampaign().Select(p => p.id));
+            Assert.Equal(new[] { "Border Marches", "Grey Highlands", "Salt Marsh", "Emberfall" }, new[] { row.episode1, row.episode2, row.episode3, row.episode4 }.Select(e => e.caption.GetText()));
+            game.Click(row.episode1, 3f);
+            Assert.True(game.Logged("StoreService Purchase error: PurchasingUnavailable"));
+            Assert.True(MainMenuRun.IsShown<ShopCampaignScreen>());
+            Assert.False(CampaignManager.IsOpened(CampaignManager.GetCampaignMapInfoById(2), screen.map.points[1].map));
+            game.Click((UnityEngine.UI.Windows.Components.ButtonComponent)typeof(ShopCampaignScreen).GetField("backButton", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(shop), 1f);
 
             game.Click(screen.map.points[0].button, 1f);
             var info = game.WaitShown<CampaignMapInfoScreen>();
