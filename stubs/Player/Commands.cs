@@ -37,7 +37,9 @@ namespace Player {
   key <KeyCode> [down|up]   presses a key for one frame (down/up: holds or releases it); 'key console' is the developer
                             console's key (ConsoleManager.KEY)
   mouse <x> <y> [left|right|middle] [click|down|up]   moves the mouse to a screen point, with a button
-  wait <seconds>            runs that much game time
+  map                       the battle map as drawn: each point's type, owner, units (when its value is shown) and
+                            screen point (a place for 'mouse')
+  wait <seconds> [until <window>]   runs that much game time (until: stops early once that window is shown)
   frames <n>                runs n frames
   log on|off                prints the game's plain log lines or not (warnings and errors always)
   quit                      stops the player (as Application.Quit)
@@ -47,6 +49,7 @@ namespace Player {
 		public int Execute(string line, int after) {
 			var text = line.Trim();
 			if (text.Length == 0 || text.StartsWith("#")) return 0;
+			this.until = null;
 			var words = text.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
 			var name = words[0].ToLowerInvariant();
 			var rest = text.Substring(words[0].Length).Trim();
@@ -55,6 +58,7 @@ namespace Player {
 				case "screen": this.Screen(rest == "all"); return 0;
 				case "click": this.Click(words, rest); return after;
 				case "where": this.Where(words); return 0;
+				case "map": this.Map(); return 0;
 				case "focus": this.Focus(words); return after;
 				case "type": this.Type(rest, false); return after;
 				case "submit": this.Type(null, true); return after;
@@ -62,10 +66,11 @@ namespace Player {
 				case "key": return this.Key(words) ? after : 0;
 				case "mouse": return this.Mouse(words) ? after : 0;
 				case "wait": {
-					if (words.Length == 2 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out var seconds) && seconds >= 0f) {
+					if ((words.Length == 2 || words.Length == 4 && words[2].ToLowerInvariant() == "until") && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out var seconds) && seconds >= 0f) {
+						this.until = words.Length == 4 ? words[3] : null;
 						return Mathf.CeilToInt(seconds / this.step);
 					}
-					Program.Say("wait expects a number of seconds of game time: wait 2");
+					Program.Say("wait expects a number of seconds of game time, and optionally until a window's type name: wait 2, wait 60 until MainMenuScreen");
 					return 0;
 				}
 				case "frames": {
@@ -83,9 +88,21 @@ namespace Player {
 					return 0;
 				case "quit": case "exit": Application.Quit(); return 1;
 				default:
-					Program.Say(string.Format("'{0}' is not a command: expected screen, click, where, focus, type, submit, enter, key, mouse, wait, frames, log, quit or help", words[0]));
+					Program.Say(string.Format("'{0}' is not a command: expected screen, click, where, map, focus, type, submit, enter, key, mouse, wait, frames, log, quit or help", words[0]));
 					return 0;
 			}
+		}
+
+		string until;
+
+		/// <summary>True (once) when the running 'wait ... until' sees its window shown: the wait ends early.</summary>
+		public bool WaitIsOver() {
+			if (this.until == null) return false;
+			var window = Windows().FirstOrDefault(w => string.Equals(w.GetType().Name, this.until, StringComparison.OrdinalIgnoreCase) || string.Equals(w.GetType().FullName, this.until, StringComparison.OrdinalIgnoreCase));
+			if (window == null || window.GetState() != WindowObjectState.Shown) return false;
+			Program.Say(string.Format("{0} is shown (time {1:0.00} s)", window.GetType().Name, Time.time));
+			this.until = null;
+			return true;
 		}
 
 		#region Windows
@@ -166,7 +183,7 @@ namespace Player {
 			if (button.TryClick() == true) {
 				Program.Say("clicked " + Describe(button));
 			} else {
-				Program.Say(string.Format("{0} takes no click now ({1})", Describe(button), button.IsVisible() == false ? "hidden" : button.IsInteractable() == false ? "disabled" : "clicks are held by the window system"));
+				Program.Say(string.Format("{0} takes no click now ({1})", Describe(button), button.IsVisible() == false ? "hidden" : button.IsInteractable() == false ? "disabled" : "clicks are held by the window system: a guide awaits the click marked (awaited click) in 'screen'"));
 			}
 		}
 
@@ -185,6 +202,27 @@ namespace Player {
 			}
 			var point = camera.WorldToScreenPoint(element.transform.position);
 			Program.Say(string.Format(CultureInfo.InvariantCulture, "{0} at ({1:0}, {2:0}) of {3}x{4}", Describe(element), point.x, point.y, UnityEngine.Screen.width, UnityEngine.Screen.height));
+		}
+
+		/// <summary>What the battle map draws (the engine stand-in draws nothing): its points, their owners' colours and values.</summary>
+		void Map() {
+			var battle = BRINOLIO.Gameplay.Battle.current;
+			if (battle == null || battle.gameplay == null || battle.gameplay.points == null || battle.GetRoot() == null) {
+				Program.Say("no battle map is shown");
+				return;
+			}
+			var camera = battle.GetRoot().GetWindow().workCamera;
+			var sb = new StringBuilder();
+			sb.AppendFormat("time {0:0.00} s, battle {1}, {2} points\n", Time.time, battle.status, battle.gameplay.points.Count);
+			for (int i = 0; i < battle.gameplay.points.Count; ++i) {
+				var p = battle.gameplay.points[i];
+				var owner = p.GetOwner();
+				var at = camera.WorldToScreenPoint(p.viewController.transform.position);
+				sb.AppendFormat(CultureInfo.InvariantCulture, "  point {0} {1}: {2}{3}, units {4} at ({5:0}, {6:0})\n", i, p.baseModule.type,
+					owner == null || owner.info.isNeutral ? "neutral" : owner.info.color + " " + owner.name, owner == battle.players.me ? " (you)" : string.Empty,
+					p.viewController.isValueShown ? Mathf.FloorToInt(p.GetValue()).ToString() : "?", at.x, at.y);
+			}
+			Program.Say(sb.ToString().TrimEnd('\n'));
 		}
 
 		static ButtonComponent FindButtonByText(string text) {

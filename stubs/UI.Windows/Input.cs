@@ -78,6 +78,12 @@ namespace UnityEngine.UI.Windows {
 
 		public static bool HasWaitForClickOnElement() { return waiting.Count > 0; }
 
+		/// <summary>True when a click on the element is awaited (the guide's highlighted element).</summary>
+		internal static bool IsAwaited(IInteractableComponent element) {
+			foreach (var item in waiting) if (item.element == element) return true;
+			return false;
+		}
+
 		public static void RegisterWindowsWaitingForClicks(params Type[] windowTypes) {
 			if (windowTypes == null) return;
 			foreach (var t in windowTypes) if (t != null && windowsWaitingForClicks.Contains(t) == false) windowsWaitingForClicks.Add(t);

@@ -231,7 +231,7 @@ namespace UnityEngine.UI.Windows {
 		/// <summary>
 		/// What the window shows, for a player program: its type and state, then one line per text,
 		/// button, input, image and progress component ("[index] Type \"text\""), the index being the
-		/// component's place in GetComponentsForListing().
+		/// component's place in GetComponentsForListing(); "(awaited click)" marks the element a guide waits for.
 		/// </summary>
 		public string GetListing(bool onlyVisible = true) {
 			var sb = new System.Text.StringBuilder();
@@ -241,7 +241,10 @@ namespace UnityEngine.UI.Windows {
 				var e = list[i];
 				if (e == null || (onlyVisible == true && e.IsVisible() == false)) continue;
 				if (e is TextComponent || e is ButtonComponent || e is ImageComponent || e is ProgressComponent) {
-					sb.Append("  [").Append(i).Append("] ").Append(e.ToString()).Append('\n');
+					sb.Append("  [").Append(i).Append("] ").Append(e.ToString());
+					// A guide's awaited click (WaitForClickOnElement), which the game highlights.
+					if (e is IInteractableComponent c && WindowSystemInput.IsAwaited(c) == true) sb.Append(" (awaited click)");
+					sb.Append('\n');
 				}
 			}
 			return sb.ToString();
