@@ -5,8 +5,12 @@ using BRINOLIO.Managers;
 using BRINOLIO.UI.GameplayTutorial.CatchNeutral;
 using BRINOLIO.UI.GameplayTutorial.SingleSelection;
 using BRINOLIO.UI.GameplayTutorial.UnitsGo;
+using BRINOLIO.UI.Mobile.MainMenu;
+using BRINOLIO.UI.Mobile.Multiplayer.EndMatch;
+using BRINOLIO.UI.Mobile.Multiplayer.Roulette;
 using UnityEngine.EventSystems;
 using UnityEngine.UI.Windows;
+using UnityEngine.UI.Windows.Components;
 using Xunit;
 
 namespace Game.Tests
@@ -49,5 +53,31 @@ namespace Game.Tests
             Assert.Contains(battle.units.groups, g => g.owner == me && g.toPoint == neutral);
             Assert.DoesNotContain(game.Errors(), e => !e.StartsWith("StoreService"));
         }
+
+        /// <summary>
+        /// A new guest's first-start map won (its enemy gives up, as the console's "g victory"
+        /// makes it): the end screen opens the roulette for the loser's hero, whose spin ends with
+        /// its close button; closed, the end screen's Continue leads to the main menu.
+        /// </summary>
+        [Fact]
+        public void FirstStartMapWonLeadsThroughTheRouletteToTheMainMenu()
+        {
+            var game = ClientSession.NewRun("tutorial-" + Guid.NewGuid().ToString("N").Substring(0, 12));
+            var earlier = Battle.current;
+            game.ShowStart(GameHarness.GameStart);
+            var battle = BattleRun.Started(earlier);
+            Assert.Equal(FirstStartManager.GetFirstMapId(), battle.map.mapId);
+            battle.gameMod.DefeatEnemies(battle.players.me, Battle.Results.DefeatStatus.Surrender);
+
+            Assert.True(BattleRun.RunUntil(() => Shown<RouletteScreen>() != null && Button(Shown<RouletteScreen>()) != null, 20), "no roulette close: " + GameHarness.Screen());
+            Assert.True(Button(Shown<RouletteScreen>()).TryClick());
+            Assert.True(Button(Shown<EndMatchScreen>()).TryClick());
+            Assert.True(game.RunUntilShown<MainMenuScreen>(30f), "no main menu: " + GameHarness.Screen());
+        }
+
+        static T Shown<T>() where T : WindowBase => WindowSystem.FindOpened<T>() is T w && w.GetState() == WindowObjectState.Shown ? w : null;
+
+        /// <summary>The window's one visible plain button (the roulette's close, the end screen's Continue).</summary>
+        static ButtonComponent Button(WindowBase w) => w?.GetComponentsForListing().OfType<ButtonComponent>().FirstOrDefault(b => b.GetType() == typeof(ButtonComponent) && b.IsVisible());
     }
 }

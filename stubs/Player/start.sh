@@ -13,8 +13,12 @@ root="$(cd "$here/../.." && pwd)"
 port="$(sed -n 's#.*<authPort>\([0-9]*\)</authPort>.*#\1#p' "$here/local.xml")"
 offline=0
 args=()
+prev=
 for a in "$@"; do
+	# The player runs in its own folder: a script's path is taken from here.
+	if [ "$prev" = "--script" ] && [ -f "$a" ]; then a="$(cd "$(dirname "$a")" && pwd)/$(basename "$a")"; fi
 	if [ "$a" = "--offline" ]; then offline=1; else args+=("$a"); fi
+	prev="$a"
 done
 
 command -v dotnet >/dev/null || { echo "dotnet SDK missing" >&2; exit 1; }
