@@ -29,6 +29,7 @@ namespace Player {
   screen [all]              the open windows, each with its components: [index] Type ""text"" (all: hidden ones too)
   click <window> <index>    clicks a button: <window> is its number in 'screen' or its type name, <index> the component's
   click <text>              clicks the visible button whose text is <text> (else the one that contains it), topmost window first
+  click awaited             clicks the button a guide awaits (marked (awaited click) in 'screen'), topmost window first
   where <window> <index>    the screen point of a component, as its window's camera shows it (a place for 'mouse')
   focus <window> <index>    focuses an input field
   type <text>               types <text> into the focused input field (else the only visible one)
@@ -176,6 +177,9 @@ namespace Player {
 					Program.Say(string.Format("{0} is not a button", Describe(element)));
 					return;
 				}
+			} else if (words.Length == 2 && string.Equals(words[1], "awaited", StringComparison.OrdinalIgnoreCase)) {
+				button = FindAwaitedButton();
+				if (button == null) return;
 			} else {
 				button = FindButtonByText(rest);
 				if (button == null) return;
@@ -223,6 +227,19 @@ namespace Player {
 					p.viewController.isValueShown ? Mathf.FloorToInt(p.GetValue()).ToString() : "?", at.x, at.y);
 			}
 			Program.Say(sb.ToString().TrimEnd('\n'));
+		}
+
+		/// <summary>The visible button 'screen' marks (awaited click), topmost window first: its index shifts with what the window lists.</summary>
+		static ButtonComponent FindAwaitedButton() {
+			var windows = Windows();
+			for (int i = windows.Count - 1; i >= 0; --i) {
+				var m = Regex.Match(windows[i].GetListing(true), @"\[(\d+)\][^\n]*\(awaited click\)");
+				if (m.Success == false) continue;
+				var b = windows[i].GetComponentsForListing()[int.Parse(m.Groups[1].Value)] as ButtonComponent;
+				if (b != null) return b;
+			}
+			Program.Say("no visible button is awaited by a guide");
+			return null;
 		}
 
 		static ButtonComponent FindButtonByText(string text) {
