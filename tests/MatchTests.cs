@@ -26,7 +26,7 @@ namespace Game.Tests
             public HistoryListTO.HistoryItem history;
         }
 
-        static NetworkPackage Package(long tick, byte playerIndex, string method, params object[] parameters) => new NetworkPackage
+        internal static NetworkPackage Package(long tick, byte playerIndex, string method, params object[] parameters) => new NetworkPackage
         {
             header = new RPCHeader(tick, playerIndex, 0),
             networkId = 1,

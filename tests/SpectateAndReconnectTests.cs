@@ -17,10 +17,7 @@ namespace Game.Tests
     [Collection(GameHarness.Collection)]
     public class SpectateAndReconnectTests
     {
-        static string Package(long tick, byte playerIndex, string method, params object[] parameters) => Message.ByteArrayToString(NetworkRPC.Serialize(new NetworkPackage
-        {
-            header = new RPCHeader(tick, playerIndex, 0), networkId = 1, methodName = method, parameters = parameters,
-        }));
+        static string Package(long tick, byte playerIndex, string method, params object[] parameters) => Message.ByteArrayToString(NetworkRPC.Serialize(MatchTests.Package(tick, playerIndex, method, parameters)));
 
         [Fact]
         public void AClientInvitedToSpectateARunningMatchWatchesItsBattle()
