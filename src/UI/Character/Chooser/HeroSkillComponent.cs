@@ -352,6 +352,7 @@ namespace BRINOLIO.UI.Character.Chooser
 
         public void Use()
         {
+            this.callbackOnUse.Invoke(this, true);
         }
 
         public void Toggle()
