@@ -1,9 +1,11 @@
 using System.Linq;
 using BRINOLIO.Database;
+using BRINOLIO.Database.EnergySkills.Modificators;
 using BRINOLIO.Gameplay;
 using BRINOLIO.Gameplay.Modules;
 using BRINOLIO.Gameplay.Modules.Gameplay;
 using BRINOLIO.Managers;
+using BRINOLIO.UI.Character.Chooser;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
@@ -92,6 +94,32 @@ namespace Game.Tests
             Assert.InRange(reached, max, max + 1f);
             BattleRun.RunUntil(() => false, 0.5);
             Assert.Equal(reached, home.GetValue());
+        }
+
+        /// <summary>
+        /// The hero's special skill used from the HUD as a desktop player uses it: the pointer comes
+        /// over its button (the mouse input module then takes the play for keyboard and mouse; on
+        /// touch a skill is dragged, not clicked), the button is clicked, then a left click on the
+        /// player's home casts it there: the home is shielded and burns its units.
+        /// </summary>
+        [Fact]
+        public void AHudSkillButtonClickedThenHomeClickedShieldsHome()
+        {
+            using var session = ClientSession.Boot();
+            var battle = StartBattle(1f);
+            var me = battle.players.me;
+            var home = BattleRun.PointsOf(battle, me).Single();
+            var hud = battle.GetRoot().hudScreen;
+            var skills = hud.GetHeroSkillsComponent();
+            var button = Enumerable.Range(0, skills.Count()).Select(i => skills.GetItem<HeroSkillComponent>(i)).Single(b => b.GetInfo().isSpecial);
+
+            Input.SetMousePosition(RectTransformUtility.WorldToScreenPoint(hud.effectCamera, button.transform.position));
+            EngineLoop.Step(GameHarness.Step);
+            Assert.True(button.TryClick());
+            var full = home.GetValue();
+            BattleRun.Click(battle, home, PointerEventData.InputButton.Left);
+            Assert.True(home.HasAnyModificator<PointsInvulnerability.Modificator>(), "the home is not shielded");
+            Assert.True(BattleRun.RunUntil(() => home.GetValue() <= full - 4, 3), "the home's units did not burn: " + home.GetValue());
         }
 
         /// <summary>
