@@ -144,11 +144,11 @@ namespace Game.Tests
         /// sends it, and LoginScreen routes to the main menu instead of the first-start battle (with
         /// all three done, MainMenuScreen's guided first steps of test variant A wait for no click).
         /// </summary>
-        public void SaveFirstStartCompleted()
+        public void SaveFirstStartCompleted(params int[] mapIds)
         {
             var firstStart = Resources.Load<BRINOLIO.Database.FirstStartInfo>("Data/Database/Settings/FirstStart");
             var binData = new BRINOLIO.Managers.SocialPlatforms.BinDataEditable((BRINOLIO.ServerApi.ClientDataTO)null);
-            foreach (var mapId in new[] { firstStart.mapId1, firstStart.mapId2, firstStart.mapId3 })
+            foreach (var mapId in mapIds.Length > 0 ? mapIds : new[] { firstStart.mapId1, firstStart.mapId2, firstStart.mapId3 })
                 binData.campaign.completed.Add(new BRINOLIO.Managers.SocialPlatforms.BinData.Campaign.Item { mapId = mapId, stars = 1, waitForSync = true });
             BRINOLIO.Managers.SocialPlatforms.BinDataSerializer.Save(binData, 0, r => { });
         }

@@ -5,13 +5,16 @@ using BRINOLIO.Managers;
 using BRINOLIO.UI.GameplayTutorial.CatchNeutral;
 using BRINOLIO.UI.GameplayTutorial.SingleSelection;
 using BRINOLIO.UI.GameplayTutorial.UnitsGo;
+using BRINOLIO.UI.Functions.RateUs.RateUs;
 using BRINOLIO.UI.Mobile.MainMenu;
+using BRINOLIO.UI.Mobile.MainMenu.Components.MpRating;
 using BRINOLIO.UI.Mobile.Multiplayer.EndMatch;
 using BRINOLIO.UI.Mobile.Multiplayer.Roulette;
 using UnityEngine.EventSystems;
 using UnityEngine.UI.Windows;
 using UnityEngine.UI.Windows.Components;
 using Xunit;
+using ServerState = ServerStandIn.State;
 
 namespace Game.Tests
 {
@@ -75,9 +78,45 @@ namespace Game.Tests
             Assert.True(game.RunUntilShown<MainMenuScreen>(30f), "no main menu: " + GameHarness.Screen());
         }
 
+        /// <summary>
+        /// Test variant A's battle button starts the third first-start mission, StoneBridge (2002),
+        /// once 3001 and 2001 are won. Won, its end screen's Continue first asks to rate the game
+        /// (the rate-us data's mission); No ends that flow function through its result window, and
+        /// the end screen goes on to the main menu.
+        /// </summary>
+        [Fact]
+        public void StoneBridgeWonAsksToRateAndNoLeadsToTheMainMenu()
+        {
+            var duid = "stonebridge-" + Guid.NewGuid().ToString("N").Substring(0, 12);
+            var game = ClientSession.NewRun(duid);
+            lock (ServerState.Gate)
+            {
+                var user = ServerState.Create();
+                user.duid = duid;
+                user.testVariant = 1;
+                user.campaign[3001] = 1;
+                user.campaign[2001] = 1;
+            }
+            game.SaveFirstStartCompleted(3001, 2001);
+            game.ShowStart(GameHarness.GameStart);
+            Assert.True(game.RunUntilShown<MainMenuScreen>(60f), "no main menu: " + GameHarness.Screen());
+            var earlier = Battle.current;
+            MainMenuRun.Item<MpRatingComponent>().DoBattle();
+            var battle = BattleRun.Started(earlier);
+            Assert.Equal(2002, battle.map.mapId);
+            battle.gameMod.DefeatEnemies(battle.players.me, Battle.Results.DefeatStatus.Surrender);
+
+            Assert.True(BattleRun.RunUntil(() => Shown<RouletteScreen>() != null && Button(Shown<RouletteScreen>()) != null, 20), "no roulette close: " + GameHarness.Screen());
+            Assert.True(Button(Shown<RouletteScreen>()).TryClick());
+            Assert.True(Button(Shown<EndMatchScreen>()).TryClick());
+            Assert.True(BattleRun.RunUntil(() => Shown<RateUsScreen>() != null, 5), "no rate-us prompt: " + GameHarness.Screen());
+            Assert.True(Button(Shown<RateUsScreen>()).TryClick());
+            Assert.True(game.RunUntilShown<MainMenuScreen>(30f), "no main menu: " + GameHarness.Screen());
+        }
+
         static T Shown<T>() where T : WindowBase => WindowSystem.FindOpened<T>() is T w && w.GetState() == WindowObjectState.Shown ? w : null;
 
-        /// <summary>The window's one visible plain button (the roulette's close, the end screen's Continue).</summary>
+        /// <summary>The window's first visible plain button (the roulette's close, the end screen's Continue, the rate-us prompt's No).</summary>
         static ButtonComponent Button(WindowBase w) => w?.GetComponentsForListing().OfType<ButtonComponent>().FirstOrDefault(b => b.GetType() == typeof(ButtonComponent) && b.IsVisible());
     }
 }

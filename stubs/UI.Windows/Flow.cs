@@ -127,11 +127,13 @@ namespace UnityEngine.UI.Windows {
 			if (hide == true && hideWait == true && from != null) {
 				from.Hide(() => {
 					result = WindowSystem.Show<T>(onInstance, item, onParametersPassCall);
+					WindowSystem.PassFunction(from, result);
 					WindowSystem.OnDoTransition(item.index, fromId, toId, hide);
 				}, item);
 				return result;
 			}
 			result = WindowSystem.Show<T>(onInstance, item, onParametersPassCall);
+			if (hide == true) WindowSystem.PassFunction(from, result);
 			WindowSystem.OnDoTransition(item.index, fromId, toId, hide);
 			if (hide == true && from != null && from != result) from.Hide(item);
 			return result;

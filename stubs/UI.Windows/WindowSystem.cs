@@ -628,6 +628,14 @@ namespace UnityEngine.UI.Windows {
 
 		public static void CallFunction(IFunctionIteration window, bool reusable = false) { CallFunction(window as WindowBase, reusable); }
 
+		/// <summary>A function's window that hides itself for the next one (its flow goes on there) hands the function's return on to it.</summary>
+		internal static void PassFunction(WindowBase from, WindowBase to) {
+			if (from == null || to == null || from == to || functions.ContainsKey(to)) return;
+			if (functions.TryGetValue(from, out var callback) == false) return;
+			functions.Remove(from);
+			functions[to] = callback;
+		}
+
 		public static void RemoveFunction(WindowBase window) { if (window != null) functions.Remove(window); }
 		#endregion
 
