@@ -40,7 +40,8 @@ namespace Player {
   mouse <x> <y> [left|right|middle] [click|down|up]   moves the mouse to a screen point, with a button
   map                       the battle map as drawn: each point's type, owner, units (when its value is shown) and
                             screen point (a place for 'mouse')
-  wait <seconds> [until <window>]   runs that much game time (until: stops early once that window is shown)
+  wait <seconds> [until <window>|battle]   runs that much game time (until: stops early once that window is shown,
+                            or the battle has started)
   frames <n>                runs n frames
   log on|off                prints the game's plain log lines or not (warnings and errors always)
   quit                      stops the player (as Application.Quit)
@@ -96,9 +97,16 @@ namespace Player {
 
 		string until;
 
-		/// <summary>True (once) when the running 'wait ... until' sees its window shown: the wait ends early.</summary>
+		/// <summary>True (once) when the running 'wait ... until' sees its window shown (or its battle started): the wait ends early.</summary>
 		public bool WaitIsOver() {
 			if (this.until == null) return false;
+			if (string.Equals(this.until, "battle", StringComparison.OrdinalIgnoreCase)) {
+				var battle = BRINOLIO.Gameplay.Battle.current;
+				if (battle == null || battle.status != BRINOLIO.Gameplay.Battle.Status.Started) return false;
+				Program.Say(string.Format("the battle has started (time {0:0.00} s)", Time.time));
+				this.until = null;
+				return true;
+			}
 			var window = Windows().FirstOrDefault(w => string.Equals(w.GetType().Name, this.until, StringComparison.OrdinalIgnoreCase) || string.Equals(w.GetType().FullName, this.until, StringComparison.OrdinalIgnoreCase));
 			if (window == null || window.GetState() != WindowObjectState.Shown) return false;
 			Program.Say(string.Format("{0} is shown (time {1:0.00} s)", window.GetType().Name, Time.time));
