@@ -137,7 +137,8 @@ namespace Game.Tests
 
         /// <summary>
         /// The device's local profile (PlayerPrefs "LocalProfile.BinData", saved by the game's own
-        /// BinDataSerializer) with the first-start maps of FirstStartInfo completed, waiting for
+        /// BinDataSerializer) with the given first-start maps completed (none given: the three of
+        /// FirstStartInfo), waiting for
         /// sync, not yet bound to a server user: what a device holds after those maps were played
         /// offline. Call it after Reset and before ShowStart: at login BinDataSerializer.Load keeps
         /// it (more progress than a new guest's server copy), CampaignManager.TryToSendOfflineCache

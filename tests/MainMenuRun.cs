@@ -20,7 +20,7 @@ namespace Game.Tests
         /// <summary>The device id of the last Start (its local.xml duid).</summary>
         public static string Duid { get; private set; }
 
-        public static GameHarness Start(Action<ServerStandIn.User> serverProfile = null)
+        public static GameHarness Start(Action<ServerStandIn.User> serverProfile = null, params int[] firstMapsCompleted)
         {
             var duid = Duid = "menu-" + Guid.NewGuid().ToString("N").Substring(0, 12);
             var game = ClientSession.NewRun(duid);
@@ -33,7 +33,7 @@ namespace Game.Tests
                     serverProfile(user);
                 }
             }
-            game.SaveFirstStartCompleted();
+            game.SaveFirstStartCompleted(firstMapsCompleted);
             game.ShowStart(GameHarness.GameStart);
             Assert.True(game.RunUntilShown<MainMenuScreen>(60f),
                 "no main menu; shown: " + GameHarness.Screen() + "\nerrors:\n" + string.Join("\n", game.Errors().Take(5)));

@@ -2,10 +2,10 @@ using System;
 using System.Linq;
 using BRINOLIO.Gameplay;
 using BRINOLIO.Managers;
+using BRINOLIO.UI.Functions.RateUs.RateUs;
 using BRINOLIO.UI.GameplayTutorial.CatchNeutral;
 using BRINOLIO.UI.GameplayTutorial.SingleSelection;
 using BRINOLIO.UI.GameplayTutorial.UnitsGo;
-using BRINOLIO.UI.Functions.RateUs.RateUs;
 using BRINOLIO.UI.Mobile.MainMenu;
 using BRINOLIO.UI.Mobile.MainMenu.Components.MpRating;
 using BRINOLIO.UI.Mobile.Multiplayer.EndMatch;
@@ -14,7 +14,6 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI.Windows;
 using UnityEngine.UI.Windows.Components;
 using Xunit;
-using ServerState = ServerStandIn.State;
 
 namespace Game.Tests
 {
@@ -87,19 +86,7 @@ namespace Game.Tests
         [Fact]
         public void StoneBridgeWonAsksToRateAndNoLeadsToTheMainMenu()
         {
-            var duid = "stonebridge-" + Guid.NewGuid().ToString("N").Substring(0, 12);
-            var game = ClientSession.NewRun(duid);
-            lock (ServerState.Gate)
-            {
-                var user = ServerState.Create();
-                user.duid = duid;
-                user.testVariant = 1;
-                user.campaign[3001] = 1;
-                user.campaign[2001] = 1;
-            }
-            game.SaveFirstStartCompleted(3001, 2001);
-            game.ShowStart(GameHarness.GameStart);
-            Assert.True(game.RunUntilShown<MainMenuScreen>(60f), "no main menu: " + GameHarness.Screen());
+            var game = MainMenuRun.Start(u => { u.testVariant = 1; u.campaign[3001] = 1; u.campaign[2001] = 1; }, 3001, 2001);
             var earlier = Battle.current;
             MainMenuRun.Item<MpRatingComponent>().DoBattle();
             var battle = BattleRun.Started(earlier);
