@@ -118,9 +118,10 @@ namespace UnityEngine.UI.Windows.Components {
 			return true;
 		}
 
-		/// <summary>Runs the click callbacks (the button's onClick).</summary>
+		/// <summary>Runs the click callbacks (the button's onClick): first its Button's onClick listeners (a prefab's persistent ones), as the Button calls them.</summary>
 		public virtual void OnClick() {
 			this.sfxOnClick.Play();
+			if (this.button != null) this.button.onClick.Invoke();
 			var list = this.callbacks.ToArray();
 			var listButton = this.callbacksButton.ToArray();
 			for (int i = 0; i < list.Length; ++i) if (list[i] != null) list[i].Invoke();
