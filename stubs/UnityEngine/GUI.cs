@@ -93,6 +93,7 @@ namespace UnityEngine
     public static class GUI
     {
         private static GUISkin s_Skin;
+        private static Material s_BlitMaterial;
 
         public static Color color { get; set; } = Color.white;
         public static Color backgroundColor { get; set; } = Color.white;
@@ -108,6 +109,9 @@ namespace UnityEngine
             get { return s_Skin ?? (s_Skin = ScriptableObject.CreateInstance<GUISkin>()); }
             set { s_Skin = value; }
         }
+
+        /// <summary>The material GUI draws textures with: internal in Unity too (GUIExt takes it by reflection).</summary>
+        internal static Material blitMaterial { get { return s_BlitMaterial ?? (s_BlitMaterial = new Material((Shader)null)); } }
 
         public static void Label(Rect position, string text) { }
         public static void Label(Rect position, string text, GUIStyle style) { }

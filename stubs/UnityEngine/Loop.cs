@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine): written from the game's calls; not Unity's code.
-// The frame loop (EngineLoop: the stand-in's own entry point), Unity's messages found by reflection, Time,
+// The frame loop (EngineLoop: the stand-in's own entry point), Unity's messages found by reflection (OnGUI too), Time,
 // coroutines and their yield instructions, Invoke, deferred Destroy, AsyncOperation.
 using System;
 using System.Collections;
@@ -54,7 +54,7 @@ namespace UnityEngine
 
         // ---------------- frame ----------------
 
-        /// <summary>One frame: Start of new scripts, FixedUpdate, Update, coroutines and Invoke, LateUpdate, end of frame, destroys.</summary>
+        /// <summary>One frame: Start of new scripts, FixedUpdate, Update, coroutines and Invoke, LateUpdate, OnGUI, end of frame, destroys.</summary>
         public static void Step(float deltaTime)
         {
             mainThreadId = Environment.CurrentManagedThreadId;
@@ -91,6 +91,9 @@ namespace UnityEngine
                 RunTimedDestroys();
                 Tick(Messages.LateUpdate);
                 SceneManagement.SceneManager.ProcessLoads();
+                // Rendering: Unity calls OnGUI at least twice a frame (its Layout and Repaint events), before end of frame.
+                Tick(Messages.OnGUI);
+                Tick(Messages.OnGUI);
                 ResumeCoroutines(Coroutine.KEndOfFrame);
                 ProcessDestroys();
                 if (quitRequested && !quitHandled)
@@ -231,7 +234,7 @@ namespace UnityEngine
         {
             c.__pending = true;
             pendingAwake.Add(c);
-            if (!c.__isAsset && Messages.HasAny(c.GetType(), Messages.Update, Messages.LateUpdate, Messages.FixedUpdate, Messages.Start)) ticking.Add(c);
+            if (!c.__isAsset && Messages.HasAny(c.GetType(), Messages.Update, Messages.LateUpdate, Messages.FixedUpdate, Messages.Start, Messages.OnGUI)) ticking.Add(c);
         }
 
         static void AwakeAndEnable(Component c)
@@ -628,9 +631,9 @@ namespace UnityEngine
     internal static class Messages
     {
         internal const int Awake = 0, Start = 1, Update = 2, LateUpdate = 3, FixedUpdate = 4, OnEnable = 5, OnDisable = 6, OnDestroy = 7,
-            OnApplicationQuit = 8, OnApplicationPause = 9, OnApplicationFocus = 10, OnTransformParentChanged = 11, OnTransformChildrenChanged = 12;
+            OnApplicationQuit = 8, OnApplicationPause = 9, OnApplicationFocus = 10, OnTransformParentChanged = 11, OnTransformChildrenChanged = 12, OnGUI = 13;
         static readonly string[] names = { "Awake", "Start", "Update", "LateUpdate", "FixedUpdate", "OnEnable", "OnDisable", "OnDestroy",
-            "OnApplicationQuit", "OnApplicationPause", "OnApplicationFocus", "OnTransformParentChanged", "OnTransformChildrenChanged" };
+            "OnApplicationQuit", "OnApplicationPause", "OnApplicationFocus", "OnTransformParentChanged", "OnTransformChildrenChanged", "OnGUI" };
         static readonly ConcurrentDictionary<Type, MethodInfo[]> tables = new ConcurrentDictionary<Type, MethodInfo[]>();
 
         static MethodInfo[] Table(Type t) => tables.GetOrAdd(t, type =>

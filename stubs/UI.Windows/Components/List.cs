@@ -315,6 +315,9 @@ namespace UnityEngine.UI.Windows.Components {
 			if (toggle != null) toggle.OnItemChanged(this);
 		}
 
+		/// <summary>The button's listing and its state, as its checkmark shows it.</summary>
+		public override string ToString() { return base.ToString() + (this.isOn == true ? " (on)" : " (off)"); }
+
 	}
 
 	/// <summary>A group of toggles: AddItem(state), Select(index, state), a callback with the new state.</summary>
