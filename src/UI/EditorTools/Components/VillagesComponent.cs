@@ -632,7 +632,7 @@ namespace BRINOLIO.UI.EditorTools.Components
 
                 // These three fields use int.Parse and throw on non-numeric text. The mode values
                 // below use TryParse and keep their old value on bad input.
-                values.startValue = int.Parse(value.GetText());
+                if (int.TryParse(value.GetText(), out var startValue)) values.startValue = startValue;
                 values.maxValueNeutral = int.Parse(maxValueNeutral.GetText());
                 info.caveGroup = int.Parse(caveGroup.GetText());
                 
