@@ -3,6 +3,7 @@ using System.Linq;
 using BRINOLIO.Database;
 using BRINOLIO.Gameplay;
 using BRINOLIO.MapEditor;
+using BRINOLIO.Tools;
 using BRINOLIO.UI.EditorTools.Components;
 using BRINOLIO.UI.EditorTools.EditorHUD;
 using UnityEngine;
@@ -24,34 +25,117 @@ namespace Game.Tests
         [Fact]
         public void MapLoaderOpensTheEditorHudWithAHandleForEachPoint()
         {
-            var game = ClientSession.NewRun("editor-" + Guid.NewGuid().ToString("N").Substring(0, 12));
-            Assert.True(global::Player.Program.AddEventSystem());
-            WindowSystem.GetInstance();
-            var map = Resources.Load<MapBaseInfo>("Data/Maps/TwinFords/Map");
             var earlier = Battle.current;
-            var go = new GameObject("MapLoader");
-            go.SetActive(false);
-            var loader = go.AddComponent<MapLoader>();
-            loader.map = map;
-            loader.mode = Battle.Mode.Editor;
-            loader.uid = "editor-" + Guid.NewGuid().ToString("N");
-            go.SetActive(true);
-
-            Assert.True(BattleRun.RunUntil(() => WindowSystem.FindOpened<EditorHUDScreen>() is EditorHUDScreen w && w.GetState() == WindowObjectState.Shown, 30),
-                "no editor HUD: " + GameHarness.Screen() + "\n" + string.Join("\n", game.Errors().Take(3)));
+            var hud = OpenEditor(out var game);
             var battle = Battle.current;
             Assert.NotSame(earlier, battle);
             Assert.True(battle.HasMode(Battle.Mode.Editor));
             Assert.NotNull(battle.editor);
-            Assert.Equal(map.mapId, battle.map.mapId);
+            Assert.Equal(Resources.Load<MapBaseInfo>("Data/Maps/TwinFords/Map").mapId, battle.map.mapId);
 
-            var hud = WindowSystem.FindOpened<EditorHUDScreen>();
-            var villagesTab = hud.GetComponentsForListing().OfType<ButtonComponent>().First(b => b.GetText() == "Villages");
-            Assert.True(villagesTab.TryClick());
-            game.Run(0.2f);
+            Tab<VillagesComponent>(hud, "Villages", game);
             var handles = hud.GetComponentsForListing().OfType<ControlPointComponent>().Where(c => c.IsVisible()).ToList();
             Assert.Equal(battle.gameplay.points.Count, handles.Count);
             Assert.DoesNotContain(game.Errors(), e => !e.StartsWith("StoreService"));
+        }
+
+        /// <summary>
+        /// The tool buttons have no click in the code: the HUD's prefab wires them (a Button's
+        /// persistent onClick). Villages' add adds a point and its remove takes the selected one
+        /// away again; Zones' add adds a zone.
+        /// </summary>
+        [Fact]
+        public void TheHudsToolButtonsAddAndRemoveAVillageAndAddAZone()
+        {
+            var hud = OpenEditor(out var game);
+            var map = Battle.current.map;
+            var villages = Tab<VillagesComponent>(hud, "Villages", game);
+            var count = map.GetPoints().Count;
+            Assert.True(villages.addNew.TryClick());
+            game.Run(0.2f);
+            Assert.Equal(count + 1, map.GetPoints().Count);
+            Assert.True(villages.list.GetItem<ControlPointComponent>(count).TryClick());
+            Assert.True(villages.removeCurrent.TryClick());
+            game.Run(0.2f);
+            Assert.Equal(count, map.GetPoints().Count);
+
+            var zones = Tab<ZonesComponent>(hud, "Zones", game);
+            var zoneCount = map.GetZones().Count;
+            Assert.True(zones.addZone.TryClick());
+            Assert.Equal(zoneCount + 1, map.GetZones().Count);
+            Assert.DoesNotContain(game.Errors(), e => !e.StartsWith("StoreService"));
+        }
+
+        /// <summary>
+        /// The keypad keys and the grid live in OnGUI: Keypad1 sets the AI complexity to 1, and the
+        /// grid toggle's on state draws the grid (GUIExt makes its line texture on the first line).
+        /// </summary>
+        [Fact]
+        public void OnGuiTakesTheKeypadAndDrawsTheToggledGrid()
+        {
+            var hud = OpenEditor(out var game);
+            Tab<VillagesComponent>(hud, "Villages", game);
+            Assert.NotEqual(1, Battle.current.matchingParameters.aiComplexity);
+            Input.TapKey(KeyCode.Keypad1);
+            game.Run(0.2f);
+            Assert.Equal(1, Battle.current.matchingParameters.aiComplexity);
+
+            GUIExt.lineTex = null;
+            var grid = hud.GetComponentsForListing().OfType<ToggleItemComponent>().Single(t => t.GetText() == "Show/Hide Grid");
+            // The toggle's item starts on while the grid is hidden: the first click turns it off.
+            while (hud.showGrid == false) Assert.True(grid.TryClick());
+            game.Run(0.1f);
+            Assert.NotNull(GUIExt.lineTex);
+            Assert.True(grid.TryClick());
+            Assert.False(hud.showGrid);
+            Assert.DoesNotContain(game.Errors(), e => !e.StartsWith("StoreService"));
+        }
+
+        /// <summary>Apply with letters in the value field keeps the point's value (TryParse, like the mode values).</summary>
+        [Fact]
+        public void ApplyWithLettersInTheValueKeepsThePointsValue()
+        {
+            var hud = OpenEditor(out var game);
+            var villages = Tab<VillagesComponent>(hud, "Villages", game);
+            var before = Battle.current.map.GetPoints()[2].GetCurrentValues().startValue;
+            Assert.True(villages.list.GetItem<ControlPointComponent>(2).TryClick());
+            villages.selected.valueLink.Get(out InputFieldComponent value).SetText("abc");
+            Assert.True(villages.selected.applyLink.Get(out ButtonComponent apply).TryClick());
+            game.Run(0.1f);
+            Assert.Equal(before, Battle.current.map.GetPoints()[2].GetCurrentValues().startValue);
+            Assert.Equal(before.ToString(), value.GetText());
+            Assert.DoesNotContain(game.Errors(), e => !e.StartsWith("StoreService"));
+        }
+
+        /// <summary>
+        /// A GameObject with MapLoader (the multiplayer map, Editor mode, a guest uid), as the player
+        /// program builds it for --map-editor: it sets up the game, signs the guest in, loads the map
+        /// and shows the gameplay screen in Editor mode, which opens the editor HUD.
+        /// </summary>
+        static EditorHUDScreen OpenEditor(out GameHarness game)
+        {
+            game = ClientSession.NewRun("editor-" + Guid.NewGuid().ToString("N").Substring(0, 12));
+            Assert.True(global::Player.Program.AddEventSystem());
+            WindowSystem.GetInstance();
+            var go = new GameObject("MapLoader");
+            go.SetActive(false);
+            var loader = go.AddComponent<MapLoader>();
+            loader.map = Resources.Load<MapBaseInfo>("Data/Maps/TwinFords/Map");
+            loader.mode = Battle.Mode.Editor;
+            loader.uid = "editor-" + Guid.NewGuid().ToString("N");
+            go.SetActive(true);
+            var run = game;
+            Assert.True(BattleRun.RunUntil(() => WindowSystem.FindOpened<EditorHUDScreen>() is EditorHUDScreen w && w.GetState() == WindowObjectState.Shown, 30),
+                "no editor HUD: " + GameHarness.Screen() + "\n" + string.Join("\n", run.Errors().Take(3)));
+            return WindowSystem.FindOpened<EditorHUDScreen>();
+        }
+
+        /// <summary>Clicks the HUD's tab with that text and answers the tab's component.</summary>
+        static T Tab<T>(EditorHUDScreen hud, string name, GameHarness game) where T : WindowComponent
+        {
+            Assert.True(hud.GetComponentsForListing().OfType<ButtonComponent>().First(b => b.GetText() == name).TryClick());
+            game.Run(0.2f);
+            return hud.GetComponentsForListing().OfType<T>().Single();
         }
     }
 }
