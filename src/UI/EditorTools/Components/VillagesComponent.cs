@@ -630,8 +630,8 @@ namespace BRINOLIO.UI.EditorTools.Components
                 info.startOwner = battle.players.allPlayers[player.GetSelectedIndex()].info;
                 info.startLevel = newLevel;
 
-                // These three fields use int.Parse and throw on non-numeric text. The mode values
-                // below use TryParse and keep their old value on bad input.
+                // The start value keeps its old value on non-numeric text; the next two fields use
+                // int.Parse and throw on it. The mode values below use TryParse, as the start value does.
                 if (int.TryParse(value.GetText(), out var startValue)) values.startValue = startValue;
                 values.maxValueNeutral = int.Parse(maxValueNeutral.GetText());
                 info.caveGroup = int.Parse(caveGroup.GetText());
