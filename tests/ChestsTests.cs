@@ -62,6 +62,9 @@ namespace Game.Tests
             var server = MainMenuRun.ServerUser;
             Assert.DoesNotContain(server.slots, x => x.slotId == 1);
             Assert.Null(profile.chests.GetSlotChest(1));
+            // The emptied slot shows its empty state: the opening chest's timer and price go with it.
+            Assert.True(slot.emptyContainer.IsVisible());
+            Assert.False(slot.openingTime.IsVisible() || slot.timeToOpen.IsVisible() || slot.openNowCost.IsVisible());
             // The price falls as the chest's time runs on; the clock may tick between the two reads.
             Assert.InRange(profile.resources.gems, gems - cost, gems - cost + 1);
             Assert.True(profile.resources.gold > gold);
@@ -84,6 +87,9 @@ namespace Game.Tests
             game.Click(item);
             var craft = game.WaitShown<CraftScreen>();
             Assert.True(craft.craftButton.IsInteractable());
+            // Card i shows skill slot i's cards against the level's cost.
+            var cards = (BRINOLIO.UI.Mobile.Craft.Craft.Components.CardsComponent)typeof(CraftScreen).GetField("cards", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(craft);
+            Assert.Equal(new[] { $"{need.cards}/{need.cards}", $"{need.cards + 1}/{need.cards}", $"{need.cards}/{need.cards}" }, cards.cards.Select(c => c.progressValue.GetText()));
             game.Click(craft.craftButton, 2f);
             game.WaitShown<HeroUpgradedScreen>();
 

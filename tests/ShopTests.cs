@@ -7,6 +7,7 @@ using BRINOLIO.UI.Mobile.ShopCardPopup;
 using BRINOLIO.UI.Mobile.ShopCardPopup.Components;
 using BRINOLIO.UI.Mobile.ShopConfirmation;
 using UnityEngine.UI.Windows.Components;
+using UnityEngine.UI.Windows.Plugins.Localization;
 using Xunit;
 
 namespace Game.Tests
@@ -120,6 +121,10 @@ namespace Game.Tests
             var exchange = game.WaitShown<BRINOLIO.UI.Mobile.ShopBuyGold.ShopBuyGoldScreen>();
             var exchangeButton = (ButtonComponent)typeof(BRINOLIO.UI.Mobile.ShopBuyGold.ShopBuyGoldScreen).GetField("button", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(exchange);
             Assert.Equal(missingGems.ToString(), exchangeButton.GetText());
+            // The question names the missing gold.
+            var question = ((TextComponent)typeof(BRINOLIO.UI.Mobile.ShopBuyGold.ShopBuyGoldScreen).GetField("text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(exchange)).GetText();
+            Assert.Equal(LocalizationSystem.Get(exchange.keyQuestion, missing), question);
+            Assert.Contains(missing.ToString(), question);
             game.Click(exchangeButton, 3f);
 
             Assert.Equal(gems - missingGems, profile.resources.gems);
@@ -151,6 +156,10 @@ namespace Game.Tests
             var confirm = game.WaitShown<ShopConfirmationScreen>();
             var yes = (ButtonComponent)typeof(ShopConfirmationScreen).GetField("button", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(confirm);
             Assert.False(yes.IsVisible());
+            // The cant-buy message replaces the default one.
+            var text = ((TextComponent)typeof(ShopConfirmationScreen).GetField("text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(confirm)).GetText();
+            Assert.Equal(LocalizationSystem.Get(confirm.keyCantBuy), text);
+            Assert.NotEqual(LocalizationSystem.Get(confirm.defaultText), text);
 
             var answer = ClientSession.Call<ResponseData<ChestDropResponseTO>>(cb => NetworkManager.BuyShopFair(goldItem.id, cb));
             Assert.Equal(ErrorCode.NOT_ENOUGH_MONEY, answer.error.code);

@@ -3,6 +3,8 @@ using System.Linq;
 using BRINOLIO.Gameplay;
 using BRINOLIO.Managers;
 using BRINOLIO.UI.Functions.RateUs.RateUs;
+using BRINOLIO.UI.Functions.RateUs.RateUs.Components;
+using BRINOLIO.UI.Functions.RateUs.Store;
 using BRINOLIO.UI.GameplayTutorial.CatchNeutral;
 using BRINOLIO.UI.GameplayTutorial.SingleSelection;
 using BRINOLIO.UI.GameplayTutorial.UnitsGo;
@@ -86,6 +88,38 @@ namespace Game.Tests
         [Fact]
         public void StoneBridgeWonAsksToRateAndNoLeadsToTheMainMenu()
         {
+            var game = StoneBridgeWonToRateUs();
+            Assert.True(Button(Shown<RateUsScreen>()).TryClick());
+            Assert.True(game.RunUntilShown<MainMenuScreen>(30f), "no main menu: " + GameHarness.Screen());
+        }
+
+        /// <summary>
+        /// The rate-us prompt's Yes takes a click once a star is picked; four stars go on to the
+        /// store's prompt (three or fewer to the mail), and the answer is kept for the data's
+        /// version, so the prompt is not asked again.
+        /// </summary>
+        [Fact]
+        public void FourStarsAndYesGoToTheStoresPromptAndTheAnswerIsKept()
+        {
+            var game = StoneBridgeWonToRateUs();
+            var rateUs = Shown<RateUsScreen>();
+            var yes = (ButtonComponent)typeof(RateUsScreen).GetField("buttonYes", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(rateUs);
+            Assert.False(yes.TryClick());
+            var stars = rateUs.GetComponentInChildren<StarsComponent>();
+            Assert.True(stars.buttons[3].Get<StarComponent>().TryClick());
+            Assert.Equal(4, stars.GetStars());
+            Assert.True(yes.TryClick());
+
+            Assert.True(BattleRun.RunUntil(() => Shown<StoreScreen>() != null, 5), "no store prompt: " + GameHarness.Screen());
+            var version = UnityEngine.UI.Windows.Plugins.GameData.GameDataSystem.Get(new UnityEngine.UI.Windows.Plugins.GameData.GDInt("RateUs|Version"));
+            Assert.Equal(1, UnityEngine.PlayerPrefs.GetInt("Temp.RateUs." + version + ".Answer", 0));
+            Assert.True(Button(Shown<StoreScreen>()).TryClick());
+            Assert.True(game.RunUntilShown<MainMenuScreen>(30f), "no main menu: " + GameHarness.Screen());
+        }
+
+        /// <summary>StoneBridge (2002) won from the main menu, through the roulette and the end screen to the rate-us prompt.</summary>
+        static GameHarness StoneBridgeWonToRateUs()
+        {
             var game = MainMenuRun.Start(u => { u.testVariant = 1; u.campaign[3001] = 1; u.campaign[2001] = 1; }, 3001, 2001);
             var earlier = Battle.current;
             MainMenuRun.Item<MpRatingComponent>().DoBattle();
@@ -97,13 +131,12 @@ namespace Game.Tests
             Assert.True(Button(Shown<RouletteScreen>()).TryClick());
             Assert.True(Button(Shown<EndMatchScreen>()).TryClick());
             Assert.True(BattleRun.RunUntil(() => Shown<RateUsScreen>() != null, 5), "no rate-us prompt: " + GameHarness.Screen());
-            Assert.True(Button(Shown<RateUsScreen>()).TryClick());
-            Assert.True(game.RunUntilShown<MainMenuScreen>(30f), "no main menu: " + GameHarness.Screen());
+            return game;
         }
 
         static T Shown<T>() where T : WindowBase => WindowSystem.FindOpened<T>() is T w && w.GetState() == WindowObjectState.Shown ? w : null;
 
-        /// <summary>The window's first visible plain button (the roulette's close, the end screen's Continue, the rate-us prompt's No).</summary>
+        /// <summary>The window's first visible plain button (the roulette's close, the end screen's Continue, the rate-us and store prompts' No).</summary>
         static ButtonComponent Button(WindowBase w) => w?.GetComponentsForListing().OfType<ButtonComponent>().FirstOrDefault(b => b.GetType() == typeof(ButtonComponent) && b.IsVisible());
     }
 }
