@@ -2,9 +2,11 @@ using System.Linq;
 using BRINOLIO.Managers;
 using BRINOLIO.ServerApi;
 using BRINOLIO.Menu.ProfilePopup.Components;
+using BRINOLIO.Other.AvatarsShop.Components;
 using BRINOLIO.UI.Menu.Components;
 using BRINOLIO.UI.Mobile.MainMenu.Components.Profile;
 using BRINOLIO.UI.Mobile.Profile.Avatars;
+using BRINOLIO.UI.Other.AvatarsShop;
 using BRINOLIO.UI.Social.Username;
 using UnityEngine.UI.Windows;
 using UnityEngine.UI.Windows.Components;
@@ -66,6 +68,29 @@ namespace Game.Tests
             Assert.False(tab.usernameEditButton.IsVisible());
             game.NoExceptions();
         }
+        /// <summary>
+        /// The avatar shop (the border list's add button) lists the server's borders but the one
+        /// the profile owns; a buy goes to the billing stand-in, which answers unpaid: nothing is
+        /// granted and the border stays listed.
+        /// </summary>
+        [Fact]
+        public void TheAvatarShopListsTheBordersNotOwnedAndABuyIsRefused()
+        {
+            var borders = MainMenuRun.Data.shop.avatarBorders;
+            var game = MainMenuRun.Start(u => u.avatarBorders.Add(borders[0].borderId));
+            var tab = MainMenuRun.Item<MyProfileComponent>();
+            game.Click(Private<ProfileAvatarComponent>(tab, typeof(ProfileComponent), "avatar"));
+            game.Click(game.WaitShown<AvatarsScreen>().GetComponentInChildren<CustomizationComponent>().avatarBorders.addButton);
+            var shop = game.WaitShown<AvatarsShopScreen>().GetComponentInChildren<AvatarsShopComponent>();
+            Assert.Equal(borders.Length - 1, shop.list.list.Count);
+
+            game.Click((ButtonComponent)shop.list.list[0], 3f);
+            Assert.True(game.Logged("StoreService Purchase error: PurchasingUnavailable"));
+            Assert.DoesNotContain(borders[1].borderId, MainMenuRun.Profile.availableAvatarBorders);
+            Assert.DoesNotContain(borders[1].borderId, MainMenuRun.ServerUser.avatarBorders);
+            Assert.Equal(borders.Length - 1, shop.list.list.Count);
+            game.NoExceptions();
+        }
         // ---- the rules these rest on
 
         /// <summary>
@@ -115,9 +140,8 @@ namespace Game.Tests
             var game = MainMenuRun.Start(u =>
             {
                 u.stat = new ProfileResponseTO.StatisticTO { gameCount = 8, victoryCount = 6, victorySeries = 4, defeatSeries = 1, hoursInBattle = 2 };
-                u.things.Add(new ThingTO { id = 1, type = "season", ms = 1, caption = "Trophies|Season1|Caption", description = "Trophies|Season1|Description", icon = 1, data = "{\"p\":3,\"r\":5324,\"li\":2}" });
+                // The trophies the server's data gives a new profile: the first in slot 1.
                 u.thingSlots.Add(new ThingSlotTO { slotId = 1, objId = 1 });
-                u.things.Add(new ThingTO { id = 2, type = "season", ms = 2, caption = "Trophies|Season1|Caption", description = "Trophies|Season1|Description", icon = 1, data = "{\"p\":5,\"r\":5000,\"li\":2}" });
             });
             var profile = MainMenuRun.Profile;
             var avatar = profile.avatarIndex;

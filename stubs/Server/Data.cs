@@ -44,6 +44,8 @@ namespace ServerStandIn
         public int heroChargeSec;
         public int[] avatars;
         public int[] avatarBorders;
+        /// <summary>The trophies a new profile holds (their type names a ThingInfo of the client's data); ids and times are the profile's own.</summary>
+        public ThingTO[] things;
         public int testVariant;
         public string namePrefix = "Player";
     }

@@ -103,6 +103,8 @@ namespace ServerStandIn
             u.rating = u.bestRating = D.rating.start;
             u.avatars.AddRange(s.avatars ?? new int[0]);
             u.avatarBorders.AddRange(s.avatarBorders ?? new int[0]);
+            foreach (var t in s.things ?? new ThingTO[0])
+                u.things.Add(new ThingTO { id = u.things.Count + 1, type = t.type, ms = Now, caption = t.caption, description = t.description, icon = t.icon, data = t.data });
             u.energy = s.energyMax;
             u.energyAt = Now;
             u.freeCount = D.chestRules.freeCountMax;

@@ -55,7 +55,7 @@ namespace UnityEngine.UI.Windows.Components {
 
 	}
 
-	public class ButtonComponent : ButtonComponentBase, IInteractableComponent, IButtonComponent, IImageComponent {
+	public class ButtonComponent : ButtonComponentBase, IInteractableComponent, IButtonComponent, IImageComponent, ITextComponent {
 
 		[Header("Button Component")]
 		public Button button;
