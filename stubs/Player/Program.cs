@@ -48,6 +48,7 @@ namespace Player {
 		const string USAGE =
 @"usage: Player [--example | --map-editor <map> <mode> <uid>] [--script <file>]
               [--frames-per-second <n> | --step <seconds>] [--after <frames>] [--fast] [--quiet-log]
+              [--platform <RuntimePlatform>]
   (no start option)  the game: the window system with the flow's start window, MainLoaderScreen
   --example          the window framework's sample flow (ExampleProject's MainLoaderScreen)
   --map-editor       the map editor: a GameObject with MapLoader; <map> is a Resources path, a map
@@ -57,6 +58,8 @@ namespace Player {
   --after <n>        frames run after each command (default 5)
   --fast             frames don't wait for real time (game time runs as fast as it can)
   --quiet-log        the game's plain log lines are not printed (warnings and errors are)
+  --platform <p>     the player runs as a build for that platform (a RuntimePlatform, e.g. Android): what
+                     Application.platform reports (default LinuxPlayer)
 The working directory should hold local.xml (start.sh sees to that). Type 'help' for the commands.";
 
 		public static int Main(string[] args) {
@@ -78,9 +81,13 @@ The working directory should hold local.xml (start.sh sees to that). Type 'help'
 						case "--after": after = int.Parse(args[++i]); break;
 						case "--fast": fast = true; break;
 						case "--quiet-log": quietLog = true; break;
+						case "--platform": EngineLoop.buildPlatform = (RuntimePlatform)Enum.Parse(typeof(RuntimePlatform), args[++i], true); break;
 						case "-h": case "--help": Say(USAGE); return 0;
 						default: Console.Error.WriteLine("unknown argument: " + a); Console.Error.WriteLine(USAGE); return 1;
 					}
+				} catch (ArgumentException) {
+					Console.Error.WriteLine(string.Format("{0} is not a platform: one of {1}", args[i], string.Join(", ", Enum.GetNames(typeof(RuntimePlatform)))));
+					return 1;
 				} catch (Exception) {
 					Console.Error.WriteLine("argument " + a + " needs a value");
 					Console.Error.WriteLine(USAGE);
@@ -97,8 +104,8 @@ The working directory should hold local.xml (start.sh sees to that). Type 'help'
 			Application.logMessageReceivedThreaded += (message, stackTrace, type) => PrintLog(message, stackTrace, type);
 			EngineLoop.paced = fast == false;
 
-			Say(string.Format("[player] working directory {0}; local.xml {1}", Directory.GetCurrentDirectory(),
-				File.Exists(Path.Combine(Directory.GetCurrentDirectory(), "local.xml")) ? "found" : "NOT found (the game uses its own default host)"));
+			Say(string.Format("[player] working directory {0}; local.xml {1}; platform {2}", Directory.GetCurrentDirectory(),
+				File.Exists(Path.Combine(Directory.GetCurrentDirectory(), "local.xml")) ? "found" : "NOT found (the game uses its own default host)", Application.platform));
 
 			bool started;
 			switch (start) {

@@ -27,6 +27,8 @@ namespace UnityEngine
         public static string resourcesPath;
         /// <summary>When true (default), Debug writes to stderr.</summary>
         public static bool logToConsole = true;
+        /// <summary>The platform the player was built for, which Application.platform reports (default LinuxPlayer).</summary>
+        public static RuntimePlatform buildPlatform = RuntimePlatform.LinuxPlayer;
         /// <summary>Raised at the end of every frame (after end-of-frame coroutines and destroys).</summary>
         public static event Action frameEnded;
 
@@ -138,6 +140,7 @@ namespace UnityEngine
             while (mainThreadActions.TryDequeue(out _)) { }
             assetDepth = 0; buildDepth = 0; mainThreadId = 0; serial = 0; fixedAccumulator = 0;
             quitRequested = false; quitHandled = false;
+            buildPlatform = RuntimePlatform.LinuxPlayer;
             Time.Reset();
             Input.ResetAll();
             Resources.ClearCache();
