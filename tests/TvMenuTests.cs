@@ -1,0 +1,82 @@
+using System;
+using System.Linq;
+using BRINOLIO.Menu.MultiplayerRatingTab.Components;
+using BRINOLIO.TvOS.Common;
+using BRINOLIO.TvOS.Main.Components;
+using BRINOLIO.UI.Menu.Components;
+using BRINOLIO.UI.Mobile.MainMenu;
+using BRINOLIO.UI.TvOS.HeroChooserFunction.HeroChooser;
+using BRINOLIO.UI.TvOS.Main;
+using BRINOLIO.UI.TvOS.Multiplayer.Arena.ArenaInfo;
+using BRINOLIO.UI.TvOS.Multiplayer.MultiplayerTypeChooser;
+using UnityEngine;
+using UnityEngine.UI.Windows;
+using Xunit;
+
+namespace Game.Tests
+{
+    // The game as its Android build runs it: LoginScreen routes Android to the TV main screen
+    // (single player, multiplayer, shop, settings), whose multiplayer opens the type chooser
+    // (rating, custom, arena by their order in its data).
+    [Collection(GameHarness.Collection)]
+    public class TvMenuTests
+    {
+        static GameHarness ToTvMain()
+        {
+            var game = ClientSession.NewRun("tv-" + Guid.NewGuid().ToString("N").Substring(0, 12));
+            EngineLoop.buildPlatform = RuntimePlatform.Android;
+            game.ShowStart(GameHarness.GameStart);
+            game.WaitShown<MainScreen>(60f);
+            Assert.Null(WindowSystem.FindOpened<MainMenuScreen>());
+            return game;
+        }
+
+        static MultiplayerTypeChooserScreen ToChooser(GameHarness game)
+        {
+            var menu = WindowSystem.FindOpened<MainScreen>().GetComponentsInChildren<MainMenuComponent>(true).Single();
+            game.Click(menu.multiplayer);
+            return game.WaitShown<MultiplayerTypeChooserScreen>();
+        }
+
+        static void ClickItem(GameHarness game, WindowBase window, string caption)
+        {
+            var item = window.GetComponentsInChildren<GridItemComponent>(true).FirstOrDefault(x => x.IsVisible() && x.GetText() == caption);
+            Assert.True(item != null, "no item " + caption + ": " + window.GetListing(true));
+            game.Click(item);
+        }
+
+        [Fact]
+        public void AnAndroidBuildStartsAtTheTvMainScreenWhoseMultiplayerLeadsToTheArena()
+        {
+            var game = ToTvMain();
+            var chooser = ToChooser(game);
+            ClickItem(game, chooser, "Arena");
+            game.WaitShown<ArenaInfoScreen>();
+            game.NoExceptions();
+        }
+
+        // HeroChooserScreen.OnHeroChanged: a hero the player has not unlocked hides Go and shows
+        // the gold lock with its price; buying it (the new guest's gold suffices) brings Go back.
+        [Fact]
+        public void ALockedHeroInTheTvHeroChooserShowsItsPriceInsteadOfGoAndIsBought()
+        {
+            var game = ToTvMain();
+            ClickItem(game, ToChooser(game), "Rating match");
+            var screen = game.WaitShown<HeroChooserScreen>();
+            var go = screen.GetComponentsInChildren<GoButtonComponent>(true).Single();
+            var locked = screen.GetComponentsInChildren<GoldLockComponent>(true).Single();
+            Assert.True(go.IsVisible());
+
+            // The second of the server's heroes, locked for a new guest (v/db/heroes).
+            var slot = screen.GetComponentsInChildren<HeroesGridComponent>(true).Single().slots.Single(x => x.GetInfo() != null && x.GetInfo().clientId == 2);
+            game.Click(slot.GetButton());
+            Assert.False(go.IsVisible());
+            Assert.True(locked.IsVisible());
+            Assert.Equal(slot.GetInfo().cost.Get().ToString(), locked.costValue.GetText());
+
+            game.Click(locked.buyButton, 3f);
+            Assert.True(go.IsVisible());
+            Assert.False(locked.IsVisible());
+        }
+    }
+}
