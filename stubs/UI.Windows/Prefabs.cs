@@ -11,7 +11,7 @@
 //   with T, as before.
 // - A component of type T that the framework makes with no fitting source (a layout component that
 //   GetLayoutComponent makes, a list item when the list's source is not a T, a linker's component,
-//   a layout's Load<T>) is a copy of the prefab Resources "UI/Components/<T.FullName>" when there
+//   a layout's Load<T>, a module that GetModule<T> makes) is a copy of the prefab Resources "UI/Components/<T.FullName>" when there
 //   is one (its root holds the component of exactly type T), else a new object with T.
 // - In a window prefab, a container is a child with a WindowLayoutElement (that exact type) and its
 //   "tag" (a LayoutTag name); GetLayoutContainer(tag) gives the first such container before making

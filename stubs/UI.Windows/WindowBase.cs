@@ -167,6 +167,8 @@ namespace UnityEngine.UI.Windows {
 
 		[NonSerialized] internal WindowObjectState currentState = WindowObjectState.NotInitialized;
 		[NonSerialized] internal ActiveState activeState = ActiveState.None;
+		/// <summary>OnWindowActive was sent last (not OnWindowInactive): see WindowSystem.SendActiveStates.</summary>
+		[NonSerialized] internal bool sentActive;
 		[NonSerialized] internal bool initialized;
 		[NonSerialized] internal bool paused;
 		[NonSerialized] internal int showWaitCounter;
@@ -244,6 +246,8 @@ namespace UnityEngine.UI.Windows {
 					sb.Append("  [").Append(i).Append("] ").Append(e.ToString());
 					// A guide's awaited click (WaitForClickOnElement), which the game highlights.
 					if (e is IInteractableComponent c && WindowSystemInput.IsAwaited(c) == true) sb.Append(" (awaited click)");
+					// The pad's selection (the console keys' selector), which the game frames.
+					if (e is IInteractableComponent s && WindowSystemInput.GetSelected() == s) sb.Append(" (selected)");
 					sb.Append('\n');
 				}
 			}
@@ -267,6 +271,7 @@ namespace UnityEngine.UI.Windows {
 				element.DoWindowShowBegin(AppearanceParameters.Default());
 				if (this.currentState == WindowObjectState.Shown) element.DoWindowShowEnd();
 			}
+			if (this.sentActive == true) element.DoWindowActive();
 		}
 
 		internal void ForEachRoot(Action<WindowObjectElement> action) {
@@ -276,13 +281,15 @@ namespace UnityEngine.UI.Windows {
 
 		[NonSerialized] private readonly List<Type> unsupportedModules = new List<Type>();
 
-		/// <summary>The window's module of type T: made once when the module is supported on this platform, else null.</summary>
+		/// <summary>The window's module of type T: made once (a copy of its prefab in UI/Components/ when there is one) when the module is supported on this platform, else null.</summary>
 		public virtual T GetModule<T>() where T : WindowModule {
 			for (int i = 0; i < this.modules.Count; ++i) if (this.modules[i] is T found && found != null) return found;
 			if (this.unsupportedModules.Contains(typeof(T)) == true) return null;
-			var go = new GameObject(typeof(T).Name);
+			var prefab = WindowPrefabs.Find(WindowPrefabs.COMPONENTS, typeof(T));
+			var go = prefab != null ? Object.Instantiate(prefab.gameObject) : new GameObject(typeof(T).Name);
+			go.SetActive(true);
 			go.transform.SetParent(this.transform, false);
-			var module = go.AddComponent<T>();
+			var module = prefab != null ? go.GetComponent<T>() : go.AddComponent<T>();
 			var supported = false;
 			try { supported = module.IsSupported(); } catch (Exception) { supported = false; }
 			if (supported == false) {

@@ -204,6 +204,8 @@ namespace UnityEngine.UI.Windows {
 				subComponent.currentState = WindowObjectState.Shown;
 				subComponent.OnShowEnd();
 			}
+			var window = this.GetWindow();
+			if (window != null && window.sentActive == true) subComponent.DoWindowActive();
 		}
 
 		public virtual void UnregisterSubComponent(WindowObjectElement subComponent, Action callback = null, bool recycle = false) {
@@ -463,13 +465,31 @@ namespace UnityEngine.UI.Windows {
 				case NavigationSide.Down: info = this.navigateDownInfo; break;
 			}
 			if (info == null || info.stop == true) return null;
-			return info.next;
+			if (info.next != null || this.navigationType != NavigationType.Auto) return info.next;
+			return this.FindAutoNavigation(side);
+		}
+
+		/// <summary>
+		/// Auto navigation. The stand-in lays nothing out, so the neighbour goes by order: the previous
+		/// (up, left) or next (down, right) visible sibling with navigation under the same parent.
+		/// </summary>
+		private WindowComponentNavigation FindAutoNavigation(NavigationSide side) {
+			var parent = this.transform.parent;
+			if (parent == null) return null;
+			var list = new List<WindowComponentNavigation>();
+			for (int i = 0; i < parent.childCount; ++i) {
+				var c = parent.GetChild(i).GetComponent<WindowComponentNavigation>();
+				if (c != null && (c == this || (c.navigationType != NavigationType.None && c.IsVisible() == true))) list.Add(c);
+			}
+			var index = list.IndexOf(this) + (side == NavigationSide.Up || side == NavigationSide.Left ? -1 : 1);
+			return index >= 0 && index < list.Count ? list[index] : null;
 		}
 
 		public virtual bool IsNavigationControlledSide(NavigationSide side) { return false; }
 
+		/// <summary>Sends the move's events when the component takes that side itself or has a neighbour there; false: nothing answers it.</summary>
 		public virtual bool NavigateSendEvents(IWindowNavigation navigation, NavigationSide side) {
-			if (this.IsNavigationControlledSide(side) == false) return false;
+			if (this.IsNavigationControlledSide(side) == false && this.GetNavigation(side) == null) return false;
 			this.OnNavigate(side);
 			switch (side) {
 				case NavigationSide.Left: this.OnNavigateLeft(); break;

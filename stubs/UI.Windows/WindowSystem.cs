@@ -5,6 +5,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using UnityEngine.UI.Windows.Audio;
 using UnityEngine.UI.Windows.Components;
@@ -338,6 +339,7 @@ namespace UnityEngine.UI.Windows {
 				--window.showWaitCounter;
 				TryEndShow(window, version, onShown);
 			});
+			SendActiveStates(window);
 			window.OnShowBegin(parameters);
 			window.ForEachRoot(x => x.DoWindowShowBegin(parameters));
 			window.events.RaiseAll(WindowEventType.OnShowBegin);
@@ -377,6 +379,7 @@ namespace UnityEngine.UI.Windows {
 			window.ForEachRoot(x => x.DoWindowHideBegin());
 			window.events.RaiseAll(WindowEventType.OnHideBegin);
 			events.Raise(window, WindowEventType.OnHideBegin);
+			SendActiveStates(null);
 			if (parameters.immediately == true) {
 				EndHide(window, version);
 				parameters.Call();
@@ -396,6 +399,7 @@ namespace UnityEngine.UI.Windows {
 			if (window == null || window.hideVersion != version || window.currentState != WindowObjectState.Hiding) return;
 			window.currentState = WindowObjectState.Hidden;
 			window.activeState = ActiveState.None;
+			window.sentActive = false;
 			history.Remove(window);
 			window.OnHideEnd();
 			window.ForEachRoot(x => x.DoWindowHideEnd());
@@ -575,9 +579,26 @@ namespace UnityEngine.UI.Windows {
 
 		internal static void RaiseEvent(WindowObject obj, WindowEventType eventType) { events.Raise(obj, eventType); }
 
+		/// <summary>
+		/// Active states (windows whose preferences send them): the window shown last is the active one,
+		/// the others shown under it are inactive (OnWindowActive/OnWindowInactive to the window and its
+		/// elements, on a change). shown: the window now shown, else (a window hides) the last shown one of
+		/// the history takes over.
+		/// </summary>
+		private static void SendActiveStates(WindowBase shown) {
+			var open = history.Where(x => x != null && x.preferences.sendActiveState == true && (x.currentState == WindowObjectState.Showing || x.currentState == WindowObjectState.Shown)).ToList();
+			var top = shown != null ? shown : open.LastOrDefault();
+			if (top != null && top.preferences.sendActiveState == false) return;
+			foreach (var other in open) {
+				if (other != top && other.sentActive == true) SendInactiveStateByWindow(other);
+			}
+			if (top != null && top.sentActive == false) SendActiveStateByWindow(top);
+		}
+
 		public static void SendActiveStateByWindow(WindowBase window) {
 			if (window == null) return;
 			window.activeState = ActiveState.Active;
+			window.sentActive = true;
 			window.OnWindowActive();
 			window.ForEachRoot(x => x.DoWindowActive());
 		}
@@ -585,6 +606,7 @@ namespace UnityEngine.UI.Windows {
 		public static void SendInactiveStateByWindow(WindowBase window) {
 			if (window == null) return;
 			window.activeState = ActiveState.Inactive;
+			window.sentActive = false;
 			window.OnWindowInactive();
 			window.ForEachRoot(x => x.DoWindowInactive());
 		}
