@@ -48,7 +48,7 @@ namespace Player {
 		const string USAGE =
 @"usage: Player [--example | --map-editor <map> <mode> <uid>] [--script <file>]
               [--frames-per-second <n> | --step <seconds>] [--after <frames>] [--fast] [--quiet-log]
-              [--platform <RuntimePlatform>]
+              [--platform <RuntimePlatform>] [--remote]
   (no start option)  the game: the window system with the flow's start window, MainLoaderScreen
   --example          the window framework's sample flow (ExampleProject's MainLoaderScreen)
   --map-editor       the map editor: a GameObject with MapLoader; <map> is a Resources path, a map
@@ -60,6 +60,8 @@ namespace Player {
   --quiet-log        the game's plain log lines are not printed (warnings and errors are)
   --platform <p>     the player runs as a build for that platform (a RuntimePlatform, e.g. Android): what
                      Application.platform reports (default LinuxPlayer)
+  --remote           a TV remote is connected (a pad of player 0): the keyboard's arrows, Return and Escape are
+                     its directions, select and back (with 'key', e.g. key DownArrow, key Return)
 The working directory should hold local.xml (start.sh sees to that). Type 'help' for the commands.";
 
 		public static int Main(string[] args) {
@@ -69,6 +71,7 @@ The working directory should hold local.xml (start.sh sees to that). Type 'help'
 			float step = 1f / 30f;
 			int after = 5;
 			bool fast = false;
+			bool remote = false;
 			for (int i = 0; i < args.Length; ++i) {
 				var a = args[i];
 				try {
@@ -81,6 +84,7 @@ The working directory should hold local.xml (start.sh sees to that). Type 'help'
 						case "--after": after = int.Parse(args[++i]); break;
 						case "--fast": fast = true; break;
 						case "--quiet-log": quietLog = true; break;
+						case "--remote": remote = true; break;
 						case "--platform": EngineLoop.buildPlatform = (RuntimePlatform)Enum.Parse(typeof(RuntimePlatform), args[++i], true); break;
 						case "-h": case "--help": Say(USAGE); return 0;
 						default: Console.Error.WriteLine("unknown argument: " + a); Console.Error.WriteLine(USAGE); return 1;
@@ -114,6 +118,10 @@ The working directory should hold local.xml (start.sh sees to that). Type 'help'
 				default: started = AddEventSystem() && StartFlow(GAME_START, "the game's flow"); break;
 			}
 			if (started == false) return 2;
+			if (remote == true) {
+				Rewired.Remote.Connect();
+				Say("[player] a TV remote is connected: arrows, Return and Escape are its directions, select and back");
+			}
 
 			StartReader(script);
 			var commands = new Commands(step);

@@ -1,7 +1,8 @@
 // Stand-in for Rewired (input manager: players, controllers, actions and action events): written from the game's calls; not the library's code.
-// Only a keyboard and a mouse exist (there is no pad). Player 0 owns both. The actions are the mouse's:
-// "LeftClick" (left button), "RightClick" (right button) and "MouseWheel" (scroll axis); any other action name
-// has no binding and never fires.
+// A keyboard and a mouse exist, and a TV remote (a joystick, see Remote below) once the player connects it. Player 0
+// owns them. The actions are the mouse's: "LeftClick" (left button), "RightClick" (right button) and "MouseWheel"
+// (scroll axis), and the remote's, named as the game's JoystickButton names them: "Up", "Right", "Down", "Left" (its
+// directions), "A" (select) and "B" (back); any other action name has no binding and never fires.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -96,11 +97,38 @@ namespace Rewired {
         public override bool GetAnyButton() { return this.GetButton(0) || this.GetButton(1) || this.GetButton(2); }
     }
 
-    /// <summary>A game pad. None is ever connected here.</summary>
+    /// <summary>A game pad: here only the TV remote, whose buttons are keyboard keys (see Remote).</summary>
     public sealed class Joystick : Controller {
-        public override bool GetButton(int index) { return false; }
-        public override bool GetButtonDown(int index) { return false; }
-        public override bool GetButtonUp(int index) { return false; }
+        public override bool GetButton(int index) { return this.isConnected && index >= 0 && index < Remote.keys.Length && UnityEngine.Input.GetKey(Remote.keys[index]); }
+        public override bool GetButtonDown(int index) { return this.isConnected && index >= 0 && index < Remote.keys.Length && UnityEngine.Input.GetKeyDown(Remote.keys[index]); }
+        public override bool GetButtonUp(int index) { return this.isConnected && index >= 0 && index < Remote.keys.Length && UnityEngine.Input.GetKeyUp(Remote.keys[index]); }
+        public override bool GetAnyButton() { return this.isConnected && Remote.keys.Any(UnityEngine.Input.GetKey); }
+    }
+
+    /// <summary>
+    /// The TV remote (Android TV, tvOS): a joystick of player 0 whose directions, select and back are the keyboard's
+    /// arrows, Return and Escape, each the button of the action of the same index in Remote.actions. It is connected by
+    /// the player program (Connect), as the system connects a paired remote; until then there is no joystick.
+    /// </summary>
+    public static class Remote {
+        public static readonly string[] actions = { "Up", "Right", "Down", "Left", "A", "B" };
+        internal static readonly KeyCode[] keys = { KeyCode.UpArrow, KeyCode.RightArrow, KeyCode.DownArrow, KeyCode.LeftArrow, KeyCode.Return, KeyCode.Escape };
+
+        /// <summary>Connects the remote: player 0 gets it and ControllerConnectedEvent is raised.</summary>
+        public static void Connect() {
+            var remote = ReInput.controllers.remote;
+            if (remote.isConnected) return;
+            remote.isConnected = true;
+            ReInput.players.GetPlayer(0).controllers.AddController(remote, true);
+            ReInput.RaiseConnected(new ControllerStatusChangedEventArgs(remote.name, remote.id, ControllerType.Joystick));
+        }
+
+        internal static float Read(Player player, string action) {
+            var index = Array.IndexOf(actions, action);
+            if (index < 0) return 0f;
+            var remote = player.controllers.Joysticks.FirstOrDefault(j => j.isConnected);
+            return remote != null && remote.GetButton(index) ? 1f : 0f;
+        }
     }
 
     public struct InputActionEventData {
@@ -301,6 +329,8 @@ namespace Rewired {
         public static event Action<ControllerStatusChangedEventArgs> ControllerDisconnectedEvent;
         public static event Action<ControllerStatusChangedEventArgs> ControllerPreDisconnectEvent;
 
+        internal static void RaiseConnected(ControllerStatusChangedEventArgs args) { ControllerConnectedEvent?.Invoke(args); }
+
         private static PlayerHelper playerHelper;
         private static ControllerHelper controllerHelper;
         private static MappingHelper mappingHelper;
@@ -349,13 +379,13 @@ namespace Rewired {
 
         private static float ReadAction(Player player, InputAction action) {
             var mouse = player.controllers.Mouse;
-            if (mouse == null) return 0f;
+            if (mouse == null) return Remote.Read(player, action.name);
             switch (action.name) {
                 case "LeftClick": return mouse.GetButton(0) ? 1f : 0f;
                 case "RightClick": return mouse.GetButton(1) ? 1f : 0f;
                 case "MouseWheel": return UnityEngine.Input.mouseScrollDelta.y;
             }
-            return 0f;
+            return Remote.Read(player, action.name);
         }
 
         private static void UpdateInput(UpdateLoopType updateLoop) {
@@ -379,7 +409,9 @@ namespace Rewired {
                         }
                     }
                 }
-                if (player.controllers.hasMouse && player.controllers.Mouse.GetAnyButton()) player.controllers.lastActive = player.controllers.Mouse;
+                var joystick = player.controllers.Joysticks.FirstOrDefault(j => j.GetAnyButton());
+                if (joystick != null) player.controllers.lastActive = joystick;
+                else if (player.controllers.hasMouse && player.controllers.Mouse.GetAnyButton()) player.controllers.lastActive = player.controllers.Mouse;
                 else if (player.controllers.hasKeyboard && UnityEngine.Input.anyKeyDown) player.controllers.lastActive = player.controllers.Keyboard;
                 foreach (var s in list) player.Dispatch(updateLoop, s);
             }
@@ -414,9 +446,10 @@ namespace Rewired {
 
             public Keyboard Keyboard { get; private set; }
             public Mouse Mouse { get; private set; }
-            public IList<Joystick> Joysticks { get { return new List<Joystick>(); } }
-            public int joystickCount { get { return 0; } }
-            public int controllerCount { get { return 2; } }
+            internal readonly Joystick remote = new Joystick { id = 0, name = "Remote", hardwareName = "Remote", type = ControllerType.Joystick, isConnected = false };
+            public IList<Joystick> Joysticks { get { return this.remote.isConnected ? new List<Joystick> { this.remote } : new List<Joystick>(); } }
+            public int joystickCount { get { return this.Joysticks.Count; } }
+            public int controllerCount { get { return 2 + this.joystickCount; } }
 
             internal ControllerHelper() {
                 this.Keyboard = new Keyboard { id = 0, name = "Keyboard", hardwareName = "Keyboard", type = ControllerType.Keyboard };
@@ -427,6 +460,7 @@ namespace Rewired {
                 switch (controllerType) {
                     case ControllerType.Keyboard: return new Controller[] { this.Keyboard };
                     case ControllerType.Mouse: return new Controller[] { this.Mouse };
+                    case ControllerType.Joystick: return this.Joysticks.ToArray<Controller>();
                 }
                 return new Controller[0];
             }
@@ -447,7 +481,7 @@ namespace Rewired {
                 new InputAction { id = 0, name = "LeftClick", type = InputActionType.Button },
                 new InputAction { id = 1, name = "RightClick", type = InputActionType.Button },
                 new InputAction { id = 2, name = "MouseWheel", type = InputActionType.Axis },
-            };
+            }.Concat(Remote.actions.Select((name, i) => new InputAction { id = 3 + i, name = name, type = InputActionType.Button })).ToList();
 
             public IList<InputAction> Actions { get { return this.actions; } }
 
