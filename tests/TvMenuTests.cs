@@ -55,6 +55,33 @@ namespace Game.Tests
             game.NoExceptions();
         }
 
+        // A TV remote (the keyboard's arrows, Return, Escape): the screens' console keys select the
+        // default element, the arrows move the selection, select clicks it and back goes back.
+        [Fact]
+        public void TheRemoteMovesTheTvScreensSelectionSelectsAndGoesBack()
+        {
+            var game = ToTvMain();
+            Rewired.Remote.Connect();
+            game.Run(0.5f);
+            var menu = WindowSystem.FindOpened<MainScreen>().GetComponentsInChildren<MainMenuComponent>(true).Single();
+            Assert.Same(menu.singleplayer, WindowSystemInput.GetSelected());
+            Tap(game, KeyCode.DownArrow);
+            Assert.Same(menu.multiplayer, WindowSystemInput.GetSelected());
+            Tap(game, KeyCode.Return);
+            var chooser = game.WaitShown<MultiplayerTypeChooserScreen>();
+            Tap(game, KeyCode.RightArrow);
+            Assert.Equal("Custom game", ((GridItemComponent)WindowSystemInput.GetSelected()).GetText());
+            Tap(game, KeyCode.Escape);
+            game.WaitShown<MainScreen>();
+            game.NoExceptions();
+        }
+
+        static void Tap(GameHarness game, KeyCode key)
+        {
+            UnityEngine.Input.TapKey(key);
+            game.Run(0.3f);
+        }
+
         // HeroChooserScreen.OnHeroChanged: a hero the player has not unlocked hides Go and shows
         // the gold lock with its price; buying it (the new guest's gold suffices) brings Go back.
         [Fact]
