@@ -5,6 +5,7 @@ using BRINOLIO.Managers;
 using BRINOLIO.Managers.Multiplayer;
 using BRINOLIO.ServerApi;
 using Xunit;
+using ServerState = ServerStandIn.State;
 using Matching = BRINOLIO.Managers.Multiplayer.MultiplayerManager.Matching;
 
 namespace Game.Tests
@@ -144,6 +145,10 @@ namespace Game.Tests
                 Assert.True(mine.win);
                 Assert.True(mine.score > 0);
                 Assert.Equal(2, played.history.players.Length);
+                // The winner reported first; its results still hold the loser's rating after the loss.
+                var loser = played.history.players.Single(p => p.userInfo.userId == peer.userId);
+                lock (ServerState.Gate) Assert.Equal(ServerState.Get(peer.userId).rating, loser.scoreTotal);
+                Assert.True(loser.score < 0);
                 Assert.False(played.drop.IsNoSlot());
                 Assert.NotNull(ChestsManager.GetItem(played.drop.slotChest.clientId));
             }

@@ -677,12 +677,24 @@ namespace ServerStandIn
             me.boardPos = Place(u);
             me.heroLevel = hero?.level ?? me.heroLevel;
             s.Send("onBattleDrop", drop);
-            s.Send("onBattleResults", item);
             // When all other players have lost (and no bot plays on), the one left wins.
             var open = m.Humans.Where(x => !x.win.HasValue && !x.left).ToList();
             if (open.Count == 1 && m.Humans.Where(x => x.win.HasValue).All(x => x.win == false) && !m.slots.Any(x => x.info.isBot))
                 open[0].session?.Send("onVictory");
-            if (m.Humans.All(x => x.win.HasValue || x.left)) End(m);
+            if (m.Humans.All(x => x.win.HasValue || x.left)) { SendResults(m); End(m); }
+        }
+
+        /// <summary>
+        /// The results go out once every player has reported (or left): each player's rating is in
+        /// them then, the rating of one who left without a report as it stands.
+        /// </summary>
+        void SendResults(Match m)
+        {
+            var item = m.record.item;
+            foreach (var p in item.players)
+                if (m.slots.Any(x => x.Id == p.userInfo.userId && x.Human && !x.win.HasValue) && Get(p.userInfo.userId) is User u) p.scoreTotal = u.rating;
+            var json = Json.Write(item);
+            foreach (var x in m.slots.Where(x => x.win.HasValue && x.session != null)) x.session.Send("onBattleResults", json);
         }
 
         static void End(Match m)
@@ -704,7 +716,13 @@ namespace ServerStandIn
             if (m.spectators.Remove(s)) { s.spectator = s.fed = false; Update(m); return; }
             var slot = m.slots.FirstOrDefault(x => x.session == s);
             if (slot == null) return;
-            if (m.readySent) { slot.left = true; slot.session = null; return; }
+            if (m.readySent)
+            {
+                slot.left = true;
+                slot.session = null;
+                if (m.started && m.Humans.Any(x => x.win.HasValue) && m.Humans.All(x => x.win.HasValue || x.left)) { SendResults(m); End(m); }
+                return;
+            }
             slot.session = null;
             slot.info = Empty(slot.info.info);
             if (m.custom && m.host == s) { End(m); foreach (var x in m.Sessions) x.Send("onClose"); return; }
@@ -724,7 +742,7 @@ namespace ServerStandIn
                 slot.session = null;
                 foreach (var x in m.Sessions) x.Send("onPlayerDisconnected", Json.Write(slot.info.info.color));
                 if (!m.started) Progress(m);
-                if (m.Humans.All(x => x.win.HasValue || x.left)) End(m);
+                if (m.Humans.All(x => x.win.HasValue || x.left)) { if (m.started) SendResults(m); End(m); }
                 return;
             }
             Leave(s);
