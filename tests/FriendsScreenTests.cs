@@ -7,6 +7,8 @@ using BRINOLIO.UI.Menu.NotificationsReceiver;
 using BRINOLIO.UI.Mobile.MainMenu;
 using BRINOLIO.UI.Mobile.MainMenu.Components.Profile;
 using BRINOLIO.UI.Mobile.Common.Friends;
+using BRINOLIO.UI.Menu.FriendsPopup.Components;
+using BRINOLIO.Managers.SocialPlatforms;
 using UnityEngine.UI.Windows;
 using UnityEngine.UI.Windows.Components;
 using Xunit;
@@ -71,6 +73,34 @@ namespace Game.Tests
                 // Under its section's header (a header row first).
                 var header = WindowSystem.FindOpened<FriendsScreen>().GetComponentsInChildren<BRINOLIO.UI.Menu.FriendsPopup.Components.FriendsCellComponent>().First(c => c.IsVisible());
                 Assert.Equal("Friends", header.header.GetText());
+            }
+        }
+
+        // The friends screen's search: the player adds the found player. The list cell sends the
+        // request and the screen's callback sends it again; the server takes the repeat as done, so
+        // the screen refreshes its friends list, which then lists the asked player.
+        [Fact]
+        public void APlayerAddedFromTheSearchIsListedAfterTheScreensRefresh()
+        {
+            var game = ToMainMenu();
+            using (var other = new Peer(game.Server))
+            {
+                var profile = WindowSystem.FindOpened<MainMenuScreen>().carouselComponent.FindItem<MyProfileComponent>();
+                Assert.True(profile.friendsButtonLinker.Get<ButtonComponent>().TryClick());
+                var screen = game.WaitShown<FriendsScreen>();
+                var search = screen.GetComponentsForListing().OfType<BRINOLIO.Menu.ProfilePopup.Components.SearchFriendsComponent>().Single();
+                Assert.True(search.inputField.Type(other.name) && search.inputField.Submit());
+                FriendsCellComponent found = null;
+                Assert.True(game.RunUntil(() => (found = search.GetComponentsInChildren<FriendsCellComponent>().FirstOrDefault(c => c.IsVisible() && c.username.GetText() == other.name)) != null, 10f),
+                    "the search finds nothing: " + screen.GetListing());
+                game.Click(found.addButton);
+
+                var mine = other.Post<FriendListTO>("v/friend/getAll", null).data.list.Single(x => x.userId == SocialUtils.GetActive().GetLocalProfile().serverUserId);
+                Assert.Equal((byte)FriendConnection.BtoA, mine.connectionType);
+                var list = screen.GetComponentsForListing().OfType<BRINOLIO.UI.Menu.FriendsPopup.Components.FriendsViewComponent>().First(v => v.GetComponentInParent<BRINOLIO.Menu.ProfilePopup.Components.SearchFriendsComponent>() == null);
+                Assert.True(game.RunUntil(() => list.GetComponentsInChildren<FriendsCellComponent>().Any(c => c.IsVisible() && c.username.GetText() == other.name), 10f),
+                    "the friends list was not refreshed: " + screen.GetListing());
+                game.NoExceptions();
             }
         }
     }

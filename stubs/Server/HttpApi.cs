@@ -611,7 +611,8 @@ namespace ServerStandIn
             {
                 var other = Get(c.Body<IdTO>().id);
                 Require(other != null && other != c.user, ErrorCode.NOT_FOUND, "no such user");
-                Require(c.user.friends.Add(other.id), ErrorCode.ALREADY_HAVE, "already asked");
+                // Asked already (the list cell and the friends screen both send it): done as it is.
+                if (!c.user.friends.Add(other.id)) return Ok;
                 var accepted = other.friends.Contains(c.user.id);
                 ChatServer.Forget(c.user.id, n => n is BRINOLIO.ServerApi.Chat.NotifyFriendRequestTO r && r.senderId == other.id);
                 ChatServer.Notify(other.id, accepted
@@ -624,7 +625,8 @@ namespace ServerStandIn
                 var other = Get(c.Body<IdTO>().id);
                 Require(other != null, ErrorCode.NOT_FOUND, "no such user");
                 var was = Connection(c.user, other);
-                Require(was != FriendConnection.None, ErrorCode.NOT_FOUND, "not a friend");
+                // Removed already (sent twice, as by the list cell and the friends screen): done as it is.
+                if (was == FriendConnection.None) return Ok;
                 c.user.friends.Remove(other.id);
                 other.friends.Remove(c.user.id);
                 ChatServer.Forget(c.user.id, n => n is BRINOLIO.ServerApi.Chat.NotifyFriendRequestTO r && r.senderId == other.id);
