@@ -6,6 +6,9 @@ using BRINOLIO.UI.Mobile.Common.Leagues;
 using BRINOLIO.UI.Mobile.Common.Leagues.Components;
 using BRINOLIO.UI.Mobile.MainMenu;
 using BRINOLIO.UI.Mobile.MainMenu.Components.MpRating;
+using BRINOLIO.UI.Mobile.MainMenu.Components.Profile;
+using BRINOLIO.UI.Mobile.Profile.ProfilePopup;
+using UnityEngine.UI.Windows.Components;
 using UnityEngine.UI.Windows;
 using Xunit;
 
@@ -49,6 +52,39 @@ namespace Game.Tests
                 var leagues = screen.GetComponentsForListing().OfType<LeaguesItemComponent>().ToList();
                 Assert.Equal(LeaguesManager.GetLeagues().Length, leagues.Count);
                 Assert.Equal(new[] { mine.leagueIndex }, Enumerable.Range(0, leagues.Count).Where(i => leagues[i].selectedContainer.IsVisibleSelf()));
+            }
+        }
+
+        // A row of the board opens that player's profile (ProfilePopupScreen: v/profile/byId into
+        // its ProfileComponent) with name, league and statistics; its add-friend button asks the
+        // server, and the other player sees the request.
+        [Fact]
+        public void ABoardRowOpensThatPlayersProfileWhereThePlayerAddsThemAsFriend()
+        {
+            var game = FriendsScreenTests.NewDevice();
+            using (var other = new Peer(game.Server))
+            {
+                game.ShowStart(GameHarness.GameStart);
+                game.WaitShown<MainMenuScreen>(60f);
+                game.Click(MainMenuRun.Item<MpRatingComponent>().leagueInfo);
+                var screen = game.WaitShown<LeaguesScreen>();
+                LeaderboardCellComponent row = null;
+                Assert.True(game.RunUntil(() => (row = screen.GetComponentsForListing().OfType<LeaderboardCellComponent>().FirstOrDefault(c => c.IsVisible() && c.username.GetText() == other.name)) != null, 10f),
+                    "no row of the other player: " + screen.GetListing());
+                game.Click(row);
+
+                var popup = game.WaitShown<ProfilePopupScreen>();
+                var profile = popup.GetComponentsForListing().OfType<ProfileComponent>().Single();
+                Assert.True(game.RunUntil(() => profile.IsVisible() && profile.username.GetText() == other.name, 10f), "the profile does not show: " + popup.GetListing());
+                var board = other.Post<BoardTO>("v/board/get", new IdTO(other.userId)).data;
+                var league = LeaguesManager.GetLeagueByIndex(board.list.Concat(board.myList).First(x => x.userId == other.userId).leagueIndex);
+                Assert.Equal(UnityEngine.UI.Windows.Plugins.Localization.LocalizationSystem.Get(league.title), profile.league.caption.GetText());
+                Assert.Equal(new[] { "0", "0", "0" }, profile.statistic.items.Select(x => x.value.GetText()));
+
+                game.Click(profile.addFriendButtonLinker.Get<ButtonComponent>());
+                Assert.True(game.RunUntil(() => other.Post<FriendListTO>("v/friend/getAll", null).data.list.Any(x => x.userId == SocialUtils.GetActive().GetLocalProfile().serverUserId), 10f),
+                    "no friend request reached the other player");
+                game.NoExceptions();
             }
         }
     }

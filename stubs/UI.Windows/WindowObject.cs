@@ -108,6 +108,9 @@ namespace UnityEngine.UI.Windows {
 			// A part that its window's OnInit set not to show on start (after the defaults were taken) starts hidden, unless the code showed it.
 			if (this.visibleByDefault == true && this.showOnStart == false) this.visibleSelf = false;
 			this.visibleByDefault = false;
+			// A part hidden when its window shows (by its code, or not shown on start) takes its show
+			// when it is shown (ShowInternal), as its sub-parts do there.
+			if (this.visibleSelf == false) return;
 			if (this.visibleSelf == true) this.currentState = WindowObjectState.Showing;
 			this.OnWindowOpen();
 			this.OnShowBegin();
@@ -116,6 +119,7 @@ namespace UnityEngine.UI.Windows {
 		}
 
 		internal void DoWindowShowEnd() {
+			if (this.visibleSelf == false) return;
 			if (this.visibleSelf == true) this.currentState = WindowObjectState.Shown;
 			this.OnShowEnd();
 			WindowSystem.RaiseEvent(this, WindowEventType.OnShowEnd);
