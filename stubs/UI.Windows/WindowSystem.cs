@@ -167,12 +167,12 @@ namespace UnityEngine.UI.Windows {
 				parameters);
 		}
 
-		/// <summary>Reuses a hidden window of the type when its preferences say singleInstance, else makes a new one (a new one inits again: its data as of this show).</summary>
+		/// <summary>Reuses the window of the type, shown or hidden, when its preferences say singleInstance, else makes a new one (a new one inits again: its data as of this show).</summary>
 		private static WindowBase GetOrCreate(Type type, bool forceNew) {
 			if (forceNew == false) {
 				for (int i = 0; i < windows.Count; ++i) {
 					var w = windows[i];
-					if (w != null && w.GetType() == type && w.currentState == WindowObjectState.Hidden && w.preferences.singleInstance == true) return w;
+					if (w != null && w.GetType() == type && w.preferences.singleInstance == true) return w;
 				}
 			}
 			return CreateFrom(type, FindSource(type));
