@@ -703,13 +703,16 @@ namespace UnityEngine.UI.Windows {
 
 		public static Vector3 ConvertPoint(Vector3 point, WindowObject from, WindowObject to, bool toLocal = false) {
 			var screen = ConvertPointWindowToScreen(point, from);
-			return ConvertPointScreenToWindow(screen, to);
+			var camera = GetCamera(to);
+			if (camera == null) return screen;
+			return camera.ScreenToWorldPoint(new Vector3(screen.x, screen.y, 0f));
 		}
 
+		/// <summary>A screen vector in the window's units, as the game's callers use it (a drag's delta): divided by the scale of the window's canvas.</summary>
 		public static Vector2 ConvertPointScreenToWindow(Vector2 point, WindowObject window) {
-			var camera = GetCamera(window);
-			if (camera == null) return point;
-			return camera.ScreenToWorldPoint(new Vector3(point.x, point.y, 0f));
+			var canvas = window != null ? window.GetComponentInParent<Canvas>() : null;
+			var scale = canvas != null && canvas.scaleFactor > 0f ? canvas.scaleFactor : 1f;
+			return point / scale;
 		}
 
 		public static Vector2 ConvertPointWindowToScreen(Vector3 point, WindowObject window) {

@@ -1,0 +1,76 @@
+using System.Linq;
+using BRINOLIO.Gameplay.Modules.Mods;
+using BRINOLIO.Managers;
+using BRINOLIO.ServerApi.Chat;
+using BRINOLIO.UI.Menu.FriendsPopup.Components;
+using BRINOLIO.UI.Mobile.Common.Friends;
+using BRINOLIO.UI.Mobile.MainMenu.Components.MpCustom;
+using BRINOLIO.UI.Mobile.Multiplayer.CustomPopup;
+using BRINOLIO.UI.Mobile.Multiplayer.CustomPopup.Components;
+using BRINOLIO.UI.Mobile.Multiplayer.HeroChooser;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI.Windows.Components;
+using Xunit;
+using Matching = BRINOLIO.Managers.Multiplayer.MultiplayerManager.Matching;
+using ServerState = ServerStandIn.State;
+
+namespace Game.Tests
+{
+    // J6 from the screens: the custom tab's Create opens the room popup as host; the room takes the
+    // popup's first player count (2, FFA: the map TwinFords) and mode (Conquest) and shows its two
+    // slots, the host in the first. The host taps the empty slot, picks a friend in the friends
+    // screen; the friend joins; the host drags the friend's slot onto its own and they switch;
+    // both get ready and the hero chooser opens.
+    [Collection(GameHarness.Collection)]
+    public class CustomRoomTests
+    {
+        [Fact]
+        public void ARoomFromTheCustomTabTakesAFriendTheySwitchSlotsAndGetReady()
+        {
+            var game = MainMenuRun.Start();
+            using (var friend = new Peer(game.Server))
+            {
+                var me = MainMenuRun.Profile.serverUserId;
+                lock (ServerState.Gate) { ServerState.Get(me).friends.Add(friend.userId); ServerState.Get(friend.userId).friends.Add(me); }
+                friend.ConnectChat();
+
+                game.Click(MainMenuRun.Item<MpCustomComponent>().createCustomButtonLinker.Get<ButtonComponent>());
+                var popup = game.WaitShown<CustomPopupScreen>();
+                var view = popup.GetComponentsForListing().OfType<CustomRoomComponent>().Single();
+                Assert.True(game.RunUntil(() => CustomGameManager.GetRoom() is CustomGameManager.Room r && r.matchingResult != null && r.matchingResult.mapId == 1001 && r.matchingResult.players == 2, 10f),
+                    "the room did not take a player count: " + popup.GetListing());
+                var room = CustomGameManager.GetRoom();
+                Assert.Equal(ModType.Conquest, room.matchingParameters.GetWinMode());
+                Assert.Equal(2, view.playerSlots.Count());
+                PlayerSlotItemComponent Slot(int i) => view.playerSlots.GetItem<PlayerSlotItemComponent>(i);
+                Assert.Equal(MainMenuRun.Profile.userName, Slot(0).username.GetText());
+
+                game.Click(Slot(1));
+                var friends = game.WaitShown<FriendsScreen>();
+                FriendsCellComponent cell = null;
+                Assert.True(game.RunUntil(() => (cell = friends.GetComponentsInChildren<FriendsCellComponent>().FirstOrDefault(c => c.IsVisible() && c.username.GetText() == friend.name)) != null, 10f),
+                    "the friend is not listed: " + friends.GetListing());
+                game.Click(cell);
+                var invitation = friend.ExpectChat<NotifyGameRequestTO>(Type.OnNotifyGameRequest);
+                friend.ConnectGame();
+                friend.Send("Custom.Join", new Matching.Parameters { group = invitation.roomId.ToString() });
+                friend.Expect("Custom.onJoin");
+                Assert.True(game.RunUntil(() => room.GetSlot(1).userInfo != null && room.GetSlot(1).userInfo.id == friend.userId && Slot(1).username.GetText() == friend.name, 10f),
+                    "the friend is not in the second slot: " + popup.GetListing());
+
+                // The friend's slot dragged up onto the host's.
+                var drag = new PointerEventData(EventSystem.current) { delta = new Vector2(0f, 120f) };
+                Slot(1).OnBeginDrag(drag);
+                Slot(1).OnDrag(drag);
+                Slot(1).OnEndDrag(drag);
+                Assert.True(game.RunUntil(() => room.GetSlot(0).userInfo?.id == friend.userId && room.GetSlot(1).userInfo?.id == me, 10f), "the slots did not switch: " + popup.GetListing());
+
+                game.Click(view.goBattleButtonLinker.Get<ButtonComponent>());
+                friend.Send("Custom.UpdateReady", "true");
+                game.WaitShown<HeroChooserScreen>();
+                game.NoExceptions();
+            }
+        }
+    }
+}
