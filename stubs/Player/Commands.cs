@@ -31,6 +31,7 @@ namespace Player {
   click <text>              clicks the visible button whose text is <text> (else the one that contains it), topmost window first
   click awaited             clicks the button a guide awaits (marked (awaited click) in 'screen'), topmost window first
   where <window> <index>    the screen point of a component, as its window's camera shows it (a place for 'mouse')
+  drag <window> <index> <to>   drags a component onto another of the window (begin drag, drag by the distance, end drag)
   focus <window> <index>    focuses an input field
   type <text>               types <text> into the focused input field (else the only visible one)
   submit                    presses Enter in that field (the field's edit-end, e.g. the console runs its line)
@@ -60,6 +61,7 @@ namespace Player {
 				case "screen": this.Screen(rest == "all"); return 0;
 				case "click": this.Click(words, rest); return after;
 				case "where": this.Where(words); return 0;
+				case "drag": this.Drag(words); return after;
 				case "map": this.Map(); return 0;
 				case "focus": this.Focus(words); return after;
 				case "type": this.Type(rest, false); return after;
@@ -214,6 +216,34 @@ namespace Player {
 			}
 			var point = camera.WorldToScreenPoint(element.transform.position);
 			Program.Say(string.Format(CultureInfo.InvariantCulture, "{0} at ({1:0}, {2:0}) of {3}x{4}", Describe(element), point.x, point.y, UnityEngine.Screen.width, UnityEngine.Screen.height));
+		}
+
+		/// <summary>A touch drag of a component onto another: the event system's begin-drag, drag and end-drag on its drag handler, moved by the distance between the two.</summary>
+		void Drag(string[] words) {
+			if (words.Length != 4) {
+				Program.Say("drag expects a window and two component indexes: drag CustomPopupScreen 32 13");
+				return;
+			}
+			var from = FindElement(words[1], words[2]);
+			var to = from == null ? null : FindElement(words[1], words[3]);
+			if (to == null) return;
+			var handler = UnityEngine.EventSystems.ExecuteEvents.GetEventHandler<UnityEngine.EventSystems.IDragHandler>(from.gameObject);
+			if (handler == null) {
+				Program.Say(string.Format("{0} takes no drag", Describe(from)));
+				return;
+			}
+			var canvas = from.GetComponentInParent<Canvas>();
+			var scale = canvas != null && canvas.scaleFactor > 0f ? canvas.scaleFactor : 1f;
+			var data = new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current) {
+				button = UnityEngine.EventSystems.PointerEventData.InputButton.Left,
+				delta = (Vector2)(to.transform.position - from.transform.position) * scale,
+				dragging = true,
+				pointerDrag = handler,
+			};
+			UnityEngine.EventSystems.ExecuteEvents.Execute(handler, data, UnityEngine.EventSystems.ExecuteEvents.beginDragHandler);
+			UnityEngine.EventSystems.ExecuteEvents.Execute(handler, data, UnityEngine.EventSystems.ExecuteEvents.dragHandler);
+			UnityEngine.EventSystems.ExecuteEvents.Execute(handler, data, UnityEngine.EventSystems.ExecuteEvents.endDragHandler);
+			Program.Say(string.Format("dragged {0} onto {1}", Describe(from), Describe(to)));
 		}
 
 		/// <summary>What the battle map draws (the engine stand-in draws nothing): its points, their owners' colours and values.</summary>
