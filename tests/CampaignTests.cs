@@ -2,6 +2,8 @@ using System.Linq;
 using BRINOLIO.Gameplay;
 using BRINOLIO.Managers;
 using BRINOLIO.UI.Gameplay.Gameplay;
+using BRINOLIO.UI.Gameplay.HUD;
+using BRINOLIO.UI.Menu.PopupMenu;
 using BRINOLIO.UI.Mobile.Campaign.Campaign;
 using BRINOLIO.UI.Mobile.Campaign.CampaignMapInfo;
 using BRINOLIO.UI.Mobile.MainMenu.Components.Campaign;
@@ -64,6 +66,30 @@ namespace Game.Tests
             var map = battle.map;
             Assert.All(new object[] { map.audio, map.routes, map.points, map.destructibleObjects, map.zones, map.tutorial, map.bot, map.timeMod, map.environment }, Assert.NotNull);
             game.NoExceptions();
+        }
+
+        /// <summary>
+        /// Escape in a campaign battle is the pad's Start key (the input manager's keyboard map): the
+        /// HUD opens its menu; Escape on the menu closes it (its back action), the HUD stays.
+        /// </summary>
+        [Fact]
+        public void EscapeInACampaignBattleOpensTheMenuAndEscapeClosesIt()
+        {
+            var firstMaps = MainMenuRun.Data.chestRules.firstMaps;
+            var game = MainMenuRun.Start(u => { foreach (var mapId in firstMaps) u.campaign[mapId] = 1; });
+            game.Click(MainMenuRun.Item<CampaignComponent>().items.Single(x => x.groupId == 2).item, 5f);
+            game.Click(game.WaitShown<CampaignScreen>().map.points[0].button, 1f);
+            var earlier = Battle.current;
+            game.Click(game.WaitShown<CampaignMapInfoScreen>().goButton, 0f);
+            BattleRun.Started(earlier);
+
+            UnityEngine.Input.TapKey(UnityEngine.KeyCode.Escape);
+            var menu = game.WaitShown<PopupMenuScreen>(1f);
+            Assert.True(MainMenuRun.IsShown<HUDScreen>());
+            UnityEngine.Input.TapKey(UnityEngine.KeyCode.Escape);
+            game.Run(1f);
+            Assert.NotEqual(UnityEngine.UI.Windows.WindowObjectState.Shown, menu.GetState());
+            Assert.True(MainMenuRun.IsShown<HUDScreen>());
         }
     }
 }

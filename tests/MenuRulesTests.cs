@@ -146,5 +146,28 @@ namespace Game.Tests
                 Assert.True(seconds > 0);
             }
         }
+
+        /// <summary>
+        /// Escape is the window framework's back key for the current window: it closes the news on
+        /// top of the main menu; on the main menu it asks whether to quit (the menu stays); on that
+        /// question it closes it, and the game goes on.
+        /// </summary>
+        [Fact]
+        public void EscapeClosesTheNewsThenAsksToQuitThenClosesTheQuestion()
+        {
+            var game = MainMenuRun.Start();
+            Assert.True(MainMenuRun.IsShown<BRINOLIO.UI.Mobile.NewNews.NewNewsScreen>());
+            UnityEngine.Input.TapKey(UnityEngine.KeyCode.Escape);
+            game.Run(1f);
+            Assert.False(MainMenuRun.IsShown<BRINOLIO.UI.Mobile.NewNews.NewNewsScreen>());
+            UnityEngine.Input.TapKey(UnityEngine.KeyCode.Escape);
+            var question = game.WaitShown<BRINOLIO.UI.Mobile.RequestPopup.RequestPopupScreen>(1f);
+            Assert.True(MainMenuRun.IsShown<MainMenuScreen>());
+            UnityEngine.Input.TapKey(UnityEngine.KeyCode.Escape);
+            game.Run(1f);
+            Assert.NotEqual(WindowObjectState.Shown, question.GetState());
+            Assert.True(MainMenuRun.IsShown<MainMenuScreen>());
+            Assert.False(UnityEngine.EngineLoop.quitRequested);
+        }
     }
 }

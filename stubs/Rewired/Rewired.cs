@@ -1,7 +1,8 @@
 // Stand-in for Rewired (input manager: players, controllers, actions and action events): written from the game's calls; not the library's code.
 // Only a keyboard and a mouse exist (there is no pad). Player 0 owns both. The actions are the mouse's:
-// "LeftClick" (left button), "RightClick" (right button) and "MouseWheel" (scroll axis); any other action name
-// has no binding and never fires.
+// "LeftClick" (left button), "RightClick" (right button) and "MouseWheel" (scroll axis), and those of the
+// keyboard map (MappingHelper.keyboardMap: the pad's action names the game reads, each with its keys); any
+// other action name has no binding and never fires.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -348,6 +349,9 @@ namespace Rewired {
         }
 
         private static float ReadAction(Player player, InputAction action) {
+            var keyboard = player.controllers.Keyboard;
+            KeyCode[] keys;
+            if (keyboard != null && mappingHelper.keyboardMap.TryGetValue(action.name, out keys)) return keys.Any(keyboard.GetKey) ? 1f : 0f;
             var mouse = player.controllers.Mouse;
             if (mouse == null) return 0f;
             switch (action.name) {
@@ -448,6 +452,18 @@ namespace Rewired {
                 new InputAction { id = 1, name = "RightClick", type = InputActionType.Button },
                 new InputAction { id = 2, name = "MouseWheel", type = InputActionType.Axis },
             };
+
+            /// <summary>
+            /// The keyboard map: a pad action's name (the game's JoystickButton names) and the keys that
+            /// press it. Escape is the pad's Start, the menu key (HUDScreen opens its menu on it).
+            /// </summary>
+            internal readonly Dictionary<string, KeyCode[]> keyboardMap = new Dictionary<string, KeyCode[]> {
+                { "Start", new[] { KeyCode.Escape } },
+            };
+
+            internal MappingHelper() {
+                foreach (var name in this.keyboardMap.Keys) this.actions.Add(new InputAction { id = this.actions.Count, name = name, type = InputActionType.Button });
+            }
 
             public IList<InputAction> Actions { get { return this.actions; } }
 

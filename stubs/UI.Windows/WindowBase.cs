@@ -42,10 +42,10 @@ namespace UnityEngine.UI.Windows {
 		public void SetCallback(Action callback) { this.callback = callback; }
 		public void Clear() { this.callback = null; }
 
-		/// <summary>The back key (Escape) while the window is the top one runs the back action.</summary>
+		/// <summary>The back key (Escape) while the window is the current one (the last shown that keeps history; overlays don't) runs the back action.</summary>
 		public void LateUpdate(WindowBase window) {
 			if (window == null || Input.GetKeyDown(KeyCode.Escape) == false) return;
-			if (WindowSystem.GetTopWindow() != window) return;
+			if (WindowSystem.GetCurrentWindow() != window) return;
 			window.events.backButtonBehaviour.Call();
 		}
 
@@ -55,15 +55,15 @@ namespace UnityEngine.UI.Windows {
 			window.events.backButtonBehaviour.Call();
 		}
 
+		/// <summary>The callback set on it; else the window's OnBackButtonAction, then its hiding unless the back action is None.</summary>
 		public void Call() {
 			if (this.callback != null) {
 				this.callback.Invoke();
 				return;
 			}
-			if (this.window != null && this.backAction == BackAction.HideCurrentWindow) {
-				this.window.OnBackButtonAction();
-				this.window.Hide();
-			}
+			if (this.window == null) return;
+			this.window.OnBackButtonAction();
+			if (this.backAction == BackAction.HideCurrentWindow) this.window.Hide();
 		}
 
 	}

@@ -86,8 +86,22 @@ namespace UnityEngine.UI.Windows {
 			if (instanceInternal == null) instanceInternal = this;
 		}
 
+		/// <summary>The current window as the frame began (the first update of the scene).</summary>
+		private WindowBase currentAtFrameStart;
+
 		public virtual void Update() {
+			this.currentAtFrameStart = GetCurrentWindow();
 			WindowSystemInput.PollInput();
+		}
+
+		/// <summary>
+		/// The back key (Escape) goes to the current window's back-button behaviour, after the scripts'
+		/// updates; not when the current window changed during the frame (the key did something else,
+		/// e.g. the input manager's menu key opened a window).
+		/// </summary>
+		public virtual void LateUpdate() {
+			var current = GetCurrentWindow();
+			if (current != null && current == this.currentAtFrameStart) current.events.backButtonBehaviour.LateUpdate(current);
 		}
 
 		public virtual void OnDestroy() {
