@@ -32,14 +32,17 @@ namespace Player {
   click awaited             clicks the button a guide awaits (marked (awaited click) in 'screen'), topmost window first
   where <window> <index>    the screen point of a component, as its window's camera shows it (a place for 'mouse')
   focus <window> <index>    focuses an input field
-  type <text>               types <text> into the focused input field (else the only visible one)
+  type <text>               types <text> into the focused input field (else the only visible one): its text is then
+                            <text>; key Backspace deletes a character
+  clear                     empties that field (the same as type "")
   submit                    presses Enter in that field (the field's edit-end, e.g. the console runs its line)
   enter <text>              type <text>, then submit
   key <KeyCode> [down|up]   presses a key for one frame (down/up: holds or releases it); 'key console' is the developer
                             console's key (ConsoleManager.KEY)
   mouse <x> <y> [left|right|middle] [click|down|up]   moves the mouse to a screen point, with a button
-  map                       the battle map as drawn: each point's type, owner, units (when its value is shown) and
-                            screen point (a place for 'mouse')
+  map                       the campaign map's points, each with its map and its button's index (as 'screen' shows
+                            them too); else the battle map as drawn: each point's type, owner, units (when its value
+                            is shown) and screen point (a place for 'mouse')
   wait <seconds> [until <window>|battle]   runs that much game time (until: stops early once that window is shown,
                             or the battle has started)
   frames <n>                runs n frames
@@ -62,7 +65,8 @@ namespace Player {
 				case "where": this.Where(words); return 0;
 				case "map": this.Map(); return 0;
 				case "focus": this.Focus(words); return after;
-				case "type": this.Type(rest, false); return after;
+				case "type": if (rest == "\"\"") this.Type(string.Empty, false, true); else this.Type(rest, false); return after;
+				case "clear": this.Type(string.Empty, false, true); return after;
 				case "submit": this.Type(null, true); return after;
 				case "enter": this.Type(rest, true); return after;
 				case "key": return this.Key(words) ? after : 0;
@@ -90,7 +94,7 @@ namespace Player {
 					return 0;
 				case "quit": case "exit": Application.Quit(); return 1;
 				default:
-					Program.Say(string.Format("'{0}' is not a command: expected screen, click, where, map, focus, type, submit, enter, key, mouse, wait, frames, log, quit or help", words[0]));
+					Program.Say(string.Format("'{0}' is not a command: expected screen, click, where, map, focus, type, clear, submit, enter, key, mouse, wait, frames, log, quit or help", words[0]));
 					return 0;
 			}
 		}
@@ -131,6 +135,7 @@ namespace Player {
 					listing = windows[i].GetType().Name + " (listing failed: " + e.Message + ")\n";
 				}
 				sb.AppendFormat("#{0} {1}", i, RichText(listing));
+				sb.Append(CampaignPoints(windows[i]));
 			}
 			Program.Say(sb.ToString().TrimEnd('\n'));
 		}
@@ -192,11 +197,38 @@ namespace Player {
 				button = FindButtonByText(rest);
 				if (button == null) return;
 			}
-			if (button.TryClick() == true) {
-				Program.Say("clicked " + Describe(button));
-			} else {
-				Program.Say(string.Format("{0} takes no click now ({1})", Describe(button), button.IsVisible() == false ? "hidden" : button.IsInteractable() == false ? "disabled" : "clicks are held by the window system: a guide awaits the click marked (awaited click) in 'screen'"));
-			}
+			// A real click: the pointer arrives over the button (the mouse moves there and enters it), and
+			// in the next frame, once the scene has seen the move, the button goes down, up, and is clicked.
+			var point = ScreenPoint(button);
+			if (point.HasValue == true) Input.SetMousePosition(new Vector3(point.Value.x, point.Value.y, 0f));
+			button.SetHoverEnter();
+			this.pending = () => {
+				WindowSystemInput.RaisePointerDown(-1);
+				WindowSystemInput.RaisePointerUp(-1);
+				if (button.TryClick() == true) {
+					Program.Say("clicked " + Describe(button));
+				} else {
+					Program.Say(string.Format("{0} takes no click now ({1})", Describe(button), button.IsVisible() == false ? "hidden" : button.IsInteractable() == false ? "disabled" : "clicks are held by the window system: a guide awaits the click marked (awaited click) in 'screen'"));
+				}
+				if (button != null) button.SetHoverExit();
+			};
+		}
+
+		Action pending;
+
+		/// <summary>Runs, once, what a command left for the next frame (a click's press after the pointer's move).</summary>
+		public void RunPending() {
+			var action = this.pending;
+			this.pending = null;
+			if (action != null) action.Invoke();
+		}
+
+		/// <summary>The screen point of a component, as its window's camera shows it (null when no camera sees it).</summary>
+		static Vector3? ScreenPoint(WindowObjectElement element) {
+			var window = element.GetWindow();
+			var camera = window != null && window.workCamera != null ? window.workCamera : Camera.main;
+			if (camera == null) return null;
+			return camera.WorldToScreenPoint(element.transform.position);
 		}
 
 		void Where(string[] words) {
@@ -206,18 +238,39 @@ namespace Player {
 			}
 			var element = FindElement(words[1], words[2]);
 			if (element == null) return;
-			var window = element.GetWindow();
-			var camera = window != null && window.workCamera != null ? window.workCamera : Camera.main;
-			if (camera == null) {
+			var point = ScreenPoint(element);
+			if (point.HasValue == false) {
 				Program.Say(string.Format("{0} is seen by no camera", Describe(element)));
 				return;
 			}
-			var point = camera.WorldToScreenPoint(element.transform.position);
-			Program.Say(string.Format(CultureInfo.InvariantCulture, "{0} at ({1:0}, {2:0}) of {3}x{4}", Describe(element), point.x, point.y, UnityEngine.Screen.width, UnityEngine.Screen.height));
+			Program.Say(string.Format(CultureInfo.InvariantCulture, "{0} at ({1:0}, {2:0}) of {3}x{4}", Describe(element), point.Value.x, point.Value.y, UnityEngine.Screen.width, UnityEngine.Screen.height));
 		}
 
-		/// <summary>What the battle map draws (the engine stand-in draws nothing): its points, their owners' colours and values.</summary>
+		/// <summary>
+		/// The points of the campaign map views the window shows (the engine stand-in draws no map): each
+		/// point's button, as 'screen' numbers it, with the point's map.
+		/// </summary>
+		static string CampaignPoints(WindowBase window) {
+			var list = window.GetComponentsForListing();
+			var sb = new StringBuilder();
+			foreach (var view in list.OfType<BRINOLIO.Menu.CampaignTab.Components.Map.MapComponent>()) {
+				if (view.IsVisible() == false || view.points == null) continue;
+				sb.Append("  map points:");
+				foreach (var point in view.points.Where(p => p != null && p.map != null)) {
+					sb.AppendFormat(" [{0}] {1} ({2})", list.IndexOf(point.button), UnityEngine.UI.Windows.Plugins.Localization.LocalizationSystem.Get(point.map.title), point.map.mapId);
+				}
+				sb.Append('\n');
+			}
+			return sb.ToString();
+		}
+
+		/// <summary>The campaign map's points when a campaign map view is shown; else what the battle map draws (the engine stand-in draws nothing): its points, their owners' colours and values.</summary>
 		void Map() {
+			var campaign = string.Concat(Windows().Select(CampaignPoints));
+			if (campaign.Length > 0) {
+				Program.Say(campaign.TrimEnd('\n'));
+				return;
+			}
 			var battle = BRINOLIO.Gameplay.Battle.current;
 			if (battle == null || battle.gameplay == null || battle.gameplay.points == null || battle.GetRoot() == null) {
 				Program.Say("no battle map is shown");
@@ -308,9 +361,9 @@ namespace Player {
 			return null;
 		}
 
-		void Type(string text, bool submit) {
-			if (text != null && text.Length == 0) {
-				Program.Say(submit ? "enter expects the text to type: enter help" : "type expects the text to type: type help");
+		void Type(string text, bool submit, bool emptyAllowed = false) {
+			if (text != null && text.Length == 0 && emptyAllowed == false) {
+				Program.Say(submit ? "enter expects the text to type: enter help" : "type expects the text to type (type \"\" empties the field): type help");
 				return;
 			}
 			var field = this.FindField();

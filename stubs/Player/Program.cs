@@ -114,6 +114,7 @@ The working directory should hold local.xml (start.sh sees to that). Type 'help'
 
 			int framesLeft = 1;
 			EngineLoop.Run(step, () => {
+				commands.RunPending();
 				if (framesLeft > 0 && commands.WaitIsOver() == true) framesLeft = 0;
 				if (framesLeft > 0) { --framesLeft; return true; }
 				if (lines.TryDequeue(out var line)) {
