@@ -66,6 +66,35 @@ namespace Game.Tests
             Assert.False(tab.usernameEditButton.IsVisible());
             game.NoExceptions();
         }
+
+        /// <summary>
+        /// The player program's typing on the rename screen: an emptied name (type "") is refused
+        /// by the server; Backspace deletes the last character typed, as an input field does.
+        /// </summary>
+        [Fact]
+        public void AnEmptiedNameIsRefusedAndBackspaceEditsTheName()
+        {
+            var game = MainMenuRun.Start();
+            var tab = MainMenuRun.Item<MyProfileComponent>();
+            var before = MainMenuRun.Profile.userName;
+            game.Click(tab.usernameEditButton);
+            var rename = game.WaitShown<UsernameScreen>();
+            var field = rename.GetComponentsInChildren<InputFieldComponent>(true).Single();
+            var input = rename.GetComponentInChildren<BRINOLIO.UI.Social.Username.Components.UsernameInputComponent>(true);
+            var player = new global::Player.Commands(GameHarness.Step);
+
+            PlayerRun.Do(player, "type \"\"");
+            Assert.Equal(string.Empty, field.GetText());
+            game.Click(Private<ButtonComponent>(rename, typeof(UsernameScreen), "saveButton"), 2f);
+            Assert.True(input.errorText.IsVisible());
+            Assert.Equal(before, MainMenuRun.Profile.userName);
+
+            PlayerRun.Do(player, "type Rook");
+            PlayerRun.Do(player, "key Backspace");
+            Assert.Equal("Roo", field.GetText());
+            game.NoExceptions();
+        }
+
         // ---- the rules these rest on
 
         /// <summary>

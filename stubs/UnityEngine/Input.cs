@@ -34,12 +34,12 @@ namespace UnityEngine
 
         // ---------------- setters for the player program and tests ----------------
 
-        /// <summary>Presses or releases a key (mouse buttons are KeyCode.Mouse0...). A press is "Down" for the next frame, a release "Up".</summary>
+        /// <summary>Presses or releases a key (mouse buttons are KeyCode.Mouse0...). A press is "Down" for the next frame, a release "Up"; Backspace's press also types "\b" (inputString).</summary>
         public static void SetKey(KeyCode key, bool pressed)
         {
             lock (held)
             {
-                if (pressed) { if (held.Add(key)) down.Add(key); }
+                if (pressed) { if (held.Add(key)) { down.Add(key); if (key == KeyCode.Backspace) pendingText += "\b"; } }
                 else if (held.Remove(key)) up.Add(key);
             }
         }

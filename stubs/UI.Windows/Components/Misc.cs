@@ -158,7 +158,10 @@ namespace UnityEngine.UI.Windows.Components {
 		public virtual void SetValue(float value, bool immediately, Action callback, bool playParticles) { this.SetValue(value, immediately, callback); }
 	}
 
-	/// <summary>A text input: the text, its callbacks (change, edit end), its focus. Type/Submit are the player's typing.</summary>
+	/// <summary>
+	/// A text input: the text, its callbacks (change, edit end), its focus. Type/Submit are the player's
+	/// typing; while focused, its InputField takes the keyboard's input (Backspace deletes a character).
+	/// </summary>
 	public class InputFieldComponent : ButtonComponent {
 
 		[Header("Input Field Component")]
@@ -195,6 +198,19 @@ namespace UnityEngine.UI.Windows.Components {
 		public virtual void SetOnEditEndCallback(Action<string> onEditEnd) { this.onEditEnd = onEditEnd; }
 		public virtual void SetOnFocusChangedCallback(Action<bool> onFocusChanged) { this.onFocusChanged = onFocusChanged; }
 
+		public override void OnInit() {
+			base.OnInit();
+			if (this.inputField != null) this.inputField.onValueChanged.AddListener(this.OnInputFieldChanged);
+		}
+
+		/// <summary>What the focused InputField took from the keyboard becomes the text (the change callback runs).</summary>
+		private void OnInputFieldChanged(string text) {
+			if (text == this.inputText) return;
+			this.inputText = text;
+			this.caretPosition = this.inputField.caretPosition;
+			if (this.onChange != null) this.onChange.Invoke(this.inputText);
+		}
+
 		public virtual bool HasFocus() { return this.focused; }
 
 		public virtual void SetFocus() { this.SetFocus(true); }
@@ -202,6 +218,10 @@ namespace UnityEngine.UI.Windows.Components {
 		public virtual void SetFocus(bool state) {
 			if (this.focused == state) return;
 			this.focused = state;
+			if (this.inputField != null) {
+				if (state == true) this.inputField.ActivateInputField();
+				else this.inputField.DeactivateInputField();
+			}
 			if (this.onFocusChanged != null) this.onFocusChanged.Invoke(state);
 		}
 
