@@ -255,11 +255,9 @@ namespace Player {
 			var sb = new StringBuilder();
 			foreach (var view in list.OfType<BRINOLIO.Menu.CampaignTab.Components.Map.MapComponent>()) {
 				if (view.IsVisible() == false || view.points == null) continue;
-				sb.Append("  map points:");
-				foreach (var point in view.points.Where(p => p != null && p.map != null)) {
-					sb.AppendFormat(" [{0}] {1} ({2})", list.IndexOf(point.button), UnityEngine.UI.Windows.Plugins.Localization.LocalizationSystem.Get(point.map.title), point.map.mapId);
-				}
-				sb.Append('\n');
+				var points = view.points.Where(p => p != null && p.map != null).Select(p => string.Format("[{0}] {1} ({2})",
+					list.IndexOf(p.button), UnityEngine.UI.Windows.Plugins.Localization.LocalizationSystem.Get(p.map.title), p.map.mapId));
+				sb.Append("  map points: ").Append(string.Join(", ", points)).Append('\n');
 			}
 			return sb.ToString();
 		}
