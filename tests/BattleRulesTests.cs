@@ -124,12 +124,15 @@ namespace Game.Tests
 
         /// <summary>
         /// The same cast from the player program (stubs/Player): its click on the HUD's skill button
-        /// (the pointer arrives over it, then down, up, click), then its left click on home.
+        /// (the pointer arrives over it, then down, up, click), then its left click on home; the
+        /// pointer rests at the screen's centre, where the skill button is, since before the battle
+        /// (whose start takes touch as the input again).
         /// </summary>
         [Fact]
         public void ThePlayersClickOnAHudSkillThenOnHomeShieldsHome()
         {
             using var session = ClientSession.Boot();
+            Input.SetMousePosition(new Vector3(Screen.width / 2f, Screen.height / 2f, 0f));
             var battle = StartBattle(1f);
             var home = BattleRun.PointsOf(battle, battle.players.me).Single();
             var hud = battle.GetRoot().hudScreen;

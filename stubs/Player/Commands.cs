@@ -199,8 +199,14 @@ namespace Player {
 			}
 			// A real click: the pointer arrives over the button (the mouse moves there and enters it), and
 			// in the next frame, once the scene has seen the move, the button goes down, up, and is clicked.
+			// Buttons that no layout placed share the screen's centre: a pointer already there moves by a
+			// pixel, within the button, so that the arrival is a move.
 			var point = ScreenPoint(button);
-			if (point.HasValue == true) Input.SetMousePosition(new Vector3(point.Value.x, point.Value.y, 0f));
+			if (point.HasValue == true) {
+				var at = new Vector3(point.Value.x, point.Value.y, 0f);
+				if ((Input.mousePosition - at).sqrMagnitude < 0.25f) at.x += 1f;
+				Input.SetMousePosition(at);
+			}
 			button.SetHoverEnter();
 			this.pending = () => {
 				WindowSystemInput.RaisePointerDown(-1);
