@@ -59,6 +59,12 @@ namespace Game.Tests
                 Assert.Equal(league - 1, me.leagueIndex);
                 Assert.True(game.RunUntilShown<NewLeaguePopupScreen>(5f), "no league popup: " + GameHarness.Screen());
             }
+            // The popup on top of the main menu closes on Escape (its back action).
+            var popup = WindowSystem.FindOpened<NewLeaguePopupScreen>();
+            UnityEngine.Input.TapKey(UnityEngine.KeyCode.Escape);
+            game.Run(1f);
+            Assert.NotEqual(WindowObjectState.Shown, popup.GetState());
+            Assert.True(MainMenuRun.IsShown<MainMenuScreen>());
         }
 
         [Fact]

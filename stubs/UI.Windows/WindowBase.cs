@@ -42,10 +42,10 @@ namespace UnityEngine.UI.Windows {
 		public void SetCallback(Action callback) { this.callback = callback; }
 		public void Clear() { this.callback = null; }
 
-		/// <summary>The back key (Escape) while the window is the current one (the last shown that keeps history; overlays don't) runs the back action.</summary>
+		/// <summary>The back key (Escape) while the window is the one on top (WindowSystem.GetBackKeyWindow) runs the back action.</summary>
 		public void LateUpdate(WindowBase window) {
 			if (window == null || Input.GetKeyDown(KeyCode.Escape) == false) return;
-			if (WindowSystem.GetCurrentWindow() != window) return;
+			if (WindowSystem.GetBackKeyWindow() != window) return;
 			window.events.backButtonBehaviour.Call();
 		}
 

@@ -90,18 +90,27 @@ namespace UnityEngine.UI.Windows {
 		private WindowBase currentAtFrameStart;
 
 		public virtual void Update() {
-			this.currentAtFrameStart = GetCurrentWindow();
+			this.currentAtFrameStart = GetBackKeyWindow();
 			WindowSystemInput.PollInput();
 		}
 
 		/// <summary>
-		/// The back key (Escape) goes to the current window's back-button behaviour, after the scripts'
-		/// updates; not when the current window changed during the frame (the key did something else,
+		/// The back key (Escape) goes to the back-button behaviour of the window on top, after the
+		/// scripts' updates; not when that window changed during the frame (the key did something else,
 		/// e.g. the input manager's menu key opened a window).
 		/// </summary>
 		public virtual void LateUpdate() {
-			var current = GetCurrentWindow();
+			var current = GetBackKeyWindow();
 			if (current != null && current == this.currentAtFrameStart) current.events.backButtonBehaviour.LateUpdate(current);
+		}
+
+		/// <summary>The window the back key is for: of the shown windows that keep history (overlays don't), the one drawn on top (the highest depth, the last shown of those).</summary>
+		internal static WindowBase GetBackKeyWindow() {
+			WindowBase top = null;
+			foreach (var w in history) {
+				if (w != null && w.preferences.addInHistory == true && w.IsVisible() == true && (top == null || w.preferences.depth >= top.preferences.depth)) top = w;
+			}
+			return top;
 		}
 
 		public virtual void OnDestroy() {
