@@ -59,6 +59,12 @@ namespace Game.Tests
                 Assert.Equal(league - 1, me.leagueIndex);
                 Assert.True(game.RunUntilShown<NewLeaguePopupScreen>(5f), "no league popup: " + GameHarness.Screen());
             }
+            // The popup on top of the main menu closes on Escape (its back action).
+            var popup = WindowSystem.FindOpened<NewLeaguePopupScreen>();
+            UnityEngine.Input.TapKey(UnityEngine.KeyCode.Escape);
+            game.Run(1f);
+            Assert.NotEqual(WindowObjectState.Shown, popup.GetState());
+            Assert.True(MainMenuRun.IsShown<MainMenuScreen>());
         }
 
         [Fact]
@@ -145,6 +151,29 @@ namespace Game.Tests
                 Assert.True(seconds - me.chests.GetSlotChest(slot).GetSeconds() < CraftManager.GetVideoSeconds() / 2, "the chest's time was shortened");
                 Assert.True(seconds > 0);
             }
+        }
+
+        /// <summary>
+        /// Escape is the window framework's back key for the current window: it closes the news on
+        /// top of the main menu; on the main menu it asks whether to quit (the menu stays); on that
+        /// question it closes it, and the game goes on.
+        /// </summary>
+        [Fact]
+        public void EscapeClosesTheNewsThenAsksToQuitThenClosesTheQuestion()
+        {
+            var game = MainMenuRun.Start();
+            Assert.True(MainMenuRun.IsShown<BRINOLIO.UI.Mobile.NewNews.NewNewsScreen>());
+            UnityEngine.Input.TapKey(UnityEngine.KeyCode.Escape);
+            game.Run(1f);
+            Assert.False(MainMenuRun.IsShown<BRINOLIO.UI.Mobile.NewNews.NewNewsScreen>());
+            UnityEngine.Input.TapKey(UnityEngine.KeyCode.Escape);
+            var question = game.WaitShown<BRINOLIO.UI.Mobile.RequestPopup.RequestPopupScreen>(1f);
+            Assert.True(MainMenuRun.IsShown<MainMenuScreen>());
+            UnityEngine.Input.TapKey(UnityEngine.KeyCode.Escape);
+            game.Run(1f);
+            Assert.NotEqual(WindowObjectState.Shown, question.GetState());
+            Assert.True(MainMenuRun.IsShown<MainMenuScreen>());
+            Assert.False(UnityEngine.EngineLoop.quitRequested);
         }
     }
 }

@@ -1,8 +1,9 @@
 // Stand-in for Rewired (input manager: players, controllers, actions and action events): written from the game's calls; not the library's code.
 // A keyboard and a mouse exist, and a TV remote (a joystick, see Remote below) once the player connects it. Player 0
 // owns them. The actions are the mouse's: "LeftClick" (left button), "RightClick" (right button) and "MouseWheel"
-// (scroll axis), and the remote's, named as the game's JoystickButton names them: "Up", "Right", "Down", "Left" (its
-// directions), "A" (select) and "B" (back); any other action name has no binding and never fires.
+// (scroll axis), the remote's, named as the game's JoystickButton names them: "Up", "Right", "Down", "Left" (its
+// directions), "A" (select) and "B" (back), and those of the keyboard map (MappingHelper.keyboardMap: the pad's action
+// names the game reads, each with its keys); any other action name has no binding and never fires.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -378,6 +379,9 @@ namespace Rewired {
         }
 
         private static float ReadAction(Player player, InputAction action) {
+            var keyboard = player.controllers.Keyboard;
+            KeyCode[] keys;
+            if (keyboard != null && mappingHelper.keyboardMap.TryGetValue(action.name, out keys)) return keys.Any(keyboard.GetKey) ? 1f : 0f;
             var mouse = player.controllers.Mouse;
             if (mouse == null) return Remote.Read(player, action.name);
             switch (action.name) {
@@ -482,6 +486,18 @@ namespace Rewired {
                 new InputAction { id = 1, name = "RightClick", type = InputActionType.Button },
                 new InputAction { id = 2, name = "MouseWheel", type = InputActionType.Axis },
             }.Concat(Remote.actions.Select((name, i) => new InputAction { id = 3 + i, name = name, type = InputActionType.Button })).ToList();
+
+            /// <summary>
+            /// The keyboard map: a pad action's name (the game's JoystickButton names) and the keys that
+            /// press it. Escape is the pad's Start, the menu key (HUDScreen opens its menu on it).
+            /// </summary>
+            internal readonly Dictionary<string, KeyCode[]> keyboardMap = new Dictionary<string, KeyCode[]> {
+                { "Start", new[] { KeyCode.Escape } },
+            };
+
+            internal MappingHelper() {
+                foreach (var name in this.keyboardMap.Keys) this.actions.Add(new InputAction { id = this.actions.Count, name = name, type = InputActionType.Button });
+            }
 
             public IList<InputAction> Actions { get { return this.actions; } }
 

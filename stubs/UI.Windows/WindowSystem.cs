@@ -87,8 +87,31 @@ namespace UnityEngine.UI.Windows {
 			if (instanceInternal == null) instanceInternal = this;
 		}
 
+		/// <summary>The current window as the frame began (the first update of the scene).</summary>
+		private WindowBase currentAtFrameStart;
+
 		public virtual void Update() {
+			this.currentAtFrameStart = GetBackKeyWindow();
 			WindowSystemInput.PollInput();
+		}
+
+		/// <summary>
+		/// The back key (Escape) goes to the back-button behaviour of the window on top, after the
+		/// scripts' updates; not when that window changed during the frame (the key did something else,
+		/// e.g. the input manager's menu key opened a window).
+		/// </summary>
+		public virtual void LateUpdate() {
+			var current = GetBackKeyWindow();
+			if (current != null && current == this.currentAtFrameStart) current.events.backButtonBehaviour.LateUpdate(current);
+		}
+
+		/// <summary>The window the back key is for: of the shown windows that keep history (overlays don't), the one drawn on top (the highest depth, the last shown of those).</summary>
+		internal static WindowBase GetBackKeyWindow() {
+			WindowBase top = null;
+			foreach (var w in history) {
+				if (w != null && w.preferences.addInHistory == true && w.IsVisible() == true && (top == null || w.preferences.depth >= top.preferences.depth)) top = w;
+			}
+			return top;
 		}
 
 		public virtual void OnDestroy() {
