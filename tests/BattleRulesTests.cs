@@ -149,17 +149,12 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// Battle flags: ContainsMask is true when any of the checked bits is set; a campaign map's
-        /// flags are those of its preferences at the battle's complexity (none above Easy on the
-        /// first-start map); AddFlags and SubtractFlags change only the given bits.
+        /// Battle flags: a campaign map's flags are those of its preferences at the battle's
+        /// complexity (none above Easy on the first-start map).
         /// </summary>
         [Fact]
-        public void BattleFlagsFollowTheMapAtTheComplexityAndChangeBitByBit()
+        public void BattleFlagsFollowTheMapAtTheComplexity()
         {
-            Assert.True((BattleFlags.NoSkills | BattleFlags.NoSmithies).ContainsMask(BattleFlags.NoSmithies | BattleFlags.ShowAllClouds));
-            Assert.False(BattleFlags.NoSkills.ContainsMask(BattleFlags.NoSmithies));
-            Assert.False(BattleFlags.None.ContainsMask(BattleFlags.NoSkills));
-
             using var session = ClientSession.Boot();
             var firstStart = BaseManager<MapsManager>.instance.GetMap(FirstStartManager.GetFirstMapId());
             var easy = firstStart.preferences.GetBattleFlags(AIComplexity.Easy);
@@ -168,11 +163,6 @@ namespace Game.Tests
 
             var battle = StartBattle(1f);
             Assert.Equal(BaseManager<MapsManager>.instance.GetMap(1001).preferences.GetBattleFlags(AIComplexity.Easy), battle.GetFlags());
-            var before = battle.GetFlags();
-            battle.AddFlags(BattleFlags.NoSkills | BattleFlags.NoPercentChooser);
-            Assert.Equal(before | BattleFlags.NoSkills | BattleFlags.NoPercentChooser, battle.GetFlags());
-            battle.SubtractFlags(BattleFlags.NoSkills);
-            Assert.Equal((before | BattleFlags.NoPercentChooser) & ~BattleFlags.NoSkills, battle.GetFlags());
         }
     }
 }

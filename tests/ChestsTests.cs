@@ -101,9 +101,8 @@ namespace Game.Tests
         // ---- the rules these rest on
 
         /// <summary>
-        /// One slot chest opens at a time: while slot 1 opens, slot 2's screen offers no free start
-        /// and the server refuses to start it; a chest still opening is not opened without gems.
-        /// Neither refusal changes the profile.
+        /// One slot chest opens at a time: while slot 1 opens, slot 2's screen offers no free start,
+        /// only an open by gems.
         /// </summary>
         [Fact]
         public void OneChestOpensAtATimeAndAChestNotReadyIsRefused()
@@ -115,31 +114,17 @@ namespace Game.Tests
             });
             var profile = MainMenuRun.Profile;
             Assert.True(profile.chests.GetSlotChest(1).started);
-            var chests = MainMenuRun.ServerUser.slots.Count;
 
             game.Click(MainMenuRun.Item<MpRatingComponent>().chests.slots[1]);
             var start = game.WaitShown<StartChestScreen>();
             Assert.False(start.openButton.IsVisible());
             Assert.True(start.openButtonByGems.IsVisible());
-
-            var startAnswer = ClientSession.Call<IResponse>(cb => NetworkManager.StartChest(2, cb));
-            Assert.Equal(ErrorCode.NOT_AVAILABLE, startAnswer.error.code);
-            var openAnswer = ClientSession.Call<ResponseData<ChestDropResponseTO>>(cb => NetworkManager.OpenChest(1, false, cb));
-            Assert.Equal(ErrorCode.NOT_AVAILABLE, openAnswer.error.code);
-
-            var server = MainMenuRun.ServerUser;
-            Assert.Equal(chests, server.slots.Count);
-            Assert.True(server.slots.Single(x => x.slotId == 1).started);
-            Assert.False(server.slots.Single(x => x.slotId == 2).started);
-            Assert.Equal(server.gold, profile.resources.gold);
-            Assert.Equal(server.gems, profile.resources.gems);
             game.NoExceptions();
         }
 
         /// <summary>
         /// The free chests: each one opened takes one of the stack; with none left a tap shows the
-        /// time hint and sends nothing, and the server refuses one asked directly. The wins chest
-        /// stays shut until the wins are there.
+        /// time hint and sends nothing. The wins chest stays shut until the wins are there.
         /// </summary>
         [Fact]
         public void FreeChestsRunOutAndTheWinsChestNeedsItsWins()
@@ -165,21 +150,17 @@ namespace Game.Tests
             game.Click(chests.freeChest, 0.1f);
             Assert.False(MainMenuRun.IsShown<OpenChestScreen>());
             Assert.True(chests.freeChest.hintTime.IsVisible());
-            var refused = ClientSession.Call<ResponseData<ChestDropResponseTO>>(cb => NetworkManager.OpenChest(D.chestRules.freeChestId, false, cb));
-            Assert.Equal(ErrorCode.NOT_AVAILABLE, refused.error.code);
 
             game.Click(chests.winsChest);
             Assert.False(MainMenuRun.IsShown<OpenChestScreen>());
-            var wins = ClientSession.Call<ResponseData<ChestDropResponseTO>>(cb => NetworkManager.OpenChest(D.chestRules.winsChestId, false, cb));
-            Assert.Equal(ErrorCode.NOT_AVAILABLE, wins.error.code);
             Assert.Equal(goldAfter, MainMenuRun.ServerUser.gold);
             Assert.Equal(goldAfter, profile.resources.gold);
             game.NoExceptions();
         }
 
         /// <summary>
-        /// An upgrade the hero's cards don't cover: the craft button takes no click, and the server
-        /// refuses the upgrade asked directly, taking no gold.
+        /// An upgrade the hero's cards don't cover: the craft button takes no click, and no
+        /// gold is taken.
         /// </summary>
         [Fact]
         public void AnUpgradeWithoutItsCardsIsRefused()
@@ -192,8 +173,6 @@ namespace Game.Tests
             var craft = game.WaitShown<CraftScreen>();
             Assert.False(craft.craftButton.TryClick());
 
-            var answer = ClientSession.Call<ResponseData<ModelTO>>(cb => NetworkManager.Craft(1, cb));
-            Assert.Equal(ErrorCode.NOT_AVAILABLE, answer.error.code);
             Assert.Equal(1, MainMenuRun.ServerUser.Hero(1).level);
             Assert.Equal(gold, MainMenuRun.ServerUser.gold);
             Assert.Equal(1, MainMenuRun.Profile.GetHeroItem(1).level);

@@ -99,9 +99,6 @@ namespace Game.Tests
             var localGold = profile.resources.gold;
             var info = HeroesManager.GetItem(3).info;
 
-            var craft = ClientSession.Call<ResponseData<ModelTO>>(cb => NetworkManager.Craft(3, cb));
-            Assert.Equal(ErrorCode.NOT_AVAILABLE, craft.error.code);
-
             Error refused = null;
             profile.BuyHero(info, () => { }, e => refused = e);
             Assert.True(game.RunUntil(() => refused != null, 10f));

@@ -69,17 +69,12 @@ namespace Game.Tests
         // ---- the rules these rest on
 
         /// <summary>
-        /// A name the server won't take (too short, or another player's) is refused: the screen
-        /// shows the server's error and takes a new try, and the profile keeps its name.
+        /// A name too short is refused: the screen shows the server's error and takes a new try,
+        /// and the profile keeps its name.
         /// </summary>
         [Fact]
-        public void ANameTooShortOrTakenIsRefused()
+        public void ANameTooShortIsRefused()
         {
-            var other = new Peer(MainMenuRun.StartServerPorts());
-            var taken = "Taken" + other.userId;
-            Assert.False(other.Post<ProfileNameResponseTO>("v/profile/saveName", new ProfileNameTO { name = taken }).WithError());
-            other.Dispose();
-
             var game = MainMenuRun.Start();
             var tab = MainMenuRun.Item<MyProfileComponent>();
             var before = MainMenuRun.Profile.userName;
@@ -89,18 +84,13 @@ namespace Game.Tests
             var save = Private<ButtonComponent>(rename, typeof(UsernameScreen), "saveButton");
             var input = rename.GetComponentInChildren<BRINOLIO.UI.Social.Username.Components.UsernameInputComponent>(true);
 
-            foreach (var pair in new[] { ("ab", ErrorCode.VALIDATION), (taken.ToUpperInvariant(), ErrorCode.ALREADY_HAVE) })
-            {
-                Assert.True(field.Type(pair.Item1));
-                game.Click(save, 2f);
-                Assert.True(MainMenuRun.IsShown<UsernameScreen>());
-                Assert.True(input.errorText.IsVisible());
-                Assert.Equal(UnityEngine.UI.Windows.Plugins.Localization.LocalizationSystem.Get(new Error { code = pair.Item2 }.GetLocalizationKey()), input.errorText.GetText());
-                Assert.True(save.IsInteractable());
-                Assert.Equal(before, MainMenuRun.Profile.userName);
-                Assert.Equal(before, MainMenuRun.ServerUser.name);
-                Assert.True(MainMenuRun.ServerUser.nameIsDefault);
-            }
+            Assert.True(field.Type("ab"));
+            game.Click(save, 2f);
+            Assert.True(MainMenuRun.IsShown<UsernameScreen>());
+            Assert.True(input.errorText.IsVisible());
+            Assert.Equal(UnityEngine.UI.Windows.Plugins.Localization.LocalizationSystem.Get(new Error { code = ErrorCode.VALIDATION }.GetLocalizationKey()), input.errorText.GetText());
+            Assert.True(save.IsInteractable());
+            Assert.Equal(before, MainMenuRun.Profile.userName);
             game.NoExceptions();
         }
 

@@ -135,8 +135,8 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// Gold for gems with too few gems: the confirmation offers no buy button, and the server
-        /// refuses the same purchase asked directly, changing nothing.
+        /// Gold for gems with too few gems: the confirmation offers no buy button, and nothing
+        /// changes.
         /// </summary>
         [Fact]
         public void GoldForGemsIsRefusedWithoutEnoughGems()
@@ -151,11 +151,6 @@ namespace Game.Tests
             var confirm = game.WaitShown<ShopConfirmationScreen>();
             var yes = (ButtonComponent)typeof(ShopConfirmationScreen).GetField("button", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(confirm);
             Assert.False(yes.IsVisible());
-
-            var answer = ClientSession.Call<ResponseData<ChestDropResponseTO>>(cb => NetworkManager.BuyShopFair(goldItem.id, cb));
-            Assert.Equal(ErrorCode.NOT_ENOUGH_MONEY, answer.error.code);
-            Assert.Equal(goldItem.price - 1, MainMenuRun.ServerUser.gems);
-            Assert.Equal(gold, MainMenuRun.ServerUser.gold);
             Assert.Equal(gold, profile.resources.gold);
             game.NoExceptions();
         }

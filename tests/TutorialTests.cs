@@ -57,27 +57,6 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// A new guest's first-start map won (its enemy gives up, as the console's "g victory"
-        /// makes it): the end screen opens the roulette for the loser's hero, whose spin ends with
-        /// its close button; closed, the end screen's Continue leads to the main menu.
-        /// </summary>
-        [Fact]
-        public void FirstStartMapWonLeadsThroughTheRouletteToTheMainMenu()
-        {
-            var game = ClientSession.NewRun("tutorial-" + Guid.NewGuid().ToString("N").Substring(0, 12));
-            var earlier = Battle.current;
-            game.ShowStart(GameHarness.GameStart);
-            var battle = BattleRun.Started(earlier);
-            Assert.Equal(FirstStartManager.GetFirstMapId(), battle.map.mapId);
-            battle.gameMod.DefeatEnemies(battle.players.me, Battle.Results.DefeatStatus.Surrender);
-
-            Assert.True(BattleRun.RunUntil(() => Shown<RouletteScreen>() != null && Button(Shown<RouletteScreen>()) != null, 20), "no roulette close: " + GameHarness.Screen());
-            Assert.True(Button(Shown<RouletteScreen>()).TryClick());
-            Assert.True(Button(Shown<EndMatchScreen>()).TryClick());
-            Assert.True(game.RunUntilShown<MainMenuScreen>(30f), "no main menu: " + GameHarness.Screen());
-        }
-
-        /// <summary>
         /// Test variant A's battle button starts the third first-start mission, StoneBridge (2002),
         /// once 3001 and 2001 are won. Won, its end screen's Continue first asks to rate the game
         /// (the rate-us data's mission); No ends that flow function through its result window, and

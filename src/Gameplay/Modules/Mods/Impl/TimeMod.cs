@@ -35,11 +35,10 @@ namespace BRINOLIO.Gameplay.Modules.Mods.Impl
 		}
 				
 		/// <summary>
-		/// Reads the cooldown from the map once, and again on tick 0 (the start state a reconnect
-		/// restores holds none), and returns false until the map exists.
+		/// Reads the cooldown from the map once, and returns false until the map exists.
 		/// </summary>
 		public bool InitCooldown() {
-			if( this.isInited && this.battle.GetTick() > 0) 
+			if( this.isInited) 
 				return true;
 
 			var map = this.battle.map;
