@@ -75,9 +75,10 @@ namespace Game.Tests
             var game = FriendsScreenTests.ToMainMenu();
             using (var peer = new Peer(game.Server))
             {
-                // A rating match as the waiting screen starts it, the other player following the server's steps.
+                // A rating match with a time limit as the waiting screen starts it, the other player following the server's steps.
                 var parameters = new Matching.Parameters().FillForRatingMatch();
                 parameters.heroClientId = SocialUtils.GetActive().GetLocalProfile().heroClientId;
+                parameters.SetWinMode(BRINOLIO.Gameplay.Modules.Mods.ModType.TimeMod);
                 var earlier = Battle.current;
                 WindowSystem.Show<WaitingScreen>(x => x.OnParametersPass(parameters));
                 peer.ConnectGame();
@@ -89,6 +90,7 @@ namespace Game.Tests
                 Assert.True(game.RunUntil(() => Battle.current != null && Battle.current != earlier && Battle.current.status == Battle.Status.Started, 120f),
                     "the battle did not start: " + GameHarness.Screen() + "\n" + string.Join("\n", game.Errors().Take(5)));
                 var battle = Battle.current;
+                Assert.True(BattleRun.RunUntil(() => battle.GetTick() > 10, 5), "the battle's ticks do not run");
 
                 // The link drops (what the connector does on a lost connection); the battle reconnects.
                 var tcp = (TcpConnector)typeof(MultiplayerManager).GetField("tcp", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(MultiplayerManager.instance);
@@ -99,7 +101,10 @@ namespace Game.Tests
                 Assert.True(game.RunUntil(() => !battle.isReconnecting && MultiplayerManager.IsConnected() && battle.network.GetMaxTick() == 7, 30f),
                     "no reconnect: " + string.Join("\n", game.Errors().Take(5)));
                 Assert.Same(battle, Battle.current);
+                // The time limit restored with the start state still runs: nobody is defeated by it.
+                BattleRun.RunUntil(() => false, 2);
                 Assert.Equal(Battle.Status.Started, battle.status);
+                Assert.DoesNotContain(battle.players.players, p => p.dead);
             }
         }
     }
