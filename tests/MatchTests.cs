@@ -1,27 +1,34 @@
-using System.Collections.Generic;
 using System.Linq;
 using BRINOLIO.Gameplay;
 using BRINOLIO.Managers;
 using BRINOLIO.Managers.Multiplayer;
 using BRINOLIO.ServerApi;
+using BRINOLIO.UI.BattlePreparing.Waiting;
+using BRINOLIO.UI.Functions.RateUs.RateUs;
+using BRINOLIO.UI.Mobile.MainMenu;
+using BRINOLIO.UI.Mobile.Multiplayer.EndMatch;
+using BRINOLIO.UI.Mobile.Multiplayer.Roulette;
+using UnityEngine.UI.Windows;
+using UnityEngine.UI.Windows.Components;
 using Xunit;
 using Matching = BRINOLIO.Managers.Multiplayer.MultiplayerManager.Matching;
 
 namespace Game.Tests
 {
-    // J5: a rating match. The game client makes the waiting screen's calls (save hero, choose the
-    // game server, connect, match, ready, progress, start time, NotifyGame, results); the other
-    // player is a peer scripted from the game's Message frames.
+    // J5: a rating match. The waiting screen makes its calls (save hero, choose the game server,
+    // connect, match, ready, load, progress) and starts the battle; the other player is a peer
+    // scripted from the game's Message frames, whose surrender reaches the battle as its NotifyGame;
+    // the gameplay screen reports the end and shows the end screen with the server's results.
     [Collection(GameHarness.Collection)]
     public class MatchTests
     {
         /// <summary>What a finished match left with the game client.</summary>
         public class Played
         {
+            public Battle battle;
             public Matching.Result matching;
-            public long gameStartTime;
-            public NetworkPackage fromPeer;
-            public NetworkPackage toPeer;
+            public long surrenderTick;
+            public EndMatchScreen end;
             public Battle.BattleDropTO drop;
             public HistoryListTO.HistoryItem history;
         }
@@ -34,118 +41,102 @@ namespace Game.Tests
             parameters = parameters,
         };
 
-        /// <summary>A battle's results as a client reports them: its stamps are the game clock's milliseconds (a 1:35 battle from the start time).</summary>
-        static Battle.Results Results(Matching.Result matching, long winnerId, bool iWon, long start)
-        {
-            return new Battle.Results
-            {
-                localStatus = iWon ? Battle.Results.LocalStatus.Victory : Battle.Results.LocalStatus.Defeat,
-                matchStatistic = matching.connectedPlayers.Select(p => new PlayerStatistic
-                {
-                    playerInfo = p.info,
-                    winner = p.user.id == winnerId,
-                    experience = 10,
-                    values = new float[] { 1, 2, 3 },
-                }).ToList(),
-                startBattleTime = start,
-                endBattleTime = start + 95000,
-            };
-        }
+        static T Field<T>(object owner, string name) =>
+            (T)owner.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(owner);
 
-        /// <summary>A rating match between the game client and the peer, played as the waiting screen and the battle drive it; the client wins (unless told otherwise).</summary>
-        public static Played PlayRatingMatch(ClientSession client, Peer peer) => PlayRatingMatch(peer);
-
-        /// <summary>The same for the signed-in local profile of any run (a client booted through its screens too).</summary>
+        /// <summary>
+        /// A rating match from the main menu, started with the waiting screen as its battle button
+        /// starts it; the loser gives up: the peer's surrender sent to the game server as its
+        /// NotifyGame, or the client's own (what the battle menu's defeat calls). Ends at the end screen.
+        /// </summary>
         public static Played PlayRatingMatch(Peer peer, bool clientWins = true)
         {
-            var client = new { Profile = BRINOLIO.Managers.SocialUtils.GetActive().GetLocalProfile(0) };
-            var played = new Played();
             var parameters = new Matching.Parameters().FillForRatingMatch();
-            parameters.heroClientId = client.Profile.heroClientId;
-
-            // WaitingScreen.StartMatching
-            MultiplayerManager.Disconnect(() => { });
-            var hero = ClientSession.Call<ResponseData<BuyHeroResponseTO>>(cb => NetworkManager.SaveHero(parameters.heroClientId, 0, 0, cb));
-            Assert.False(hero.WithError());
-            var server = ClientSession.Call<ResponseData<ChooseGameServerResponseTO>>(cb => NetworkManager.ChooseGameServer(parameters, cb));
-            Assert.False(server.WithError());
-            bool connected = false, countdown = false, disconnected = false;
-            MultiplayerManager.Connect(server.data.host, server.data.port, parameters, () => connected = true, () => disconnected = true);
-            Assert.True(ClientSession.RunUntil(() => connected), "the game server did not answer Connect");
-            // The time sync's ping: the server answers with the client's stamp and its own clock.
-            var sent = MultiplayerManager.DateTimeToJavaTimeStamp(System.DateTime.UtcNow);
-            long[] pong = null;
-            MultiplayerManager.Ping(sent, (s, r) => pong = new[] { s, r });
-            Assert.True(ClientSession.RunUntil(() => pong != null), "no onPing");
-            Assert.Equal(sent, pong[0]);
-            Assert.InRange(pong[1], sent - 5000, sent + 5000);
-            MultiplayerManager.Match(parameters, r => { }, () => countdown = true);
-
+            parameters.heroClientId = SocialUtils.GetActive().GetLocalProfile().heroClientId;
+            var earlier = Battle.current;
+            WindowSystem.Show<WaitingScreen>(x => x.OnParametersPass(parameters));
             peer.ConnectGame();
             var peerParameters = new Matching.Parameters().FillForRatingMatch();
             peerParameters.heroClientId = 1;
             peer.Send("Match", peerParameters);
-            Assert.True(ClientSession.RunUntil(() => countdown), "no countdown for the client");
             peer.Expect("Match.onReadyToCountdown");
-            played.matching = MultiplayerManager.GetMatchingResult();
-
-            // WaitingScreen.CountAndStart, then PrepareBattle
-            Matching.Result ready = null;
-            MultiplayerManager.Ready(r => ready = r);
             peer.Send("Match.Ready", string.Empty);
-            Assert.True(ClientSession.RunUntil(() => ready != null), "no Match.onReady");
             peer.Expect("Match.onReady");
-            MultiplayerManager.LoadedTO loaded = null;
-            MultiplayerManager.SetLoaded(t => played.gameStartTime = t);
-            MultiplayerManager.SubscribeProgressReceived(p => { }, to => loaded = to);
-            MultiplayerManager.SetProgress(0.5f);
-            MultiplayerManager.SetProgress(1f, completed: true);
             peer.Send("Match.SetProgress", "{\"value\":1.0,\"completed\":true}");
-            Assert.True(ClientSession.RunUntil(() => loaded != null), "no start time");
-            peer.Expect("Match.onProgressReady");
+            var battle = BattleRun.Started(earlier);
+            var played = new Played { battle = battle, matching = battle.matchingResult };
 
-            // The battle's RPCs: NotifyGame relayed to the other player, in order.
-            var received = new List<byte[]>();
-            MultiplayerManager.SetOnNotifyGame(bytes => received.Add(bytes));
-            MultiplayerManager.NotifyGame(NetworkRPC.Serialize(Package(5, 0, "SendEmotion_RPC", 2)));
-            played.toPeer = NetworkRPC.Deserialize(Message.StringToByteArray(peer.Expect("onNotifyGame").msg));
-            peer.Send("NotifyGame", Message.ByteArrayToString(NetworkRPC.Serialize(Package(7, 1, "OnPlayerSurrender_RPC"))));
-            Assert.True(ClientSession.RunUntil(() => received.Count == 1), "the peer's NotifyGame was not relayed");
-            played.fromPeer = NetworkRPC.Deserialize(received[0]);
+            if (clientWins)
+            {
+                var other = battle.players.players.Single(p => p != battle.players.me && !p.info.isNeutral);
+                played.surrenderTick = battle.GetTick() + 15;
+                var surrender = new NetworkPackage
+                {
+                    header = new RPCHeader(played.surrenderTick, (byte)other.index, 0),
+                    networkGroupIndex = (byte)other.networkGroup,
+                    networkId = other.networkId,
+                    methodName = "OnPlayerSurrender_RPC",
+                    parameters = new object[0],
+                };
+                peer.Send("NotifyGame", Message.ByteArrayToString(NetworkRPC.Serialize(surrender)));
+            }
+            else
+            {
+                battle.players.me.Surrender();
+            }
 
-            // GameplayScreen.OnEndGame: both report; the client won.
-            var winner = clientWins ? client.Profile.serverUserId : peer.userId;
-            MultiplayerManager.EndGame(Results(played.matching, winner, clientWins, played.gameStartTime), d => played.drop = d, h => played.history = h);
-            peer.Send("BattleResults", Results(played.matching, winner, !clientWins, played.gameStartTime));
-            Assert.True(ClientSession.RunUntil(() => played.history != null && (played.drop != null || clientWins == false)), "no battle results");
-            peer.Expect("onBattleResults");
-            Assert.False(disconnected);
+            Assert.True(BattleRun.RunUntil(() => WindowSystem.FindOpened<EndMatchScreen>() is EndMatchScreen w && w.GetState() == WindowObjectState.Shown, 30),
+                "no end screen: " + GameHarness.Screen());
+            played.end = WindowSystem.FindOpened<EndMatchScreen>();
+            played.drop = Field<Battle.BattleDropTO>(played.end, "resultBattleDrop");
+            played.history = Field<HistoryListTO.HistoryItem>(played.end, "historyItem");
             return played;
         }
 
-        [Fact]
-        public void TwoPlayersArePairedTheirNotifyGameIsRelayedAndTheWinnerGetsRating()
+        /// <summary>From the end screen back to the main menu: the wheel a win opens closed once it stops, then Continue (and No to the rate-us prompt).</summary>
+        public static void ToMainMenu(GameHarness game, Played played)
         {
-            using (var client = ClientSession.Boot())
-            using (var peer = new Peer(client.ports))
+            if (played.history.GetMe().win)
             {
-                var me = client.Profile.serverUserId;
-                var played = PlayRatingMatch(client, peer);
+                var wheel = game.WaitShown<RouletteScreen>(5f).GetComponentInChildren<BRINOLIO.UI.Mobile.Multiplayer.Roulette.Components.RouletteComponent>();
+                var close = wheel.closeButtonLinker.Get<ButtonComponent>();
+                Assert.True(game.RunUntil(() => close.IsVisible(), wheel.spinTime + 2f), "the wheel did not stop");
+                game.Click(close);
+            }
+            game.Click(Field<ButtonComponent>(played.end, "continueButton"));
+            // A win may first ask to rate the game: No.
+            Assert.True(game.RunUntil(() => MainMenuRun.IsShown<MainMenuScreen>() || MainMenuRun.IsShown<RateUsScreen>(), 30f), "no main menu: " + GameHarness.Screen());
+            if (MainMenuRun.IsShown<RateUsScreen>())
+                game.Click(WindowSystem.FindOpened<RateUsScreen>().GetComponentsForListing().OfType<ButtonComponent>().First(b => b.GetType() == typeof(ButtonComponent) && b.IsVisible()));
+            Assert.True(game.RunUntilShown<MainMenuScreen>(30f), "no main menu: " + GameHarness.Screen());
+            game.Run(0.5f);
+        }
 
-                Assert.Equal(1001, played.matching.mapId);
+        [Fact]
+        public void TwoPlayersArePairedThePeersSurrenderEndsTheBattleAndTheWinnerGetsRating()
+        {
+            var game = MainMenuRun.Start();
+            using (var peer = new Peer(game.Server))
+            {
+                var me = MainMenuRun.Profile.serverUserId;
+                var rating = MainMenuRun.Profile.leagueRating;
+                var played = PlayRatingMatch(peer);
+
+                Assert.Equal(1001, played.battle.map.mapId);
                 Assert.Equal(new[] { me, peer.userId }.OrderBy(x => x), played.matching.connectedPlayers.Select(p => p.user.id).OrderBy(x => x));
-                Assert.True(played.gameStartTime > MultiplayerManager.DateTimeToJavaTimeStamp(System.DateTime.UtcNow) - 1000);
-                Assert.Equal("SendEmotion_RPC", played.toPeer.methodName);
-                Assert.Equal(5, played.toPeer.header.tick);
-                Assert.Equal("OnPlayerSurrender_RPC", played.fromPeer.methodName);
-                Assert.Equal(7, played.fromPeer.header.tick);
+                var other = played.battle.players.players.Single(p => p != played.battle.players.me && !p.info.isNeutral);
+                Assert.Equal(Battle.Results.DefeatStatus.Surrender, other.defeatStatus);
+                Assert.Equal(Battle.Results.LocalStatus.Victory, played.battle.results.localStatus);
 
                 var mine = played.history.GetMe();
                 Assert.True(mine.win);
                 Assert.True(mine.score > 0);
                 Assert.Equal(2, played.history.players.Length);
-                Assert.False(played.drop.IsNoSlot());
                 Assert.NotNull(ChestsManager.GetItem(played.drop.slotChest.clientId));
+
+                ToMainMenu(game, played);
+                Assert.Equal(rating + mine.score, MainMenuRun.Profile.leagueRating);
+                game.NoExceptions();
             }
         }
     }

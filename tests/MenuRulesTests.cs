@@ -42,8 +42,7 @@ namespace Game.Tests
             using (var peer = new Peer(game.Server))
             {
                 // A win within the league: the rating rises, no popup.
-                MatchTests.PlayRatingMatch(peer);
-                RefreshProfile(game);
+                MatchTests.ToMainMenu(game, MatchTests.PlayRatingMatch(peer));
                 Assert.Equal(league, me.leagueIndex);
                 Assert.Null(WindowSystem.FindOpened<NewLeaguePopupScreen>());
             }
@@ -53,8 +52,7 @@ namespace Game.Tests
                 var floor = LeaguesManager.GetLeagueByIndex(league).fromValue.Get();
                 while (me.leagueRating >= floor)
                 {
-                    MatchTests.PlayRatingMatch(peer, clientWins: false);
-                    RefreshProfile(game);
+                    MatchTests.ToMainMenu(game, MatchTests.PlayRatingMatch(peer, clientWins: false));
                 }
                 Assert.Equal(league - 1, me.leagueIndex);
                 Assert.True(game.RunUntilShown<NewLeaguePopupScreen>(5f), "no league popup: " + GameHarness.Screen());

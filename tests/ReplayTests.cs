@@ -10,17 +10,17 @@ using Matching = BRINOLIO.Managers.Multiplayer.MultiplayerManager.Matching;
 namespace Game.Tests
 {
     // J10: a finished match read back as a replay through the client's server replay storage:
-    // the history list, the item by id, the recorded RPC packages in the order they were relayed.
+    // the history list, the item by id, the recorded RPC packages (the peer's surrender among them).
     [Collection(GameHarness.Collection)]
     public class ReplayTests
     {
         [Fact]
         public void AFinishedMatchIsReadBackFromHistoryAsAReplay()
         {
-            using (var client = ClientSession.Boot())
-            using (var peer = new Peer(client.ports))
+            var game = FriendsScreenTests.ToMainMenu();
+            using (var peer = new Peer(game.Server))
             {
-                var played = MatchTests.PlayRatingMatch(client, peer);
+                var played = MatchTests.PlayRatingMatch(peer);
                 var matchId = played.history.matchId;
 
                 var storage = ReplaysManager.GetStorage(ReplayStorageBase.StorageType.Server);
@@ -36,8 +36,7 @@ namespace Game.Tests
                 Assert.Equal(Battle.Results.LocalStatus.Victory, new Battle.Results(item).localStatus);
 
                 var packages = ClientSession.Call<NetworkPackage[]>(cb => storage.LoadReplayPackages(matchId, cb));
-                Assert.Equal(new[] { "SendEmotion_RPC", "OnPlayerSurrender_RPC" }, packages.Select(p => p.methodName));
-                Assert.Equal(new long[] { 5, 7 }, packages.Select(p => p.header.tick));
+                Assert.Contains(packages, p => p.methodName == "OnPlayerSurrender_RPC" && p.header.tick == played.surrenderTick);
             }
         }
     }

@@ -26,6 +26,7 @@ namespace Game.Tests
             {
                 var played = MatchTests.PlayRatingMatch(peer);
                 var matchId = played.history.matchId;
+                MatchTests.ToMainMenu(game, played);
 
                 var profile = WindowSystem.FindOpened<MainMenuScreen>().carouselComponent.FindItem<MyProfileComponent>();
                 Assert.True(profile.matchesHistoryButtonLinker.Get<ButtonComponent>().TryClick());
@@ -35,7 +36,9 @@ namespace Game.Tests
                 Assert.True(game.RunUntil(() => (item = screen.GetComponentsForListing().OfType<ReplaysItemComponent>().FirstOrDefault(x => x.IsVisible() && x.matchId.GetText().Contains(matchId.ToString()))) != null, 20f),
                     "the match is not listed: " + screen.GetListing());
                 // Its times as the list formats the battle's millisecond stamps: the length and the start.
-                Assert.Equal("01:35.00", item.duration.GetText());
+                var length = System.TimeSpan.FromMilliseconds(played.history.endBattleTime - played.history.startBattleTime);
+                Assert.True(length.TotalSeconds > 0 && length.TotalSeconds < 60, "length " + length);
+                Assert.Equal(length.ToString(@"mm\:ss\.ff"), item.duration.GetText());
                 Assert.Matches(@"^\d\d\.\d\d\.\d{4} \d\d:\d\d$", item.datetime.GetText());
 
                 var earlier = Battle.current; // a battle of an earlier run stays the static current until a new one starts

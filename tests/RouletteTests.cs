@@ -14,10 +14,9 @@ namespace Game.Tests
     public class RouletteTests
     {
         /// <summary>
-        /// A won rating match's end screen (as the gameplay screen shows it, with the server's
-        /// history and drop) opens the wheel with the beaten player's hero; the first spin is the
-        /// server's (free, step 1), the wheel turns for its spin time, then offers its close, which
-        /// hides it.
+        /// A won rating match's end screen (the gameplay screen shows it with the server's history
+        /// and drop) opens the wheel with the beaten player's hero; the first spin is the server's
+        /// (free, step 1), the wheel turns for its spin time, then offers its close, which hides it.
         /// </summary>
         [Fact]
         public void AWonMatchSpinsTheWheelOfTheBeatenHeroes()
@@ -27,7 +26,6 @@ namespace Game.Tests
             {
                 var gems = MainMenuRun.Profile.resources.gems;
                 var played = MatchTests.PlayRatingMatch(peer);
-                WindowSystem.Show<EndMatchScreen>(x => x.OnParametersPass(new Battle.Results { localStatus = Battle.Results.LocalStatus.Victory }, played.drop, played.history, () => { }));
                 var screen = game.WaitShown<RouletteScreen>(5f);
                 var wheel = screen.GetComponentInChildren<RouletteComponent>();
                 var beaten = played.history.players.Single(p => !p.win).heroClientId;
