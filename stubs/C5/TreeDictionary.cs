@@ -106,19 +106,6 @@ namespace C5 {
             return result;
         }
 
-        public IEnumerable<KeyValuePair<K, V>> RangeFrom(K fromKey) {
-            var result = new List<KeyValuePair<K, V>>();
-            for (int i = this.LowerBound(fromKey); i < this.items.Count; ++i) result.Add(new KeyValuePair<K, V>(this.items.Keys[i], this.items.Values[i]));
-            return result;
-        }
-
-        public IEnumerable<KeyValuePair<K, V>> RangeTo(K toKey) {
-            var result = new List<KeyValuePair<K, V>>();
-            var end = this.LowerBound(toKey);
-            for (int i = 0; i < end; ++i) result.Add(new KeyValuePair<K, V>(this.items.Keys[i], this.items.Values[i]));
-            return result;
-        }
-
         /// <summary>Removes the entries with keys from fromKey on (included).</summary>
         public void RemoveRangeFrom(K fromKey) {
             var start = this.LowerBound(fromKey);
@@ -129,12 +116,6 @@ namespace C5 {
         public void RemoveRangeTo(K toKey) {
             var end = this.LowerBound(toKey);
             for (int i = end - 1; i >= 0; --i) this.items.RemoveAt(i);
-        }
-
-        public void RemoveRangeFromTo(K fromKey, K toKey) {
-            var start = this.LowerBound(fromKey);
-            var end = this.LowerBound(toKey);
-            for (int i = end - 1; i >= start; --i) this.items.RemoveAt(i);
         }
 
         public SCG.IEnumerator<KeyValuePair<K, V>> GetEnumerator() {

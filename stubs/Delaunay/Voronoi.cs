@@ -140,14 +140,6 @@ namespace Delaunay {
             return new List<Vector2>();
         }
 
-        public List<Vector2> SiteCoords() {
-            return this.sites.ConvertAll(s => s.Coord);
-        }
-
-        public List<List<Vector2>> Regions() {
-            return this.regions.ConvertAll(x => new List<Vector2>(x));
-        }
-
         public void Dispose() {
             this.sites.Clear();
             this.regions.Clear();

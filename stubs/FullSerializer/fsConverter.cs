@@ -45,8 +45,6 @@ namespace FullSerializer {
             return fsSerializer.CreateObject(storageType);
         }
 
-        public virtual bool RequestCycleSupport(Type storageType) { return true; }
-
         public virtual bool RequestInheritanceSupport(Type storageType) { return true; }
 
         public abstract fsResult TrySerialize(object instance, out fsData serialized, Type storageType);

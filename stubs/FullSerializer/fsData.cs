@@ -177,11 +177,6 @@ namespace FullSerializer {
             return this;
         }
 
-        public fsResult AssertSuccessWithoutWarnings() {
-            if (this.Failed == true || this.HasWarnings == true) throw this.AsException;
-            return this;
-        }
-
         public Exception AsException {
             get {
                 if (this.Failed == false && this.HasWarnings == false) throw new Exception("Only a failed result can be converted to an exception");

@@ -74,12 +74,6 @@ namespace FullSerializer {
             return sb.ToString();
         }
 
-        public static string PrettyJson(fsData data) {
-            var sb = new StringBuilder();
-            Write(sb, data, 0);
-            return sb.ToString();
-        }
-
         private static void Indent(StringBuilder sb, int depth) {
             sb.Append('\n');
             for (int i = 0; i < depth; ++i) sb.Append("    ");

@@ -60,10 +60,6 @@ namespace ME {
             return this.IndexOf(key) >= 0;
         }
 
-        public bool ContainsValue(TValue value) {
-            return this.values.Contains(value);
-        }
-
         public bool TryGetValue(TKey key, out TValue value) {
             var i = this.IndexOf(key);
             if (i < 0) {

@@ -68,9 +68,6 @@ namespace MsgPack {
         public bool IsMap { get { return this.value is MessagePackObjectDictionary; } }
         public bool IsDictionary { get { return this.IsMap; } }
         public bool IsRaw { get { return this.value is string || this.value is byte[]; } }
-        public bool IsTypeOf<T>() { return this.value is T; }
-
-        public Type UnderlyingType { get { return this.value == null ? null : this.value.GetType(); } }
 
         /// <summary>The value as a .NET object: the primitive, string or byte[], MessagePackObject[] for an array, the dictionary for a map, null for nil.</summary>
         public object ToObject() {
@@ -92,15 +89,8 @@ namespace MsgPack {
         }
 
         public bool AsBoolean() { return this.As<bool>(); }
-        public byte AsByte() { return this.As<byte>(); }
-        public sbyte AsSByte() { return this.As<sbyte>(); }
-        public short AsInt16() { return this.As<short>(); }
         public ushort AsUInt16() { return this.As<ushort>(); }
-        public int AsInt32() { return this.As<int>(); }
-        public uint AsUInt32() { return this.As<uint>(); }
         public long AsInt64() { return this.As<long>(); }
-        public ulong AsUInt64() { return this.As<ulong>(); }
-        public float AsSingle() { return this.As<float>(); }
         public double AsDouble() { return this.As<double>(); }
 
         public string AsString() {

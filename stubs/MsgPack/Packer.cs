@@ -7,7 +7,6 @@ using System.Text;
 namespace MsgPack {
 
     public class PackingOptions {
-        public Encoding StringEncoding { get; set; } = new UTF8Encoding(false);
     }
 
     /// <summary>
@@ -135,12 +134,6 @@ namespace MsgPack {
             var bytes = value as byte[];
             if (bytes != null) { this.PackBinary(bytes); return true; }
             return false;
-        }
-
-        /// <summary>Writes any object, with the default context's serializer for its type.</summary>
-        public Packer PackObject(object value) {
-            Serialization.MessagePackSerializerCore.PackValue(this, value, value == null ? typeof(object) : value.GetType(), Serialization.SerializationContext.Default);
-            return this;
         }
 
     }

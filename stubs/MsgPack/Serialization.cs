@@ -59,8 +59,6 @@ namespace MsgPack.Serialization {
 
         public static MessagePackSerializer<T> Get<T>(SerializationContext context) { return context.GetSerializer<T>(); }
 
-        public static MessagePackObject UnpackMessagePackObject(Stream stream) { return Unpacker.Create(stream).UnpackObject(); }
-
     }
 
     /// <summary>Writes and reads objects of T (their members in [MessagePackMember] order).</summary>

@@ -195,7 +195,6 @@ namespace ServerStandIn
             foreach (var x in sessions.Where(x => s.room == "" || x.room == s.room)) x.Send(msg);
         }
 
-        public static long[] Online() => sessions.Select(x => x.user.id).Distinct().ToArray();
 
         /// <summary>Sends a notification to a user now, or when the user next connects.</summary>
         public static void Notify(long userId, NotifyTO n)

@@ -29,15 +29,6 @@ namespace ServerStandIn
         public T BodyOrNull<T>() where T : class => Json.Read<T>(body);
     }
 
-    /// <summary>Body of v/admin/notify: a system message, or a console action when action is set, to one user (0: everyone online).</summary>
-    public class AdminNotify : ModelTO
-    {
-        public long userId;
-        public string subject;
-        public string body;
-        public string action;
-    }
-
     public partial class HttpApi
     {
         /// <summary>Calls the client makes before it has a token.</summary>
@@ -675,19 +666,6 @@ namespace ServerStandIn
                 var roomId = c.Body<CustomGameCheckTO>().roomId;
                 var like = GameServer.IsInvited(roomId, c.user.id);
                 return new GameCheckResponseTO { isLike = like, host = like ? s.host : null, port = like ? s.gamePort : 0 };
-            });
-            // Not a client call: what an admin (by the server's settings) sends to players.
-            On("admin/notify", c =>
-            {
-                Require(IsAdmin(c.user), ErrorCode.NOT_AVAILABLE, "admins only");
-                var to = c.Body<AdminNotify>();
-                var targets = to.userId != 0 ? new[] { to.userId } : ChatServer.Online();
-                foreach (var id in targets)
-                {
-                    if (!string.IsNullOrEmpty(to.action)) ChatServer.Notify(id, new BRINOLIO.ServerApi.Chat.NotifyConsoleActionTO { action = to.action });
-                    else ChatServer.Notify(id, new BRINOLIO.ServerApi.Chat.NotifySystemTO { subjectRK = to.subject, bodyRK = to.body });
-                }
-                return Ok;
             });
             On("game/decline", c =>
             {

@@ -8,10 +8,6 @@ namespace SpriteColorFX {
 
         [Range(0f, 1f)]
         public float dissolveAmount = 0f;
-        public DissolveTextureType disolveTextureType = DissolveTextureType.Burn;
-        public DissolveShaderType shaderType = DissolveShaderType.Normal;
-        public float borderWitdh = 0.1f;
-        public Color borderColor = Color.white;
 
     }
 

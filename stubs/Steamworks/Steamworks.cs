@@ -160,7 +160,6 @@ namespace Steamworks {
         public Callback(DispatchDelegate func, bool bGameServer = false) { this.func = func; }
 
         public static Callback<T> Create(DispatchDelegate func) { return new Callback<T>(func); }
-        public static Callback<T> CreateGameServer(DispatchDelegate func) { return new Callback<T>(func, true); }
 
         public void Register(DispatchDelegate func) { this.func = func; }
         public void Unregister() { this.func = null; }
@@ -195,7 +194,6 @@ namespace Steamworks {
     public static class SteamAPI {
         public static bool RestartAppIfNecessary(AppId_t unOwnAppID) { return false; }
         public static bool Init() { return false; }
-        public static bool IsSteamRunning() { return false; }
         public static void RunCallbacks() { }
         public static void Shutdown() { }
     }
@@ -206,7 +204,6 @@ namespace Steamworks {
 
     public static class SteamUser {
         public static CSteamID GetSteamID() { return CSteamID.Nil; }
-        public static bool BLoggedOn() { return false; }
         public static void EndAuthSession(CSteamID steamID) { }
         public static SteamAPICall_t RequestEncryptedAppTicket(byte[] pDataToInclude, int cbDataToInclude) { return SteamAPICall_t.Invalid; }
         public static bool GetEncryptedAppTicket(byte[] pTicket, int cbMaxTicket, out uint pcbTicket) { pcbTicket = 0; return false; }
@@ -237,7 +234,6 @@ namespace Steamworks {
         public static bool FileWrite(string pchFile, byte[] pvData, int cubData) { return false; }
         public static int FileRead(string pchFile, byte[] pvData, int cubDataToRead) { return 0; }
         public static bool FileDelete(string pchFile) { return false; }
-        public static bool FileExists(string pchFile) { return false; }
         public static int GetFileSize(string pchFile) { return 0; }
         public static long GetFileTimestamp(string pchFile) { return 0; }
         public static int GetFileCount() { return 0; }

@@ -129,11 +129,6 @@ namespace UnityEngine.Extensions {
             foreach (var prefab in list) ClearPool(prefab);
         }
 
-        public static int CountPooled<T>(T prefab) where T : Component {
-            Pool pool;
-            return (pools.TryGetValue(prefab, out pool) == true ? pool.free.Count : 0);
-        }
-
     }
 
 }

@@ -9,7 +9,6 @@ using UnityEngine.EventSystems;
 namespace UnityEngine
 {
     public enum HorizontalWrapMode { Wrap = 0, Overflow = 1 }
-    public enum VerticalWrapMode { Truncate = 0, Overflow = 1 }
 
     public struct UIVertex
     {
@@ -82,30 +81,6 @@ namespace UnityEngine.UI
         void ModifyMesh(VertexHelper verts);
     }
 
-    /// <summary>Canvas element rebuild queues: the stand-in rebuilds at once, nothing is deferred.</summary>
-    public static class CanvasUpdateRegistry
-    {
-        public static bool RegisterCanvasElementForLayoutRebuild(ICanvasElement element) { return TryRegisterCanvasElementForLayoutRebuild(element); }
-        public static bool TryRegisterCanvasElementForLayoutRebuild(ICanvasElement element)
-        {
-            if (element == null || element.IsDestroyed()) return false;
-            element.Rebuild(CanvasUpdate.Prelayout); element.Rebuild(CanvasUpdate.Layout); element.Rebuild(CanvasUpdate.PostLayout);
-            element.LayoutComplete();
-            return true;
-        }
-        public static void RegisterCanvasElementForGraphicRebuild(ICanvasElement element) { TryRegisterCanvasElementForGraphicRebuild(element); }
-        public static bool TryRegisterCanvasElementForGraphicRebuild(ICanvasElement element)
-        {
-            if (element == null || element.IsDestroyed()) return false;
-            element.Rebuild(CanvasUpdate.PreRender); element.Rebuild(CanvasUpdate.LatePreRender);
-            element.GraphicUpdateComplete();
-            return true;
-        }
-        public static void UnRegisterCanvasElementForRebuild(ICanvasElement element) { }
-        public static bool IsRebuildingLayout() { return false; }
-        public static bool IsRebuildingGraphics() { return false; }
-    }
-
     /// <summary>A list of vertices and indices that a mesh effect edits.</summary>
     public class VertexHelper : IDisposable
     {
@@ -128,7 +103,6 @@ namespace UnityEngine.UI
         }
 
         public int currentVertCount { get { return this.m_Verts.Count; } }
-        public int currentIndexCount { get { return this.m_Indices.Count; } }
 
         public void Clear() { this.m_Verts.Clear(); this.m_Indices.Clear(); }
         public void Dispose() { this.Clear(); }
@@ -141,16 +115,6 @@ namespace UnityEngine.UI
             this.m_Verts.Add(new UIVertex { position = position, color = color, uv0 = uv0, uv1 = uv1, normal = normal, tangent = tangent });
         }
         public void AddTriangle(int idx0, int idx1, int idx2) { this.m_Indices.Add(idx0); this.m_Indices.Add(idx1); this.m_Indices.Add(idx2); }
-
-        public void AddUIVertexQuad(UIVertex[] verts)
-        {
-            int start = this.currentVertCount;
-            for (int i = 0; i < 4; i++) this.m_Verts.Add(verts[i]);
-            this.AddTriangle(start, start + 1, start + 2);
-            this.AddTriangle(start + 2, start + 3, start);
-        }
-
-        public void AddUIVertexStream(List<UIVertex> verts, List<int> indices) { this.m_Verts.AddRange(verts); if (indices != null) this.m_Indices.AddRange(indices); }
 
         public void AddUIVertexTriangleStream(List<UIVertex> verts)
         {
@@ -200,26 +164,11 @@ namespace UnityEngine.UI
         }
 
         public virtual bool raycastTarget { get { return this.m_RaycastTarget; } set { this.m_RaycastTarget = value; } }
-        public Vector4 raycastPadding { get; set; }
 
         public virtual Material material
         {
             get { return this.m_Material != null ? this.m_Material : this.defaultMaterial; }
             set { if (this.m_Material == value) return; this.m_Material = value; this.SetMaterialDirty(); }
-        }
-
-        public virtual Material materialForRendering
-        {
-            get
-            {
-                var m = this.material;
-                foreach (var c in this.GetComponents<Component>())
-                {
-                    var mod = c as IMaterialModifier;
-                    if (mod != null && (!(c is Behaviour) || ((Behaviour)c).enabled)) m = mod.GetModifiedMaterial(m);
-                }
-                return m;
-            }
         }
 
         public virtual Texture mainTexture { get { return s_WhiteTexture ?? (s_WhiteTexture = Texture2D.whiteTexture); } }
@@ -337,13 +286,8 @@ namespace UnityEngine.UI
     {
         [Serializable] public class CullStateChangedEvent : UnityEngine.Events.UnityEvent<bool> { }
 
-        [SerializeField] private bool m_Maskable = true;
         [SerializeField] private CullStateChangedEvent m_OnCullStateChanged = new CullStateChangedEvent();
         protected bool m_ShouldRecalculateStencil = true;
-
-        public bool maskable { get { return this.m_Maskable; } set { if (this.m_Maskable == value) return; this.m_Maskable = value; this.SetMaterialDirty(); } }
-        public bool isMaskingGraphic { get; set; }
-        public CullStateChangedEvent onCullStateChanged { get { return this.m_OnCullStateChanged; } set { this.m_OnCullStateChanged = value; } }
 
         public virtual Material GetModifiedMaterial(Material baseMaterial) { return baseMaterial; }
 
@@ -370,24 +314,12 @@ namespace UnityEngine.UI
     public class Image : MaskableGraphic, ILayoutElement, ICanvasRaycastFilter
     {
         public enum Type { Simple = 0, Sliced = 1, Tiled = 2, Filled = 3 }
-        public enum FillMethod { Horizontal = 0, Vertical = 1, Radial90 = 2, Radial180 = 3, Radial360 = 4 }
-        public enum OriginHorizontal { Left = 0, Right = 1 }
-        public enum OriginVertical { Bottom = 0, Top = 1 }
-        public enum Origin90 { BottomLeft = 0, TopLeft = 1, TopRight = 2, BottomRight = 3 }
-        public enum Origin180 { Bottom = 0, Left = 1, Top = 2, Right = 3 }
-        public enum Origin360 { Bottom = 0, Right = 1, Top = 2, Left = 3 }
 
         [SerializeField] private Sprite m_Sprite;
         [NonSerialized] private Sprite m_OverrideSprite;
         [SerializeField] private Type m_Type = Type.Simple;
         [SerializeField] private bool m_PreserveAspect;
-        [SerializeField] private bool m_FillCenter = true;
-        [SerializeField] private FillMethod m_FillMethod = FillMethod.Radial360;
         [SerializeField] private float m_FillAmount = 1f;
-        [SerializeField] private bool m_FillClockwise = true;
-        [SerializeField] private int m_FillOrigin;
-        [SerializeField] private bool m_UseSpriteMesh;
-        [SerializeField] private float m_PixelsPerUnitMultiplier = 1f;
 
         public Sprite sprite { get { return this.m_Sprite; } set { if (this.m_Sprite == value) return; this.m_Sprite = value; this.SetAllDirty(); } }
         public Sprite overrideSprite { get { return this.activeSprite; } set { if (this.m_OverrideSprite == value) return; this.m_OverrideSprite = value; this.SetAllDirty(); } }
@@ -395,16 +327,8 @@ namespace UnityEngine.UI
 
         public Type type { get { return this.m_Type; } set { if (this.m_Type == value) return; this.m_Type = value; this.SetVerticesDirty(); } }
         public bool preserveAspect { get { return this.m_PreserveAspect; } set { this.m_PreserveAspect = value; this.SetVerticesDirty(); } }
-        public bool fillCenter { get { return this.m_FillCenter; } set { this.m_FillCenter = value; this.SetVerticesDirty(); } }
-        public FillMethod fillMethod { get { return this.m_FillMethod; } set { if (this.m_FillMethod == value) return; this.m_FillMethod = value; this.m_FillOrigin = 0; this.SetVerticesDirty(); } }
         public float fillAmount { get { return this.m_FillAmount; } set { this.m_FillAmount = Mathf.Clamp01(value); this.SetVerticesDirty(); } }
-        public bool fillClockwise { get { return this.m_FillClockwise; } set { this.m_FillClockwise = value; this.SetVerticesDirty(); } }
-        public int fillOrigin { get { return this.m_FillOrigin; } set { this.m_FillOrigin = value; this.SetVerticesDirty(); } }
-        public bool useSpriteMesh { get { return this.m_UseSpriteMesh; } set { this.m_UseSpriteMesh = value; } }
         public float alphaHitTestMinimumThreshold { get; set; }
-        public float pixelsPerUnitMultiplier { get { return this.m_PixelsPerUnitMultiplier; } set { this.m_PixelsPerUnitMultiplier = Mathf.Max(0.01f, value); } }
-
-        public bool hasBorder { get { var s = this.activeSprite; return s != null && s.border.sqrMagnitude > 0f; } }
 
         public float pixelsPerUnit
         {
@@ -508,13 +432,8 @@ namespace UnityEngine.UI
         [SerializeField] private FontStyle m_FontStyle = FontStyle.Normal;
         [SerializeField] private TextAnchor m_Alignment = TextAnchor.UpperLeft;
         [SerializeField] private bool m_RichText = true;
-        [SerializeField] private bool m_BestFit;
-        [SerializeField] private int m_MinSize = 10;
-        [SerializeField] private int m_MaxSize = 40;
         [SerializeField] private HorizontalWrapMode m_HorizontalOverflow = HorizontalWrapMode.Wrap;
-        [SerializeField] private VerticalWrapMode m_VerticalOverflow = VerticalWrapMode.Truncate;
         [SerializeField] private float m_LineSpacing = 1f;
-        [SerializeField] private bool m_AlignByGeometry;
 
         public virtual string text
         {
@@ -533,14 +452,6 @@ namespace UnityEngine.UI
         public int fontSize { get { return this.m_FontSize; } set { this.m_FontSize = value; this.SetVerticesDirty(); this.SetLayoutDirty(); } }
         public FontStyle fontStyle { get { return this.m_FontStyle; } set { this.m_FontStyle = value; this.SetVerticesDirty(); this.SetLayoutDirty(); } }
         public TextAnchor alignment { get { return this.m_Alignment; } set { this.m_Alignment = value; this.SetVerticesDirty(); } }
-        public bool supportRichText { get { return this.m_RichText; } set { this.m_RichText = value; this.SetVerticesDirty(); } }
-        public bool resizeTextForBestFit { get { return this.m_BestFit; } set { this.m_BestFit = value; this.SetVerticesDirty(); } }
-        public int resizeTextMinSize { get { return this.m_MinSize; } set { this.m_MinSize = value; } }
-        public int resizeTextMaxSize { get { return this.m_MaxSize; } set { this.m_MaxSize = value; } }
-        public HorizontalWrapMode horizontalOverflow { get { return this.m_HorizontalOverflow; } set { this.m_HorizontalOverflow = value; this.SetVerticesDirty(); } }
-        public VerticalWrapMode verticalOverflow { get { return this.m_VerticalOverflow; } set { this.m_VerticalOverflow = value; this.SetVerticesDirty(); } }
-        public float lineSpacing { get { return this.m_LineSpacing; } set { this.m_LineSpacing = value; this.SetVerticesDirty(); } }
-        public bool alignByGeometry { get { return this.m_AlignByGeometry; } set { this.m_AlignByGeometry = value; } }
         public float pixelsPerUnit { get { var c = this.canvas; return c != null ? c.scaleFactor : 1f; } }
 
         public override Texture mainTexture
@@ -603,13 +514,9 @@ namespace UnityEngine.UI
 
     public class Mask : UIBehaviour, ICanvasRaycastFilter, IMaterialModifier
     {
-        [SerializeField] private bool m_ShowMaskGraphic = true;
 
         public RectTransform rectTransform { get { return this.transform as RectTransform; } }
-        public bool showMaskGraphic { get { return this.m_ShowMaskGraphic; } set { this.m_ShowMaskGraphic = value; } }
         public Graphic graphic { get { return this.GetComponent<Graphic>(); } }
-
-        public virtual bool MaskEnabled() { return this.IsActive() && this.graphic != null; }
 
         public virtual bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera)
         {
@@ -618,24 +525,6 @@ namespace UnityEngine.UI
         }
 
         public virtual Material GetModifiedMaterial(Material baseMaterial) { return baseMaterial; }
-    }
-
-    public class RectMask2D : UIBehaviour, IClipper, ICanvasRaycastFilter
-    {
-        public Vector4 padding { get; set; }
-        public Vector2Int softness { get; set; }
-        public RectTransform rectTransform { get { return this.transform as RectTransform; } }
-        public Rect canvasRect { get { return this.rectTransform != null ? this.rectTransform.rect : new Rect(); } }
-
-        public virtual bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera)
-        {
-            if (!this.isActiveAndEnabled) return true;
-            return RectTransformUtility.RectangleContainsScreenPoint(this.rectTransform, sp, eventCamera);
-        }
-
-        public virtual void PerformClipping() { }
-        public void AddClippable(IClippable clippable) { }
-        public void RemoveClippable(IClippable clippable) { }
     }
 
     [RequireComponent(typeof(Graphic))]
@@ -659,20 +548,6 @@ namespace UnityEngine.UI
         protected override void OnDisable() { if (this.graphic != null) this.graphic.SetVerticesDirty(); base.OnDisable(); }
     }
 
-    public class PositionAsUV1 : BaseMeshEffect
-    {
-        public override void ModifyMesh(VertexHelper vh)
-        {
-            var v = new UIVertex();
-            for (int i = 0; i < vh.currentVertCount; i++)
-            {
-                vh.PopulateUIVertex(ref v, i);
-                v.uv1 = new Vector2(v.position.x, v.position.y);
-                vh.SetUIVertex(v, i);
-            }
-        }
-    }
-
     public class Shadow : BaseMeshEffect
     {
         [SerializeField] private Color m_EffectColor = new Color(0f, 0f, 0f, 0.5f);
@@ -681,7 +556,6 @@ namespace UnityEngine.UI
 
         public Color effectColor { get { return this.m_EffectColor; } set { this.m_EffectColor = value; if (this.graphic != null) this.graphic.SetVerticesDirty(); } }
         public Vector2 effectDistance { get { return this.m_EffectDistance; } set { this.m_EffectDistance = value; if (this.graphic != null) this.graphic.SetVerticesDirty(); } }
-        public bool useGraphicAlpha { get { return this.m_UseGraphicAlpha; } set { this.m_UseGraphicAlpha = value; } }
 
         /// <summary>Adds a copy of each vertex moved by (x, y) in the effect colour.</summary>
         protected void ApplyShadow(List<UIVertex> verts, Color32 color, int start, int end, float x, float y)
@@ -709,23 +583,6 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Outline : Shadow
-    {
-        public override void ModifyMesh(VertexHelper vh)
-        {
-            if (!this.IsActive()) return;
-            var list = new List<UIVertex>();
-            vh.GetUIVertexStream(list);
-            int n = list.Count;
-            this.ApplyShadow(list, this.effectColor, 0, n, this.effectDistance.x, this.effectDistance.y);
-            this.ApplyShadow(list, this.effectColor, n, list.Count, this.effectDistance.x, -this.effectDistance.y);
-            this.ApplyShadow(list, this.effectColor, n * 2, list.Count, -this.effectDistance.x, this.effectDistance.y);
-            this.ApplyShadow(list, this.effectColor, n * 3, list.Count, -this.effectDistance.x, -this.effectDistance.y);
-            vh.Clear();
-            vh.AddUIVertexTriangleStream(list);
-        }
-    }
-
     [RequireComponent(typeof(Canvas))]
     public class CanvasScaler : UIBehaviour
     {
@@ -739,10 +596,6 @@ namespace UnityEngine.UI
         public Vector2 referenceResolution { get; set; } = new Vector2(800f, 600f);
         public ScreenMatchMode screenMatchMode { get; set; } = ScreenMatchMode.MatchWidthOrHeight;
         public float matchWidthOrHeight { get; set; }
-        public Unit physicalUnit { get; set; } = Unit.Points;
-        public float fallbackScreenDPI { get; set; } = 96f;
-        public float defaultSpriteDPI { get; set; } = 96f;
-        public float dynamicPixelsPerUnit { get; set; } = 1f;
 
         /// <summary>Sets the canvas's scale factor from the screen size, as Unity's scaler does.</summary>
         protected virtual void Handle()
@@ -770,61 +623,4 @@ namespace UnityEngine.UI
         protected virtual void Update() { this.Handle(); }
     }
 
-    [RequireComponent(typeof(Canvas))]
-    public class GraphicRaycaster : BaseRaycaster
-    {
-        public enum BlockingObjects { None = 0, TwoD = 1, ThreeD = 2, All = 3 }
-
-        public bool ignoreReversedGraphics { get; set; } = true;
-        public BlockingObjects blockingObjects { get; set; } = BlockingObjects.None;
-        public LayerMask blockingMask { get; set; }
-
-        private Canvas canvas { get { return this.GetComponent<Canvas>(); } }
-
-        public override int sortOrderPriority { get { var c = this.canvas; return c != null && c.renderMode == RenderMode.ScreenSpaceOverlay ? c.sortingOrder : base.sortOrderPriority; } }
-        public override int renderOrderPriority { get { var c = this.canvas; return c != null && c.renderMode == RenderMode.ScreenSpaceOverlay ? c.rootCanvas.renderOrder : base.renderOrderPriority; } }
-
-        public override Camera eventCamera
-        {
-            get
-            {
-                var c = this.canvas;
-                if (c == null || c.renderMode == RenderMode.ScreenSpaceOverlay || (c.renderMode == RenderMode.ScreenSpaceCamera && c.worldCamera == null)) return null;
-                return c.worldCamera != null ? c.worldCamera : Camera.main;
-            }
-        }
-
-        /// <summary>Every active raycast-target graphic of this canvas whose rect holds the point, topmost first.</summary>
-        public override void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList)
-        {
-            var c = this.canvas;
-            if (c == null) return;
-            var cam = this.eventCamera;
-            var graphics = c.GetComponentsInChildren<Graphic>();
-            var hits = new List<KeyValuePair<Graphic, int>>();
-            for (int i = 0; i < graphics.Length; i++)
-            {
-                var g = graphics[i];
-                if (!g.raycastTarget || !g.isActiveAndEnabled || g.canvasRenderer.cull || g.rectTransform == null) continue;
-                if (g.canvas != c) continue; // a nested canvas's graphics belong to its own raycaster
-                if (!RectTransformUtility.RectangleContainsScreenPoint(g.rectTransform, eventData.position, cam)) continue;
-                if (!g.Raycast(eventData.position, cam)) continue;
-                hits.Add(new KeyValuePair<Graphic, int>(g, i));
-            }
-            hits.Sort((a, b) => b.Value.CompareTo(a.Value));
-            foreach (var h in hits)
-            {
-                var go = h.Key.gameObject;
-                float distance = 0f;
-                if (cam != null) distance = Vector3.Dot(go.transform.position - cam.transform.position, cam.transform.forward);
-                if (cam != null && distance < 0f) continue;
-                resultAppendList.Add(new RaycastResult
-                {
-                    gameObject = go, module = this, distance = distance, screenPosition = eventData.position,
-                    index = resultAppendList.Count, depth = h.Value, sortingLayer = c.sortingLayerID, sortingOrder = c.sortingOrder,
-                    worldPosition = go.transform.position, worldNormal = -go.transform.forward,
-                });
-            }
-        }
-    }
 }

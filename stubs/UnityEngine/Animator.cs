@@ -7,17 +7,12 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
     public enum AnimatorControllerParameterType { Float = 1, Int = 3, Bool = 4, Trigger = 9 }
-    public enum AnimatorCullingMode { AlwaysAnimate = 0, CullUpdateTransforms = 1, CullCompletely = 2 }
-    public enum AnimatorUpdateMode { Normal = 0, AnimatePhysics = 1, UnscaledTime = 2 }
 
     public class AnimatorControllerParameter
     {
         public string name { get; set; }
         public int nameHash { get { return Animator.StringToHash(this.name); } }
         public AnimatorControllerParameterType type { get; set; }
-        public float defaultFloat { get; set; }
-        public int defaultInt { get; set; }
-        public bool defaultBool { get; set; }
     }
 
     public struct AnimatorStateInfo
@@ -30,42 +25,16 @@ namespace UnityEngine
         internal float m_Speed;
         internal bool m_Loop;
 
-        public int fullPathHash { get { return this.m_FullPath; } }
-        public int shortNameHash { get { return this.m_Name; } }
         public int nameHash { get { return this.m_FullPath; } }
-        public int tagHash { get { return this.m_Tag; } }
         public float normalizedTime { get { return this.m_NormalizedTime; } }
         public float length { get { return this.m_Length; } }
         public float speed { get { return this.m_Speed; } }
-        public float speedMultiplier { get { return 1f; } }
         public bool loop { get { return this.m_Loop; } }
 
-        public bool IsName(string name)
-        {
-            int h = Animator.StringToHash(name);
-            return h == this.m_FullPath || h == this.m_Name;
-        }
-
-        public bool IsTag(string tag) { return Animator.StringToHash(tag) == this.m_Tag; }
-    }
-
-    public class AnimationClip : Object
-    {
-        public float length { get; set; } = 1f;
-        public float frameRate { get; set; } = 60f;
-        public WrapMode wrapMode { get; set; }
-        public bool isLooping { get; set; }
-        public bool legacy { get; set; }
     }
 
     public class RuntimeAnimatorController : Object
     {
-        public AnimationClip[] animationClips { get; set; } = new AnimationClip[0];
-    }
-
-    public class AnimatorOverrideController : RuntimeAnimatorController
-    {
-        public RuntimeAnimatorController runtimeAnimatorController { get; set; }
     }
 
     /// <summary>A script on a state of an animator controller: the base with Unity's virtuals.</summary>
@@ -74,10 +43,6 @@ namespace UnityEngine
         public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
         public virtual void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
         public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-        public virtual void OnStateMove(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-        public virtual void OnStateIK(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-        public virtual void OnStateMachineEnter(Animator animator, int stateMachinePathHash) { }
-        public virtual void OnStateMachineExit(Animator animator, int stateMachinePathHash) { }
     }
 
     public class Animator : Behaviour
@@ -102,16 +67,6 @@ namespace UnityEngine
 
         public float speed { get; set; } = 1f;
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
-        public bool applyRootMotion { get; set; }
-        public AnimatorUpdateMode updateMode { get; set; }
-        public AnimatorCullingMode cullingMode { get; set; }
-        public bool keepAnimatorControllerStateOnDisable { get; set; }
-        public bool fireEvents { get; set; } = true;
-        public bool logWarnings { get; set; } = true;
-        public bool isInitialized { get { return this.runtimeAnimatorController != null; } }
-        public bool hasBoundPlayables { get { return false; } }
-        public int layerCount { get { return 1; } }
-        public float playbackTime { get; set; } = -1f;
 
         public AnimatorControllerParameter[] parameters
         {
@@ -127,8 +82,6 @@ namespace UnityEngine
                 return list.ToArray();
             }
         }
-
-        public int parameterCount { get { return this.m_Params.Count; } }
 
         /// <summary>A stable 32-bit hash of the name (CRC-32 of its UTF-8 bytes).</summary>
         public static int StringToHash(string name)
@@ -183,8 +136,6 @@ namespace UnityEngine
         public void ResetTrigger(string name) { this.Set(this.Id(name), AnimatorControllerParameterType.Trigger, 0f); }
         public void ResetTrigger(int id) { this.Set(id, AnimatorControllerParameterType.Trigger, 0f); }
 
-        public bool IsParameterControlledByCurve(string name) { return false; }
-
         private static float Clock { get { return Time.unscaledTime; } }
 
         private LayerState Layer(int layer)
@@ -209,8 +160,6 @@ namespace UnityEngine
             s.enteredAt = Clock - (float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime);
         }
 
-        public void PlayInFixedTime(string stateName, int layer = -1, float fixedTime = 0f) { this.Play(this.Id(stateName), layer, fixedTime); }
-
         public void CrossFade(string stateName, float normalizedTransitionDuration) { this.Play(this.Id(stateName), -1, 0f); }
         public void CrossFade(string stateName, float normalizedTransitionDuration, int layer) { this.Play(this.Id(stateName), layer, 0f); }
         public void CrossFade(string stateName, float normalizedTransitionDuration, int layer, float normalizedTimeOffset) { this.Play(this.Id(stateName), layer, normalizedTimeOffset); }
@@ -221,26 +170,6 @@ namespace UnityEngine
         public void CrossFadeInFixedTime(string stateName, float fixedTransitionDuration, int layer) { this.Play(this.Id(stateName), layer, 0f); }
         public void CrossFadeInFixedTime(int stateHashName, float fixedTransitionDuration) { this.Play(stateHashName, -1, 0f); }
 
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
-        {
-            var s = this.Layer(layerIndex);
-            float t = this.m_PlaybackStop >= 0f ? this.m_PlaybackStop : (Clock - s.enteredAt) * this.speed;
-            return new AnimatorStateInfo { m_FullPath = s.hash, m_Name = s.hash, m_NormalizedTime = t, m_Length = 1f, m_Speed = 1f, m_Loop = false };
-        }
-
-        public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(); }
-        public bool IsInTransition(int layerIndex) { return false; }
-        public bool HasState(int layerIndex, int stateID) { return this.Layer(layerIndex).hash == stateID; }
-
-        public float GetLayerWeight(int layerIndex) { return this.Layer(layerIndex).weight; }
-        public void SetLayerWeight(int layerIndex, float weight) { this.Layer(layerIndex).weight = weight; }
-        public string GetLayerName(int layerIndex) { return "Base Layer"; }
-        public int GetLayerIndex(string layerName) { return layerName == "Base Layer" ? 0 : -1; }
-
-        public T GetBehaviour<T>() where T : StateMachineBehaviour { return null; }
-        public T[] GetBehaviours<T>() where T : StateMachineBehaviour { return new T[0]; }
-
-        public void StartPlayback() { this.m_PlaybackStop = this.GetCurrentAnimatorStateInfo(0).normalizedTime; }
         public void StopPlayback() { this.m_PlaybackStop = -1f; }
         public void StartRecording(int frameCount) { }
         public void StopRecording() { }
@@ -251,12 +180,5 @@ namespace UnityEngine
             foreach (var s in this.m_Layers.Values) s.enteredAt -= deltaTime;
         }
 
-        /// <summary>Back to the default state; parameters are cleared.</summary>
-        public void Rebind()
-        {
-            this.m_Params.Clear();
-            this.m_Layers.Clear();
-            this.m_PlaybackStop = -1f;
-        }
     }
 }

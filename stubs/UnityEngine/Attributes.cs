@@ -110,12 +110,6 @@ namespace UnityEngine
     public sealed class ExecuteInEditMode : Attribute { }
 
     [AttributeUsage(AttributeTargets.Class)]
-    public sealed class ExecuteAlways : Attribute { }
-
-    [AttributeUsage(AttributeTargets.Class)]
-    public sealed class SelectionBase : Attribute { }
-
-    [AttributeUsage(AttributeTargets.Class)]
     public sealed class DefaultExecutionOrder : Attribute
     {
         public int order { get; private set; }
@@ -173,11 +167,4 @@ namespace UnityEngine.Scripting
 
 namespace UnityEditor
 {
-    /// <summary>The editor is not running in this stand-in; code under UNITY_EDITOR sees a player in play mode.</summary>
-    public static class EditorApplication
-    {
-        public static bool isPlaying => UnityEngine.Application.isPlaying;
-        public static bool isPaused { get; set; }
-        public static bool isCompiling => false;
-    }
 }

@@ -3,7 +3,6 @@
 // playing (isPlaying is false at once) and its time stays 0.
 namespace UnityEngine
 {
-    public enum AudioRolloffMode { Logarithmic = 0, Linear = 1, Custom = 2 }
 
     public sealed class AudioClip : Object
     {
@@ -25,11 +24,6 @@ namespace UnityEngine
         public int channels { get; private set; }
         public int frequency { get; private set; }
         public float length { get { return this.frequency > 0 ? (float)this.samples / this.frequency : 0f; } }
-        public bool preloadAudioData { get { return true; } }
-        public bool loadInBackground { get { return false; } }
-
-        public bool LoadAudioData() { return true; }
-        public bool UnloadAudioData() { return true; }
 
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
         {
@@ -53,42 +47,25 @@ namespace UnityEngine
     {
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
-        public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
-        public bool mute { get; set; }
         public bool playOnAwake { get; set; } = true;
         public int priority { get; set; } = 128;
-        public float panStereo { get; set; }
-        public float spatialBlend { get; set; }
         public float minDistance { get; set; } = 1f;
         public float maxDistance { get; set; } = 500f;
-        public AudioRolloffMode rolloffMode { get; set; }
-        public bool ignoreListenerPause { get; set; }
-        public bool ignoreListenerVolume { get; set; }
-        public bool bypassEffects { get; set; }
 
         /// <summary>No sound is made: a source is never left playing.</summary>
         public bool isPlaying { get { return false; } }
         public float time { get { return 0f; } set { } }
-        public int timeSamples { get { return 0; } set { } }
 
         public void Play() { }
         public void Play(ulong delay) { this.Play(); }
-        public void PlayDelayed(float delay) { this.Play(); }
-        public void PlayScheduled(double time) { this.Play(); }
         public void PlayOneShot(AudioClip clip) { this.PlayOneShot(clip, 1f); }
         public void PlayOneShot(AudioClip clip, float volumeScale) { }
         public void Stop() { }
         public void Pause() { }
-        public void UnPause() { }
 
         public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
         public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume) { }
     }
 
-    public sealed class AudioListener : Behaviour
-    {
-        public static float volume { get; set; } = 1f;
-        public static bool pause { get; set; }
-    }
 }

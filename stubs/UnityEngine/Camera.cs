@@ -9,7 +9,6 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public enum MonoOrStereoscopicEye { Left, Right, Mono }
 
         private float m_Aspect = -1f;
         private Rect m_Rect = new Rect(0f, 0f, 1f, 1f);
@@ -29,9 +28,6 @@ namespace UnityEngine
         public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
         public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
         public RenderTexture targetTexture { get; set; }
-        public bool allowHDR { get; set; }
-        public bool allowMSAA { get; set; }
-        public bool useOcclusionCulling { get; set; } = true;
 
         /// <summary>Width over height: Screen's (or the target texture's) unless set.</summary>
         public float aspect
@@ -44,8 +40,6 @@ namespace UnityEngine
             }
             set { this.m_Aspect = value; }
         }
-
-        public void ResetAspect() { this.m_Aspect = -1f; }
 
         /// <summary>Normalized viewport rect on the target.</summary>
         public Rect rect { get { return this.m_Rect; } set { this.m_Rect = value; } }
@@ -69,8 +63,6 @@ namespace UnityEngine
 
         public int pixelWidth { get { return Mathf.RoundToInt(this.pixelRect.width); } }
         public int pixelHeight { get { return Mathf.RoundToInt(this.pixelRect.height); } }
-        public int scaledPixelWidth { get { return this.pixelWidth; } }
-        public int scaledPixelHeight { get { return this.pixelHeight; } }
 
         /// <summary>The first enabled camera tagged MainCamera.</summary>
         public static Camera main
@@ -90,23 +82,7 @@ namespace UnityEngine
         /// <summary>The camera rendering right now: none, the stand-in never renders.</summary>
         public static Camera current { get { return null; } }
 
-        public static Camera[] allCameras
-        {
-            get
-            {
-                var list = new List<Camera>();
-                foreach (var c in Object.FindObjectsOfType<Camera>())
-                    if (c != null && c.isActiveAndEnabled) list.Add(c);
-                list.Sort((a, b) => a.depth.CompareTo(b.depth));
-                return list.ToArray();
-            }
-        }
-
-        public static int allCamerasCount { get { return allCameras.Length; } }
-
         public void Render() { }
-        public void ResetWorldToCameraMatrix() { this.m_WorldToCamera = null; }
-        public void ResetProjectionMatrix() { this.m_Projection = null; }
 
         // ---- matrices (Unity's conventions: camera space looks down -z) ----
 
@@ -122,8 +98,6 @@ namespace UnityEngine
             }
             set { this.m_WorldToCamera = value; }
         }
-
-        public Matrix4x4 cameraToWorldMatrix { get { return this.worldToCameraMatrix.inverse; } }
 
         public Matrix4x4 projectionMatrix
         {

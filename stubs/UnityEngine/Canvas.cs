@@ -20,17 +20,13 @@ namespace UnityEngine
         private bool m_OverrideSorting;
 
         public delegate void WillRenderCanvases();
-        public static event WillRenderCanvases willRenderCanvases;
 
         public RenderMode renderMode { get; set; } = RenderMode.ScreenSpaceOverlay;
         public Camera worldCamera { get; set; }
-        public float planeDistance { get; set; } = 100f;
         public float scaleFactor { get; set; } = 1f;
         public float referencePixelsPerUnit { get; set; } = 100f;
-        public bool pixelPerfect { get; set; }
         public int sortingLayerID { get; set; }
         public string sortingLayerName { get; set; } = "Default";
-        public int targetDisplay { get; set; }
         public int renderOrder { get { return 0; } }
 
         public bool overrideSorting { get { return !this.isRootCanvas && this.m_OverrideSorting; } set { this.m_OverrideSorting = value; } }
@@ -64,12 +60,6 @@ namespace UnityEngine
             return t != null ? t.GetComponentInParent<Canvas>() : null;
         }
 
-        public static void ForceUpdateCanvases()
-        {
-            var handler = willRenderCanvases;
-            if (handler != null) handler();
-        }
-
         public static Material GetDefaultCanvasMaterial() { return s_Default ?? (s_Default = new Material(Shader.Find("UI/Default"))); }
         private static Material s_Default;
     }
@@ -92,38 +82,22 @@ namespace UnityEngine
         private float m_Alpha = 1f;
         private readonly List<Material> m_Materials = new List<Material>();
 
-        public bool hasMoved { get { return false; } }
         public bool cull { get; set; }
-        public int absoluteDepth { get { return -1; } }
         public int materialCount { get { return this.m_Materials.Count; } set { while (this.m_Materials.Count < value) this.m_Materials.Add(null); if (this.m_Materials.Count > value) this.m_Materials.RemoveRange(value, this.m_Materials.Count - value); } }
-        public bool cullTransparentMesh { get; set; }
 
         public void SetColor(Color color) { this.m_Color = color; }
         public Color GetColor() { return this.m_Color; }
         public void SetAlpha(float alpha) { this.m_Alpha = alpha; }
         public float GetAlpha() { return this.m_Alpha; }
-        public float GetInheritedAlpha()
-        {
-            float a = this.m_Alpha;
-            for (var t = this.transform; t != null; t = t.parent)
-            {
-                var g = t.GetComponent<CanvasGroup>();
-                if (g != null) { a *= g.alpha; if (g.ignoreParentGroups) break; }
-            }
-            return a;
-        }
 
         public void SetMaterial(Material material, int index) { if (this.materialCount <= index) this.materialCount = index + 1; this.m_Materials[index] = material; }
         public void SetMaterial(Material material, Texture texture) { this.SetMaterial(material, 0); this.SetTexture(texture); }
         public Material GetMaterial() { return this.GetMaterial(0); }
         public Material GetMaterial(int index) { return index < this.m_Materials.Count ? this.m_Materials[index] : null; }
         public void SetTexture(Texture texture) { this.texture = texture; }
-        public void SetAlphaTexture(Texture texture) { }
-        public void SetMesh(Mesh mesh) { this.mesh = mesh; }
         public void Clear() { this.mesh = null; this.texture = null; this.m_Materials.Clear(); }
         public void EnableRectClipping(Rect rect) { this.clipRect = rect; this.hasRectClipping = true; }
         public void DisableRectClipping() { this.hasRectClipping = false; }
-        public void SetPopMaterial(Material material, int index) { }
 
         internal Mesh mesh { get; private set; }
         internal Texture texture { get; private set; }
@@ -183,7 +157,6 @@ namespace UnityEngine
             return rect.rect.Contains(local);
         }
 
-        public static Rect PixelAdjustRect(RectTransform rectTransform, Canvas canvas) { return rectTransform.rect; }
         public static Vector2 PixelAdjustPoint(Vector2 point, Transform elementTransform, Canvas canvas) { return point; }
 
         public static Bounds CalculateRelativeRectTransformBounds(Transform trans)

@@ -68,18 +68,6 @@ namespace UnityEngine
             return maxExclusive + 1 + (int)(Next() % (uint)((long)minInclusive - maxExclusive));
         }
 
-        public static Vector2 insideUnitCircle
-        {
-            get
-            {
-                float angle = value * Mathf.PI * 2f, r = Mathf.Sqrt(value);
-                return new Vector2(Mathf.Cos(angle) * r, Mathf.Sin(angle) * r);
-            }
-        }
-
-
-
-
     }
 
     public enum WrapMode
@@ -134,7 +122,6 @@ namespace UnityEngine
         public int length => m_Curve?.Length ?? 0;
         public WrapMode preWrapMode { get => m_PreInfinity; set => m_PreInfinity = value; }
         public WrapMode postWrapMode { get => m_PostInfinity; set => m_PostInfinity = value; }
-
 
         public float Evaluate(float time)
         {
@@ -224,7 +211,6 @@ namespace UnityEngine
 
         static GradientColorKey[] Sorted(GradientColorKey[] keys) { var k = (GradientColorKey[])(keys ?? new GradientColorKey[0]).Clone(); Array.Sort(k, (a, b) => a.time.CompareTo(b.time)); return k; }
         static GradientAlphaKey[] Sorted(GradientAlphaKey[] keys) { var k = (GradientAlphaKey[])(keys ?? new GradientAlphaKey[0]).Clone(); Array.Sort(k, (a, b) => a.time.CompareTo(b.time)); return k; }
-
 
         public Color Evaluate(float time)
         {

@@ -40,15 +40,6 @@ namespace UnityEngine.Assertions
 
 namespace UnityEngine.Profiling
 {
-    public static class Profiler
-    {
-        public static bool enabled { get; set; }
-        public static void BeginSample(string name) { }
-        public static void BeginSample(string name, Object targetObject) { }
-        public static void EndSample() { }
-        public static long GetTotalAllocatedMemoryLong() => GC.GetTotalMemory(false);
-        public static long GetMonoUsedSizeLong() => GC.GetTotalMemory(false);
-    }
 }
 
 namespace UnityEngine.Animations
@@ -59,18 +50,12 @@ namespace UnityEngine.Animations
 
 namespace UnityEngine.Playables
 {
-    public enum PlayState { Paused = 0, Playing = 1 }
 }
 
 namespace UnityEngine.Timeline
 {
-    public enum TimelineClipCaps { None = 0 }
 }
 
 namespace UnityEngine.WSA
 {
-    public static class Launcher
-    {
-        public static void LaunchUri(string uri, bool showWarning) => Application.OpenURL(uri);
-    }
 }

@@ -19,8 +19,6 @@ namespace UnityEngine
     {
         public ParticleSystemRenderMode renderMode { get; set; }
         public Mesh mesh { get; set; }
-        public float minParticleSize { get; set; }
-        public float maxParticleSize { get; set; } = 0.5f;
     }
 
     // As in Unity, a particle system comes with its renderer.
@@ -39,12 +37,7 @@ namespace UnityEngine
 
             public ParticleSystemCurveMode mode { get { return this.m_Mode; } set { this.m_Mode = value; } }
             public float constant { get { return this.m_Max; } set { this.m_Max = value; } }
-            public float constantMin { get { return this.m_Min; } set { this.m_Min = value; } }
-            public float constantMax { get { return this.m_Max; } set { this.m_Max = value; } }
-            public float curveMultiplier { get { return this.m_Multiplier; } set { this.m_Multiplier = value; } }
             public AnimationCurve curve { get { return this.m_CurveMax; } set { this.m_CurveMax = value; } }
-            public AnimationCurve curveMin { get { return this.m_CurveMin; } set { this.m_CurveMin = value; } }
-            public AnimationCurve curveMax { get { return this.m_CurveMax; } set { this.m_CurveMax = value; } }
 
             public float Evaluate(float time) { return this.Evaluate(time, 1f); }
 
@@ -76,11 +69,7 @@ namespace UnityEngine
 
             public ParticleSystemGradientMode mode { get { return this.m_Mode; } set { this.m_Mode = value; } }
             public Color color { get { return this.m_Max; } set { this.m_Max = value; } }
-            public Color colorMin { get { return this.m_Min; } set { this.m_Min = value; } }
-            public Color colorMax { get { return this.m_Max; } set { this.m_Max = value; } }
             public Gradient gradient { get { return this.m_GradientMax; } set { this.m_GradientMax = value; } }
-            public Gradient gradientMin { get { return this.m_GradientMin; } set { this.m_GradientMin = value; } }
-            public Gradient gradientMax { get { return this.m_GradientMax; } set { this.m_GradientMax = value; } }
 
             public Color Evaluate(float time) { return this.Evaluate(time, 1f); }
 
@@ -107,7 +96,6 @@ namespace UnityEngine
 
             public Vector3 position { get { return this.m_Position; } set { this.m_Position = value; } }
             public Vector3 velocity { get { return this.m_Velocity; } set { this.m_Velocity = value; } }
-            public Vector3 totalVelocity { get { return this.m_Velocity; } }
             public float remainingLifetime { get { return this.m_Lifetime; } set { this.m_Lifetime = value; } }
             public float lifetime { get { return this.m_Lifetime; } set { this.m_Lifetime = value; } }
             public float startLifetime { get { return this.m_StartLifetime; } set { this.m_StartLifetime = value; } }
@@ -122,15 +110,12 @@ namespace UnityEngine
             public Vector3 rotation3D { get { return this.m_Rotation3D; } set { this.m_Rotation3D = value; } }
             public float angularVelocity { get { return this.m_AngularVelocity; } set { this.m_AngularVelocity = value; } }
 
-            public float GetCurrentSize(ParticleSystem system) { return this.m_Size3D.x; }
-            public Color32 GetCurrentColor(ParticleSystem system) { return this.m_StartColor; }
         }
 
         public struct EmitParams
         {
             internal bool m_UsePosition, m_UseVelocity, m_UseLifetime, m_UseSize, m_UseColor, m_UseRotation, m_UseAngular;
             internal Particle m_Particle;
-            public bool applyShapeToPosition { get; set; }
 
             public Vector3 position { get { return this.m_Particle.position; } set { this.m_Particle.position = value; this.m_UsePosition = true; } }
             public Vector3 velocity { get { return this.m_Particle.velocity; } set { this.m_Particle.velocity = value; this.m_UseVelocity = true; } }
@@ -144,11 +129,6 @@ namespace UnityEngine
             public float angularVelocity { get { return this.m_Particle.angularVelocity; } set { this.m_Particle.angularVelocity = value; this.m_UseAngular = true; } }
             public uint randomSeed { get { return this.m_Particle.randomSeed; } set { this.m_Particle.randomSeed = value; } }
 
-            public void ResetPosition() { this.m_UsePosition = false; }
-            public void ResetVelocity() { this.m_UseVelocity = false; }
-            public void ResetStartLifetime() { this.m_UseLifetime = false; }
-            public void ResetStartSize() { this.m_UseSize = false; }
-            public void ResetStartColor() { this.m_UseColor = false; }
         }
 
         // ---- the settings, held by the system; the modules read and write them ----
@@ -186,7 +166,6 @@ namespace UnityEngine
             public MinMaxCurve velX = 0f, velY = 0f, velZ = 0f;
             public ParticleSystemSimulationSpace velSpace;
             public bool texSheetEnabled;
-            public int tilesX = 1, tilesY = 1;
         }
 
         internal readonly Settings m_Settings = new Settings();
@@ -223,7 +202,6 @@ namespace UnityEngine
             internal EmissionModule(ParticleSystem ps) { this.s = ps.m_Settings; }
             public bool enabled { get { return this.s.emissionEnabled; } set { this.s.emissionEnabled = value; } }
             public MinMaxCurve rateOverTime { get { return this.s.rateOverTime; } set { this.s.rateOverTime = value; } }
-            public float rateOverTimeMultiplier { get { return this.s.rateOverTime.constant; } set { var c = this.s.rateOverTime; c.constant = value; this.s.rateOverTime = c; } }
             public MinMaxCurve rateOverDistance { get { return this.s.rateOverDistance; } set { this.s.rateOverDistance = value; } }
             public MinMaxCurve rate { get { return this.s.rateOverTime; } set { this.s.rateOverTime = value; } }
         }
@@ -274,30 +252,21 @@ namespace UnityEngine
             private readonly Settings s;
             internal TextureSheetAnimationModule(ParticleSystem ps) { this.s = ps.m_Settings; }
             public bool enabled { get { return this.s.texSheetEnabled; } set { this.s.texSheetEnabled = value; } }
-            public int numTilesX { get { return this.s.tilesX; } set { this.s.tilesX = value; } }
-            public int numTilesY { get { return this.s.tilesY; } set { this.s.tilesY = value; } }
         }
 
         public MainModule main { get { return new MainModule(this); } }
-        public EmissionModule emission { get { return new EmissionModule(this); } }
-        public ShapeModule shape { get { return new ShapeModule(this); } }
         public ColorOverLifetimeModule colorOverLifetime { get { return new ColorOverLifetimeModule(this); } }
         public SizeOverLifetimeModule sizeOverLifetime { get { return new SizeOverLifetimeModule(this); } }
-        public VelocityOverLifetimeModule velocityOverLifetime { get { return new VelocityOverLifetimeModule(this); } }
-        public TextureSheetAnimationModule textureSheetAnimation { get { return new TextureSheetAnimationModule(this); } }
 
         // ---- state ----
 
         public bool isPlaying { get { return this.m_Playing && !this.m_Paused; } }
         public bool isPaused { get { return this.m_Paused; } }
-        public bool isStopped { get { return !this.m_Playing && !this.m_Paused && this.m_Particles.Count == 0; } }
-        public bool isEmitting { get { return this.m_Emitting; } }
         public bool IsAlive() { return this.IsAlive(true); }
         public bool IsAlive(bool withChildren) { return this.m_Playing || this.m_Particles.Count > 0 || (withChildren && this.Children().Exists(c => c.IsAlive(false))); }
         public int particleCount { get { return this.m_Particles.Count; } }
         public float time { get { return this.m_Time; } set { this.m_Time = value; } }
         public uint randomSeed { get; set; }
-        public bool useAutoRandomSeed { get; set; } = true;
 
         // Legacy shortcuts of the main and emission modules.
         public float duration { get { return this.m_Settings.duration; } }
@@ -307,9 +276,7 @@ namespace UnityEngine
         public float startSpeed { get { return this.m_Settings.startSpeed.constant; } set { this.m_Settings.startSpeed = value; } }
         public Color startColor { get { return this.m_Settings.startColor.color; } set { this.m_Settings.startColor = value; } }
         public int maxParticles { get { return this.m_Settings.maxParticles; } set { this.m_Settings.maxParticles = value; } }
-        public float playbackSpeed { get { return this.m_Settings.simulationSpeed; } set { this.m_Settings.simulationSpeed = value; } }
         public ParticleSystemSimulationSpace simulationSpace { get { return this.m_Settings.simulationSpace; } set { this.m_Settings.simulationSpace = value; } }
-        public bool enableEmission { get { return this.m_Settings.emissionEnabled; } set { this.m_Settings.emissionEnabled = value; } }
 
         private List<ParticleSystem> Children()
         {
@@ -441,6 +408,5 @@ namespace UnityEngine
             if (withChildren) foreach (var c in this.Children()) c.Simulate(t, false, restart);
         }
 
-        public void TriggerSubEmitter(int subEmitterIndex) { }
     }
 }

@@ -59,7 +59,6 @@ namespace UnityEngine
         public static string GetString(string key) => GetString(key, "");
         public static bool HasKey(string key) { lock (gate) return Data.ContainsKey(key); }
         public static void DeleteKey(string key) { lock (gate) Data.Remove(key); }
-        public static void DeleteAll() { lock (gate) Data.Clear(); }
 
         public static void Save()
         {

@@ -1,8 +1,7 @@
 // Stand-in for Unity IAP (UnityEngine.Purchasing): written from the game's calls; not Unity's code.
 // A billing stand-in that answers unpaid. Initialization succeeds with the products the game
 // defines (prices unknown, so their price strings are empty); every purchase fails through the
-// listener with PurchasingUnavailable, and no product ever holds a receipt. Only a test's own call,
-// StandInStore.CompleteNextPurchaseForTest, can make the next purchase go through.
+// listener with PurchasingUnavailable, and no product ever holds a receipt.
 using System;
 using System.Collections.Generic;
 
@@ -78,7 +77,6 @@ namespace UnityEngine.Purchasing
         public bool availableToPurchase { get; internal set; }
         public string transactionID { get; internal set; }
         public string receipt { get; internal set; }
-        public bool hasReceipt { get { return !string.IsNullOrEmpty(this.receipt); } }
 
         public override bool Equals(object obj) { var o = obj as Product; return o != null && Equals(o.definition, this.definition); }
         public override int GetHashCode() { return this.definition != null ? this.definition.GetHashCode() : 0; }
@@ -98,11 +96,6 @@ namespace UnityEngine.Purchasing
             return null;
         }
 
-        public Product WithStoreSpecificID(string id)
-        {
-            foreach (var p in this.m_Products) if (p.definition.storeSpecificId == id) return p;
-            return null;
-        }
     }
 
     public class PurchaseEventArgs
@@ -164,8 +157,6 @@ namespace UnityEngine.Purchasing
         public static StandardPurchasingModule Instance() { return s_Instance ?? (s_Instance = new StandardPurchasingModule()); }
         public static StandardPurchasingModule Instance(AppStore androidStore) { return Instance(); }
 
-        public AppStore appStore { get { return AppStore.NotSpecified; } }
-        public bool useFakeStoreUIMode { get; set; }
     }
 
     public class ConfigurationBuilder
@@ -188,12 +179,6 @@ namespace UnityEngine.Purchasing
             if (storeIDs != null) foreach (var kv in storeIDs) { storeId = kv.Value; break; }
             this.m_Products.RemoveAll(p => p.id == id);
             this.m_Products.Add(new ProductDefinition(id, storeId, type));
-            return this;
-        }
-
-        public ConfigurationBuilder AddProducts(IEnumerable<ProductDefinition> products)
-        {
-            foreach (var p in products) this.AddProduct(p.id, p.type);
             return this;
         }
 
@@ -228,12 +213,11 @@ namespace UnityEngine.Purchasing
             listener.OnInitialized(store, store);
         }
 
-        public static void ClearTransactionLog() { }
     }
 
     /// <summary>
     /// The billing stand-in behind IStoreController: it answers unpaid. A purchase fails with
-    /// PurchasingUnavailable unless a test armed it with CompleteNextPurchaseForTest.
+    /// PurchasingUnavailable.
     /// </summary>
     public sealed class StandInStore : IStoreController, IExtensionProvider
     {
@@ -251,11 +235,8 @@ namespace UnityEngine.Purchasing
             public void RestoreTransactions(Action<bool> callback) { if (callback != null) callback(false); }
         }
 
-        private static readonly Queue<KeyValuePair<string, string>> s_ArmedForTest = new Queue<KeyValuePair<string, string>>();
-
         private readonly IStoreListener m_Listener;
         private readonly ProductCollection m_Products;
-        private readonly HashSet<Product> m_Pending = new HashSet<Product>();
 
         internal StandInStore(IStoreListener listener, List<ProductDefinition> definitions)
         {
@@ -264,24 +245,6 @@ namespace UnityEngine.Purchasing
             for (int i = 0; i < list.Length; i++) list[i] = new Product(definitions[i], new ProductMetadata());
             this.m_Products = new ProductCollection(list);
         }
-
-        /// <summary>
-        /// TEST ONLY: the next purchase (of any product) succeeds with this receipt and transaction
-        /// id: the listener's ProcessPurchase gets the product holding them. Each call arms one purchase.
-        /// </summary>
-        public static void CompleteNextPurchaseForTest(string receipt, string transactionId = null)
-        {
-            lock (s_ArmedForTest) s_ArmedForTest.Enqueue(new KeyValuePair<string, string>(receipt, transactionId ?? Guid.NewGuid().ToString("N")));
-        }
-
-        /// <summary>TEST ONLY: drops purchases armed by CompleteNextPurchaseForTest and not yet used.</summary>
-        public static void ResetForTest()
-        {
-            lock (s_ArmedForTest) s_ArmedForTest.Clear();
-        }
-
-        /// <summary>The products the game confirmed is waiting on (bought in a test and not yet confirmed).</summary>
-        public IEnumerable<Product> pendingPurchases { get { return this.m_Pending; } }
 
         public ProductCollection products { get { return this.m_Products; } }
 
@@ -302,40 +265,13 @@ namespace UnityEngine.Purchasing
         public void InitiatePurchase(Product product, string payload)
         {
             if (product == null) return;
-            if (this.m_Pending.Contains(product))
-            {
-                this.m_Listener.OnPurchaseFailed(product, PurchaseFailureReason.ExistingPurchasePending);
-                return;
-            }
-
-            KeyValuePair<string, string> armed;
-            lock (s_ArmedForTest)
-            {
-                if (s_ArmedForTest.Count == 0)
-                {
-                    armed = default(KeyValuePair<string, string>);
-                }
-                else armed = s_ArmedForTest.Dequeue();
-            }
-
-            if (armed.Key == null)
-            {
-                this.m_Listener.OnPurchaseFailed(product, PurchaseFailureReason.PurchasingUnavailable);
-                return;
-            }
-
-            product.receipt = armed.Key;
-            product.transactionID = armed.Value;
-            this.m_Pending.Add(product);
-            if (this.m_Listener.ProcessPurchase(new PurchaseEventArgs(product)) == PurchaseProcessingResult.Complete)
-                this.ConfirmPendingPurchase(product);
+            this.m_Listener.OnPurchaseFailed(product, PurchaseFailureReason.PurchasingUnavailable);
         }
 
         /// <summary>Ends a purchase; the product holds no receipt afterwards.</summary>
         public void ConfirmPendingPurchase(Product product)
         {
             if (product == null) return;
-            this.m_Pending.Remove(product);
             product.receipt = null;
             product.transactionID = null;
         }

@@ -7,8 +7,6 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
     public enum MeshTopology { Triangles = 0, Quads = 2, Lines = 3, LineStrip = 4, Points = 5 }
-    public enum LineTextureMode { Stretch = 0, Tile = 1, DistributePerSegment = 2, RepeatPerSegment = 3 }
-    public enum SpriteDrawMode { Simple = 0, Sliced = 1, Tiled = 2 }
     public enum FontStyle { Normal = 0, Bold = 1, Italic = 2, BoldAndItalic = 3 }
 
     public class Renderer : Component
@@ -21,7 +19,6 @@ namespace UnityEngine
         public int sortingLayerID { get; set; }
         public string sortingLayerName { get; set; } = "Default";
         public int sortingOrder { get; set; }
-        public bool receiveShadows { get; set; }
 
         public virtual Bounds bounds { get { return new Bounds(this.transform.position, Vector3.zero); } }
 
@@ -36,23 +33,11 @@ namespace UnityEngine
             }
         }
 
-        public Material[] sharedMaterials
-        {
-            get { return (Material[])this.m_Materials.Clone(); }
-            set { this.m_Materials = value != null ? (Material[])value.Clone() : new Material[0]; this.m_MaterialsInstanced = false; }
-        }
-
         /// <summary>Like Unity, the first read gives this renderer its own copies of its materials.</summary>
         public Material material
         {
             get { this.Instance(); return this.m_Materials.Length > 0 ? this.m_Materials[0] : null; }
             set { this.sharedMaterial = value; this.m_MaterialsInstanced = true; }
-        }
-
-        public Material[] materials
-        {
-            get { this.Instance(); return (Material[])this.m_Materials.Clone(); }
-            set { this.sharedMaterials = value; this.m_MaterialsInstanced = true; }
         }
 
         private void Instance()
@@ -69,15 +54,10 @@ namespace UnityEngine
         }
     }
 
-    public class MeshRenderer : Renderer { }
-
     public class SpriteRenderer : Renderer
     {
         public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
-        public bool flipX { get; set; }
-        public bool flipY { get; set; }
-        public SpriteDrawMode drawMode { get; set; }
         public Vector2 size { get; set; }
 
         public override Bounds bounds
@@ -96,30 +76,13 @@ namespace UnityEngine
     {
         [SerializeField] private List<Vector3> m_Positions = new List<Vector3>();
 
-        public bool useWorldSpace { get; set; } = true;
         public bool loop { get; set; }
         public float startWidth { get; set; } = 1f;
         public float endWidth { get; set; } = 1f;
         public float widthMultiplier { get; set; } = 1f;
         public Color startColor { get; set; } = Color.white;
         public Color endColor { get; set; } = Color.white;
-        public int numCornerVertices { get; set; }
-        public int numCapVertices { get; set; }
-        public LineTextureMode textureMode { get; set; }
 
-        public int positionCount
-        {
-            get { return this.m_Positions.Count; }
-            set
-            {
-                while (this.m_Positions.Count < value) this.m_Positions.Add(Vector3.zero);
-                if (this.m_Positions.Count > value) this.m_Positions.RemoveRange(value, this.m_Positions.Count - value);
-            }
-        }
-
-        public int numPositions { get { return this.positionCount; } set { this.positionCount = value; } }
-        public void SetVertexCount(int count) { this.positionCount = count; }
-        public void SetWidth(float start, float end) { this.startWidth = start; this.endWidth = end; }
         public void SetColors(Color start, Color end) { this.startColor = start; this.endColor = end; }
 
         public void SetPosition(int index, Vector3 position)
@@ -134,17 +97,6 @@ namespace UnityEngine
 
         public Vector3 GetPosition(int index) { return this.m_Positions[index]; }
 
-        public void SetPositions(Vector3[] positions)
-        {
-            for (int i = 0; i < positions.Length && i < this.m_Positions.Count; i++) this.m_Positions[i] = positions[i];
-        }
-
-        public int GetPositions(Vector3[] positions)
-        {
-            int n = Math.Min(positions.Length, this.m_Positions.Count);
-            for (int i = 0; i < n; i++) positions[i] = this.m_Positions[i];
-            return n;
-        }
     }
 
     public class TrailRenderer : Renderer
@@ -155,9 +107,6 @@ namespace UnityEngine
         public float widthMultiplier { get; set; } = 1f;
         public Color startColor { get; set; } = Color.white;
         public Color endColor { get; set; } = Color.white;
-        public float minVertexDistance { get; set; } = 0.1f;
-        public bool autodestruct { get; set; }
-        public bool emitting { get; set; } = true;
         public void Clear() { }
     }
 
@@ -169,9 +118,7 @@ namespace UnityEngine
         internal Shader() { }
 
         public int maximumLOD { get; set; } = 600;
-        public bool isSupported { get { return true; } }
         public int renderQueue { get { return 2000; } }
-        public static int globalMaximumLOD { get; set; } = int.MaxValue;
 
         /// <summary>A placeholder shader of that name (the same one for the same name).</summary>
         public static Shader Find(string name)
@@ -197,11 +144,6 @@ namespace UnityEngine
         }
 
         private static readonly Dictionary<int, object> s_Globals = new Dictionary<int, object>();
-        public static void SetGlobalFloat(string name, float value) { s_Globals[PropertyToID(name)] = value; }
-        public static void SetGlobalColor(string name, Color value) { s_Globals[PropertyToID(name)] = value; }
-        public static void SetGlobalVector(string name, Vector4 value) { s_Globals[PropertyToID(name)] = value; }
-        public static void SetGlobalTexture(string name, Texture value) { s_Globals[PropertyToID(name)] = value; }
-        public static float GetGlobalFloat(string name) { object v; return s_Globals.TryGetValue(PropertyToID(name), out v) && v is float ? (float)v : 0f; }
     }
 
     public class Material : Object
@@ -233,14 +175,10 @@ namespace UnityEngine
         internal Material() { this.shader = Shader.Find("Standard"); }
 
         public Shader shader { get; set; }
-        public int passCount { get { return 1; } }
         public int renderQueue { get { return this.m_RenderQueue >= 0 ? this.m_RenderQueue : (this.shader != null ? this.shader.renderQueue : 2000); } set { this.m_RenderQueue = value; } }
-        public bool enableInstancing { get; set; }
 
         public Color color { get { return this.GetColor("_Color"); } set { this.SetColor("_Color", value); } }
         public Texture mainTexture { get { return this.GetTexture("_MainTex"); } set { this.SetTexture("_MainTex", value); } }
-        public Vector2 mainTextureOffset { get { return this.GetTextureOffset("_MainTex"); } set { this.SetTextureOffset("_MainTex", value); } }
-        public Vector2 mainTextureScale { get { return this.GetTextureScale("_MainTex"); } set { this.SetTextureScale("_MainTex", value); } }
 
         public string[] shaderKeywords
         {
@@ -249,8 +187,6 @@ namespace UnityEngine
         }
 
         public void EnableKeyword(string keyword) { if (!this.m_Keywords.Contains(keyword)) this.m_Keywords.Add(keyword); }
-        public void DisableKeyword(string keyword) { this.m_Keywords.Remove(keyword); }
-        public bool IsKeywordEnabled(string keyword) { return this.m_Keywords.Contains(keyword); }
 
         /// <summary>The stand-in's shaders declare every property.</summary>
         public bool HasProperty(string name) { return true; }
@@ -290,17 +226,12 @@ namespace UnityEngine
 
         public void SetMatrix(string name, Matrix4x4 value) { this.Set(Shader.PropertyToID(name), value); }
         public void SetMatrix(int nameID, Matrix4x4 value) { this.Set(nameID, value); }
-        public Matrix4x4 GetMatrix(string name) { return this.Get(Shader.PropertyToID(name), Matrix4x4.identity); }
 
         public void SetTexture(string name, Texture value) { this.Set(Shader.PropertyToID(name), value); }
         public void SetTexture(int nameID, Texture value) { this.Set(nameID, value); }
         public Texture GetTexture(string name) { return this.Get<Texture>(Shader.PropertyToID(name), null); }
         public Texture GetTexture(int nameID) { return this.Get<Texture>(nameID, null); }
 
-        public void SetTextureOffset(string name, Vector2 value) { this.Set(Shader.PropertyToID(name + "_ST.offset"), value); }
-        public Vector2 GetTextureOffset(string name) { return this.Get(Shader.PropertyToID(name + "_ST.offset"), Vector2.zero); }
-        public void SetTextureScale(string name, Vector2 value) { this.Set(Shader.PropertyToID(name + "_ST.scale"), value); }
-        public Vector2 GetTextureScale(string name) { return this.Get(Shader.PropertyToID(name + "_ST.scale"), Vector2.one); }
     }
 
     public sealed class Mesh : Object
@@ -365,26 +296,11 @@ namespace UnityEngine
             this.bounds = new Bounds();
         }
 
-        public void MarkDynamic() { }
-        public void UploadMeshData(bool markNoLongerReadable) { }
-        public void Optimize() { }
-
-        public void SetVertices(List<Vector3> inVertices) { this.m_Vertices = inVertices.ToArray(); }
-        public void SetNormals(List<Vector3> inNormals) { this.m_Normals = inNormals.ToArray(); }
         public void SetColors(List<Color> inColors) { this.m_Colors = inColors.ToArray(); }
         public void SetColors(List<Color32> inColors) { this.colors32 = inColors.ToArray(); }
 
-        public void SetUVs(int channel, List<Vector2> uvs)
-        {
-            if (channel == 0) this.m_Uv = uvs.ToArray();
-            else if (channel == 1) this.m_Uv2 = uvs.ToArray();
-        }
-
-        public void GetVertices(List<Vector3> vertices) { vertices.Clear(); vertices.AddRange(this.m_Vertices); }
-
         public void SetTriangles(int[] triangles, int submesh) { this.SetIndices(triangles, MeshTopology.Triangles, submesh); }
         public void SetTriangles(List<int> triangles, int submesh) { this.SetIndices(triangles.ToArray(), MeshTopology.Triangles, submesh); }
-        public int[] GetTriangles(int submesh) { return this.m_Topology[submesh] == MeshTopology.Triangles ? (int[])this.m_Indices[submesh].Clone() : new int[0]; }
 
         public void SetIndices(int[] indices, MeshTopology topology, int submesh)
         {
@@ -420,7 +336,6 @@ namespace UnityEngine
             this.m_Normals = n;
         }
 
-        public void RecalculateTangents() { this.m_Tangents = new Vector4[this.m_Vertices.Length]; }
     }
 
     public class MeshFilter : Component
@@ -458,14 +373,9 @@ namespace UnityEngine
         public Font(string name) { this.name = name; }
 
         public Material material { get; set; }
-        public string[] fontNames { get; set; } = new string[0];
-        public bool dynamic { get { return true; } }
         public int fontSize { get { return 16; } }
         public int lineHeight { get { return 18; } }
 
-        public static Font CreateDynamicFontFromOSFont(string fontname, int size) { return new Font(fontname); }
-        public static string[] GetOSInstalledFontNames() { return new string[0]; }
-        public bool HasCharacter(char c) { return true; }
         public void RequestCharactersInTexture(string characters) { }
         public void RequestCharactersInTexture(string characters, int size) { }
         public void RequestCharactersInTexture(string characters, int size, FontStyle style) { }
@@ -479,27 +389,16 @@ namespace UnityEngine
         private static readonly Stack<Matrix4x4> s_Stack = new Stack<Matrix4x4>();
 
         public static Matrix4x4 modelview { get; set; } = Matrix4x4.identity;
-        public static bool wireframe { get; set; }
-        public static bool sRGBWrite { get; set; }
-        public static bool invertCulling { get; set; }
 
         public static void Begin(int mode) { }
         public static void End() { }
-        public static void Vertex(Vector3 v) { }
         public static void Vertex3(float x, float y, float z) { }
-        public static void TexCoord(Vector3 v) { }
-        public static void TexCoord2(float x, float y) { }
-        public static void TexCoord3(float x, float y, float z) { }
         public static void Color(Color c) { }
         public static void Flush() { }
         public static void Clear(bool clearDepth, bool clearColor, Color backgroundColor) { }
         public static void Clear(bool clearDepth, bool clearColor, Color backgroundColor, float depth) { }
-        public static void Viewport(Rect pixelRect) { }
-        public static void LoadOrtho() { modelview = Matrix4x4.identity; }
         public static void LoadPixelMatrix() { modelview = Matrix4x4.identity; }
         public static void LoadPixelMatrix(float left, float right, float bottom, float top) { modelview = Matrix4x4.identity; }
-        public static void LoadIdentity() { modelview = Matrix4x4.identity; }
-        public static void LoadProjectionMatrix(Matrix4x4 mat) { }
         public static void MultMatrix(Matrix4x4 m) { modelview = modelview * m; }
         public static void PushMatrix() { s_Stack.Push(modelview); }
         public static void PopMatrix() { if (s_Stack.Count > 0) modelview = s_Stack.Pop(); }
@@ -532,11 +431,5 @@ namespace UnityEngine
         public static Color color { get; set; } = Color.white;
         public static Matrix4x4 matrix { get; set; } = Matrix4x4.identity;
         public static void DrawLine(Vector3 from, Vector3 to) { }
-        public static void DrawRay(Vector3 from, Vector3 direction) { }
-        public static void DrawSphere(Vector3 center, float radius) { }
-        public static void DrawWireSphere(Vector3 center, float radius) { }
-        public static void DrawCube(Vector3 center, Vector3 size) { }
-        public static void DrawWireCube(Vector3 center, Vector3 size) { }
-        public static void DrawIcon(Vector3 center, string name) { }
     }
 }

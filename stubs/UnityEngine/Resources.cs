@@ -354,15 +354,6 @@ namespace UnityEngine
             return op;
         }
 
-        public static void UnloadAsset(Object assetToUnload)
-        {
-            if (assetToUnload == null) return;
-            lock (gate)
-                foreach (var k in cache.Where(p => ReferenceEquals(p.Value, assetToUnload)).Select(p => p.Key).ToList()) cache.Remove(k);
-        }
-
-
-
         sealed class FrameOperation : AsyncOperation
         {
             public int frame;
@@ -400,7 +391,6 @@ namespace UnityEngine
             }
         }
         public byte[] bytes => (byte[])m_Bytes.Clone();
-        public long dataSize => m_Bytes.Length;
         public override string ToString() => text;
     }
 }

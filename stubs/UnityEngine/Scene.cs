@@ -9,7 +9,6 @@ namespace UnityEngine.SceneManagement
 {
     public enum LoadSceneMode { Single = 0, Additive = 1 }
 
-
     public struct Scene : IEquatable<Scene>
     {
         readonly int m_Handle;
@@ -21,9 +20,7 @@ namespace UnityEngine.SceneManagement
         public string name { get => Info?.name; set { if (Info != null) Info.name = value; } }
         public string path => Info == null ? null : "Assets/Scenes/" + Info.name + ".unity";
         public int buildIndex => Info?.buildIndex ?? -1;
-        public bool isLoaded => Info?.loaded ?? false;
         public bool isDirty => false;
-        public bool isSubScene => false;
         public static bool operator ==(Scene lhs, Scene rhs) => lhs.m_Handle == rhs.m_Handle;
         public static bool operator !=(Scene lhs, Scene rhs) => lhs.m_Handle != rhs.m_Handle;
         public bool Equals(Scene other) => m_Handle == other.m_Handle;
@@ -90,7 +87,6 @@ namespace UnityEngine.SceneManagement
             return i;
         }
 
-        public static int sceneCount => scenes.Count;
         public static Scene GetActiveScene() => new Scene(activeHandle);
 
         public static void LoadScene(string sceneName) => LoadScene(sceneName, LoadSceneMode.Single);
@@ -146,9 +142,6 @@ namespace UnityEngine.SceneManagement
             }
             sceneLoaded?.Invoke(scene, r.mode);
         }
-
-
-
 
         internal static void MoveToDontDestroy(GameObject root) => SetScene(root, DontDestroyHandle);
 

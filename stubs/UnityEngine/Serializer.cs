@@ -632,13 +632,6 @@ namespace UnityEngine
             return obj;
         }
 
-        public static void FromJsonOverwrite(string json, object objectToOverwrite)
-        {
-            if (string.IsNullOrEmpty(json)) return;
-            if (objectToOverwrite == null) throw new ArgumentNullException(nameof(objectToOverwrite));
-            Overwrite(json, objectToOverwrite);
-        }
-
         static void Overwrite(string json, object target)
         {
             JsonDocument doc;

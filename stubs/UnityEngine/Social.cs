@@ -161,8 +161,6 @@ namespace UnityEngine.SocialPlatforms
         {
             public GameCenterPlatform() : base("Game Center is not available") { }
 
-            public static void ShowDefaultAchievementCompletionBanner(bool value) { }
-            public static void ResetAllAchievements(Action<bool> callback) { if (callback != null) callback(false); }
             public static void ShowLeaderboardUI(string leaderboardID, TimeScope timeScope) { }
         }
     }

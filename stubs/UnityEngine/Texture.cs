@@ -19,7 +19,6 @@ namespace UnityEngine
     public enum TextureWrapMode { Repeat = 0, Clamp = 1, Mirror = 2, MirrorOnce = 3 }
     public enum RenderTextureFormat { ARGB32 = 0, Depth = 1, ARGBHalf = 2, Default = 7, RGB565 = 4, ARGB4444 = 5, R8 = 16 }
     public enum SpriteMeshType { FullRect = 0, Tight = 1 }
-    public enum SpritePackingMode { Tight = 0, Rectangle = 1 }
 
     public class Texture : Object
     {
@@ -30,9 +29,6 @@ namespace UnityEngine
         public virtual int height { get { return this.m_Height; } set { this.m_Height = value; } }
         public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
         public TextureWrapMode wrapMode { get; set; } = TextureWrapMode.Repeat;
-        public int anisoLevel { get; set; } = 1;
-        public float mipMapBias { get; set; }
-        public Vector2 texelSize { get { return new Vector2(this.m_Width > 0 ? 1f / this.m_Width : 0f, this.m_Height > 0 ? 1f / this.m_Height : 0f); } }
 
         /// <summary>No graphics device: there is no native texture.</summary>
         public IntPtr GetNativeTexturePtr() { return IntPtr.Zero; }
@@ -45,8 +41,6 @@ namespace UnityEngine
 
         public TextureFormat format { get; private set; } = TextureFormat.RGBA32;
         public int mipmapCount { get; private set; } = 1;
-        public bool alphaIsTransparency { get; set; }
-        public bool isReadable { get { return true; } }
 
         // A blank placeholder (for missing art loaded through Resources).
         internal Texture2D() : this(1, 1) { }
@@ -66,7 +60,6 @@ namespace UnityEngine
         private static Texture2D s_White, s_Black, s_Clear;
         public static Texture2D whiteTexture { get { return s_White ?? (s_White = Filled(Color.white, "UnityWhite")); } }
         public static Texture2D blackTexture { get { return s_Black ?? (s_Black = Filled(Color.black, "UnityBlack")); } }
-        public static Texture2D clearTexture { get { return s_Clear ?? (s_Clear = Filled(new Color(0f, 0f, 0f, 0f), "UnityClear")); } }
 
         private static Texture2D Filled(Color c, string name)
         {
@@ -111,11 +104,6 @@ namespace UnityEngine
         {
             var i = this.Index(x, y);
             return i < 0 ? new Color(0f, 0f, 0f, 0f) : this.m_Pixels[i];
-        }
-
-        public Color GetPixelBilinear(float u, float v)
-        {
-            return this.GetPixel(Mathf.FloorToInt(u * this.m_Width), Mathf.FloorToInt(v * this.m_Height));
         }
 
         public void SetPixel(int x, int y, Color color)
@@ -165,7 +153,6 @@ namespace UnityEngine
         public void Apply() { }
         public void Apply(bool updateMipmaps) { }
         public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
-        public void Compress(bool highQuality) { }
 
         /// <summary>Fills the pixels from RGBA32/ARGB32/BGRA32/RGB24/Alpha8 bytes (bottom row first).</summary>
         public void LoadRawTextureData(byte[] data)
@@ -195,17 +182,6 @@ namespace UnityEngine
                 }
                 this.m_Pixels[i] = new Color32(r, g, b, a);
             }
-        }
-
-        public byte[] GetRawTextureData()
-        {
-            var result = new byte[this.m_Pixels.Length * 4];
-            for (int i = 0; i < this.m_Pixels.Length; i++)
-            {
-                Color32 c = this.m_Pixels[i];
-                result[i * 4] = c.r; result[i * 4 + 1] = c.g; result[i * 4 + 2] = c.b; result[i * 4 + 3] = c.a;
-            }
-            return result;
         }
 
         /// <summary>
@@ -357,7 +333,6 @@ namespace UnityEngine
         public int depth { get; set; }
         public RenderTextureFormat format { get; set; }
         public int antiAliasing { get; set; } = 1;
-        public bool useMipMap { get; set; }
 
         public RenderTexture(int width, int height, int depth) : this(width, height, depth, RenderTextureFormat.Default) { }
 
@@ -371,13 +346,10 @@ namespace UnityEngine
 
         public bool Create() { this.m_Created = true; return true; }
         public void Release() { this.m_Created = false; }
-        public bool IsCreated() { return this.m_Created; }
-        public void DiscardContents() { }
 
         public static RenderTexture GetTemporary(int width, int height) { return new RenderTexture(width, height, 0); }
         public static RenderTexture GetTemporary(int width, int height, int depthBuffer) { return new RenderTexture(width, height, depthBuffer); }
         public static RenderTexture GetTemporary(int width, int height, int depthBuffer, RenderTextureFormat format) { return new RenderTexture(width, height, depthBuffer, format); }
-        public static void ReleaseTemporary(RenderTexture temp) { if (temp != null) temp.Release(); }
     }
 
     public sealed class Sprite : Object
@@ -414,12 +386,10 @@ namespace UnityEngine
         public Texture2D texture { get { return this.m_Texture; } }
         public Rect rect { get { return this.m_Rect; } }
         public Rect textureRect { get { return this.m_Rect; } }
-        public Vector2 textureRectOffset { get { return Vector2.zero; } }
         public Vector2 pivot { get { return this.m_Pivot; } }
         public float pixelsPerUnit { get { return this.m_PixelsPerUnit; } }
         public Vector4 border { get { return this.m_Border; } }
         public bool packed { get { return false; } }
-        public Texture2D associatedAlphaSplitTexture { get { return null; } }
 
         /// <summary>Local bounds in world units around the pivot.</summary>
         public Bounds bounds

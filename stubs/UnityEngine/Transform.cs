@@ -55,13 +55,10 @@ namespace UnityEngine
         public Vector3 up { get => rotation * Vector3.up; set => rotation = Quaternion.FromToRotation(Vector3.up, value); }
         public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }
 
-
         public Vector3 TransformPoint(Vector3 position) => localToWorldMatrix.MultiplyPoint3x4(position);
         public Vector3 TransformPoint(float x, float y, float z) => TransformPoint(new Vector3(x, y, z));
         public Vector3 InverseTransformPoint(Vector3 position) => worldToLocalMatrix.MultiplyPoint3x4(position);
         public Vector3 InverseTransformPoint(float x, float y, float z) => InverseTransformPoint(new Vector3(x, y, z));
-
-
 
         // ---- hierarchy ----
 
@@ -110,7 +107,6 @@ namespace UnityEngine
             if (index < 0 || index >= __children.Count) throw new UnityException("Transform child out of bounds");
             return __children[index];
         }
-        public int GetSiblingIndex() => __parent == null ? EngineLoop.RootIndex(this) : __parent.__children.IndexOf(this);
         public void SetSiblingIndex(int index)
         {
             if (__parent == null) return;
@@ -192,8 +188,6 @@ namespace UnityEngine
                 return new Rect(-__pivot.x * size.x, -__pivot.y * size.y, size.x, size.y);
             }
         }
-
-
 
         public void SetSizeWithCurrentAnchors(Axis axis, float size)
         {

@@ -13,7 +13,6 @@ namespace UnityEngine.UI.Windows.Plugins.Services {
 	public class ServiceBase {
 		public bool isActive = true;
 		public string authKey;
-		public virtual string GetServiceName() { return this.GetType().Name; }
 	}
 
 	/// <summary>A service system: one instance, its services, initialized once (sync, async or as a coroutine).</summary>
@@ -29,8 +28,6 @@ namespace UnityEngine.UI.Windows.Plugins.Services {
 			if (instance == null) instance = new T();
 			return instance;
 		}
-
-		public static bool IsInitialized() { return initialized; }
 
 		protected virtual IEnumerator OnInitialize() { yield break; }
 		protected virtual void OnInitializeLate() { }
@@ -67,11 +64,6 @@ namespace UnityEngine.UI.Windows.Plugins.Services {
 			}
 		}
 
-		public static TService GetService<TService>() where TService : class {
-			foreach (var service in GetInstance().services) if (service is TService s) return s;
-			return null;
-		}
-
 	}
 
 }
@@ -101,8 +93,6 @@ namespace UnityEngine.UI.Windows.Plugins.Analytics {
 			events.Add(new Event() { category = category, action = action, label = label, label2 = label2, value = value });
 			if (events.Count > 1000) events.RemoveAt(0);
 		}
-
-		public static void SendScreen(string screenName) { SendEvent("Screen", screenName); }
 
 		public static void SendBugReport(string description, string version) {
 			SendEvent("BugReport", version, description);
@@ -138,8 +128,6 @@ namespace UnityEngine.UI.Windows.Plugins.ABTesting {
 		public ABTesting() {
 			this.services.Add(new UnityEngine.UI.Windows.Plugins.ABTesting.Services.UIWService());
 		}
-
-		public static int GetVariant(string testName) { return 0; }
 
 	}
 

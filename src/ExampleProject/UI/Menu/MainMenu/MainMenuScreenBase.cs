@@ -24,9 +24,6 @@ namespace ExampleProject.UI.Menu.MainMenu {
             public virtual ExampleProject.UI.Gameplay.GameplayView.GameplayViewScreen FlowGameplayView(ExampleProject.UI.Gameplay.GameplayView.Side side) {
                 return this.INTERNAL_FlowGameplayView(hide: false, hideWait: false, @async: false, onParametersPassCall: (w) => { w.OnParametersPass(side); });
             }
-            public virtual ExampleProject.UI.Gameplay.GameplayView.GameplayViewScreen FlowHideGameplayView(ExampleProject.UI.Gameplay.GameplayView.Side side) {
-                return this.INTERNAL_FlowGameplayView(hide: true, hideWait: false, @async: false, onParametersPassCall: (w) => { w.OnParametersPass(side); });
-            }
 
             private ExampleProject.UI.Gameplay.GameplayView.GameplayViewScreen INTERNAL_FlowGameplayView(Boolean hide, Boolean hideWait, Boolean @async, Action<ExampleProject.UI.Gameplay.GameplayView.GameplayViewScreen> onParametersPassCall = null, Action<ExampleProject.UI.Gameplay.GameplayView.GameplayViewScreen> onInstance = null) {
                 return WindowSystemFlow.DoFlow<ExampleProject.UI.Gameplay.GameplayView.GameplayViewScreen>(this, 27, 25, hide, hideWait, onParametersPassCall, onInstance, @async);
@@ -34,14 +31,8 @@ namespace ExampleProject.UI.Menu.MainMenu {
 
         }
 
-        public virtual ExampleProject.UI.Loader.Loading.LoadingScreen FlowFunctionLoader(Action<FlowFunctionLoaderRoutes> onFunctionEnds) {
-            return this.INTERNAL_FlowFunctionLoader(false, false, onFunctionEnds);
-        }
         public virtual ExampleProject.UI.Loader.Loading.LoadingScreen FlowHideFunctionLoader(Action<FlowFunctionLoaderRoutes> onFunctionEnds) {
             return this.INTERNAL_FlowFunctionLoader(true, false, onFunctionEnds);
-        }
-        public virtual ExampleProject.UI.Loader.Loading.LoadingScreen FlowWaitHideFunctionLoader(Action<FlowFunctionLoaderRoutes> onFunctionEnds) {
-            return this.INTERNAL_FlowFunctionLoader(true, true, onFunctionEnds);
         }
 
         /// <summary>

@@ -16,9 +16,6 @@ namespace ExampleProject.UI.Other.MainLoader {
         public virtual ExampleProject.UI.Other.UserInfo.UserInfoScreen FlowUserInfo() {
             return this.INTERNAL_FlowUserInfo(hide: false, hideWait: false, @async: false);
         }
-        public virtual ExampleProject.UI.Other.UserInfo.UserInfoScreen FlowHideUserInfo() {
-            return this.INTERNAL_FlowUserInfo(hide: true, hideWait: false, @async: false);
-        }
 
         private ExampleProject.UI.Other.UserInfo.UserInfoScreen INTERNAL_FlowUserInfo(Boolean hide, Boolean hideWait, Boolean @async, Action<ExampleProject.UI.Other.UserInfo.UserInfoScreen> onParametersPassCall = null, Action<ExampleProject.UI.Other.UserInfo.UserInfoScreen> onInstance = null) {
             return WindowSystemFlow.DoFlow<ExampleProject.UI.Other.UserInfo.UserInfoScreen>(this, 21, 22, hide, hideWait, onParametersPassCall, onInstance, @async);
@@ -28,9 +25,6 @@ namespace ExampleProject.UI.Other.MainLoader {
         /// The A/B test node (23) has a single variant in this sample, so the flow goes straight on
         /// to the main menu; the callbacks get the window of that variant.
         /// </summary>
-        public virtual WindowBase FlowABTest(Action<WindowBase> onParametersPassCall, Action<WindowBase> onInstance) {
-            return this.INTERNAL_FlowABTest(hide: false, hideWait: false, @async: false, onParametersPassCall: onParametersPassCall, onInstance: onInstance);
-        }
         public virtual WindowBase FlowHideABTest(Action<WindowBase> onParametersPassCall, Action<WindowBase> onInstance) {
             return this.INTERNAL_FlowABTest(hide: true, hideWait: false, @async: false, onParametersPassCall: onParametersPassCall, onInstance: onInstance);
         }
