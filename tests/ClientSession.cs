@@ -152,8 +152,8 @@ namespace Game.Tests
 
         // ---- game server
 
-        /// <summary>Connects to the game server and sends Connect with the token; answers the server's reply (Connected, or Disconnected for a token it refuses).</summary>
-        public Message ConnectGame(string answer = "Connected")
+        /// <summary>Connects to the game server and sends Connect with the token; answers the server's Connected.</summary>
+        public Message ConnectGame()
         {
             game = new TcpClient();
             game.Connect(IPAddress.Loopback, ports.game);
@@ -165,7 +165,7 @@ namespace Game.Tests
                 catch (Exception) { }
             }) { IsBackground = true }.Start();
             Send("Connect", token);
-            return Expect(answer);
+            return Expect("Connected");
         }
 
         public void Send(string func, string msg)

@@ -94,7 +94,7 @@ namespace Game.Tests
         }
 
         /// <summary>From the end screen back to the main menu: the wheel a win opens closed once it stops, then Continue (and No to the rate-us prompt).</summary>
-        public static void ToMainMenu(GameHarness game, Played played)
+        internal static void ToMainMenu(GameHarness game, Played played)
         {
             if (played.history.GetMe().win)
             {

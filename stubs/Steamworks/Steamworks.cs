@@ -1,5 +1,5 @@
 // Stand-in for Steamworks.NET (Steam client API): written from the game's calls; not the library's code.
-// It stands for a Steam client that is not running: SteamAPI.Init() and IsSteamRunning() answer false,
+// It stands for a Steam client that is not running: SteamAPI.Init() answers false,
 // every query answers empty, tickets and remote storage are refused, and no callback is ever raised.
 using System;
 using System.Runtime.InteropServices;

@@ -106,8 +106,6 @@ namespace UnityEngine.UI
 
         public void Clear() { this.m_Verts.Clear(); this.m_Indices.Clear(); }
         public void Dispose() { this.Clear(); }
-        public void PopulateUIVertex(ref UIVertex vertex, int i) { vertex = this.m_Verts[i]; }
-        public void SetUIVertex(UIVertex vertex, int i) { this.m_Verts[i] = vertex; }
         public void AddVert(UIVertex v) { this.m_Verts.Add(v); }
         public void AddVert(Vector3 position, Color32 color, Vector2 uv0) { var v = UIVertex.simpleVert; v.position = position; v.color = color; v.uv0 = uv0; this.m_Verts.Add(v); }
         public void AddVert(Vector3 position, Color32 color, Vector4 uv0, Vector4 uv1, Vector3 normal, Vector4 tangent)
@@ -151,7 +149,6 @@ namespace UnityEngine.UI
 
         [SerializeField] protected Material m_Material;
         [SerializeField] private Color m_Color = Color.white;
-        [SerializeField] private bool m_RaycastTarget = true;
         private CanvasRenderer m_CanvasRenderer;
 
         public static Material defaultGraphicMaterial { get { return s_DefaultUI ?? (s_DefaultUI = Canvas.GetDefaultCanvasMaterial()); } }
@@ -162,8 +159,6 @@ namespace UnityEngine.UI
             get { return this.m_Color; }
             set { if (this.m_Color == value) return; this.m_Color = value; this.SetVerticesDirty(); }
         }
-
-        public virtual bool raycastTarget { get { return this.m_RaycastTarget; } set { this.m_RaycastTarget = value; } }
 
         public virtual Material material
         {

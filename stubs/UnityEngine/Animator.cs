@@ -33,10 +33,6 @@ namespace UnityEngine
 
     }
 
-    public class RuntimeAnimatorController : Object
-    {
-    }
-
     /// <summary>A script on a state of an animator controller: the base with Unity's virtuals.</summary>
     public abstract class StateMachineBehaviour : ScriptableObject
     {
@@ -66,7 +62,6 @@ namespace UnityEngine
         private float m_PlaybackStop = -1f;
 
         public float speed { get; set; } = 1f;
-        public RuntimeAnimatorController runtimeAnimatorController { get; set; }
 
         public AnimatorControllerParameter[] parameters
         {

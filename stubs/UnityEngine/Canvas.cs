@@ -27,7 +27,6 @@ namespace UnityEngine
         public float referencePixelsPerUnit { get; set; } = 100f;
         public int sortingLayerID { get; set; }
         public string sortingLayerName { get; set; } = "Default";
-        public int renderOrder { get { return 0; } }
 
         public bool overrideSorting { get { return !this.isRootCanvas && this.m_OverrideSorting; } set { this.m_OverrideSorting = value; } }
 

@@ -261,7 +261,6 @@ namespace UnityEngine
         // ---- state ----
 
         public bool isPlaying { get { return this.m_Playing && !this.m_Paused; } }
-        public bool isPaused { get { return this.m_Paused; } }
         public bool IsAlive() { return this.IsAlive(true); }
         public bool IsAlive(bool withChildren) { return this.m_Playing || this.m_Particles.Count > 0 || (withChildren && this.Children().Exists(c => c.IsAlive(false))); }
         public int particleCount { get { return this.m_Particles.Count; } }
