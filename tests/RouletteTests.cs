@@ -1,6 +1,4 @@
 using System.Linq;
-using BRINOLIO.Gameplay;
-using BRINOLIO.UI.Mobile.Multiplayer.EndMatch;
 using BRINOLIO.UI.Mobile.Multiplayer.Roulette;
 using BRINOLIO.UI.Mobile.Multiplayer.Roulette.Components;
 using UnityEngine.UI.Windows;
