@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine.Assertions, .Profiling, .Animations, .Playables, .Timeline, .WSA):
+// Stand-in for the Unity engine (UnityEngine.Assertions, .Animations):
 // written from the game's calls; not Unity's code. The game imports these namespaces; what it calls of them is here.
 using System;
 
@@ -38,24 +38,8 @@ namespace UnityEngine.Assertions
     }
 }
 
-namespace UnityEngine.Profiling
-{
-}
-
 namespace UnityEngine.Animations
 {
     [Flags]
     public enum Axis { None = 0, X = 1, Y = 2, Z = 4 }
-}
-
-namespace UnityEngine.Playables
-{
-}
-
-namespace UnityEngine.Timeline
-{
-}
-
-namespace UnityEngine.WSA
-{
 }
