@@ -83,6 +83,7 @@ namespace Game.Tests
         public static GameHarness Reset(bool withServer, string runDir = null)
         {
             if (current != null) Application.logMessageReceivedThreaded -= current.OnLog;
+            CloseLinks();
             var game = current = new GameHarness();
             EngineLoop.Reset();
             WindowSystem.ResetState();
@@ -212,6 +213,22 @@ namespace Game.Tests
                 }
             }
         }
+
+        /// <summary>
+        /// The earlier run's links to the game and chat servers close with it (a new process starts
+        /// with none): left open, their reading threads reach into the next run's managers.
+        /// </summary>
+        static void CloseLinks()
+        {
+            var multiplayer = ManagerOf<BRINOLIO.Managers.Multiplayer.MultiplayerManager>();
+            if (multiplayer != null) BRINOLIO.Managers.Multiplayer.MultiplayerManager.Disconnect(() => { });
+            var chat = ManagerOf<BRINOLIO.Managers.ChatManager>();
+            if (chat != null) chat.Close();
+        }
+
+        /// <summary>The manager's instance of the earlier run, if it made one (reading BaseManager's instance would make one).</summary>
+        static T ManagerOf<T>() where T : BRINOLIO.Managers.BaseManager<T> =>
+            (T)typeof(BRINOLIO.Managers.BaseManager<T>).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
 
         /// <summary>
         /// The game's mouse input module hands its events to listeners through static events; a
