@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine.Assertions, .Profiling, .Animations, .Playables, .Timeline, .WSA):
+// Stand-in for the Unity engine (UnityEngine.Assertions, .Animations):
 // written from the game's calls; not Unity's code. The game imports these namespaces; what it calls of them is here.
 using System;
 
@@ -38,39 +38,8 @@ namespace UnityEngine.Assertions
     }
 }
 
-namespace UnityEngine.Profiling
-{
-    public static class Profiler
-    {
-        public static bool enabled { get; set; }
-        public static void BeginSample(string name) { }
-        public static void BeginSample(string name, Object targetObject) { }
-        public static void EndSample() { }
-        public static long GetTotalAllocatedMemoryLong() => GC.GetTotalMemory(false);
-        public static long GetMonoUsedSizeLong() => GC.GetTotalMemory(false);
-    }
-}
-
 namespace UnityEngine.Animations
 {
     [Flags]
     public enum Axis { None = 0, X = 1, Y = 2, Z = 4 }
-}
-
-namespace UnityEngine.Playables
-{
-    public enum PlayState { Paused = 0, Playing = 1 }
-}
-
-namespace UnityEngine.Timeline
-{
-    public enum TimelineClipCaps { None = 0 }
-}
-
-namespace UnityEngine.WSA
-{
-    public static class Launcher
-    {
-        public static void LaunchUri(string uri, bool showWarning) => Application.OpenURL(uri);
-    }
 }
