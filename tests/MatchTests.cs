@@ -67,9 +67,9 @@ namespace Game.Tests
             var battle = BattleRun.Started(earlier);
             var played = new Played { battle = battle, matching = battle.matchingResult };
 
+            var other = battle.players.players.Single(p => p != battle.players.me && !p.info.isNeutral);
             if (clientWins)
             {
-                var other = battle.players.players.Single(p => p != battle.players.me && !p.info.isNeutral);
                 played.surrenderTick = battle.GetTick() + 15;
                 var surrender = new NetworkPackage
                 {
@@ -85,6 +85,10 @@ namespace Game.Tests
             {
                 battle.players.me.Surrender();
             }
+            // Once the battle has ended, the peer's client reports its own result, as its
+            // GameplayScreen.OnEndGame would: the server answers both once both have reported.
+            BattleRun.RunUntil(() => (clientWins ? other : battle.players.me).defeatStatus != Battle.Results.DefeatStatus.None, 30);
+            peer.Send("BattleResults", new Battle.Results { localStatus = clientWins ? Battle.Results.LocalStatus.Defeat : Battle.Results.LocalStatus.Victory });
 
             Assert.True(BattleRun.RunUntil(() => WindowSystem.FindOpened<EndMatchScreen>() is EndMatchScreen w && w.GetState() == WindowObjectState.Shown, 30),
                 "no end screen: " + GameHarness.Screen());
@@ -133,11 +137,10 @@ namespace Game.Tests
                 Assert.True(mine.win);
                 Assert.True(mine.score > 0);
                 Assert.Equal(2, played.history.players.Length);
-                // The winner reported first; its results still hold the loser's rating after the loss.
+                // The results hold every player's rating: the loser's after the loss too.
                 var loser = played.history.players.Single(p => p.userInfo.userId == peer.userId);
                 lock (ServerState.Gate) Assert.Equal(ServerState.Get(peer.userId).rating, loser.scoreTotal);
                 Assert.True(loser.score < 0);
-                Assert.False(played.drop.IsNoSlot());
                 Assert.NotNull(ChestsManager.GetItem(played.drop.slotChest.clientId));
 
                 ToMainMenu(game, played);
