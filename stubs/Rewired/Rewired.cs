@@ -169,7 +169,6 @@ namespace Rewired {
 
         public int id { get; private set; }
         public string name { get; private set; }
-        public string descriptiveName { get { return this.name; } }
         public bool isPlaying { get; set; } = true;
         public ControllerHelper controllers { get; private set; }
 
@@ -196,8 +195,6 @@ namespace Rewired {
             public Mouse Mouse { get { return this.hasMouse ? ReInput.controllers.Mouse : null; } }
             public IList<Joystick> Joysticks { get { return this.owned.OfType<Joystick>().ToList(); } }
             public int joystickCount { get { return this.owned.OfType<Joystick>().Count(); } }
-            public int controllerCount { get { return this.owned.Count; } }
-            public IEnumerable<Controller> Controllers { get { return this.owned; } }
 
             public void AddController(Controller controller, bool removeFromOtherPlayers) {
                 if (controller == null) return;
@@ -261,10 +258,6 @@ namespace Rewired {
             this.registrations.RemoveAll(r => r.callback == callback && r.updateLoop == updateLoop && r.eventType == eventType && r.actionId == actionId);
         }
 
-        public void ClearInputEventDelegates() {
-            this.registrations.Clear();
-        }
-
         private ReInput.ActionState State(int actionId) {
             return ReInput.GetActionState(this, actionId);
         }
@@ -273,7 +266,6 @@ namespace Rewired {
         public float GetAxis(string actionName) { return this.GetAxis(ReInput.mapping.GetActionId(actionName)); }
         public float GetAxisRaw(int actionId) { return this.GetAxis(actionId); }
         public float GetAxisRaw(string actionName) { return this.GetAxis(actionName); }
-        public float GetAxisPrev(int actionId) { var s = this.State(actionId); return s != null ? s.prevValue : 0f; }
         public bool GetButton(int actionId) { var s = this.State(actionId); return s != null && s.value != 0f; }
         public bool GetButton(string actionName) { return this.GetButton(ReInput.mapping.GetActionId(actionName)); }
         public bool GetButtonDown(int actionId) { var s = this.State(actionId); return s != null && s.value != 0f && s.prevValue == 0f; }
@@ -281,8 +273,6 @@ namespace Rewired {
         public bool GetButtonUp(int actionId) { var s = this.State(actionId); return s != null && s.value == 0f && s.prevValue != 0f; }
         public bool GetButtonUp(string actionName) { return this.GetButtonUp(ReInput.mapping.GetActionId(actionName)); }
         public bool GetButtonDoublePressDown(int actionId) { var s = this.State(actionId); return s != null && s.doublePressed; }
-        public bool GetNegativeButton(int actionId) { var s = this.State(actionId); return s != null && s.value < 0f; }
-        public bool GetAnyButton() { return ReInput.mapping.Actions.Any(a => this.GetButton(a.id)); }
 
         /// <summary>Raises the events of one action for this frame to the delegates registered for them.</summary>
         internal void Dispatch(UpdateLoopType updateLoop, ReInput.ActionState state) {
@@ -328,7 +318,6 @@ namespace Rewired {
 
         public static event Action<ControllerStatusChangedEventArgs> ControllerConnectedEvent;
         public static event Action<ControllerStatusChangedEventArgs> ControllerDisconnectedEvent;
-        public static event Action<ControllerStatusChangedEventArgs> ControllerPreDisconnectEvent;
 
         internal static void RaiseConnected(ControllerStatusChangedEventArgs args) { ControllerConnectedEvent?.Invoke(args); }
 
@@ -442,7 +431,6 @@ namespace Rewired {
             public IList<Player> AllPlayers { get { return this.all; } }
             public Player GetPlayer(int playerId) { return this.all.FirstOrDefault(p => p.id == playerId); }
             public Player GetPlayer(string name) { return this.all.FirstOrDefault(p => p.name == name); }
-            public Player GetSystemPlayer() { return this.GetPlayer(9999999); }
 
         }
 
@@ -453,7 +441,6 @@ namespace Rewired {
             internal readonly Joystick remote = new Joystick { id = 0, name = "Remote", hardwareName = "Remote", type = ControllerType.Joystick, isConnected = false };
             public IList<Joystick> Joysticks { get { return this.remote.isConnected ? new List<Joystick> { this.remote } : new List<Joystick>(); } }
             public int joystickCount { get { return this.Joysticks.Count; } }
-            public int controllerCount { get { return 2 + this.joystickCount; } }
 
             internal ControllerHelper() {
                 this.Keyboard = new Keyboard { id = 0, name = "Keyboard", hardwareName = "Keyboard", type = ControllerType.Keyboard };
@@ -471,10 +458,6 @@ namespace Rewired {
 
             public Controller GetController(ControllerType controllerType, int controllerId) {
                 return this.GetControllers(controllerType).FirstOrDefault(c => c.id == controllerId);
-            }
-
-            public bool IsControllerAssigned(ControllerType controllerType, int controllerId) {
-                return ReInput.players.AllPlayers.Any(p => p.controllers.GetController(controllerType, controllerId) != null);
             }
 
         }

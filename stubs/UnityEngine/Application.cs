@@ -12,7 +12,6 @@ using Diag = System.Diagnostics;
 namespace UnityEngine
 {
     public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
-    public enum LogOption { None = 0, NoStacktrace = 1 }
 
     public interface ILogHandler
     {
@@ -90,7 +89,6 @@ namespace UnityEngine
     public static class Debug
     {
         static readonly ILogger s_Logger = new Logger(new ConsoleLogHandler());
-        public static ILogger unityLogger => s_Logger;
         [Obsolete("Debug.logger is obsolete. Please use Debug.unityLogger instead (UnityUpgradable) -> unityLogger")]
         public static ILogger logger => s_Logger;
 
@@ -98,7 +96,6 @@ namespace UnityEngine
         public static void Log(object message, Object context) => s_Logger.Log(LogType.Log, message, context);
         public static void LogFormat(string format, params object[] args) => s_Logger.LogFormat(LogType.Log, format, args);
         public static void LogFormat(Object context, string format, params object[] args) => ((Logger)s_Logger).LogFormat(LogType.Log, context, format, args);
-        public static void LogFormat(LogType logType, LogOption logOptions, Object context, string format, params object[] args) => ((Logger)s_Logger).LogFormat(logType, context, format, args);
         public static void LogError(object message) => s_Logger.Log(LogType.Error, message);
         public static void LogError(object message, Object context) => s_Logger.Log(LogType.Error, message, context);
         public static void LogErrorFormat(string format, params object[] args) => s_Logger.LogFormat(LogType.Error, format, args);
@@ -112,17 +109,8 @@ namespace UnityEngine
         public static void LogAssertion(object message) => s_Logger.Log(LogType.Assert, message);
         public static void LogAssertion(object message, Object context) => s_Logger.Log(LogType.Assert, message, context);
 
-        public static void Assert(bool condition) { if (!condition) s_Logger.Log(LogType.Assert, "Assertion failed"); }
-        public static void Assert(bool condition, object message) { if (!condition) s_Logger.Log(LogType.Assert, message); }
-        public static void Assert(bool condition, string message) { if (!condition) s_Logger.Log(LogType.Assert, message); }
-        public static void Assert(bool condition, Object context) { if (!condition) s_Logger.Log(LogType.Assert, (object)"Assertion failed", context); }
-        public static void Assert(bool condition, object message, Object context) { if (!condition) s_Logger.Log(LogType.Assert, message, context); }
-
         public static void Break() { }
-        public static void DrawLine(Vector3 start, Vector3 end) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration, bool depthTest) { }
     }
 
     public enum RuntimePlatform
@@ -147,13 +135,10 @@ namespace UnityEngine
     public static class Application
     {
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
-        public delegate void AdvertisingIdentifierCallback(string advertisingId, bool trackingEnabled, string errorMsg);
 
         public static event LogCallback logMessageReceived;
         public static event LogCallback logMessageReceivedThreaded;
-        public static event Action quitting;
 
-        internal static bool __focused = true;
         static readonly object logGate = new object();
 
         internal static void Emit(string message, string stackTrace, LogType type)
@@ -175,25 +160,15 @@ namespace UnityEngine
         }
 
         /// <summary>Asks the loop to stop: sets EngineLoop.quitRequested (Run stops after the frame; OnApplicationQuit is sent).</summary>
-        public static void Quit() => Quit(0);
-        public static void Quit(int exitCode)
-        {
-            EngineLoop.quitRequested = true;
-            quitting?.Invoke();
-        }
-        public static void Unload() => Quit();
+        public static void Quit() { EngineLoop.quitRequested = true; }
 
         /// <summary>No browser is opened here: the URL is logged.</summary>
         public static void OpenURL(string url) => Debug.Log("Application.OpenURL: " + url);
 
         public static bool isPlaying => true;
-        public static bool isEditor => false;
-        public static bool isFocused => __focused;
         public static RuntimePlatform platform => EngineLoop.buildPlatform;
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
-        public static string version { get; set; } = "1.0";
-        public static string identifier { get; set; } = "com.company.game";
 
         /// <summary>EngineLoop.persistentDataPath, or ./userdata under the working directory (created on first use).</summary>
         public static string persistentDataPath
@@ -207,12 +182,9 @@ namespace UnityEngine
                 return p;
             }
         }
-        public static string dataPath => AppContext.BaseDirectory.TrimEnd('/', '\\');
 
     }
 
-
-    public enum ScreenOrientation { Unknown = 0, Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5, Landscape = 3 }
 
     public struct Resolution
     {
@@ -233,9 +205,7 @@ namespace UnityEngine
         static int s_Width = 1920, s_Height = 1080;
         public static int width => s_Width;
         public static int height => s_Height;
-        public static float dpi { get; set; } = 96f;
         public static bool fullScreen { get; set; }
-        public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
         public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
         public static Resolution[] resolutions => new[]
         {
@@ -292,7 +262,6 @@ namespace UnityEngine
         public static int GetQualityLevel() => s_Level;
         public static void SetQualityLevel(int index) => SetQualityLevel(index, true);
         public static void SetQualityLevel(int index, bool applyExpensiveChanges) => s_Level = Mathf.Clamp(index, 0, names.Length - 1);
-        public static int antiAliasing { get; set; }
     }
 
     public enum CursorLockMode { None = 0, Locked = 1, Confined = 2 }

@@ -23,14 +23,11 @@ namespace UnityEngine
         static readonly HashSet<KeyCode> up = new HashSet<KeyCode>();
         static readonly HashSet<KeyCode> tapped = new HashSet<KeyCode>();
         static readonly HashSet<KeyCode> releaseNext = new HashSet<KeyCode>();
-        static readonly List<Touch> touchList = new List<Touch>();
         static string text = "";
         static string pendingText = "";
         static Vector3 mouse;
         static Vector3 frameStartMouse;
         static Vector3 mouseDelta;
-        static Vector2 scroll;
-        static Vector2 pendingScroll;
 
         // ---------------- setters for the player program and tests ----------------
 
@@ -55,19 +52,8 @@ namespace UnityEngine
         public static void SetMousePosition(Vector3 position) { mouse = position; }
         public static void SetMouseButton(int button, bool pressed) => SetKey(KeyCode.Mouse0 + button, pressed);
         public static void TapMouseButton(int button) => TapKey(KeyCode.Mouse0 + button);
-        /// <summary>Scroll wheel movement for the next frame.</summary>
-        public static void SetMouseScroll(Vector2 delta) { pendingScroll += delta; }
         /// <summary>Characters typed for the next frame (Input.inputString; "\b" is backspace, "\n" return).</summary>
         public static void SetText(string typed) { lock (held) pendingText += typed ?? ""; }
-        /// <summary>The touches of the next frames (until set again).</summary>
-        public static void SetTouches(params Touch[] touches)
-        {
-            lock (touchList)
-            {
-                touchList.Clear();
-                if (touches != null) touchList.AddRange(touches);
-            }
-        }
         /// <summary>Releases everything and clears all input state.</summary>
         public static void ResetAll()
         {
@@ -76,9 +62,7 @@ namespace UnityEngine
                 held.Clear(); down.Clear(); up.Clear(); tapped.Clear(); releaseNext.Clear();
                 text = ""; pendingText = "";
             }
-            lock (touchList) touchList.Clear();
             mouse = frameStartMouse = mouseDelta = Vector3.zero;
-            scroll = pendingScroll = Vector2.zero;
         }
 
         internal static void BeginFrame()
@@ -90,8 +74,6 @@ namespace UnityEngine
                 text = pendingText;
                 pendingText = "";
             }
-            scroll = pendingScroll;
-            pendingScroll = Vector2.zero;
             mouseDelta = mouse - frameStartMouse;
             frameStartMouse = mouse;
         }
@@ -106,7 +88,6 @@ namespace UnityEngine
                 tapped.Clear();
                 text = "";
             }
-            scroll = Vector2.zero;
         }
 
         // ---------------- Unity's API ----------------
@@ -156,7 +137,8 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
         public static Vector3 mousePosition => mouse;
-        public static Vector2 mouseScrollDelta => scroll;
+        /// <summary>The player has no scroll wheel.</summary>
+        public static Vector2 mouseScrollDelta => Vector2.zero;
         public static bool mousePresent => true;
         public static bool anyKey { get { lock (held) return held.Count > 0; } }
         public static bool anyKeyDown { get { lock (held) return down.Count > 0; } }
@@ -181,7 +163,7 @@ namespace UnityEngine
             {
                 case "Mouse X": return mouseDelta.x * 0.1f;
                 case "Mouse Y": return mouseDelta.y * 0.1f;
-                case "Mouse ScrollWheel": return scroll.y * 0.1f;
+                case "Mouse ScrollWheel": return 0f;
             }
             if (!buttons.TryGetValue(axisName ?? "", out var keys)) throw new ArgumentException("Input Axis " + axisName + " is not setup.");
             float v = 0;
@@ -199,16 +181,9 @@ namespace UnityEngine
         public static bool GetButtonDown(string buttonName) => AnyOf(buttonName, GetKeyDown);
         public static bool GetButtonUp(string buttonName) => AnyOf(buttonName, GetKeyUp);
 
-        public static int touchCount { get { lock (touchList) return touchList.Count; } }
-        public static Touch[] touches { get { lock (touchList) return touchList.ToArray(); } }
-        public static Touch GetTouch(int index)
-        {
-            lock (touchList)
-            {
-                if (index < 0 || index >= touchList.Count) throw new ArgumentException("Index out of bounds.");
-                return touchList[index];
-            }
-        }
+        /// <summary>The player has no touch screen: no touches.</summary>
+        public static int touchCount => 0;
+        public static Touch GetTouch(int index) { throw new ArgumentException("Index out of bounds."); }
         public static bool touchSupported => false;
         public static Vector3 acceleration => Vector3.zero;
         public static string compositionString => "";

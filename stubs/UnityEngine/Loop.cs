@@ -151,18 +151,6 @@ namespace UnityEngine
             SceneManagement.SceneManager.Reset();
         }
 
-        /// <summary>Sends OnApplicationPause(paused) to every live script, as a player does when the app is paused or resumed.</summary>
-        public static void SendApplicationPause(bool paused) => Broadcast(Messages.OnApplicationPause, paused);
-        /// <summary>Sends OnApplicationFocus(focused) to every live script.</summary>
-        public static void SendApplicationFocus(bool focused) { Application.__focused = focused; Broadcast(Messages.OnApplicationFocus, focused); }
-
-        static void Broadcast(int msg, object arg)
-        {
-            foreach (var go in SceneObjects())
-                foreach (var c in go.__components.ToArray())
-                    if (c.__awoken && c.IsAlive) Messages.Send(c, msg, arg);
-        }
-
         /// <summary>Runs an action on the loop's thread at the start of the next frame (used by network completions).</summary>
         internal static void Post(Action action) => mainThreadActions.Enqueue(action);
 
@@ -176,7 +164,6 @@ namespace UnityEngine
 
         internal static void RegisterGameObject(GameObject go) => gameObjects.Add(go);
         internal static void RegisterAsset(Object o) { if (!assets.Contains(o)) assets.Add(o); }
-        internal static void UnregisterAsset(Object o) => assets.Remove(o);
 
         internal static IEnumerable<GameObject> SceneObjects()
         {
@@ -189,18 +176,6 @@ namespace UnityEngine
                 if (!go.__destroyed) yield return go;
         }
         internal static IEnumerable<Object> Assets() => assets.ToArray();
-
-        internal static int RootIndex(Transform t)
-        {
-            int i = 0;
-            foreach (var go in SceneObjects())
-                if (go.__transform.__parent == null && go.__scene == t.__go.__scene)
-                {
-                    if (go.__transform == t) return i;
-                    i++;
-                }
-            return 0;
-        }
 
         internal static List<Object> FindObjects(Type type, bool includeInactive, bool firstOnly)
         {
@@ -455,16 +430,6 @@ namespace UnityEngine
             return co;
         }
 
-        /// <summary>Starts a coroutine that belongs to no object (engine work such as scene loads).</summary>
-        internal static Coroutine StartEngineCoroutine(IEnumerator routine)
-        {
-            var co = new Coroutine { root = routine };
-            co.stack.Push(routine);
-            coroutines.Add(co);
-            Advance(co);
-            return co;
-        }
-
         internal static void StopCoroutines(MonoBehaviour owner, Predicate<Coroutine> match)
         {
             foreach (var co in coroutines)
@@ -571,13 +536,12 @@ namespace UnityEngine
             public MonoBehaviour target;
             public string method;
             public float time;
-            public float rate;
             public int setFrame;
             public bool cancelled;
         }
 
-        internal static void AddInvoke(MonoBehaviour target, string method, float time, float rate)
-            => invokes.Add(new InvokeEntry { target = target, method = method, time = Time.time + Math.Max(0f, time), rate = rate, setFrame = Time.frameCount });
+        internal static void AddInvoke(MonoBehaviour target, string method, float time)
+            => invokes.Add(new InvokeEntry { target = target, method = method, time = Time.time + Math.Max(0f, time), setFrame = Time.frameCount });
 
         internal static void CancelInvoke(MonoBehaviour target, string method)
         {
@@ -602,7 +566,7 @@ namespace UnityEngine
                 if (e.cancelled) continue;
                 if (!e.target.IsAlive) { e.cancelled = true; continue; }
                 if (e.setFrame >= Time.frameCount || Time.time < e.time) continue;
-                if (e.rate > 0) e.time += e.rate; else e.cancelled = true;
+                e.cancelled = true;
                 var m = Messages.FindMethod(e.target.GetType(), e.method, 0);
                 if (m == null) { Debug.LogError("Trying to Invoke method: " + e.target.GetType().Name + "." + e.method + " couldn't be called."); e.cancelled = true; continue; }
                 try { m.Invoke(e.target, null); }
@@ -634,19 +598,15 @@ namespace UnityEngine
     internal static class Messages
     {
         internal const int Awake = 0, Start = 1, Update = 2, LateUpdate = 3, FixedUpdate = 4, OnEnable = 5, OnDisable = 6, OnDestroy = 7,
-            OnApplicationQuit = 8, OnApplicationPause = 9, OnApplicationFocus = 10, OnTransformParentChanged = 11, OnTransformChildrenChanged = 12, OnGUI = 13;
+            OnApplicationQuit = 8, OnTransformParentChanged = 9, OnTransformChildrenChanged = 10, OnGUI = 11;
         static readonly string[] names = { "Awake", "Start", "Update", "LateUpdate", "FixedUpdate", "OnEnable", "OnDisable", "OnDestroy",
-            "OnApplicationQuit", "OnApplicationPause", "OnApplicationFocus", "OnTransformParentChanged", "OnTransformChildrenChanged", "OnGUI" };
+            "OnApplicationQuit", "OnTransformParentChanged", "OnTransformChildrenChanged", "OnGUI" };
         static readonly ConcurrentDictionary<Type, MethodInfo[]> tables = new ConcurrentDictionary<Type, MethodInfo[]>();
 
         static MethodInfo[] Table(Type t) => tables.GetOrAdd(t, type =>
         {
             var table = new MethodInfo[names.Length];
-            for (int i = 0; i < names.Length; i++)
-            {
-                int args = i == OnApplicationPause || i == OnApplicationFocus ? 1 : 0;
-                table[i] = FindMethod(type, names[i], args) ?? (args == 1 ? FindMethod(type, names[i], 0) : null);
-            }
+            for (int i = 0; i < names.Length; i++) table[i] = FindMethod(type, names[i], 0);
             return table;
         });
 
@@ -667,13 +627,13 @@ namespace UnityEngine
             return null;
         }
 
-        internal static void Send(Object target, int msg, object arg = null)
+        internal static void Send(Object target, int msg)
         {
             var m = Table(target.GetType())[msg];
             if (m == null) return;
             try
             {
-                var result = m.Invoke(target, (msg == OnApplicationPause || msg == OnApplicationFocus) && m.GetParameters().Length == 1 ? new[] { arg } : null);
+                var result = m.Invoke(target, null);
                 if (result is IEnumerator routine && target is MonoBehaviour mb && mb.IsAlive && mb.gameObject.activeInHierarchy)
                     EngineLoop.StartCoroutine(mb, routine, names[msg]);
             }
@@ -715,11 +675,10 @@ namespace UnityEngine
 
         public static float time => __inFixed ? __fixedTime : __time;
         public static float deltaTime => __inFixed ? fixedDeltaTime : __deltaTime;
-        public static float fixedTime => __fixedTime;
         public static float unscaledTime => __unscaledTime;
         public static float unscaledDeltaTime => __unscaledDeltaTime;
-        public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float maximumDeltaTime { get; set; } = 0.3333333f;
+        internal static float fixedDeltaTime = 0.02f;
+        internal static float maximumDeltaTime = 0.3333333f;
         public static float timeScale
         {
             get => __timeScale;
