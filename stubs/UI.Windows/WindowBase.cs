@@ -15,7 +15,6 @@ namespace UnityEngine.UI.Windows {
 		public bool addInHistory = true;
 		public bool singleInstance = false;
 		public bool dontDestroyOnClean = false;
-		public bool sendActiveState = true;
 	}
 
 	[Serializable]

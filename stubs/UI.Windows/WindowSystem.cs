@@ -603,15 +603,14 @@ namespace UnityEngine.UI.Windows {
 		internal static void RaiseEvent(WindowObject obj, WindowEventType eventType) { events.Raise(obj, eventType); }
 
 		/// <summary>
-		/// Active states (windows whose preferences send them): the window shown last is the active one,
+		/// Active states: the window shown last is the active one,
 		/// the others shown under it are inactive (OnWindowActive/OnWindowInactive to the window and its
 		/// elements, on a change). shown: the window now shown, else (a window hides) the last shown one of
 		/// the history takes over.
 		/// </summary>
 		private static void SendActiveStates(WindowBase shown) {
-			var open = history.Where(x => x != null && x.preferences.sendActiveState == true && (x.currentState == WindowObjectState.Showing || x.currentState == WindowObjectState.Shown)).ToList();
+			var open = history.Where(x => x != null && (x.currentState == WindowObjectState.Showing || x.currentState == WindowObjectState.Shown)).ToList();
 			var top = shown != null ? shown : open.LastOrDefault();
-			if (top != null && top.preferences.sendActiveState == false) return;
 			foreach (var other in open) {
 				if (other != top && other.sentActive == true) SendInactiveStateByWindow(other);
 			}

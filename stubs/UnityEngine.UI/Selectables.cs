@@ -9,7 +9,6 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine
 {
-    public enum TouchScreenKeyboardType { Default = 0, ASCIICapable = 1, NumbersAndPunctuation = 2, URL = 3, NumberPad = 4, PhonePad = 5, NamePhonePad = 6, EmailAddress = 7, Social = 9, Search = 10 }
 }
 
 namespace UnityEngine.UI
@@ -20,7 +19,6 @@ namespace UnityEngine.UI
         [Flags] public enum Mode { None = 0, Horizontal = 1, Vertical = 2, Automatic = 3, Explicit = 4 }
 
         public Mode mode { get; set; }
-        public bool wrapAround { get; set; }
         public Selectable selectOnUp { get; set; }
         public Selectable selectOnDown { get; set; }
         public Selectable selectOnLeft { get; set; }
@@ -91,16 +89,10 @@ namespace UnityEngine.UI
         private bool m_GroupsAllowInteraction = true;
         private bool isPointerInside, isPointerDown, hasSelection;
 
-        public static Selectable[] allSelectablesArray { get { return s_Selectables.ToArray(); } }
-        public static int allSelectableCount { get { return s_Selectables.Count; } }
-        public static List<Selectable> allSelectables { get { return s_Selectables; } }
 
         public Navigation navigation { get { return this.m_Navigation; } set { this.m_Navigation = value; } }
         public Transition transition { get { return this.m_Transition; } set { this.m_Transition = value; } }
         public ColorBlock colors { get { return this.m_Colors; } set { this.m_Colors = value; this.OnSetProperty(); } }
-        public SpriteState spriteState { get { return this.m_SpriteState; } set { this.m_SpriteState = value; this.OnSetProperty(); } }
-        public AnimationTriggers animationTriggers { get { return this.m_AnimationTriggers; } set { this.m_AnimationTriggers = value; } }
-        public Graphic targetGraphic { get { return this.m_TargetGraphic; } set { this.m_TargetGraphic = value; this.OnSetProperty(); } }
         public Image image { get { return this.m_TargetGraphic as Image; } set { this.m_TargetGraphic = value; } }
         public Animator animator { get { return this.GetComponent<Animator>(); } }
 
@@ -143,8 +135,6 @@ namespace UnityEngine.UI
             }
         }
 
-        protected bool IsHighlighted() { return this.IsActive() && this.IsInteractable() && this.isPointerInside && !this.isPointerDown && !this.hasSelection; }
-        protected bool IsPressed() { return this.IsActive() && this.IsInteractable() && this.isPointerDown; }
 
         private void OnSetProperty() { this.DoStateTransition(this.currentSelectionState, true); }
 
@@ -395,7 +385,7 @@ namespace UnityEngine.UI
             this.m_IsOn = value;
             if (this.m_Group != null && this.m_Group.isActiveAndEnabled && this.IsActive())
             {
-                if (this.m_IsOn || (!this.m_Group.AnyTogglesOn() && !this.m_Group.allowSwitchOff))
+                if (this.m_IsOn || (!this.m_Group.AnyTogglesOn() && !this.m_Group.m_AllowSwitchOff))
                 {
                     this.m_IsOn = true;
                     this.m_Group.NotifyToggleOn(this, sendCallback);
@@ -445,10 +435,9 @@ namespace UnityEngine.UI
 
     public class ToggleGroup : UIBehaviour
     {
-        [SerializeField] private bool m_AllowSwitchOff;
+        [SerializeField] internal bool m_AllowSwitchOff;
         protected List<Toggle> m_Toggles = new List<Toggle>();
 
-        public bool allowSwitchOff { get { return this.m_AllowSwitchOff; } set { this.m_AllowSwitchOff = value; } }
 
         public void NotifyToggleOn(Toggle toggle) { this.NotifyToggleOn(toggle, true); }
 
@@ -468,24 +457,14 @@ namespace UnityEngine.UI
 
         public void EnsureValidState()
         {
-            if (!this.allowSwitchOff && !this.AnyTogglesOn() && this.m_Toggles.Count != 0) this.m_Toggles[0].isOn = true;
+            if (!this.m_AllowSwitchOff && !this.AnyTogglesOn() && this.m_Toggles.Count != 0) this.m_Toggles[0].isOn = true;
             var on = new List<Toggle>(this.ActiveToggles());
             for (int i = 1; i < on.Count; i++) on[i].isOn = false;
         }
 
         public bool AnyTogglesOn() { return this.m_Toggles.Exists(t => t.isOn); }
         public IEnumerable<Toggle> ActiveToggles() { return this.m_Toggles.FindAll(t => t.isOn); }
-        public Toggle GetFirstActiveToggle() { return this.m_Toggles.Find(t => t.isOn); }
 
-        public void SetAllTogglesOff() { this.SetAllTogglesOff(true); }
-
-        public void SetAllTogglesOff(bool sendCallback)
-        {
-            bool old = this.m_AllowSwitchOff;
-            this.m_AllowSwitchOff = true;
-            foreach (var t in this.m_Toggles.ToArray()) { if (sendCallback) t.isOn = false; else t.SetIsOnWithoutNotify(false); }
-            this.m_AllowSwitchOff = old;
-        }
 
         protected override void Start() { this.EnsureValidState(); base.Start(); }
     }
@@ -504,12 +483,9 @@ namespace UnityEngine.UI
         [SerializeField] protected float m_Value;
         [SerializeField] private SliderEvent m_OnValueChanged = new SliderEvent();
 
-        public RectTransform fillRect { get { return this.m_FillRect; } set { this.m_FillRect = value; this.UpdateVisuals(); } }
-        public RectTransform handleRect { get { return this.m_HandleRect; } set { this.m_HandleRect = value; this.UpdateVisuals(); } }
         public Direction direction { get { return this.m_Direction; } set { this.m_Direction = value; this.UpdateVisuals(); } }
         public float minValue { get { return this.m_MinValue; } set { this.m_MinValue = value; this.Set(this.m_Value); } }
         public float maxValue { get { return this.m_MaxValue; } set { this.m_MaxValue = value; this.Set(this.m_Value); } }
-        public bool wholeNumbers { get { return this.m_WholeNumbers; } set { this.m_WholeNumbers = value; this.Set(this.m_Value); } }
         public SliderEvent onValueChanged { get { return this.m_OnValueChanged; } set { this.m_OnValueChanged = value; } }
 
         public virtual float value
@@ -524,7 +500,6 @@ namespace UnityEngine.UI
             set { this.value = Mathf.Lerp(this.minValue, this.maxValue, value); }
         }
 
-        public virtual void SetValueWithoutNotify(float input) { this.Set(input, false); }
 
         protected float ClampValue(float input)
         {
@@ -603,10 +578,8 @@ namespace UnityEngine.UI
         [SerializeField] private int m_NumberOfSteps;
         [SerializeField] private ScrollEvent m_OnValueChanged = new ScrollEvent();
 
-        public RectTransform handleRect { get { return this.m_HandleRect; } set { this.m_HandleRect = value; } }
         public Direction direction { get { return this.m_Direction; } set { this.m_Direction = value; } }
         public float size { get { return this.m_Size; } set { this.m_Size = Mathf.Clamp01(value); } }
-        public int numberOfSteps { get { return this.m_NumberOfSteps; } set { this.m_NumberOfSteps = value; this.Set(this.m_Value); } }
         public ScrollEvent onValueChanged { get { return this.m_OnValueChanged; } set { this.m_OnValueChanged = value; } }
 
         public float value
@@ -620,7 +593,6 @@ namespace UnityEngine.UI
             set { this.Set(value); }
         }
 
-        public virtual void SetValueWithoutNotify(float input) { this.Set(input, false); }
 
         private void Set(float input, bool sendCallback = true)
         {
@@ -657,22 +629,16 @@ namespace UnityEngine.UI
     public class ScrollRect : UIBehaviour, IInitializePotentialDragHandler, IBeginDragHandler, IEndDragHandler, IDragHandler, IScrollHandler, ICanvasElement, ILayoutElement, ILayoutGroup
     {
         public enum MovementType { Unrestricted = 0, Elastic = 1, Clamped = 2 }
-        public enum ScrollbarVisibility { Permanent = 0, AutoHide = 1, AutoHideAndExpandViewport = 2 }
         [Serializable] public class ScrollRectEvent : UnityEvent<Vector2> { }
 
         [SerializeField] private RectTransform m_Content;
         [SerializeField] private bool m_Horizontal = true;
         [SerializeField] private bool m_Vertical = true;
         [SerializeField] private MovementType m_MovementType = MovementType.Elastic;
-        [SerializeField] private float m_Elasticity = 0.1f;
-        [SerializeField] private bool m_Inertia = true;
-        [SerializeField] private float m_DecelerationRate = 0.135f;
         [SerializeField] private float m_ScrollSensitivity = 1f;
         // Not serialized: without a viewport the scroll rect's own rect is the view, and no blank
-        // viewport or scrollbars are made for it.
+        // viewport is made for it.
         private RectTransform m_Viewport;
-        private Scrollbar m_HorizontalScrollbar;
-        private Scrollbar m_VerticalScrollbar;
         [SerializeField] private ScrollRectEvent m_OnValueChanged = new ScrollRectEvent();
 
         private Vector2 m_PointerStartLocal;
@@ -683,17 +649,7 @@ namespace UnityEngine.UI
         public bool horizontal { get { return this.m_Horizontal; } set { this.m_Horizontal = value; } }
         public bool vertical { get { return this.m_Vertical; } set { this.m_Vertical = value; } }
         public MovementType movementType { get { return this.m_MovementType; } set { this.m_MovementType = value; } }
-        public float elasticity { get { return this.m_Elasticity; } set { this.m_Elasticity = value; } }
-        public bool inertia { get { return this.m_Inertia; } set { this.m_Inertia = value; } }
-        public float decelerationRate { get { return this.m_DecelerationRate; } set { this.m_DecelerationRate = value; } }
-        public float scrollSensitivity { get { return this.m_ScrollSensitivity; } set { this.m_ScrollSensitivity = value; } }
         public RectTransform viewport { get { return this.m_Viewport; } set { this.m_Viewport = value; } }
-        public Scrollbar horizontalScrollbar { get { return this.m_HorizontalScrollbar; } set { this.m_HorizontalScrollbar = value; } }
-        public Scrollbar verticalScrollbar { get { return this.m_VerticalScrollbar; } set { this.m_VerticalScrollbar = value; } }
-        public ScrollbarVisibility horizontalScrollbarVisibility { get; set; }
-        public ScrollbarVisibility verticalScrollbarVisibility { get; set; }
-        public float horizontalScrollbarSpacing { get; set; }
-        public float verticalScrollbarSpacing { get; set; }
         public ScrollRectEvent onValueChanged { get { return this.m_OnValueChanged; } set { this.m_OnValueChanged = value; } }
         public Vector2 velocity { get; set; }
 
@@ -757,14 +713,7 @@ namespace UnityEngine.UI
             pos[axis] += offset;
             this.m_Content.anchoredPosition = pos;
             this.velocity = Vector2.zero;
-            this.UpdateScrollbars();
             this.m_OnValueChanged.Invoke(this.normalizedPosition);
-        }
-
-        private void UpdateScrollbars()
-        {
-            if (this.m_HorizontalScrollbar != null) this.m_HorizontalScrollbar.SetValueWithoutNotify(this.horizontalNormalizedPosition);
-            if (this.m_VerticalScrollbar != null) this.m_VerticalScrollbar.SetValueWithoutNotify(this.verticalNormalizedPosition);
         }
 
         protected virtual void SetContentAnchoredPosition(Vector2 position)
@@ -773,11 +722,9 @@ namespace UnityEngine.UI
             if (!this.m_Vertical) position.y = this.m_Content.anchoredPosition.y;
             if (position == this.m_Content.anchoredPosition) return;
             this.m_Content.anchoredPosition = position;
-            this.UpdateScrollbars();
             this.m_OnValueChanged.Invoke(this.normalizedPosition);
         }
 
-        public virtual void StopMovement() { this.velocity = Vector2.zero; }
 
         public virtual void OnScroll(PointerEventData data)
         {
@@ -838,9 +785,6 @@ namespace UnityEngine.UI
         public enum CharacterValidation { None, Integer, Decimal, Alphanumeric, Name, EmailAddress }
         public enum LineType { SingleLine, MultiLineSubmit, MultiLineNewline }
 
-        public delegate char OnValidateInput(string text, int charIndex, char addedChar);
-        [Serializable] public class SubmitEvent : UnityEvent<string> { }
-        [Serializable] public class EndEditEvent : UnityEvent<string> { }
         [Serializable] public class OnChangeEvent : UnityEvent<string> { }
 
         [SerializeField] protected Text m_TextComponent;
@@ -848,46 +792,23 @@ namespace UnityEngine.UI
         [SerializeField] private ContentType m_ContentType = ContentType.Standard;
         [SerializeField] private InputType m_InputType = InputType.Standard;
         [SerializeField] private char m_AsteriskChar = '*';
-        [SerializeField] private TouchScreenKeyboardType m_KeyboardType = TouchScreenKeyboardType.Default;
         [SerializeField] private LineType m_LineType = LineType.SingleLine;
         [SerializeField] private CharacterValidation m_CharacterValidation = CharacterValidation.None;
         [SerializeField] private int m_CharacterLimit;
-        [SerializeField] private SubmitEvent m_OnEndEdit = new SubmitEvent();
-        [SerializeField] private SubmitEvent m_OnSubmit = new SubmitEvent();
         [SerializeField] private OnChangeEvent m_OnValueChanged = new OnChangeEvent();
-        private OnValidateInput m_OnValidateInput;
         [SerializeField] protected string m_Text = string.Empty;
         [SerializeField] private bool m_ReadOnly;
 
         private bool m_AllowInput;
         private int m_CaretPosition;
         private int m_SelectAnchor;
-        private bool m_WasCanceled;
 
         public Text textComponent { get { return this.m_TextComponent; } set { this.m_TextComponent = value; this.UpdateLabel(); } }
         public Graphic placeholder { get { return this.m_Placeholder; } set { this.m_Placeholder = value; this.UpdateLabel(); } }
-        public char asteriskChar { get { return this.m_AsteriskChar; } set { this.m_AsteriskChar = value; this.UpdateLabel(); } }
-        public TouchScreenKeyboardType keyboardType { get { return this.m_KeyboardType; } set { this.m_KeyboardType = value; } }
-        public InputType inputType { get { return this.m_InputType; } set { this.m_InputType = value; this.m_ContentType = ContentType.Custom; } }
-        public LineType lineType { get { return this.m_LineType; } set { this.m_LineType = value; if (value != LineType.SingleLine && (this.m_ContentType != ContentType.Standard && this.m_ContentType != ContentType.Autocorrected)) this.m_ContentType = ContentType.Custom; } }
-        public CharacterValidation characterValidation { get { return this.m_CharacterValidation; } set { this.m_CharacterValidation = value; this.m_ContentType = ContentType.Custom; } }
-        public bool multiLine { get { return this.m_LineType != LineType.SingleLine; } }
-        public bool readOnly { get { return this.m_ReadOnly; } set { this.m_ReadOnly = value; } }
-        public bool shouldHideMobileInput { get; set; }
-        public bool shouldActivateOnSelect { get; set; } = true;
-        public float caretBlinkRate { get; set; } = 0.85f;
-        public int caretWidth { get; set; } = 1;
-        public Color caretColor { get; set; } = new Color(50f / 255f, 50f / 255f, 50f / 255f, 1f);
-        public bool customCaretColor { get; set; }
         public Color selectionColor { get; set; } = new Color(168f / 255f, 206f / 255f, 255f / 255f, 192f / 255f);
-        public bool wasCanceled { get { return this.m_WasCanceled; } }
         public bool isFocused { get { return this.m_AllowInput; } }
 
-        public SubmitEvent onEndEdit { get { return this.m_OnEndEdit; } set { this.m_OnEndEdit = value; } }
-        public SubmitEvent onSubmit { get { return this.m_OnSubmit; } set { this.m_OnSubmit = value; } }
         public OnChangeEvent onValueChanged { get { return this.m_OnValueChanged; } set { this.m_OnValueChanged = value; } }
-        [Obsolete] public OnChangeEvent onValueChange { get { return this.onValueChanged; } set { this.onValueChanged = value; } }
-        public OnValidateInput onValidateInput { get { return this.m_OnValidateInput; } set { this.m_OnValidateInput = value; } }
 
         public int characterLimit
         {
@@ -929,7 +850,6 @@ namespace UnityEngine.UI
             set { this.SetText(value, true); }
         }
 
-        public void SetTextWithoutNotify(string input) { this.SetText(input, false); }
 
         /// <summary>Keeps only what the validation allows, up to the character limit.</summary>
         protected void SetText(string value, bool sendCallback)
@@ -940,14 +860,13 @@ namespace UnityEngine.UI
             if (this.m_LineType == LineType.SingleLine) value = value.Replace("\n", string.Empty).Replace("\t", string.Empty);
 
             string result;
-            if (this.m_OnValidateInput != null || this.m_CharacterValidation != CharacterValidation.None)
+            if (this.m_CharacterValidation != CharacterValidation.None)
             {
                 result = string.Empty;
-                var validate = this.m_OnValidateInput ?? this.Validate;
                 int limit = this.m_CharacterLimit > 0 ? Math.Min(this.m_CharacterLimit, value.Length) : value.Length;
                 for (int i = 0; i < value.Length && result.Length < limit; i++)
                 {
-                    char c = validate(result, result.Length, value[i]);
+                    char c = this.Validate(result, result.Length, value[i]);
                     if (c != 0) result += c;
                 }
             }
@@ -1005,12 +924,7 @@ namespace UnityEngine.UI
         }
 
         public int caretPosition { get { return this.m_CaretPosition; } set { this.m_CaretPosition = this.m_SelectAnchor = Mathf.Clamp(value, 0, this.m_Text.Length); } }
-        public int selectionAnchorPosition { get { return this.m_SelectAnchor; } set { this.m_SelectAnchor = Mathf.Clamp(value, 0, this.m_Text.Length); } }
-        public int selectionFocusPosition { get { return this.m_CaretPosition; } set { this.m_CaretPosition = Mathf.Clamp(value, 0, this.m_Text.Length); } }
 
-        public void MoveTextEnd(bool shift) { this.m_CaretPosition = this.m_Text.Length; if (!shift) this.m_SelectAnchor = this.m_CaretPosition; }
-        public void MoveTextStart(bool shift) { this.m_CaretPosition = 0; if (!shift) this.m_SelectAnchor = 0; }
-        public void ForceLabelUpdate() { this.UpdateLabel(); }
 
         /// <summary>Focuses the field: from the next frame it takes typed text.</summary>
         public void ActivateInputField()
@@ -1018,25 +932,22 @@ namespace UnityEngine.UI
             if (!this.IsActive() || !this.IsInteractable()) return;
             if (this.isFocused) return;
             this.m_AllowInput = true;
-            this.m_WasCanceled = false;
             this.m_SelectAnchor = 0;
             this.m_CaretPosition = this.m_Text.Length;
         }
 
-        /// <summary>Ends editing: onEndEdit gets the text.</summary>
+        /// <summary>Ends editing.</summary>
         public void DeactivateInputField()
         {
             if (!this.m_AllowInput) return;
             this.m_AllowInput = false;
-            this.m_OnEndEdit.Invoke(this.m_Text);
         }
 
         /// <summary>Types one character at the caret (validation and limit applied).</summary>
         protected virtual void Append(char input)
         {
             if (this.m_ReadOnly || !this.IsActive() || !this.IsInteractable()) return;
-            if (this.m_OnValidateInput != null) input = this.m_OnValidateInput(this.m_Text, this.m_CaretPosition, input);
-            else if (this.m_CharacterValidation != CharacterValidation.None) input = this.Validate(this.m_Text, this.m_CaretPosition, input);
+            if (this.m_CharacterValidation != CharacterValidation.None) input = this.Validate(this.m_Text, this.m_CaretPosition, input);
             if (input == 0) return;
             if (this.m_CharacterLimit > 0 && this.m_Text.Length >= this.m_CharacterLimit) return;
             this.DeleteSelection();
@@ -1080,7 +991,6 @@ namespace UnityEngine.UI
             if (!this.m_AllowInput) return;
             if (Input.GetKeyDown(KeyCode.Escape))
             {
-                this.m_WasCanceled = true;
                 this.DeactivateInputField();
                 return;
             }
@@ -1095,7 +1005,6 @@ namespace UnityEngine.UI
                     else
                     {
                         this.DeactivateInputField();
-                        this.m_OnSubmit.Invoke(this.m_Text);
                         return;
                     }
                 }
@@ -1111,7 +1020,7 @@ namespace UnityEngine.UI
         public override void OnSelect(BaseEventData eventData)
         {
             base.OnSelect(eventData);
-            if (this.shouldActivateOnSelect) this.ActivateInputField();
+            this.ActivateInputField();
         }
 
         public override void OnDeselect(BaseEventData eventData)
