@@ -98,7 +98,6 @@ namespace UnityEngine.EventSystems
         public Vector3 worldPosition;
         public Vector3 worldNormal;
         public Vector2 screenPosition;
-        public int displayIndex;
 
         public GameObject gameObject { get { return this.m_GameObject; } set { this.m_GameObject = value; } }
         public bool isValid { get { return this.module != null && this.gameObject != null; } }
@@ -141,7 +140,6 @@ namespace UnityEngine.EventSystems
         public GameObject lastPress { get; private set; }
         public GameObject rawPointerPress { get; set; }
         public GameObject pointerDrag { get; set; }
-        public GameObject pointerClick { get; set; }
         public RaycastResult pointerCurrentRaycast { get; set; }
         public RaycastResult pointerPressRaycast { get; set; }
         public List<GameObject> hovered;
@@ -170,11 +168,9 @@ namespace UnityEngine.EventSystems
             }
         }
 
-        public Camera enterEventCamera { get { return this.pointerCurrentRaycast.module == null ? null : this.pointerCurrentRaycast.module.eventCamera; } }
         public Camera pressEventCamera { get { return this.pointerPressRaycast.module == null ? null : this.pointerPressRaycast.module.eventCamera; } }
 
         public bool IsPointerMoving() { return this.delta.sqrMagnitude > 0f; }
-        public bool IsScrolling() { return this.scrollDelta.sqrMagnitude > 0f; }
 
         public override string ToString()
         {
@@ -208,9 +204,6 @@ namespace UnityEngine.EventSystems
         public static EventFunction<IUpdateSelectedHandler> updateSelectedHandler { get; } = (h, d) => h.OnUpdateSelected(d);
         public static EventFunction<ISelectHandler> selectHandler { get; } = (h, d) => h.OnSelect(d);
         public static EventFunction<IDeselectHandler> deselectHandler { get; } = (h, d) => h.OnDeselect(d);
-        public static EventFunction<IMoveHandler> moveHandler { get; } = (h, d) => h.OnMove(ValidateEventData<AxisEventData>(d));
-        public static EventFunction<ISubmitHandler> submitHandler { get; } = (h, d) => h.OnSubmit(d);
-        public static EventFunction<ICancelHandler> cancelHandler { get; } = (h, d) => h.OnCancel(d);
 
         // Components of the object that take the event: enabled behaviours (or any other component).
         private static List<T> Handlers<T>(GameObject go) where T : IEventSystemHandler
@@ -266,7 +259,6 @@ namespace UnityEngine.EventSystems
 
         private GameObject m_FirstSelected; // not serialized: no blank object is made to be selected first
         public GameObject firstSelectedGameObject { get { return this.m_FirstSelected; } set { this.m_FirstSelected = value; } }
-        public bool sendNavigationEvents { get; set; } = true;
         public int pixelDragThreshold { get; set; } = 10;
 
         /// <summary>The event system in use: the one set, else the first enabled one in the scene.</summary>
@@ -406,7 +398,6 @@ namespace UnityEngine.EventSystems
         public abstract Camera eventCamera { get; }
         public virtual int sortOrderPriority { get { return int.MinValue; } }
         public virtual int renderOrderPriority { get { return int.MinValue; } }
-        public BaseRaycaster rootRaycaster { get { return this; } }
 
         protected override void OnEnable() { base.OnEnable(); if (!s_Active.Contains(this)) s_Active.Add(this); }
         protected override void OnDisable() { s_Active.Remove(this); base.OnDisable(); }
@@ -417,7 +408,6 @@ namespace UnityEngine.EventSystems
     /// <summary>The input the modules read: the stand-in's Input.</summary>
     public class BaseInput : UIBehaviour
     {
-        public virtual string compositionString { get { return Input.compositionString; } }
         public virtual bool mousePresent { get { return Input.mousePresent; } }
         public virtual Vector2 mousePosition { get { return Input.mousePosition; } }
         public virtual Vector2 mouseScrollDelta { get { return Input.mouseScrollDelta; } }
@@ -427,8 +417,6 @@ namespace UnityEngine.EventSystems
         public virtual bool GetMouseButtonUp(int button) { return Input.GetMouseButtonUp(button); }
         public virtual bool GetMouseButton(int button) { return Input.GetMouseButton(button); }
         public virtual Touch GetTouch(int index) { return Input.GetTouch(index); }
-        public virtual float GetAxisRaw(string axisName) { return Input.GetAxisRaw(axisName); }
-        public virtual bool GetButtonDown(string buttonName) { return Input.GetButtonDown(buttonName); }
     }
 
     public abstract class BaseInputModule : UIBehaviour
@@ -437,7 +425,6 @@ namespace UnityEngine.EventSystems
         [NonSerialized] private AxisEventData m_AxisEventData;
         [NonSerialized] private BaseEventData m_BaseEventData;
         private BaseInput m_DefaultInput;
-        protected BaseInput m_InputOverride;
 
         protected EventSystem eventSystem { get { return this.GetComponent<EventSystem>(); } }
 
@@ -445,7 +432,6 @@ namespace UnityEngine.EventSystems
         {
             get
             {
-                if (this.m_InputOverride != null) return this.m_InputOverride;
                 if (this.m_DefaultInput == null)
                 {
                     this.m_DefaultInput = this.GetComponent<BaseInput>();
@@ -455,7 +441,6 @@ namespace UnityEngine.EventSystems
             }
         }
 
-        public BaseInput inputOverride { get { return this.m_InputOverride; } set { this.m_InputOverride = value; } }
 
         public abstract void Process();
 
@@ -645,12 +630,6 @@ namespace UnityEngine.EventSystems
 
     public class StandaloneInputModule : PointerInputModule
     {
-        public string horizontalAxis { get; set; } = "Horizontal";
-        public string verticalAxis { get; set; } = "Vertical";
-        public string submitButton { get; set; } = "Submit";
-        public string cancelButton { get; set; } = "Cancel";
-        public float inputActionsPerSecond { get; set; } = 10f;
-        public float repeatDelay { get; set; } = 0.5f;
         public bool forceModuleActive { get; set; }
 
         public override bool IsModuleSupported() { return this.forceModuleActive || this.input.mousePresent || this.input.touchSupported; }

@@ -26,8 +26,6 @@ namespace UnityEngine
         static string text = "";
         static string pendingText = "";
         static Vector3 mouse;
-        static Vector3 frameStartMouse;
-        static Vector3 mouseDelta;
 
         // ---------------- setters for the player program and tests ----------------
 
@@ -62,7 +60,7 @@ namespace UnityEngine
                 held.Clear(); down.Clear(); up.Clear(); tapped.Clear(); releaseNext.Clear();
                 text = ""; pendingText = "";
             }
-            mouse = frameStartMouse = mouseDelta = Vector3.zero;
+            mouse = Vector3.zero;
         }
 
         internal static void BeginFrame()
@@ -74,8 +72,6 @@ namespace UnityEngine
                 text = pendingText;
                 pendingText = "";
             }
-            mouseDelta = mouse - frameStartMouse;
-            frameStartMouse = mouse;
         }
 
         internal static void EndFrame()
@@ -95,44 +91,6 @@ namespace UnityEngine
         public static bool GetKey(KeyCode key) { lock (held) return held.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { lock (held) return down.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { lock (held) return up.Contains(key); }
-        public static bool GetKey(string name) => GetKey(KeyFromName(name));
-        public static bool GetKeyDown(string name) => GetKeyDown(KeyFromName(name));
-        public static bool GetKeyUp(string name) => GetKeyUp(KeyFromName(name));
-
-        static KeyCode KeyFromName(string name)
-        {
-            if (string.IsNullOrEmpty(name)) throw new ArgumentException("Input Key named: " + name + " is unknown");
-            var n = name.Trim().ToLowerInvariant();
-            switch (n)
-            {
-                case "space": return KeyCode.Space;
-                case "return": case "enter": return KeyCode.Return;
-                case "escape": return KeyCode.Escape;
-                case "backspace": return KeyCode.Backspace;
-                case "tab": return KeyCode.Tab;
-                case "delete": return KeyCode.Delete;
-                case "up": return KeyCode.UpArrow;
-                case "down": return KeyCode.DownArrow;
-                case "left": return KeyCode.LeftArrow;
-                case "right": return KeyCode.RightArrow;
-                case "left shift": return KeyCode.LeftShift;
-                case "right shift": return KeyCode.RightShift;
-                case "left ctrl": return KeyCode.LeftControl;
-                case "right ctrl": return KeyCode.RightControl;
-                case "left alt": return KeyCode.LeftAlt;
-                case "right alt": return KeyCode.RightAlt;
-                case "mouse 0": return KeyCode.Mouse0;
-                case "mouse 1": return KeyCode.Mouse1;
-                case "mouse 2": return KeyCode.Mouse2;
-            }
-            if (n.Length == 1 && n[0] >= 'a' && n[0] <= 'z') return KeyCode.A + (n[0] - 'a');
-            if (n.Length == 1 && n[0] >= '0' && n[0] <= '9') return KeyCode.Alpha0 + (n[0] - '0');
-            if (n.StartsWith("[") && n.EndsWith("]") && n.Length == 3 && char.IsDigit(n[1])) return KeyCode.Keypad0 + (n[1] - '0');
-            if (n.StartsWith("f") && int.TryParse(n.Substring(1), out int f) && f >= 1 && f <= 15) return KeyCode.F1 + (f - 1);
-            if (Enum.TryParse(name.Replace(" ", ""), true, out KeyCode k)) return k;
-            throw new ArgumentException("Input Key named: " + name + " is unknown");
-        }
-
         public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
@@ -144,49 +102,10 @@ namespace UnityEngine
         public static bool anyKeyDown { get { lock (held) return down.Count > 0; } }
         public static string inputString { get { lock (held) return text; } }
 
-        static readonly Dictionary<string, KeyCode[][]> buttons = new Dictionary<string, KeyCode[][]>(StringComparer.Ordinal)
-        {
-            ["Fire1"] = new[] { new[] { KeyCode.Mouse0, KeyCode.LeftControl } },
-            ["Fire2"] = new[] { new[] { KeyCode.Mouse1, KeyCode.LeftAlt } },
-            ["Fire3"] = new[] { new[] { KeyCode.Mouse2, KeyCode.LeftShift } },
-            ["Jump"] = new[] { new[] { KeyCode.Space } },
-            ["Submit"] = new[] { new[] { KeyCode.Return, KeyCode.KeypadEnter, KeyCode.Space } },
-            ["Cancel"] = new[] { new[] { KeyCode.Escape } },
-            ["Horizontal"] = new[] { new[] { KeyCode.RightArrow, KeyCode.D }, new[] { KeyCode.LeftArrow, KeyCode.A } },
-            ["Vertical"] = new[] { new[] { KeyCode.UpArrow, KeyCode.W }, new[] { KeyCode.DownArrow, KeyCode.S } },
-        };
-
-        public static float GetAxis(string axisName) => GetAxisRaw(axisName);
-        public static float GetAxisRaw(string axisName)
-        {
-            switch (axisName)
-            {
-                case "Mouse X": return mouseDelta.x * 0.1f;
-                case "Mouse Y": return mouseDelta.y * 0.1f;
-                case "Mouse ScrollWheel": return 0f;
-            }
-            if (!buttons.TryGetValue(axisName ?? "", out var keys)) throw new ArgumentException("Input Axis " + axisName + " is not setup.");
-            float v = 0;
-            foreach (var k in keys[0]) if (GetKey(k)) { v += 1; break; }
-            if (keys.Length > 1) foreach (var k in keys[1]) if (GetKey(k)) { v -= 1; break; }
-            return v;
-        }
-        static bool AnyOf(string buttonName, Func<KeyCode, bool> test)
-        {
-            if (!buttons.TryGetValue(buttonName ?? "", out var keys)) throw new ArgumentException("Input Button " + buttonName + " is not setup.");
-            foreach (var group in keys) foreach (var k in group) if (test(k)) return true;
-            return false;
-        }
-        public static bool GetButton(string buttonName) => AnyOf(buttonName, GetKey);
-        public static bool GetButtonDown(string buttonName) => AnyOf(buttonName, GetKeyDown);
-        public static bool GetButtonUp(string buttonName) => AnyOf(buttonName, GetKeyUp);
-
         /// <summary>The player has no touch screen: no touches.</summary>
         public static int touchCount => 0;
         public static Touch GetTouch(int index) { throw new ArgumentException("Index out of bounds."); }
         public static bool touchSupported => false;
-        public static Vector3 acceleration => Vector3.zero;
-        public static string compositionString => "";
     }
 
     public enum KeyCode
