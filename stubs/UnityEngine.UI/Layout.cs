@@ -275,14 +275,6 @@ namespace UnityEngine.UI
         [SerializeField] protected bool m_ChildScaleHeight;
         [SerializeField] protected bool m_ReverseArrangement;
 
-        public float spacing { get { return this.m_Spacing; } set { this.m_Spacing = value; this.SetDirty(); } }
-        public bool childForceExpandWidth { get { return this.m_ChildForceExpandWidth; } set { this.m_ChildForceExpandWidth = value; this.SetDirty(); } }
-        public bool childForceExpandHeight { get { return this.m_ChildForceExpandHeight; } set { this.m_ChildForceExpandHeight = value; this.SetDirty(); } }
-        public bool childControlWidth { get { return this.m_ChildControlWidth; } set { this.m_ChildControlWidth = value; this.SetDirty(); } }
-        public bool childControlHeight { get { return this.m_ChildControlHeight; } set { this.m_ChildControlHeight = value; this.SetDirty(); } }
-        public bool childScaleWidth { get { return this.m_ChildScaleWidth; } set { this.m_ChildScaleWidth = value; this.SetDirty(); } }
-        public bool childScaleHeight { get { return this.m_ChildScaleHeight; } set { this.m_ChildScaleHeight = value; this.SetDirty(); } }
-        public bool reverseArrangement { get { return this.m_ReverseArrangement; } set { this.m_ReverseArrangement = value; this.SetDirty(); } }
 
         private void GetChildSizes(RectTransform child, int axis, bool controlSize, bool childForceExpand, out float min, out float preferred, out float flexible)
         {
@@ -404,11 +396,6 @@ namespace UnityEngine.UI
         [SerializeField] protected Constraint m_Constraint = Constraint.Flexible;
         [SerializeField] protected int m_ConstraintCount = 2;
 
-        public Corner startCorner { get { return this.m_StartCorner; } set { this.m_StartCorner = value; this.SetDirty(); } }
-        public Axis startAxis { get { return this.m_StartAxis; } set { this.m_StartAxis = value; this.SetDirty(); } }
-        public Vector2 cellSize { get { return this.m_CellSize; } set { this.m_CellSize = value; this.SetDirty(); } }
-        public Vector2 spacing { get { return this.m_Spacing; } set { this.m_Spacing = value; this.SetDirty(); } }
-        public Constraint constraint { get { return this.m_Constraint; } set { this.m_Constraint = value; this.SetDirty(); } }
         public int constraintCount { get { return this.m_ConstraintCount; } set { this.m_ConstraintCount = Mathf.Max(1, value); this.SetDirty(); } }
 
         public override void CalculateLayoutInputHorizontal()
@@ -511,8 +498,6 @@ namespace UnityEngine.UI
         [SerializeField] protected FitMode m_HorizontalFit = FitMode.Unconstrained;
         [SerializeField] protected FitMode m_VerticalFit = FitMode.Unconstrained;
 
-        public FitMode horizontalFit { get { return this.m_HorizontalFit; } set { this.m_HorizontalFit = value; this.SetDirty(); } }
-        public FitMode verticalFit { get { return this.m_VerticalFit; } set { this.m_VerticalFit = value; this.SetDirty(); } }
 
         private void HandleSelfFittingAlongAxis(int axis)
         {
@@ -542,8 +527,6 @@ namespace UnityEngine.UI
         [SerializeField] private AspectMode m_AspectMode = AspectMode.None;
         [SerializeField] private float m_AspectRatio = 1f;
 
-        public AspectMode aspectMode { get { return this.m_AspectMode; } set { this.m_AspectMode = value; this.UpdateRect(); } }
-        public float aspectRatio { get { return this.m_AspectRatio; } set { this.m_AspectRatio = value; this.UpdateRect(); } }
 
         private void UpdateRect()
         {
