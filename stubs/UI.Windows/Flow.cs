@@ -60,7 +60,6 @@ namespace UnityEngine.UI.Windows {
 
 		public static void SetStart(Type windowType) { startWindow = windowType; }
 
-		public static Type GetStart() { return startWindow; }
 
 		/// <summary>Sets the flow's default windows (what ShowDefault shows).</summary>
 		public static void SetDefaults(params Type[] windowTypes) {
@@ -68,7 +67,6 @@ namespace UnityEngine.UI.Windows {
 			if (windowTypes != null) defaultWindows.AddRange(windowTypes);
 		}
 
-		public static void AddDefault<T>() where T : WindowBase { defaultWindows.Add(typeof(T)); }
 
 		internal static void SetDefaultsForRuntime(Type windowType) {
 			runtimeDefaults.Clear();
@@ -103,7 +101,6 @@ namespace UnityEngine.UI.Windows {
 			if (transitions.Count > 256) transitions.RemoveAt(0);
 		}
 
-		public static List<Transition> GetTransitions() { return new List<Transition>(transitions); }
 
 		internal static void ResetState() {
 			runtimeDefaults.Clear();

@@ -47,7 +47,6 @@ namespace UnityEngine.UI.Windows {
 		}
 
 		public static Vector2 GetPointerPosition() { return pointerPosition; }
-		public static void SetPointerPosition(Vector2 position) { pointerPosition = position; }
 		public static int GetScrollSensitivity() { return 10; }
 
 		public static void Select(IInteractableComponent component) {
@@ -128,14 +127,11 @@ namespace UnityEngine.UI.Windows {
 	/// <summary>The window system's input module (the game derives its mouse, touch and pad modules from it).</summary>
 	public abstract class WindowSystemInputModule : BaseInputModule {
 
-		[NonSerialized] protected readonly Dictionary<int, RaycastResult> currentRaycasts = new Dictionary<int, RaycastResult>();
-
-		/// <summary>The last raycast of the pointer (-1: the mouse).</summary>
+		/// <summary>The last raycast of the pointer (-1: the mouse): nothing is raycast here, so none hit.</summary>
 		public virtual RaycastResult GetCurrentRaycast(int id = -1) {
-			return this.currentRaycasts.TryGetValue(id, out var result) == true ? result : default(RaycastResult);
+			return default(RaycastResult);
 		}
 
-		public virtual void SetCurrentRaycast(int id, RaycastResult result) { this.currentRaycasts[id] = result; }
 
 		public virtual void CheckConnectedDevices() { }
 

@@ -29,7 +29,6 @@ namespace UnityEngine.UI.Windows.Extensions.Net {
 
 		public bool Connected() { return this.connected; }
 
-		public bool IsConnecting() { return this.connecting; }
 
 		/// <summary>Connects to host:port in the background; the callback (true on success) runs in ReceiveMsg().</summary>
 		public void Connect(string host, int port, Action<bool> callback) {

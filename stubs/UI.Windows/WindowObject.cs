@@ -506,8 +506,6 @@ namespace UnityEngine.UI.Windows {
 
 		public virtual WindowComponentNavigation NavigationFindLeft() { return this.GetNavigation(NavigationSide.Left) as WindowComponentNavigation; }
 		public virtual WindowComponentNavigation NavigationFindRight() { return this.GetNavigation(NavigationSide.Right) as WindowComponentNavigation; }
-		public virtual WindowComponentNavigation NavigationFindUp() { return this.GetNavigation(NavigationSide.Up) as WindowComponentNavigation; }
-		public virtual WindowComponentNavigation NavigationFindDown() { return this.GetNavigation(NavigationSide.Down) as WindowComponentNavigation; }
 
 		public virtual bool HasNavigationCustomSelector() { return this.navigationCustomSelector != null; }
 		public virtual WindowComponent GetNavigationCustomSelectorObject() { return this.navigationCustomSelector; }

@@ -63,9 +63,6 @@ namespace UnityEngine.UI.Windows {
 		/// <summary>Raised on each flow transition with (attach item index, from id, to id, hide).</summary>
 		public static readonly ComponentEvent<int, int, int, bool> onTransition = new ComponentEvent<int, int, int, bool>();
 
-		private static bool asyncLoaderState;
-		private static int asyncLoaderCounter;
-		private static bool audioMuted;
 
 		#region Instance
 		public static WindowSystem instance { get { return GetInstance(); } }
@@ -128,8 +125,6 @@ namespace UnityEngine.UI.Windows {
 			onWindowOpened = null;
 			onShowValidation = null;
 			onTransition.RemoveAllListeners();
-			asyncLoaderState = false;
-			asyncLoaderCounter = 0;
 			instanceInternal = null;
 			WindowSystemFlow.ResetState();
 			WindowSystemInput.ResetState();
@@ -704,35 +699,26 @@ namespace UnityEngine.UI.Windows {
 		#endregion
 
 		#region Async loader
+		/// <summary>The async loader draws nothing here: showing it runs the callback.</summary>
 		public static void ShowAsyncLoader(Action callback = null) {
-			++asyncLoaderCounter;
-			asyncLoaderState = true;
 			if (callback != null) callback.Invoke();
 		}
 
-		public static void HideAsyncLoader() {
-			if (asyncLoaderCounter > 0) --asyncLoaderCounter;
-			if (asyncLoaderCounter == 0) asyncLoaderState = false;
-		}
+		public static void HideAsyncLoader() { }
 
-		public static void SetAsyncLoaderState(bool state) {
-			asyncLoaderState = state;
-			if (state == false) asyncLoaderCounter = 0;
-		}
+		public static void SetAsyncLoaderState(bool state) { }
 
-		public static bool IsAsyncLoaderShown() { return asyncLoaderState; }
 		#endregion
 
 		#region Audio and platform
 		public static void SetVolume(ClipType clipType, float value) { volumes[clipType] = Mathf.Clamp01(value); }
 
 		public static float GetVolume(ClipType clipType) {
-			if (audioMuted == true) return 0f;
 			return volumes.TryGetValue(clipType, out var v) == true ? v : 1f;
 		}
 
-		public static void AudioMute() { audioMuted = true; }
-		public static void AudioUnmute() { audioMuted = false; }
+		/// <summary>Nothing mutes the audio here.</summary>
+		public static void AudioUnmute() { }
 
 		public static RuntimePlatform GetCurrentRuntimePlatform() { return Application.platform; }
 		#endregion

@@ -1,7 +1,7 @@
 // Stand-in for Unity UI's event system (UnityEngine.EventSystems): written from the game's calls;
 // not Unity's code. Selection, event data, the handler interfaces, ExecuteEvents, raycasters and
-// the input modules: a mouse input module reads the stand-in's Input (mouse position, left button,
-// scroll) and sends pointer events to what the raycasters hit.
+// the input modules: a mouse input module reads the stand-in's Input (mouse position, left button)
+// and sends pointer events to what the raycasters hit.
 using System;
 using System.Collections.Generic;
 

@@ -22,9 +22,8 @@ namespace UnityEngine.UI.Windows.Components {
 	}
 
 	public class WindowComponentParametersBase : MonoBehaviour, IComponentParameters {
-		[NonSerialized] private long changedFlags = -1;
-		public virtual bool IsChanged(long flag) { return (this.changedFlags & flag) != 0; }
-		public void SetChanged(long flag) { this.changedFlags |= flag; }
+		/// <summary>Nothing marks a parameter unchanged: each counts as changed.</summary>
+		public virtual bool IsChanged(long flag) { return true; }
 	}
 
 	public class ButtonComponentParameters : WindowComponentParametersBase {
@@ -98,8 +97,6 @@ namespace UnityEngine.UI.Windows.Components {
 			if (callback != null) this.callbacksHover.Add(callback);
 		}
 
-		public virtual void AddCallbackHover(Action<bool> callback) { if (callback != null) this.callbacksHover.Add(callback); }
-		public virtual void RemoveCallbackHover(Action<bool> callback) { this.callbacksHover.Remove(callback); }
 
 		public virtual void NavigationAddCallbackEnter(Action callback) { if (callback != null) this.callbacksEnter.Add(callback); }
 
@@ -253,7 +250,6 @@ namespace UnityEngine.UI.Windows.Components {
 
 		public virtual void SetTextToTip(string text) { this.tipText = text; }
 		public virtual void SetTextToTip(LocalizationKey key, params object[] parameters) { this.tipText = LocalizationSystem.Get(key, parameters); }
-		public string GetTextTip() { return this.tipText; }
 
 		public virtual Selectable GetSelectable() { return this.button; }
 
@@ -280,7 +276,6 @@ namespace UnityEngine.UI.Windows.Components {
 			}
 		}
 
-		public bool IsTipShown() { return this.tipShown; }
 
 		protected virtual void OnTipShow() { }
 		protected virtual void OnTipHide() { }
@@ -310,7 +305,6 @@ namespace UnityEngine.UI.Windows.Components {
 			this.tipWindow = null;
 		}
 
-		public T GetTipWindow() { return this.tipWindow; }
 
 	}
 
@@ -326,7 +320,6 @@ namespace UnityEngine.UI.Windows.Components {
 		public virtual void SetCheckedState(bool state) { this.isChecked = state; }
 		public virtual void SetChecked() { this.SetCheckedState(true); }
 		public virtual void SetUnchecked() { this.SetCheckedState(false); }
-		public virtual bool IsChecked() { return this.isChecked; }
 
 		public override void OnClick() {
 			this.isChecked = !this.isChecked;

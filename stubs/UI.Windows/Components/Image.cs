@@ -118,7 +118,6 @@ namespace UnityEngine.UI.Windows.Components {
 		public virtual void SetAlpha(float alpha) { var c = this.imageValue.color; c.a = alpha; this.SetColor(c); }
 		public virtual void SetMaterial(Material material) { this.imageValue.material = material; this.Apply(); }
 		public virtual void SetMaterial(Material material, bool setMainTexture) { this.SetMaterial(material); }
-		public virtual void SetPreserveAspectState(bool state) { this.preserveAspect = state; }
 
 		#region Movie
 		/// <summary>Sets a movie from a resource (no video here: the texture, when there is one, stands for it) and calls back.</summary>
@@ -139,7 +138,6 @@ namespace UnityEngine.UI.Windows.Components {
 		public virtual void Play(bool loop) { this.loop = loop; this.playing = true; }
 		public virtual void Pause() { this.playing = false; }
 		public virtual void Stop() { this.playing = false; }
-		public virtual bool IsPlaying() { return this.playing; }
 
 		public override void OnShowBegin() {
 			base.OnShowBegin();

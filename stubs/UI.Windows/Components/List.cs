@@ -68,7 +68,6 @@ namespace UnityEngine.UI.Windows.Components {
 		public float rowHeight = 40f;
 
 		[NonSerialized] public List<WindowComponent> list = new List<WindowComponent>();
-		[NonSerialized] private bool isLoading;
 
 		private void PrepareSource() {
 			if (this.source != null && this.hideSource == true && this.source.transform.IsChildOf(this.transform) == true) {
@@ -197,16 +196,13 @@ namespace UnityEngine.UI.Windows.Components {
 		public virtual void Clear(bool waitNextFrame) { this.Clear(); }
 
 		public virtual void BeginLoad() {
-			this.isLoading = true;
 			if (this.loading != null) this.loading.SetActive(true);
 		}
 
 		public virtual void EndLoad() {
-			this.isLoading = false;
 			if (this.loading != null) this.loading.SetActive(false);
 		}
 
-		public bool IsLoading() { return this.isLoading; }
 
 		public override void OnDeinit(Action callback) {
 			this.list.Clear();

@@ -68,7 +68,6 @@ namespace UnityEngine.UI.Windows.Components {
 		public float duration = 0.5f;
 		public bool continious;
 		public float continiousWidth = 0.2f;
-		public float continiousAngleStep = 0f;
 		public float minNormalizedValue = 0f;
 
 		[NonSerialized] private float value;
@@ -187,7 +186,6 @@ namespace UnityEngine.UI.Windows.Components {
 
 		public virtual void SetPlaceholderText(string text) { this.placeholder = text ?? string.Empty; }
 		public virtual void SetPlaceholderText(LocalizationKey key) { this.placeholder = LocalizationSystem.Get(key); }
-		public string GetPlaceholderText() { return this.placeholder; }
 
 		public virtual void SetCallbacks(Action<string> onChange, Action<string> onEditEnd) {
 			this.onChange = onChange;
@@ -253,16 +251,8 @@ namespace UnityEngine.UI.Windows.Components {
 	/// <summary>A decoration (a border, a frame) shown or hidden with the window.</summary>
 	public class DecoratorComponent : WindowComponent { }
 
-	/// <summary>A window module that hides the window when its background is clicked.</summary>
-	public class BackgroundCloseable : WindowModule {
-
-		public virtual void OnBackgroundClick() {
-			if (this.GetEnableState() == false) return;
-			var window = this.GetWindow();
-			if (window != null) window.events.backButtonBehaviour.Call();
-		}
-
-	}
+	/// <summary>A window module that hides the window when its background is clicked (nothing clicks a background here: it is enabled and disabled only).</summary>
+	public class BackgroundCloseable : WindowModule { }
 
 	/// <summary>Marks a parameters field with the flag bit that tells it was changed.</summary>
 	[AttributeUsage(AttributeTargets.Field, AllowMultiple = false)]

@@ -125,7 +125,6 @@ namespace UnityEngine.UI.Windows.Components {
 		public double GetValue() { return this.lastValue; }
 
 		public virtual void SetValueAnimate(bool state) { this.valueAnimate = state; }
-		public virtual void SetValueFormat(TextValueFormat format) { this.valueFormat = format; }
 		public virtual void SetFullTextFormat(FullTextFormat format) { this.fullTextFormat = format; }
 
 		public virtual void SetHyphenSymbol() { this.SetText(GetHyphenSymbol()); }

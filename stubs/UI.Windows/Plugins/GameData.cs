@@ -83,7 +83,6 @@ namespace UnityEngine.UI.Windows.Plugins.GameData {
 		private static bool loaded;
 
 		public static void SetVersion(Version value) { version = value; }
-		public static Version GetCurrentVersion() { return version; }
 
 		/// <summary>The version as one number (major*10000 + minor*100 + release).</summary>
 		public static int GetCurrentVersionId() { return version.major * 10000 + version.minor * 100 + version.release; }

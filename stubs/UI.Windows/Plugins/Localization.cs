@@ -82,7 +82,6 @@ namespace UnityEngine.UI.Windows.Plugins.Localization {
 			if (languages.Contains(currentLanguage) == false) currentLanguage = settings != null && languages.Contains(settings.defaultLanguage) ? settings.defaultLanguage : languages[0];
 		}
 
-		public static void Reload() { loaded = false; Load(); }
 
 		/// <summary>Adds or replaces texts of a language (from the data format above).</summary>
 		public static void Parse(string data) {
@@ -145,7 +144,6 @@ namespace UnityEngine.UI.Windows.Plugins.Localization {
 
 		public static SystemLanguage GetCurrentLanguage() { return currentLanguage; }
 
-		public static SystemLanguage[] GetLanguagesList() { EnsureLoaded(); return languages.ToArray(); }
 
 		public static string[] GetLanguagesListString() {
 			EnsureLoaded();
