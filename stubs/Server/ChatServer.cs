@@ -202,13 +202,13 @@ namespace ServerStandIn
             n.id = ++nextNotifyId;
             var online = sessions.Where(x => x.user.id == userId).ToList();
             foreach (var s in online) s.Send(n);
-            // Requests wait for an answer; system messages and console actions are delivered once.
+            // Requests wait for an answer; a friend's accept or decline is delivered once.
             if (online.Count > 0 && OneShot(n)) return;
             if (!pending.TryGetValue(userId, out var list)) pending[userId] = list = new List<NotifyTO>();
             list.Add(n);
         }
 
-        static bool OneShot(NotifyTO n) => n is NotifySystemTO || n is NotifyConsoleActionTO || n is NotifyFriendAcceptTO || n is NotifyFriendDeclineTO;
+        static bool OneShot(NotifyTO n) => n is NotifyFriendAcceptTO || n is NotifyFriendDeclineTO;
 
         /// <summary>Drops the notifications of a user that no longer need an answer.</summary>
         public static void Forget(long userId, Func<NotifyTO, bool> which)

@@ -98,10 +98,10 @@ namespace UnityEngine.Purchasing
 
     }
 
+    /// <summary>What ProcessPurchase is given for a purchase that succeeds: none does here, so none is made.</summary>
     public class PurchaseEventArgs
     {
-        internal PurchaseEventArgs(Product purchasedProduct) { this.purchasedProduct = purchasedProduct; }
-        public Product purchasedProduct { get; private set; }
+        public Product purchasedProduct { get; }
     }
 
     public interface IStoreListener

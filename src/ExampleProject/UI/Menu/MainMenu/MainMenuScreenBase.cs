@@ -32,36 +32,23 @@ namespace ExampleProject.UI.Menu.MainMenu {
         }
 
         public virtual ExampleProject.UI.Loader.Loading.LoadingScreen FlowHideFunctionLoader(Action<FlowFunctionLoaderRoutes> onFunctionEnds) {
-            return this.INTERNAL_FlowFunctionLoader(true, false, onFunctionEnds);
+            return this.INTERNAL_FlowFunctionLoader(true, onFunctionEnds);
         }
 
         /// <summary>
-        /// The end callback is registered on the new window as it is shown. In the wait branch the
-        /// window is created in the hide callback, so the caller gets null back.
+        /// The end callback is registered on the new window as it is shown.
         /// </summary>
-        private ExampleProject.UI.Loader.Loading.LoadingScreen INTERNAL_FlowFunctionLoader(Boolean hide, Boolean hideWait, Action<FlowFunctionLoaderRoutes> onFunctionEnds, Action<ExampleProject.UI.Loader.Loading.LoadingScreen> onParametersPassCall = null) {
+        private ExampleProject.UI.Loader.Loading.LoadingScreen INTERNAL_FlowFunctionLoader(Boolean hide, Action<FlowFunctionLoaderRoutes> onFunctionEnds, Action<ExampleProject.UI.Loader.Loading.LoadingScreen> onParametersPassCall = null) {
 
-            ExampleProject.UI.Loader.Loading.LoadingScreen newWindow = null;
             var item = FlowSystem.GetAttachItem(24, 27);
             Action<ExampleProject.UI.Loader.Loading.LoadingScreen> onInstance = null;
             if (onFunctionEnds != null) {
                 onInstance = (w) => { WindowSystem.RegisterFunctionCallback(w, (index) => { onFunctionEnds(new FlowFunctionLoaderRoutes(w, index)); }); };
             }
 
-            if (hide == true && hideWait == true) {
-
-                this.Hide(() => {
-                    newWindow = WindowSystem.Show<ExampleProject.UI.Loader.Loading.LoadingScreen>(onInstance, item, onParametersPassCall);
-                    WindowSystem.OnDoTransition(item.index, 24, 27, hide);
-                }, item);
-
-            } else {
-
-                newWindow = WindowSystem.Show<ExampleProject.UI.Loader.Loading.LoadingScreen>(onInstance, item, onParametersPassCall);
-                WindowSystem.OnDoTransition(item.index, 24, 27, hide);
-                if (hide == true) this.Hide(item);
-
-            }
+            var newWindow = WindowSystem.Show<ExampleProject.UI.Loader.Loading.LoadingScreen>(onInstance, item, onParametersPassCall);
+            WindowSystem.OnDoTransition(item.index, 24, 27, hide);
+            if (hide == true) this.Hide(item);
 
             return newWindow;
 
