@@ -72,37 +72,26 @@ namespace Rewired {
         public Guid hardwareTypeGuid { get; internal set; }
         public ControllerType type { get; internal set; }
         public bool isConnected { get; internal set; } = true;
-        public bool enabled { get; set; } = true;
 
         public abstract bool GetButton(int index);
-        public abstract bool GetButtonDown(int index);
-        public abstract bool GetButtonUp(int index);
         public virtual bool GetAnyButton() { return false; }
     }
 
     public sealed class Keyboard : Controller {
         public override bool GetButton(int index) { return UnityEngine.Input.GetKey((KeyCode)index); }
-        public override bool GetButtonDown(int index) { return UnityEngine.Input.GetKeyDown((KeyCode)index); }
-        public override bool GetButtonUp(int index) { return UnityEngine.Input.GetKeyUp((KeyCode)index); }
         public override bool GetAnyButton() { return UnityEngine.Input.anyKey; }
         public bool GetKey(KeyCode key) { return UnityEngine.Input.GetKey(key); }
-        public bool GetKeyDown(KeyCode key) { return UnityEngine.Input.GetKeyDown(key); }
-        public bool GetKeyUp(KeyCode key) { return UnityEngine.Input.GetKeyUp(key); }
     }
 
     public sealed class Mouse : Controller {
         public Vector2 screenPosition { get { var p = UnityEngine.Input.mousePosition; return new Vector2(p.x, p.y); } }
         public override bool GetButton(int index) { return UnityEngine.Input.GetMouseButton(index); }
-        public override bool GetButtonDown(int index) { return UnityEngine.Input.GetMouseButtonDown(index); }
-        public override bool GetButtonUp(int index) { return UnityEngine.Input.GetMouseButtonUp(index); }
         public override bool GetAnyButton() { return this.GetButton(0) || this.GetButton(1) || this.GetButton(2); }
     }
 
     /// <summary>A game pad: here only the TV remote, whose buttons are keyboard keys (see Remote).</summary>
     public sealed class Joystick : Controller {
         public override bool GetButton(int index) { return this.isConnected && index >= 0 && index < Remote.keys.Length && UnityEngine.Input.GetKey(Remote.keys[index]); }
-        public override bool GetButtonDown(int index) { return this.isConnected && index >= 0 && index < Remote.keys.Length && UnityEngine.Input.GetKeyDown(Remote.keys[index]); }
-        public override bool GetButtonUp(int index) { return this.isConnected && index >= 0 && index < Remote.keys.Length && UnityEngine.Input.GetKeyUp(Remote.keys[index]); }
         public override bool GetAnyButton() { return this.isConnected && Remote.keys.Any(UnityEngine.Input.GetKey); }
     }
 
@@ -135,25 +124,16 @@ namespace Rewired {
     public struct InputActionEventData {
         private readonly int actionIdValue;
         public Player player { get; private set; }
-        public int playerId { get { return this.player != null ? this.player.id : -1; } }
-        public int actionId { get { return this.actionIdValue; } }
         public string actionName { get { return ReInput.mapping.GetActionName(this.actionIdValue); } }
         public InputActionEventType eventType { get; private set; }
-        public UpdateLoopType updateLoop { get; private set; }
 
-        internal InputActionEventData(Player player, int actionId, InputActionEventType eventType, UpdateLoopType updateLoop) {
+        internal InputActionEventData(Player player, int actionId, InputActionEventType eventType) {
             this.player = player;
             this.actionIdValue = actionId;
             this.eventType = eventType;
-            this.updateLoop = updateLoop;
         }
 
         public float GetAxis() { return this.player.GetAxis(this.actionIdValue); }
-        public float GetAxisRaw() { return this.player.GetAxisRaw(this.actionIdValue); }
-        public bool GetButton() { return this.player.GetButton(this.actionIdValue); }
-        public bool GetButtonDown() { return this.player.GetButtonDown(this.actionIdValue); }
-        public bool GetButtonUp() { return this.player.GetButtonUp(this.actionIdValue); }
-        public bool GetButtonDoublePressDown() { return this.player.GetButtonDoublePressDown(this.actionIdValue); }
     }
 
     public class Player {
@@ -169,7 +149,6 @@ namespace Rewired {
 
         public int id { get; private set; }
         public string name { get; private set; }
-        public bool isPlaying { get; set; } = true;
         public ControllerHelper controllers { get; private set; }
 
         internal Player(int id, string name) {
@@ -206,20 +185,8 @@ namespace Rewired {
                 if (this.owned.Contains(controller) == false) this.owned.Add(controller);
             }
 
-            public void AddController(ControllerType controllerType, int controllerId, bool removeFromOtherPlayers) {
-                this.AddController(ReInput.controllers.GetController(controllerType, controllerId), removeFromOtherPlayers);
-            }
-
-            public void RemoveController(Controller controller) {
-                this.owned.Remove(controller);
-            }
-
             public void RemoveController(ControllerType controllerType, int controllerId) {
                 this.owned.RemoveAll(c => c.type == controllerType && c.id == controllerId);
-            }
-
-            public Controller GetController(ControllerType controllerType, int controllerId) {
-                return this.owned.FirstOrDefault(c => c.type == controllerType && c.id == controllerId);
             }
 
             public Controller GetLastActiveController() {
@@ -263,16 +230,6 @@ namespace Rewired {
         }
 
         public float GetAxis(int actionId) { var s = this.State(actionId); return s != null ? s.value : 0f; }
-        public float GetAxis(string actionName) { return this.GetAxis(ReInput.mapping.GetActionId(actionName)); }
-        public float GetAxisRaw(int actionId) { return this.GetAxis(actionId); }
-        public float GetAxisRaw(string actionName) { return this.GetAxis(actionName); }
-        public bool GetButton(int actionId) { var s = this.State(actionId); return s != null && s.value != 0f; }
-        public bool GetButton(string actionName) { return this.GetButton(ReInput.mapping.GetActionId(actionName)); }
-        public bool GetButtonDown(int actionId) { var s = this.State(actionId); return s != null && s.value != 0f && s.prevValue == 0f; }
-        public bool GetButtonDown(string actionName) { return this.GetButtonDown(ReInput.mapping.GetActionId(actionName)); }
-        public bool GetButtonUp(int actionId) { var s = this.State(actionId); return s != null && s.value == 0f && s.prevValue != 0f; }
-        public bool GetButtonUp(string actionName) { return this.GetButtonUp(ReInput.mapping.GetActionId(actionName)); }
-        public bool GetButtonDoublePressDown(int actionId) { var s = this.State(actionId); return s != null && s.doublePressed; }
 
         /// <summary>Raises the events of one action for this frame to the delegates registered for them.</summary>
         internal void Dispatch(UpdateLoopType updateLoop, ReInput.ActionState state) {
@@ -301,7 +258,7 @@ namespace Rewired {
             foreach (var r in this.registrations.ToArray()) {
                 if (r.updateLoop != updateLoop || (r.actionId >= 0 && r.actionId != state.action.id)) continue;
                 if (events.Contains(r.eventType) == false) continue;
-                r.callback(new InputActionEventData(this, state.action.id, r.eventType, updateLoop));
+                r.callback(new InputActionEventData(this, state.action.id, r.eventType));
             }
         }
 
@@ -309,8 +266,6 @@ namespace Rewired {
 
     /// <summary>The input manager: its players, controllers and action mapping, updated every frame.</summary>
     public static class ReInput {
-
-        public static bool isReady { get { Ensure(); return true; } }
 
         public static PlayerHelper players { get { Ensure(); return playerHelper; } }
         public static ControllerHelper controllers { get { Ensure(); return controllerHelper; } }
@@ -426,11 +381,8 @@ namespace Rewired {
                 this.all.Add(new Player(9999999, "System"));
             }
 
-            public int playerCount { get { return this.all.Count - 1; } }
-            public IList<Player> Players { get { return this.all.Where(p => p.id != 9999999).ToList(); } }
             public IList<Player> AllPlayers { get { return this.all; } }
             public Player GetPlayer(int playerId) { return this.all.FirstOrDefault(p => p.id == playerId); }
-            public Player GetPlayer(string name) { return this.all.FirstOrDefault(p => p.name == name); }
 
         }
 
@@ -491,7 +443,6 @@ namespace Rewired {
             }
 
             public InputAction GetAction(int actionId) { return this.actions.FirstOrDefault(x => x.id == actionId); }
-            public InputAction GetAction(string actionName) { return this.actions.FirstOrDefault(x => x.name == actionName); }
 
             public string GetActionName(int actionId) {
                 var a = this.GetAction(actionId);
