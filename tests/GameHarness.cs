@@ -84,6 +84,14 @@ namespace Game.Tests
         {
             if (current != null) Application.logMessageReceivedThreaded -= current.OnLog;
             var game = current = new GameHarness();
+            // The game server link of an earlier run ends with it, as a new process has none: its
+            // read callbacks (pool threads) would go on reaching for NetworkManager.instance, and
+            // one that came after the reset made this run's NetworkManager ahead of its
+            // DatabaseManager (NetworkManager.Initialize then read an unloaded database).
+            // (A link still connecting has no reads yet; closing it aborts its connect thread, which
+            // this runtime refuses: it stays, and its connect result never runs.)
+            foreach (var tcp in UnityEngine.Object.FindObjectsOfType<BRINOLIO.Managers.TcpConnector>(true))
+                try { tcp.Close(); } catch (PlatformNotSupportedException) { }
             EngineLoop.Reset();
             WindowSystem.ResetState();
             ResetManagers();
