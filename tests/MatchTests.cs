@@ -74,11 +74,15 @@ namespace Game.Tests
             MultiplayerManager.Connect(server.data.host, server.data.port, parameters, () => connected = true, () => disconnected = true);
             Assert.True(ClientSession.RunUntil(() => connected), "the game server did not answer Connect");
             // The time sync's ping: the server answers with the client's stamp and its own clock.
+            // The game's TimeSyncClient pings too once connected (once a second); after its first
+            // answer, the next answer with this stamp is this ping's (an answer to the time sync's
+            // ping sent a millisecond earlier may still reach the callback this Ping sets).
+            var timeSync = BaseManager<NetworkManager>.instance.timeSyncClient;
+            Assert.True(ClientSession.RunUntil(() => timeSync.lastResponseTime != 0), "the time sync got no onPing");
             var sent = MultiplayerManager.DateTimeToJavaTimeStamp(System.DateTime.UtcNow);
             long[] pong = null;
-            MultiplayerManager.Ping(sent, (s, r) => pong = new[] { s, r });
-            Assert.True(ClientSession.RunUntil(() => pong != null), "no onPing");
-            Assert.Equal(sent, pong[0]);
+            MultiplayerManager.Ping(sent, (s, r) => { if (s == sent) pong = new[] { s, r }; });
+            Assert.True(ClientSession.RunUntil(() => pong != null), "no onPing with the client's stamp");
             Assert.InRange(pong[1], sent - 5000, sent + 5000);
             MultiplayerManager.Match(parameters, r => { }, () => countdown = true);
 
