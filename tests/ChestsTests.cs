@@ -25,6 +25,9 @@ namespace Game.Tests
         /// <summary>The chest opening screen's taps: open the chest, show the drop, turn the cards, close.</summary>
         internal static void TapThrough(GameHarness game, OpenChestScreen screen)
         {
+            // Until the server's drop is there the screen shows its loader and takes no tap.
+            var cards = screen.GetLayoutComponent<BRINOLIO.UI.Mobile.Craft.OpenChest.Components.CardsComponent>(LayoutTag.ROOT);
+            Assert.True(game.RunUntil(() => !cards.loaderLinker.IsVisibleSelf(), 30f), "no drop from the server");
             for (int i = 0; i < 6 && screen.GetState() == WindowObjectState.Shown; i++)
             {
                 WindowSystemInput.RaisePointerDown();
