@@ -71,14 +71,16 @@ namespace Game.Tests
             var server = ClientSession.Call<ResponseData<ChooseGameServerResponseTO>>(cb => NetworkManager.ChooseGameServer(parameters, cb));
             Assert.False(server.WithError());
             bool connected = false, countdown = false, disconnected = false;
+            var timeSync = BaseManager<NetworkManager>.instance.timeSyncClient;
+            var connecting = timeSync.GetLocalTime();
             MultiplayerManager.Connect(server.data.host, server.data.port, parameters, () => connected = true, () => disconnected = true);
             Assert.True(ClientSession.RunUntil(() => connected), "the game server did not answer Connect");
             // The time sync's ping: the server answers with the client's stamp and its own clock.
-            // The game's TimeSyncClient pings too once connected (once a second); after its first
-            // answer, the next answer with this stamp is this ping's (an answer to the time sync's
-            // ping sent a millisecond earlier may still reach the callback this Ping sets).
-            var timeSync = BaseManager<NetworkManager>.instance.timeSyncClient;
-            Assert.True(ClientSession.RunUntil(() => timeSync.lastResponseTime != 0), "the time sync got no onPing");
+            // The game's TimeSyncClient pings too while connected (a second after its last ping),
+            // each Ping setting the one answer callback: this ping goes after the time sync's first
+            // answer on this link, and the answer with its stamp is its own (one to the time sync's
+            // ping may still reach the callback this Ping sets).
+            Assert.True(ClientSession.RunUntil(() => timeSync.lastResponseTime >= connecting), "the time sync got no onPing");
             var sent = MultiplayerManager.DateTimeToJavaTimeStamp(System.DateTime.UtcNow);
             long[] pong = null;
             MultiplayerManager.Ping(sent, (s, r) => { if (s == sent) pong = new[] { s, r }; });
