@@ -179,8 +179,23 @@ namespace Game.Tests
                 EngineLoop.Step(Step);
                 // Frames run faster than real time, but network answers come from other threads in
                 // real time: a millisecond a frame lets a local answer arrive within a few frames.
-                Thread.Sleep(1);
+                // While an HTTP exchange is in flight a frame takes its step of real time, as the
+                // player's frames do, so that a wait of game time is as long for the answer (a busy
+                // machine answered after the few frames a test ran past its click).
+                Thread.Sleep(WebInFlight() ? (int)(Step * 1000) : 1);
             }
+        }
+
+        static readonly System.Collections.IList pendingOperations =
+            (System.Collections.IList)typeof(EngineLoop).GetField("pendingOps", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+
+        /// <summary>True while the engine waits for a WWW or UnityWebRequest answer.</summary>
+        static bool WebInFlight()
+        {
+            lock (pendingOperations)
+                foreach (var op in pendingOperations)
+                    if (op is UnityEngine.Networking.UnityWebRequestAsyncOperation || op.GetType().Name == "WwwOperation") return true;
+            return false;
         }
 
         /// <summary>Runs the given seconds of game time.</summary>
