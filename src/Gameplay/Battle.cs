@@ -659,7 +659,7 @@ namespace BRINOLIO.Gameplay
             // The time limit's cooldown is part of the start state: the states saved before the
             // first tick (the start state a reconnect restores, the history's tick 0) hold it, as
             // TimeMod reads it from the map only once.
-            if ((this.parameters.common.winMode & BRINOLIO.Gameplay.Modules.Mods.ModType.TimeMod) != 0)
+            if (this.HasWinMode(ModType.TimeMod))
             {
                 this.gameMod.values.cooldown = this.map.timeMod.GetCooldown(this.matchingParameters.GetAIComplexity(), this.parameters.common.isMultiplayer | this.matchingParameters.emulator);
             }
