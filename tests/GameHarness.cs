@@ -254,16 +254,15 @@ namespace Game.Tests
             (T)typeof(BRINOLIO.Managers.BaseManager<T>).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
 
         /// <summary>
-        /// The game's mouse input module hands its events to listeners through static events; a
-        /// gameplay screen of an earlier run, dropped by the engine reset without its OnDeinit,
-        /// would still get them (a new process starts without them).
+        /// The game's mouse and pad input modules hand their events to listeners through static
+        /// events; a gameplay screen or a window's console keys of an earlier run, dropped by the
+        /// engine reset without its OnDeinit, would still get them (a new process starts without them).
         /// </summary>
         static void ResetMouseEvents()
         {
-            var mouse = typeof(WindowSystem).Assembly.GetType("BRINOLIO.Gameplay.Modules.Input.MouseInputModule");
-            if (mouse == null) return;
-            foreach (var f in mouse.GetFields(BindingFlags.Static | BindingFlags.Public))
-                if (!f.IsInitOnly && f.FieldType.Name.StartsWith("ComponentEvent")) f.SetValue(null, Activator.CreateInstance(f.FieldType));
+            foreach (var module in new[] { typeof(BRINOLIO.Gameplay.Modules.Input.MouseInputModule), typeof(BRINOLIO.Gameplay.Modules.Input.JoystickInputModule) })
+                foreach (var f in module.GetFields(BindingFlags.Static | BindingFlags.Public))
+                    if (!f.IsInitOnly && (f.FieldType.Name.StartsWith("ComponentEvent") || f.FieldType.Name == "ControllerStateChanged")) f.SetValue(null, Activator.CreateInstance(f.FieldType));
         }
 
         #region Server stand-in

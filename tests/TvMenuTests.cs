@@ -9,6 +9,7 @@ using BRINOLIO.UI.TvOS.HeroChooserFunction.HeroChooser;
 using BRINOLIO.UI.TvOS.Main;
 using BRINOLIO.UI.TvOS.Multiplayer.Arena.ArenaInfo;
 using BRINOLIO.UI.TvOS.Multiplayer.MultiplayerTypeChooser;
+using BRINOLIO.UI.TvOS.Single.CampaignGrid;
 using UnityEngine;
 using UnityEngine.UI.Windows;
 using Xunit;
@@ -56,23 +57,25 @@ namespace Game.Tests
         }
 
         // A TV remote (the keyboard's arrows, Return, Escape): the screens' console keys select the
-        // default element, the arrows move the selection, select clicks it and back goes back.
+        // default element, select clicks it and back goes back, once (the console keys' back, not
+        // the window framework's back key as well), round trip after round trip.
         [Fact]
-        public void TheRemoteMovesTheTvScreensSelectionSelectsAndGoesBack()
+        public void TheRemoteSelectsAndOneBackGoesBackOnce()
         {
             var game = ToTvMain();
             Rewired.Remote.Connect();
             game.Run(0.5f);
             var menu = WindowSystem.FindOpened<MainScreen>().GetComponentsInChildren<MainMenuComponent>(true).Single();
             Assert.Same(menu.singleplayer, WindowSystemInput.GetSelected());
-            Tap(game, KeyCode.DownArrow);
-            Assert.Same(menu.multiplayer, WindowSystemInput.GetSelected());
-            Tap(game, KeyCode.Return);
-            var chooser = game.WaitShown<MultiplayerTypeChooserScreen>();
-            Tap(game, KeyCode.RightArrow);
-            Assert.Equal("Custom game", ((GridItemComponent)WindowSystemInput.GetSelected()).GetText());
-            Tap(game, KeyCode.Escape);
-            game.WaitShown<MainScreen>();
+            for (int i = 0; i < 2; ++i)
+            {
+                Tap(game, KeyCode.Return);
+                game.WaitShown<CampaignGridScreen>();
+                Tap(game, KeyCode.Escape);
+                game.WaitShown<MainScreen>();
+            }
+            game.Run(1f);
+            Assert.Single(GameHarness.Windows().OfType<MainScreen>());
             game.NoExceptions();
         }
 

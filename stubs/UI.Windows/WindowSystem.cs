@@ -93,13 +93,19 @@ namespace UnityEngine.UI.Windows {
 		}
 
 		/// <summary>
-		/// The back key (Escape) goes to the back-button behaviour of the window on top, after the
-		/// scripts' updates; not when that window changed during the frame (the key did something else,
-		/// e.g. the input manager's menu key opened a window).
+		/// The back key (Escape) goes to the back-button behaviour of the window on top at the frame's
+		/// end, after the scripts' end-of-frame work; not when that window changed during the frame (the
+		/// key did something else, e.g. the input manager's menu key opened a window, or the console
+		/// keys' back, which they run at the frame's end, went back).
 		/// </summary>
 		public virtual void LateUpdate() {
 			var current = GetBackKeyWindow();
-			if (current != null && current == this.currentAtFrameStart) current.events.backButtonBehaviour.LateUpdate(current);
+			if (current != null && current == this.currentAtFrameStart && Input.GetKeyDown(KeyCode.Escape) == true) this.StartCoroutine(this.BackAtFrameEnd(current));
+		}
+
+		private IEnumerator BackAtFrameEnd(WindowBase window) {
+			yield return new WaitForEndOfFrame();
+			window.events.backButtonBehaviour.LateUpdate(window);
 		}
 
 		/// <summary>The window the back key is for: of the shown windows that keep history (overlays don't), the one drawn on top (the highest depth, the last shown of those).</summary>
