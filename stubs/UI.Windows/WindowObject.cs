@@ -474,16 +474,16 @@ namespace UnityEngine.UI.Windows {
 		}
 
 		/// <summary>
-		/// Auto navigation. The stand-in lays nothing out, so the neighbour goes by order: the previous
-		/// (up, left) or next (down, right) visible sibling with navigation under the same parent.
+		/// Auto navigation, among the window's components (as Unity's goes by the places on the
+		/// screen). The stand-in lays nothing out, so the neighbour goes by the order of the window's
+		/// objects: the previous (up, left) or next (down, right) visible component with navigation.
 		/// </summary>
 		private WindowComponentNavigation FindAutoNavigation(NavigationSide side) {
-			var parent = this.transform.parent;
-			if (parent == null) return null;
+			var window = this.GetWindow();
+			if (window == null) return null;
 			var list = new List<WindowComponentNavigation>();
-			for (int i = 0; i < parent.childCount; ++i) {
-				var c = parent.GetChild(i).GetComponent<WindowComponentNavigation>();
-				if (c != null && (c == this || (c.navigationType != NavigationType.None && c.IsVisible() == true))) list.Add(c);
+			foreach (var c in window.GetComponentsInChildren<WindowComponentNavigation>(true)) {
+				if (c == this || (c.navigationType != NavigationType.None && c.IsVisible() == true)) list.Add(c);
 			}
 			var index = list.IndexOf(this) + (side == NavigationSide.Up || side == NavigationSide.Left ? -1 : 1);
 			return index >= 0 && index < list.Count ? list[index] : null;
