@@ -256,7 +256,8 @@ namespace Game.Tests
         /// <summary>
         /// The game's mouse input module hands its events to listeners through static events; a
         /// gameplay screen of an earlier run, dropped by the engine reset without its OnDeinit,
-        /// would still get them (a new process starts without them).
+        /// would still get them (a new process starts without them). So does the joystick input
+        /// module its controller (dis)connections, which the windows' console keys listen to.
         /// </summary>
         static void ResetMouseEvents()
         {
@@ -264,6 +265,8 @@ namespace Game.Tests
             if (mouse == null) return;
             foreach (var f in mouse.GetFields(BindingFlags.Static | BindingFlags.Public))
                 if (!f.IsInitOnly && f.FieldType.Name.StartsWith("ComponentEvent")) f.SetValue(null, Activator.CreateInstance(f.FieldType));
+            foreach (var f in typeof(BRINOLIO.Gameplay.Modules.Input.JoystickInputModule).GetFields(BindingFlags.Static | BindingFlags.Public))
+                if (f.FieldType == typeof(BRINOLIO.Gameplay.Modules.Input.JoystickInputModule.ControllerStateChanged)) f.SetValue(null, Activator.CreateInstance(f.FieldType));
         }
 
         #region Server stand-in

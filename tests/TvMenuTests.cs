@@ -3,12 +3,14 @@ using System.Linq;
 using BRINOLIO.Menu.MultiplayerRatingTab.Components;
 using BRINOLIO.TvOS.Common;
 using BRINOLIO.TvOS.Main.Components;
+using BRINOLIO.UI.Functions.AreYouSureFunction.AreYouSure;
 using BRINOLIO.UI.Menu.Components;
 using BRINOLIO.UI.Mobile.MainMenu;
 using BRINOLIO.UI.TvOS.HeroChooserFunction.HeroChooser;
 using BRINOLIO.UI.TvOS.Main;
 using BRINOLIO.UI.TvOS.Multiplayer.Arena.ArenaInfo;
 using BRINOLIO.UI.TvOS.Multiplayer.MultiplayerTypeChooser;
+using BRINOLIO.UI.TvOS.Single.CampaignGrid;
 using UnityEngine;
 using UnityEngine.UI.Windows;
 using Xunit;
@@ -84,10 +86,13 @@ namespace Game.Tests
 
         // HeroChooserScreen.OnHeroChanged: a hero the player has not unlocked hides Go and shows
         // the gold lock with its price; buying it (the new guest's gold suffices) brings Go back.
+        // The next hero then costs more than the gold left: the server refuses, and the lock asks
+        // (AreYouSureScreen) whether to go to the campaign; the remote's back and select answer.
         [Fact]
-        public void ALockedHeroInTheTvHeroChooserShowsItsPriceInsteadOfGoAndIsBought()
+        public void ALockedHeroInTheTvHeroChooserIsBoughtAndOneTooDearOffersTheCampaign()
         {
             var game = ToTvMain();
+            Rewired.Remote.Connect();
             ClickItem(game, ToChooser(game), "Rating match");
             var screen = game.WaitShown<HeroChooserScreen>();
             var go = screen.GetComponentsInChildren<GoButtonComponent>(true).Single();
@@ -104,6 +109,17 @@ namespace Game.Tests
             game.Click(locked.buyButton, 3f);
             Assert.True(go.IsVisible());
             Assert.False(locked.IsVisible());
+
+            game.Click(screen.GetComponentsInChildren<HeroesGridComponent>(true).Single().slots.Single(x => x.GetInfo() != null && x.GetInfo().clientId == 3).GetButton());
+            game.Click(locked.buyButton, 3f);
+            Assert.Contains("Go to the campaign?", game.WaitShown<AreYouSureScreen>().GetListing());
+            Tap(game, KeyCode.Escape);
+            Assert.False(MainMenuRun.IsShown<AreYouSureScreen>());
+            game.Click(locked.buyButton, 3f);
+            game.WaitShown<AreYouSureScreen>();
+            Tap(game, KeyCode.Return);
+            game.WaitShown<CampaignGridScreen>();
+            game.NoExceptions();
         }
     }
 }

@@ -96,10 +96,10 @@ namespace BRINOLIO.UI.Functions.AreYouSureFunction.AreYouSure
             {
                 consoleKeys.Clear();
 
-                consoleKeys.Add(BRINOLIO.Managers.Input.InputPlayerIndex.None,
+                consoleKeys.Add(BRINOLIO.Managers.Input.InputPlayerIndex.Any,
                     BRINOLIO.Managers.Input.Manager.InputKey.B, this.noText, this.OnNo);
 
-                consoleKeys.Add(BRINOLIO.Managers.Input.InputPlayerIndex.None,
+                consoleKeys.Add(BRINOLIO.Managers.Input.InputPlayerIndex.Any,
                     BRINOLIO.Managers.Input.Manager.InputKey.A, this.yesText, this.OnYes);
 
                 this.buttonNo.Hide();

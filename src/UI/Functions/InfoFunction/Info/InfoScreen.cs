@@ -147,7 +147,7 @@ namespace BRINOLIO.UI.Functions.InfoFunction.Info
             {
                 consoleKeys.Clear();
 
-                consoleKeys.Add(BRINOLIO.Managers.Input.InputPlayerIndex.None,
+                consoleKeys.Add(BRINOLIO.Managers.Input.InputPlayerIndex.Any,
                     BRINOLIO.Managers.Input.Manager.InputKey.A, this.keyOk, this.OnYes);
                 this.buttonComponent.Hide();
             }
