@@ -340,8 +340,7 @@ namespace BRINOLIO.Managers.Input {
 
         public static void RaiseCallback(InputPlayerIndex playerIndex, InputKey inputKey, UnityEngine.Vector2 delta) {
             
-            // ForEach throws if a callback adds or removes items while this runs.
-            Manager.instance.callbackItems.ForEach(x => {
+            new List<CallbackItem>(Manager.instance.callbackItems).ForEach(x => {
                 x.Raise(playerIndex, inputKey, delta);
             });
             
