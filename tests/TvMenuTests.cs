@@ -1,8 +1,10 @@
 using System;
 using System.Linq;
+using BRINOLIO.Functions.ShopFunction.Shop.Components;
 using BRINOLIO.Menu.MultiplayerRatingTab.Components;
 using BRINOLIO.TvOS.Common;
 using BRINOLIO.TvOS.Main.Components;
+using BRINOLIO.UI.Functions.ShopFunction.Shop;
 using BRINOLIO.UI.Menu.Components;
 using BRINOLIO.UI.Mobile.MainMenu;
 using BRINOLIO.UI.TvOS.HeroChooserFunction.HeroChooser;
@@ -52,6 +54,19 @@ namespace Game.Tests
             var chooser = ToChooser(game);
             ClickItem(game, chooser, "Arena");
             game.WaitShown<ArenaInfoScreen>();
+            game.NoExceptions();
+        }
+
+        // The shop (ShopScreen over the menu) ends its load with the server's products (market/shop)
+        // listed, one ShopItemComponent a product.
+        [Fact]
+        public void TheTvShopListsTheServersProducts()
+        {
+            var game = ToTvMain();
+            game.Click(WindowSystem.FindOpened<MainScreen>().GetComponentsInChildren<MainMenuComponent>(true).Single().shop);
+            var listed = game.WaitShown<ShopScreen>().GetComponentsInChildren<ShopItemComponent>(true).Count(x => x.IsVisible());
+            var data = MainMenuRun.Data.shop;
+            Assert.Equal(data.gemsItems.Length + data.campaignItems.Length + data.avatarBorders.Length + data.starterPacks.Length, listed);
             game.NoExceptions();
         }
 

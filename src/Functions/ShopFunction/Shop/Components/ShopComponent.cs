@@ -7,6 +7,7 @@ using ME;
 using UnityEngine.UI.Windows;
 using UnityEngine.UI.Windows.Components;
 using System;
+using System.Linq;
 using UnityEngine;
 using Localization = UnityEngine.UI.Windows.Plugins.Localization.LocalizationSystem;
 #endregion
@@ -176,6 +177,14 @@ namespace BRINOLIO.Functions.ShopFunction.Shop.Components {
 					this.AddProgress();
 
 				}, retActive: true);
+
+			}
+
+			if (shopLayout.showDynamic == true) {
+
+				var items = products.gemsItems.Concat<ProductTO>(products.campaignItems).Concat(products.avatarBorders).Concat(products.starterPacks).Where(x => shopLayout.ignoreDynamic == null || shopLayout.ignoreDynamic.Contains(x.id) == false).ToArray();
+				this.SetItems<ShopItemComponent>(items.Length, (item, index) => item.SetInfo(this, items[index]));
+				callback();
 
 			}
 		}
