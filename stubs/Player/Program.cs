@@ -129,7 +129,12 @@ The working directory should hold local.xml (start.sh sees to that). Type 'help'
 
 			int framesLeft = 1;
 			EngineLoop.Run(step, () => {
-				commands.RunPending();
+				try {
+					commands.RunPending();
+				} catch (Exception e) {
+					// A click's handler that throws is logged and the next frame runs, as Unity's event system does.
+					Debug.LogException(e);
+				}
 				if (framesLeft > 0 && commands.WaitIsOver() == true) framesLeft = 0;
 				if (framesLeft > 0) { --framesLeft; return true; }
 				if (lines.TryDequeue(out var line)) {
