@@ -63,6 +63,8 @@ namespace UnityEngine.UI.Windows.Components {
 		[NonSerialized] public ButtonComponentParameters parameters;
 		public bool hoverIsActive = true;
 		public bool hoverCursorDefaultOnInactive = false;
+		/// <summary>The caption its prefab gives the button (its label's text), shown until code sets another.</summary>
+		public LocalizationKey keyCaption;
 
 		[NonSerialized] private readonly List<Action> callbacks = new List<Action>();
 		[NonSerialized] private readonly List<Action<bool>> callbacksHover = new List<Action<bool>>();
@@ -193,6 +195,11 @@ namespace UnityEngine.UI.Windows.Components {
 		public virtual void SetTextColor(Color color) { this.captionValue.color = color; }
 		public virtual void SetTextAlpha(float alpha) { var c = this.captionValue.color; c.a = alpha; this.captionValue.color = c; }
 		public virtual float GetContentHeight(string text, Vector2 size) { return TextComponent.EstimateHeight(text, size); }
+
+		public override void OnInit() {
+			base.OnInit();
+			if (this.keyCaption.IsNone() == false) this.captionValue.Set(this.keyCaption, null);
+		}
 
 		public override void OnLocalizationChanged() {
 			base.OnLocalizationChanged();
