@@ -2,12 +2,14 @@ using System.Linq;
 using BRINOLIO.Gameplay.Modules.Mods;
 using BRINOLIO.Managers;
 using BRINOLIO.ServerApi.Chat;
+using BRINOLIO.UI.BattlePreparing.Waiting;
 using BRINOLIO.UI.Menu.FriendsPopup.Components;
 using BRINOLIO.UI.Mobile.Common.Friends;
 using BRINOLIO.UI.Mobile.MainMenu.Components.MpCustom;
 using BRINOLIO.UI.Mobile.Multiplayer.CustomPopup;
 using BRINOLIO.UI.Mobile.Multiplayer.CustomPopup.Components;
 using BRINOLIO.UI.Mobile.Multiplayer.HeroChooser;
+using BRINOLIO.UI.Mobile.Multiplayer.HeroChooser.Components;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI.Windows.Components;
@@ -21,14 +23,16 @@ namespace Game.Tests
     // popup's first player count (2, FFA: the map TwinFords) and mode (Conquest) and shows its two
     // slots, the host in the first. The host taps the empty slot, picks a friend in the friends
     // screen; the friend joins; the host drags the friend's slot onto its own and they switch;
-    // both get ready and the hero chooser opens.
+    // both get ready and the hero chooser opens. There the ready states start over: the host
+    // picks its other hero, the friend sees it and is ready, and the chooser's countdown forces
+    // the host's ready, which loads the match with that hero.
     [Collection(GameHarness.Collection)]
     public class CustomRoomTests
     {
         [Fact]
         public void ARoomFromTheCustomTabTakesAFriendTheySwitchSlotsAndGetReady()
         {
-            var game = MainMenuRun.Start();
+            var game = MainMenuRun.Start(u => u.heroes[2].level = 1);
             using (var friend = new Peer(game.Server))
             {
                 var me = MainMenuRun.Profile.serverUserId;
@@ -68,7 +72,15 @@ namespace Game.Tests
 
                 game.Click(view.goBattleButtonLinker.Get<ButtonComponent>());
                 friend.Send("Custom.UpdateReady", "true");
-                game.WaitShown<HeroChooserScreen>();
+                var chooser = game.WaitShown<HeroChooserScreen>();
+                var heroes = chooser.GetComponentsForListing().OfType<HeroesChooserComponent>().Single();
+                game.Click(heroes.GetItem<HeroesChooserItemComponent>(System.Array.FindIndex(HeroesManager.GetItems(x => x.info.clientId > 0), x => x.info.clientId == 2)));
+                while (JSON.Deserialize<Matching.Result>(friend.Expect("Match.onUpdate").msg).connectedPlayers[1].user.hero.clientId != 2) { }
+                friend.Send("Custom.UpdateReady", "true");
+                game.Run(2f);
+                Assert.False(MainMenuRun.IsShown<WaitingScreen>(), "the match loads before the host is ready: " + GameHarness.Screen());
+                game.WaitShown<WaitingScreen>(35f);
+                Assert.Equal(2, room.GetSlot(1).userInfo.hero.clientId);
                 game.NoExceptions();
             }
         }

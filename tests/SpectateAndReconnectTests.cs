@@ -27,7 +27,7 @@ namespace Game.Tests
             using (var host = new Peer(game.Server))
             using (var other = new Peer(game.Server))
             {
-                // The host's room for two on map 1001, the other player invited and joined; both ready, both load.
+                // The host's room for two on map 1001, the other player invited and joined; both ready, then ready again in the hero choice, both load.
                 host.ConnectGame();
                 host.Send("Custom.Create", new Matching.Parameters { mapId = 1001, mode = (int)BRINOLIO.Database.Map.Mode.FFA, playersCount = 2 });
                 var roomId = long.Parse(JSON.Deserialize<Matching.CustomJoined>(host.Expect("Custom.onJoin").msg).roomId);
@@ -35,6 +35,10 @@ namespace Game.Tests
                 other.ConnectGame();
                 other.Send("Custom.Join", new Matching.Parameters { group = roomId.ToString() });
                 other.Expect("Custom.onJoin");
+                host.Send("Custom.UpdateReady", "true");
+                other.Send("Custom.UpdateReady", "true");
+                while (!JSON.Deserialize<Matching.Result>(host.Expect("Match.onUpdate").msg).connectedPlayers.All(p => p.user != null && p.custom.isReady)) { }
+                // Ready again in the hero choice.
                 host.Send("Custom.UpdateReady", "true");
                 other.Send("Custom.UpdateReady", "true");
                 while (!JSON.Deserialize<Matching.Result>(host.Expect("Match.onUpdate").msg).connectedPlayers.All(p => p.user != null && p.custom.isReady)) { }

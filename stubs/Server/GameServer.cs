@@ -1,5 +1,5 @@
 // Server stand-in: the TCP game server. Frames of two length-prefixed strings (the game's Message class):
-// Connect, Ping, matchmaking with bots, custom rooms, spectators, NotifyGame relayed in order, Sync,
+// Connect, Ping, matchmaking with bots, custom rooms (their hero choice: ready again), spectators, NotifyGame relayed in order, Sync,
 // MatchReconnect, skill uses (a hero's charges), BattleResults, and each match kept with its packages as history for replays.
 using System;
 using System.Collections.Generic;
@@ -77,6 +77,8 @@ namespace ServerStandIn
         public List<GameSession> spectators = new List<GameSession>();
         public HashSet<long> spectatorInvites = new HashSet<long>();
         public bool countdown, readySent, started, over;
+        /// <summary>A room whose seats were all ready: its players choose their heroes and get ready again.</summary>
+        public bool heroChoice;
         public MatchRecord record;
 
         public IEnumerable<GameSession> Sessions => slots.Where(s => s.session != null).Select(s => s.session).Concat(spectators);
@@ -310,6 +312,12 @@ namespace ServerStandIn
         {
             var json = Json.Write(Result(m));
             foreach (var s in m.Sessions) s.Send("Match.onUpdate", json);
+            // A room sent with every seat ready goes on to the hero choice (HeroChooserScreen): the ready states start over.
+            if (m.custom && !m.heroChoice && m.slots.All(x => x.info.user != null && (x.info.custom.isReady || x.info.isBot)))
+            {
+                m.heroChoice = true;
+                foreach (var x in m.slots) x.info.custom.isReady = x.info.isBot;
+            }
         }
 
         static void Countdown(Match m)
