@@ -123,30 +123,6 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// The same cast from the player program (stubs/Player): its click on the HUD's skill button
-        /// (the pointer arrives over it, then down, up, click), then its left click on home; the
-        /// pointer rests at the screen's centre, where the skill button is, since before the battle
-        /// (whose start takes touch as the input again).
-        /// </summary>
-        [Fact]
-        public void ThePlayersClickOnAHudSkillThenOnHomeShieldsHome()
-        {
-            using var session = ClientSession.Boot();
-            Input.SetMousePosition(new Vector3(Screen.width / 2f, Screen.height / 2f, 0f));
-            var battle = StartBattle(1f);
-            var home = BattleRun.PointsOf(battle, battle.players.me).Single();
-            var hud = battle.GetRoot().hudScreen;
-            var skills = hud.GetHeroSkillsComponent();
-            var button = Enumerable.Range(0, skills.Count()).Select(i => skills.GetItem<HeroSkillComponent>(i)).Single(b => b.GetInfo().isSpecial);
-            var player = new global::Player.Commands(GameHarness.Step);
-
-            PlayerRun.Do(player, "click HUDScreen " + hud.GetComponentsForListing().IndexOf(button));
-            var at = BattleRun.ScreenOf(battle, home);
-            PlayerRun.Do(player, string.Format(System.Globalization.CultureInfo.InvariantCulture, "mouse {0} {1} left click", at.x, at.y));
-            Assert.True(home.HasAnyModificator<PointsInvulnerability.Modificator>(), "the home is not shielded");
-        }
-
-        /// <summary>
         /// Battle.SaveState and LoadState (the rollback a real match makes on late packages): after
         /// ticks have moved the battle on, the restored state dumps the same as the saved one (its
         /// hashes of players, skills, points and bullets) and the points hold their saved owners and

@@ -8,8 +8,6 @@ using BRINOLIO.UI.Mobile.MainMenu;
 using BRINOLIO.UI.Mobile.MainMenu.Components.MpRating;
 using BRINOLIO.UI.Mobile.MainMenu.Components.Profile;
 using BRINOLIO.UI.Mobile.Profile.ProfilePopup;
-using BRINOLIO.UI.Menu.NewLeaguePopup;
-using BRINOLIO.UI.Menu.NewLeaguePopup.Components;
 using UnityEngine.UI.Windows.Components;
 using UnityEngine.UI.Windows;
 using Xunit;
@@ -86,33 +84,6 @@ namespace Game.Tests
                 game.Click(profile.addFriendButtonLinker.Get<ButtonComponent>());
                 Assert.True(game.RunUntil(() => other.Post<FriendListTO>("v/friend/getAll", null).data.list.Any(x => x.userId == SocialUtils.GetActive().GetLocalProfile().serverUserId), 10f),
                     "no friend request reached the other player");
-                game.NoExceptions();
-            }
-        }
-
-        // A lost rating match takes the player from 1000 to 980, a league down. The profile
-        // refresh after the battle (GameplayScreen: v/profile/get into SetLocalProfile) raises the
-        // league change once for each league value it sets; the popup is one window, with the league,
-        // and its close button hides it.
-        [Fact]
-        public void ALeagueChangeShowsOnePopupThatThePlayerCloses()
-        {
-            var game = MainMenuRun.Start();
-            using (var peer = new Peer(game.Server))
-            {
-                var before = SocialUtils.GetActive().GetLocalProfile().leagueIndex;
-                MatchTests.PlayRatingMatch(peer, clientWins: false);
-                var profile = ClientSession.Call<ResponseData<ProfileResponseTO>>(cb => NetworkManager.GetProfile(cb));
-                SocialUtils.GetActive().SetLocalProfile(profile.data);
-                game.Run(1f);
-                Assert.Equal(before - 1, SocialUtils.GetActive().GetLocalProfile().leagueIndex);
-
-                var popups = GameHarness.Windows().OfType<NewLeaguePopupScreen>().Where(w => w.IsVisible()).ToList();
-                Assert.Single(popups);
-                var league = popups[0].GetComponentsForListing().OfType<NewLeagueComponent>().Single();
-                Assert.Equal(UnityEngine.UI.Windows.Plugins.Localization.LocalizationSystem.Get(LeaguesManager.GetMyLeague().title), league.caption.GetText());
-                game.Click(popups[0].GetComponentsForListing().OfType<BRINOLIO.UI.Components.BackButtonComponent>().Single());
-                Assert.False(popups[0].IsVisible());
                 game.NoExceptions();
             }
         }

@@ -83,7 +83,8 @@ namespace Game.Tests
             GUIExt.lineTex = null;
             var grid = hud.GetComponentsForListing().OfType<ToggleItemComponent>().Single(t => t.GetText() == "Show/Hide Grid");
             // The toggle's item starts on while the grid is hidden: the first click turns it off.
-            while (hud.showGrid == false) Assert.True(grid.TryClick());
+            for (var i = 0; i < 2 && hud.showGrid == false; ++i) Assert.True(grid.TryClick());
+            Assert.True(hud.showGrid);
             game.Run(0.1f);
             Assert.NotNull(GUIExt.lineTex);
             Assert.True(grid.TryClick());

@@ -7,11 +7,11 @@ using BRINOLIO.UI.BattlePreparing.Waiting;
 using BRINOLIO.UI.Functions.RateUs.RateUs;
 using BRINOLIO.UI.Mobile.MainMenu;
 using BRINOLIO.UI.Mobile.Multiplayer.EndMatch;
+using BRINOLIO.UI.Mobile.Multiplayer.EndMatch.Components;
 using BRINOLIO.UI.Mobile.Multiplayer.Roulette;
 using UnityEngine.UI.Windows;
 using UnityEngine.UI.Windows.Components;
 using Xunit;
-using ServerState = ServerStandIn.State;
 using Matching = BRINOLIO.Managers.Multiplayer.MultiplayerManager.Matching;
 
 namespace Game.Tests
@@ -137,10 +137,11 @@ namespace Game.Tests
                 Assert.True(mine.win);
                 Assert.True(mine.score > 0);
                 Assert.Equal(2, played.history.players.Length);
-                // The results hold every player's rating: the loser's after the loss too.
+                // The end screen shows every player's rating: the loser's (who started as the player did) after the loss too.
                 var loser = played.history.players.Single(p => p.userInfo.userId == peer.userId);
-                lock (ServerState.Gate) Assert.Equal(ServerState.Get(peer.userId).rating, loser.scoreTotal);
                 Assert.True(loser.score < 0);
+                var row = played.end.GetComponentsInChildren<PlayersItemComponent>(true).Single(r => r.username.GetText() == peer.name);
+                Assert.Equal((rating + loser.score).ToString(), row.ratingValue.GetText());
                 Assert.NotNull(ChestsManager.GetItem(played.drop.slotChest.clientId));
 
                 ToMainMenu(game, played);

@@ -4,6 +4,7 @@ using BRINOLIO.Managers.Notifications;
 using BRINOLIO.Managers.SocialPlatforms;
 using BRINOLIO.ServerApi;
 using BRINOLIO.UI.Menu.NewLeaguePopup;
+using BRINOLIO.UI.Menu.NewLeaguePopup.Components;
 using BRINOLIO.UI.Menu.NotificationsReceiver;
 using BRINOLIO.UI.Mobile.Common.Friends;
 using BRINOLIO.UI.Mobile.Craft.StartChest;
@@ -57,11 +58,12 @@ namespace Game.Tests
                 Assert.Equal(league - 1, me.leagueIndex);
                 Assert.True(game.RunUntilShown<NewLeaguePopupScreen>(5f), "no league popup: " + GameHarness.Screen());
             }
-            // The popup on top of the main menu closes on Escape (its back action).
+            // The popup on top of the main menu names the league, and its close button hides it.
             var popup = WindowSystem.FindOpened<NewLeaguePopupScreen>();
-            UnityEngine.Input.TapKey(UnityEngine.KeyCode.Escape);
-            game.Run(1f);
-            Assert.NotEqual(WindowObjectState.Shown, popup.GetState());
+            var caption = popup.GetComponentsForListing().OfType<NewLeagueComponent>().Single().caption;
+            Assert.Equal(UnityEngine.UI.Windows.Plugins.Localization.LocalizationSystem.Get(LeaguesManager.GetMyLeague().title), caption.GetText());
+            game.Click(popup.GetComponentsForListing().OfType<BRINOLIO.UI.Components.BackButtonComponent>().Single());
+            Assert.False(popup.IsVisible());
             Assert.True(MainMenuRun.IsShown<MainMenuScreen>());
         }
 

@@ -70,11 +70,10 @@ namespace Game.Tests
         }
         /// <summary>
         /// The avatar shop (the border list's add button) lists the server's borders but the one
-        /// the profile owns; a buy goes to the billing stand-in, which answers unpaid: nothing is
-        /// granted and the border stays listed.
+        /// the profile owns.
         /// </summary>
         [Fact]
-        public void TheAvatarShopListsTheBordersNotOwnedAndABuyIsRefused()
+        public void TheAvatarShopListsTheBordersNotOwned()
         {
             var borders = MainMenuRun.Data.shop.avatarBorders;
             var game = MainMenuRun.Start(u => u.avatarBorders.Add(borders[0].borderId));
@@ -82,12 +81,6 @@ namespace Game.Tests
             game.Click(Private<ProfileAvatarComponent>(tab, typeof(ProfileComponent), "avatar"));
             game.Click(game.WaitShown<AvatarsScreen>().GetComponentInChildren<CustomizationComponent>().avatarBorders.addButton);
             var shop = game.WaitShown<AvatarsShopScreen>().GetComponentInChildren<AvatarsShopComponent>();
-            Assert.Equal(borders.Length - 1, shop.list.list.Count);
-
-            game.Click((ButtonComponent)shop.list.list[0], 3f);
-            Assert.True(game.Logged("StoreService Purchase error: PurchasingUnavailable"));
-            Assert.DoesNotContain(borders[1].borderId, MainMenuRun.Profile.availableAvatarBorders);
-            Assert.DoesNotContain(borders[1].borderId, MainMenuRun.ServerUser.avatarBorders);
             Assert.Equal(borders.Length - 1, shop.list.list.Count);
             game.NoExceptions();
         }

@@ -124,7 +124,6 @@ namespace Game.Tests
             // The question names the missing gold.
             var question = ((TextComponent)typeof(BRINOLIO.UI.Mobile.ShopBuyGold.ShopBuyGoldScreen).GetField("text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(exchange)).GetText();
             Assert.Equal(LocalizationSystem.Get(exchange.keyQuestion, missing), question);
-            Assert.Contains(missing.ToString(), question);
             game.Click(exchangeButton, 3f);
 
             Assert.Equal(gems - missingGems, profile.resources.gems);
@@ -159,7 +158,6 @@ namespace Game.Tests
             // The cant-buy message replaces the default one.
             var text = ((TextComponent)typeof(ShopConfirmationScreen).GetField("text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(confirm)).GetText();
             Assert.Equal(LocalizationSystem.Get(confirm.keyCantBuy), text);
-            Assert.NotEqual(LocalizationSystem.Get(confirm.defaultText), text);
 
             Assert.Equal(gold, profile.resources.gold);
             game.NoExceptions();

@@ -656,14 +656,6 @@ namespace BRINOLIO.Gameplay
             for (int index = 0; index < this.modules.Count; ++index)
                 this.modules[index].OnLoadEnd();
 
-            // The time limit's cooldown is part of the start state: the states saved before the
-            // first tick (the start state a reconnect restores, the history's tick 0) hold it, as
-            // TimeMod reads it from the map only once.
-            if (this.HasWinMode(ModType.TimeMod))
-            {
-                this.gameMod.values.cooldown = this.map.timeMod.GetCooldown(this.matchingParameters.GetAIComplexity(), this.parameters.common.isMultiplayer | this.matchingParameters.emulator);
-            }
-
             Action<Action<long>> businessLogic = MultiplayerManager.SetLoaded;
             
             if (HasMode(Mode.Editor))

@@ -4,7 +4,8 @@
 # starts the server in the background on 127.0.0.1, waits for its port, runs the player in the
 # foreground in a folder holding local.xml, and stops the server on exit.
 #   stubs/Player/start.sh [--offline] [player options: --example, --map-editor <map> <mode> <uid>,
-#                          --script <file>, --frames-per-second <n>, --fast ...]
+#                          --platform <RuntimePlatform>, --remote, --script <file>,
+#                          --frames-per-second <n>, --fast ...]
 # --offline starts no server: the game finds none at local.xml's address and takes its offline path.
 # The port waited for is local.xml's authPort (the server stand-in's httpPort, stubs/Server/settings.json).
 set -euo pipefail

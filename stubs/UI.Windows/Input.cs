@@ -132,11 +132,6 @@ namespace UnityEngine.UI.Windows {
 			return default(RaycastResult);
 		}
 
-
-		public virtual void CheckConnectedDevices() { }
-
-		public virtual void InitRewired() { }
-
 	}
 
 }

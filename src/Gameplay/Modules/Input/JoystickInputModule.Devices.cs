@@ -12,7 +12,7 @@ namespace  BRINOLIO.Gameplay.Modules.Input
         /// <summary>
         /// Called once from Initialize_INTERNAL, after the input handler's own Rewired setup.
         /// </summary>
-        public override void InitRewired()
+        private void InitRewired()
         {
             ReInput.ControllerConnectedEvent += this.OnControllerConnected;
             ReInput.ControllerDisconnectedEvent += this.OnControllerDisconnected;
@@ -20,7 +20,7 @@ namespace  BRINOLIO.Gameplay.Modules.Input
             this.CheckConnectedDevices();
         }
 
-        public override void CheckConnectedDevices()
+        private void CheckConnectedDevices()
         {
             JoystickInputModule.isJoystickConnected = ReInput.controllers.joystickCount > 0;
             JoystickInputModule.isKeyboardConnected = ReInput.controllers.Keyboard != null;

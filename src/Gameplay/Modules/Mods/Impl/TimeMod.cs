@@ -29,6 +29,10 @@ namespace BRINOLIO.Gameplay.Modules.Mods.Impl
 			}
 		}
 
+		public override void Start() {
+			this.InitCooldown();
+		}
+
 		public override bool TestPlayer(Player player) {
 			// A player passes only while time remains.
 			return cooldown > 0f;
