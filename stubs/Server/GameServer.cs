@@ -1,6 +1,7 @@
 // Server stand-in: the TCP game server. Frames of two length-prefixed strings (the game's Message class):
-// Connect, Ping, matchmaking with bots, custom rooms (their hero choice: ready again), spectators, NotifyGame relayed in order, Sync,
-// MatchReconnect, skill uses (a hero's charges), BattleResults, and each match kept with its packages as history for replays.
+// Connect, Ping, matchmaking with bots, custom rooms (their hero choice: ready again), spectators, NotifyGame relayed
+// in order, Sync, MatchReconnect, skill uses (a hero's charges), BattleResults, and each match kept with its packages as
+// history for replays.
 using System;
 using System.Collections.Generic;
 using System.IO;
