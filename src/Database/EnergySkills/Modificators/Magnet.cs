@@ -82,7 +82,7 @@ namespace BRINOLIO.Database.EnergySkills.Modificators
 
                 // Way is clamped so the position never overshoots the target. With way 150 and
                 // distance 100 the factor is 1.
-                var fac = Mathf.Clamp(this.way, 0f, this.distance) / this.distance;
+                var fac = this.distance > 0f ? Mathf.Clamp(this.way, 0f, this.distance) / this.distance : 1f;
                 var pos = Vector2.Lerp(this.startPosition, this.target.position, fac);
                 return pos;
 
