@@ -65,9 +65,10 @@ namespace BRINOLIO.Database.EnergySkills.Modificators
                     if (pointInfo == null) continue;
                     // Points already of the cast type are left out and never restored.
                     if (pointInfo.baseModule.type == this.info.castType) continue;
-                    newCastedPoints[pointInfo] = pointInfo.baseModule.buildingInfo;
-
                     var newInfo = this.FindCastInfo(pointInfo, this.info.castType);
+                    if (newInfo == null) continue;
+
+                    newCastedPoints[pointInfo] = pointInfo.baseModule.buildingInfo;
 
                     // The flag is raised around the upgrade so the rebuild does not deactivate
                     // skills on this point, this one included.
