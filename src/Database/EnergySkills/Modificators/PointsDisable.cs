@@ -35,9 +35,12 @@ namespace BRINOLIO.Database.EnergySkills.Modificators {
                 for (int i = 0; i < this.points.Count; ++i) {
 
                     var pointInfo = this.points[i];
+                    var wasDisabled = pointInfo.baseModule.values.isDisabled;
                     pointInfo.baseModule.values.isDisabled = true;
                     pointInfo.GetOwner().RecalculateCoefficients();
-                    pointInfo.GetOwner().OnPointDeactivated(pointInfo.baseModule.buildingInfo, pointInfo.GetPosition());
+                    if (wasDisabled == false) {
+                        pointInfo.GetOwner().OnPointDeactivated(pointInfo.baseModule.buildingInfo, pointInfo.GetPosition());
+                    }
 
                 }
 
