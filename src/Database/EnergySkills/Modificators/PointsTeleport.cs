@@ -314,9 +314,14 @@ namespace BRINOLIO.Database.EnergySkills.Modificators
 
                 if (grabTimer <= 0f)
                 {
-                    // The negative overshoot of the timer is turned into units at grabVelocity and
-                    // added to the collected count.
-                    collectedCount += -grabTimer * grabVelocity;
+                    // Whole units still owed when the grab ends are taken from the source in one
+                    // step and added to the collected count.
+                    if (unitsCount >= 1f)
+                    {
+                        var rest = sourcePoint.Allocate((int) unitsCount);
+                        collectedCount += rest;
+                        unitsCount -= rest;
+                    }
                     StartFilling();
                 }
 
