@@ -60,6 +60,10 @@ namespace BRINOLIO.Database.EnergySkills.Modificators
 				// Only the nearest potinsCount points are used; with 3 points and 5 units the
 				// targets are points 0, 1, 2, 0, 1.
 				int count = Mathf.Min(points.Count, info.potinsCount);
+				if (points.Count == 0)
+				{
+					return;
+				}
 
 				for (int i = 0; i < modifiable.Count; i++)
 				{
