@@ -155,9 +155,9 @@ namespace BRINOLIO.Database.EnergySkills.Modificators
 									SkillPlaceHolderModificatorInfoBase skillPlaceHolderModificatorInfoBase = modificatorBase.infoBase as SkillPlaceHolderModificatorInfoBase;
 									if (!(skillPlaceHolderModificatorInfoBase == null))
 									{
-										// The test uses pointsFilter with no null check, unlike
-										// DespelPoints.
-										if (this.info.pointsFilter.InRange(skillElement.mousePosition, mousePosition))
+										// The test uses pointsFilter and is skipped when it is null,
+										// as in DespelPoints.
+										if (this.info.pointsFilter != null && this.info.pointsFilter.InRange(skillElement.mousePosition, mousePosition))
 										{
 											skillElement.Deactivate();
 										}
