@@ -405,9 +405,7 @@ namespace BRINOLIO.Database.EnergySkills {
 
             for (int i = 0; i < this.elements.Count; ++i) {
                 var element = this.elements[i];
-                // Compares element index with the item's own index, so only elements with that
-                // item index are deactivated.
-                if (element.index != this.index) continue;
+                // Every element is deactivated, whatever its item index.
                 element.OnDeactivate();
             }
 
@@ -417,8 +415,8 @@ namespace BRINOLIO.Database.EnergySkills {
 
         public void OnDeactivateElement(int index) {
 
-            // The bound is the count of live elements, while matching is by item index.
-            if (index < 0 || index >= this.elements.Count) return;
+            // The bound is the number of skill items, since matching is by item index.
+            if (index < 0 || index >= this.skillData.items.Length) return;
 
             var isDeactivated = false;
             for (int i = 0; i < this.elements.Count; ++i) {
