@@ -330,9 +330,9 @@ namespace BRINOLIO.Database
                 var result = this.points.GetList().Any(x => x.position == oldPoint.position);
                 if (result == true)
                 {
-                    // The index into the merged list is reused on points directly, which matches
-                    // only when both lists line up.
-                    this.points.GetList()[index].position = position;
+                    // The override is found by the position of the merged point, since indices of
+                    // the two lists need not line up.
+                    this.points.GetList().First(x => x.position == oldPoint.position).position = position;
                 }
                 else
                 {
