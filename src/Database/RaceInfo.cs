@@ -138,9 +138,10 @@ namespace BRINOLIO.Database {
 
                     this.skinsInfoTemp.OnLoad(raceInfo, players, heroInfo, skinIndex, skinBuildingIndex, callback);
 				}, () => {
-					// On failure only an error is logged and callback is never invoked, so a
-					// sequence waiting on it stalls.
+					// On failure an error is logged and callback is still invoked, so a
+					// sequence waiting on it continues.
 					Debug.LogError(string.Format("SkinsInfo for `{0}` not found in `Resources` directory. Asset path: {1}, loadable: {2}", this.playerColor, this.skinsInfoResource.resourcesPath, this.skinsInfoResource.IsLoadable()));
+					if (callback != null) callback();
 				}, this.skinsInfoResource.async);
 			}
 
