@@ -93,6 +93,7 @@ namespace BRINOLIO.Database {
             
             this.runtimeFlySprites1 = null;
 			this.runtimeFlySprites2 = null;
+			this.runtimeChickenSprites = null;
 
         }
 
@@ -111,8 +112,8 @@ namespace BRINOLIO.Database {
 		}
 
 		/// <summary>
-		/// Indexed with the same stride as GetRect, which only lines up when every item has a
-		/// chicken texture.
+		/// Indexed by counting the preceding items that have a chicken resource, matching the
+		/// order in which the chicken atlas was packed.
 		/// </summary>
 		public Rect GetchickenRect(int skillItemIndex, int spriteIndex) {
 
@@ -122,7 +123,8 @@ namespace BRINOLIO.Database {
 
 			}
 
-			return this.runtimeChickenSprites[skillItemIndex * this.skillItems[skillItemIndex].items.Length + spriteIndex];
+			var index = this.skillItems.Take(skillItemIndex).Sum(x => x.items.Count(s => s.chickenResource != null)) + this.skillItems[skillItemIndex].items.Take(spriteIndex).Count(s => s.chickenResource != null);
+			return this.runtimeChickenSprites[index];
 
 		}
         
