@@ -20,6 +20,7 @@ namespace BRINOLIO.Database.Skills {
         }
 
         void ApplyValue(bool value) {
+            if (!value) return;
             var points = GetPoints(skillItem.position);
 
             foreach (var point in points) {
