@@ -56,6 +56,7 @@ namespace BRINOLIO.Database.Skills {
                     var dt = v / (pointsOfOwner.Count - i);
                     dt = Mathf.Min(dt, point.GetValue());
                     point.baseModule.value -= dt;
+                    v -= dt;
                 }
             }
         }
