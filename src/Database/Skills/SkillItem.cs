@@ -228,12 +228,12 @@ namespace BRINOLIO.Database.Skills {
             }
 
             /// <summary>
-            /// The scene object is not passed on, so every matching item is targeted regardless of
-            /// position.
+            /// Only matching items at the scene object's position are targeted; a null scene object
+            /// targets every matching item regardless of position.
             /// </summary>
             public void Clean(SkillInfoElementBase element, VisualEffect visualEffectSource, ISceneObject sceneObject) {
 
-                this.Clean(element, visualEffectSource, null, false);
+                this.Clean(element, visualEffectSource, sceneObject, false);
 
             }
 
