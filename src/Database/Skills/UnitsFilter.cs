@@ -52,7 +52,7 @@ namespace BRINOLIO.Database.Skills
             // For a ring the outer radius is value plus half the width and the inner one is value
             // minus it; width 2 at value 5 gives 4 to 6.
             var halfWidth = this.ringWidth / 2f;
-            if (halfWidth >= 0f) {
+            if (halfWidth > 0f) {
                 // The "inner" names hold the outer bound and the "outer" names the inner one; the
                 // values are stored as 1/r² for the precalculated ellipse test.
                 innerValueSquared = value + halfWidth;
