@@ -68,9 +68,9 @@ namespace BRINOLIO.Database.Skills
                 var newVal = originalVal;
                 newVal += this.addValue;
                 newVal = Mathf.Clamp(newVal, 0f, this.maxValue);
-                // The recorded bonus is added in full even when the coefficient moved less, so
-                // Revert can take off more than was added.
-                this.increased += this.addValue;
+                // The recorded bonus is only what the coefficient actually moved, so
+                // Revert takes off no more than was added.
+                this.increased += Mathf.Max(0f, newVal - originalVal);
                 this.increased = Mathf.Clamp(this.increased, 0f, this.maxValue);
                 if (newVal > originalVal) {
                     player.unitsAttackCoefficient = newVal;
