@@ -68,8 +68,8 @@ namespace BRINOLIO.Database {
 
         public void OnUnload() {
             
-            // Throws if OnLoad never spawned a view, because tempView is still null.
-            this.tempView.Recycle();
+            // Does nothing to recycle if OnLoad never spawned a view, because tempView is still null.
+            if (this.tempView != null) this.tempView.Recycle();
             this.tempView = null;
 
         }
