@@ -63,6 +63,7 @@ namespace BRINOLIO.Extensions
             {
                 first = item;
                 last = item;
+                item.next = default(T);
             }
 
             item.root = this;
@@ -84,6 +85,7 @@ namespace BRINOLIO.Extensions
             {
                 first = item;
                 last = item;
+                item.prev = default(T);
             }
 
             item.root = this;
@@ -288,6 +290,8 @@ namespace BRINOLIO.Extensions
             else
             {
                 first = iter.next;
+                if (first == null)
+                    last = default(T);
                 first_node = default(T);
                 iter.next = first_node;
             }
