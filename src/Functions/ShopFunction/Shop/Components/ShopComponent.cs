@@ -165,6 +165,8 @@ namespace BRINOLIO.Functions.ShopFunction.Shop.Components {
 					onComplete();
 				}
 			});
+			if (callbackCounter == 0) onComplete();
+			if (shopLayout.showEnergy == true) callback();
 			
 			if (shopLayout.showStatic == true) {
 			
