@@ -280,7 +280,7 @@ namespace BRINOLIO.Gameplay
         /// </summary>
         private void CopyRandom(Random other)
         {
-            if (this.random == null) {
+            if (this.random == null || this.random.values == null) {
                 this.random = new Random();
             }
             this.random.values.CopyFrom(other.values);
@@ -288,7 +288,7 @@ namespace BRINOLIO.Gameplay
 
         private void CopyEnvironment(Environment other)
         {
-            if (this.environment == null) {
+            if (this.environment == null || this.environment.values == null) {
                 this.environment = new Environment();
             }
             this.environment.values.CopyFrom(other.values);
@@ -296,7 +296,7 @@ namespace BRINOLIO.Gameplay
 
         private void CopyVisualEffects(VisualEffects other)
         {
-            if (this.visualEffects == null) {
+            if (this.visualEffects == null || this.visualEffects.values == null) {
                 this.visualEffects = new VisualEffects();
             }
             this.visualEffects.values.CopyFrom(other.values);
@@ -304,7 +304,7 @@ namespace BRINOLIO.Gameplay
 
         private void CopyGameMod(GameMod otherGameMod)
         {
-            if (this.gameMod == null) {
+            if (this.gameMod == null || this.gameMod.values == null) {
                 this.gameMod = new GameMod();
             }
             this.gameMod.values.CopyFrom(otherGameMod.values);
