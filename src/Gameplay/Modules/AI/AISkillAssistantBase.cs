@@ -139,13 +139,13 @@ namespace BRINOLIO.Gameplay.Modules.AI
                 var point = state[i];
                 var pointOwner = point.point.GetOwner();
 
-                // For own points, the chosen point is replaced only while the current pick's
-                // fullDefense exceeds the best value. The running value is the current pick's
-                // defense, not the candidate's.
+                // For own points, the chosen point is replaced only when the candidate's
+                // fullDefense exceeds the best value. The running value is the chosen point's
+                // defense.
                 if (Battle.current.players.CompareMyRelations(ai.GetOwner(), pointOwner, PlayersModule.PlayersFilter.Me))
                 {
                     if (!CheckMyPoint(point)) continue;
-                    if (defPoint == null || defPoint.fullDefense > maxDefMissingValue)
+                    if (defPoint == null || point.fullDefense > maxDefMissingValue)
                     {
                         defPoint = point;
                         maxDefMissingValue = defPoint.fullDefense;
@@ -161,7 +161,7 @@ namespace BRINOLIO.Gameplay.Modules.AI
                 if (!CheckEnemyPoint(point)) continue;
                 // For enemy points the value is negated, so a lower enemy fullDefense scores
                 // higher. Own and enemy candidates share one running best.
-                if (defPoint == null || -defPoint.fullDefense > maxDefMissingValue)
+                if (defPoint == null || -point.fullDefense > maxDefMissingValue)
                 {
                     defPoint = point;
                     maxDefMissingValue = -defPoint.fullDefense;
@@ -227,7 +227,7 @@ namespace BRINOLIO.Gameplay.Modules.AI
                 return false;
             if (point.fullDefense < 0) 
                 return false;
-            if (point.minTimeToIncomeDefense >= point.minTimeToIncomeAttack)
+            if (point.minTimeToIncomeDefense <= point.minTimeToIncomeAttack)
                 return false;
             return true;
         }
@@ -257,6 +257,13 @@ namespace BRINOLIO.Gameplay.Modules.AI
         private float heatmapValue;
         
         public AISkillInvisibility(AIBase ai,SkillData skillData,int slotIndex) : base(ai,skillData,slotIndex) {}
+
+        protected override void ResetTest()
+        {
+            base.ResetTest();
+            heatmapValue = 0f;
+        }
+
         public override bool TryToUseSkill()
         {
             var groups = Battle.current.units.groups;
@@ -553,8 +560,14 @@ namespace BRINOLIO.Gameplay.Modules.AI
 
             Vector2 pos;
             var val = heatmap.FindBestPositionAndWeightForAreaSkill(maxUnitsRange, out pos);
-            // There is no reset when the value is zero or less here. The cast fires on the first
-            // drop below the stored peak.
+            
+            if (val <= 0)
+            {
+                ResetTest();
+                return false;
+            }
+            
+            // The cast fires on the first drop below the stored peak.
             if (heatmapValue <= val)
             {
                 this.heatmapValue = val;
