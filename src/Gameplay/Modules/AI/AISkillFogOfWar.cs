@@ -120,7 +120,7 @@ namespace BRINOLIO.Gameplay.Modules.AI
             var me = this.ai.GetOwner();
             var playersModule = Battle.current.players;
             var neutralPlayer = playersModule.neutral;
-            // Groups arriving between 25% and 75% of the duration are skipped. Only those outside
+            // Groups arriving outside 25% to 75% of the duration are skipped. Only those inside
             // that window mark a target.
             var minDuration = this.skillDuration * 0.25f;
             var maxDuration = this.skillDuration * 0.75f;
@@ -133,7 +133,7 @@ namespace BRINOLIO.Gameplay.Modules.AI
                     continue;
                 }
 
-                if (next.minTimeToTarget >= minDuration && next.minTimeToTarget <= maxDuration)
+                if (next.minTimeToTarget < minDuration || next.minTimeToTarget > maxDuration)
                 {
                     continue;
                 }
