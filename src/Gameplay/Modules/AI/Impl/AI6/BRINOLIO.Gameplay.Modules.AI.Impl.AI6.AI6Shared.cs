@@ -268,10 +268,10 @@ namespace BRINOLIO.Gameplay.Modules.AI.Impl.AI6
 					if ((owner1 == player && !Battle.current.players.InAlliance(owner2, player)) ||
 						(owner2 == player && !Battle.current.players.InAlliance(owner1, player)))
 					{
-						// This value is not checked for being negative, so a missing route returns
-						// -1 and becomes the minimum.
+						// A negative value means no route joins the pair, so it is skipped and
+						// cannot become the minimum.
 						float distance = GetDistanceBetweenPoints(point1, point2);
-						minDistance = Mathf.Min(minDistance, distance);
+						minDistance = distance >= 0.0f ? Mathf.Min(minDistance, distance) : minDistance;
 					}
 				}
 			}
