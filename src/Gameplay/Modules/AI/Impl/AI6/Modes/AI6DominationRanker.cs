@@ -35,10 +35,10 @@ namespace BRINOLIO.Gameplay.Modules.AI.Impl.AI6.Modes
 			{
 				int maxPointsOwnedByOnePlayer = Mathf.Max(ownDominationPointsCount, enemyDominationPointsCount);
 				// Domination points rise in rank as one side nears holding them all. The divisor
-				// is the number of points the leader lacks and reaches zero if one side holds
-				// every point.
+				// is the number of points the leader lacks, and is at least one when one side
+				// holds every point.
 				float coeff = 0.2f + (maxPointsOwnedByOnePlayer + Mathf.Abs((float)ownDominationPointsCount - enemyDominationPointsCount))
-					/ (totalDominationPointsCount - maxPointsOwnedByOnePlayer);
+					/ Mathf.Max(1, totalDominationPointsCount - maxPointsOwnedByOnePlayer);
 
 				float r = rank.rank + Mathf.Abs(rank.rank) * coeff;
 				rank.rank = r;
