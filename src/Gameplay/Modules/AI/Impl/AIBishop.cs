@@ -874,7 +874,7 @@ namespace BRINOLIO.Gameplay.Modules.AI.Impl
                             else
                             {
                                 float freeDefenseForUnit = (x.fullDefense / sourceProtectValue);
-                                data.count = Mathf.Max(data.count, (int)freeDefenseForUnit / 2);
+                                data.count = Mathf.Min(data.count, (int)freeDefenseForUnit / 2);
                             }
                         }
                         data.damageOnRoute = route != null ? GetTowersDamageOnRoute(route, data.count, player, towersDamage) : 0;
@@ -1286,7 +1286,7 @@ namespace BRINOLIO.Gameplay.Modules.AI.Impl
                 }
                 timingValue = Mathf.Max(timingValue, 0);
 
-                defense += percent * timingValue * pointCoefficient;
+                defense += percent * timingValue;
             }
             defense *= pointCoefficient;
             return defense;
