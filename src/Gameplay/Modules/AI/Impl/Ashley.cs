@@ -236,7 +236,7 @@ namespace BRINOLIO.Gameplay.Modules.AI.Impl {
                 source.baseModule.UpgradeTo(this.GetBuildingInfo(source.baseModule.type, source.baseModule.level + 1), this.player, useRPC: true);
             }
             else {
-                var info = this.GetBuildingInfo(PointInfo.Type.House, source.baseModule.buildingInfo.parameters.level + 1);
+                var info = this.GetBuildingInfo(source.baseModule.type, source.baseModule.level + 1);
                 if (info != null) {
                     this.needUnitsToUpgrade.Add(source, info.GetBuildingCost());
                 }
