@@ -105,8 +105,8 @@ namespace BRINOLIO.Gameplay.Modules.AI.Tasks
         }
 
         /// <summary>
-        /// Releases the unit reservations made by AddTask but leaves the task and its sources in
-        /// place.
+        /// Releases the unit reservations made by AddTask and drops its sources, leaving the task
+        /// in place.
         /// </summary>
         public void BreakTask()
         {
@@ -128,6 +128,8 @@ namespace BRINOLIO.Gameplay.Modules.AI.Tasks
                     break;
                 }
             }
+
+            this.sources.Clear();
         }
 
         public int GetCountForRatger()
