@@ -188,8 +188,8 @@ namespace BRINOLIO.Gameplay.Modules.DestructibleObjects
                 return;
             }
 
-            // Groups the indices of all capture points by their current owner; the owner can be
-            // null for neutral points.
+            // Groups the indices of all owned capture points by their current owner; neutral
+            // points (null owner) are skipped.
             var list = new System.Collections.Generic.Dictionary<Player, System.Collections.Generic.List<int>>();
             var points = Battle.current.gameplay.points;
             for (int i = 0; i < points.Count; i++)
@@ -197,6 +197,10 @@ namespace BRINOLIO.Gameplay.Modules.DestructibleObjects
                 System.Collections.Generic.List<int> list2 = null;
                 var point = points[i];
                 var owner = point.GetOwner();
+                if (owner == null)
+                {
+                    continue;
+                }
                 if (!list.TryGetValue(owner, out list2))
                 {
                     list2 = new System.Collections.Generic.List<int>();
