@@ -110,6 +110,11 @@ namespace BRINOLIO.Gameplay.Modules.Environment {
 				}
 
 				var newPosition = skillsSpline.InterpolateByDistance (activeSkill.distance);
+				if (activeSkill.skillElement == null) {
+					activeSkill.readyToRemove = true;
+					hasRemoved = true;
+					continue;
+				}
 				activeSkill.skillElement.MoveTo (newPosition);
 
 				// Negative velocity drives distance below zero, which removes the skill the same
