@@ -112,8 +112,8 @@ namespace BRINOLIO.Gameplay.Modules.Environment
 		{
 			get
 			{
-				if (_target != null) return _target;
 				var targetId = toadValues.targetId;
+				if (_target != null && _target.uniqueId == targetId) return _target;
 				if (targetId == -1) return null;
 				_target = Battle.current.units.GetUnitById(targetId);
 				// A target that no longer exists clears the stored id, so the lookup is not
