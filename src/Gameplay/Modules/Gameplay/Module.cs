@@ -1177,7 +1177,13 @@ namespace BRINOLIO.Gameplay.Modules.Gameplay {
 
                     if (exclude != null && exclude.Contains(kv.Value) == true) continue;
 
-                    kv.Value.Hide();
+                    var hidden = kv.Value;
+                    var recycle = (hidden != this.selection);
+                    hidden.Hide(() => {
+
+                        if (recycle == true) hidden.Recycle();
+
+                    });
 
                 }
                 this.currentSelectedObjects.Clear();
@@ -1192,9 +1198,10 @@ namespace BRINOLIO.Gameplay.Modules.Gameplay {
                 if (instance == null) continue;
 
                 // Each instance is recycled only after its hide animation finishes.
+                var recycle = (instance != this.selection);
                 instance.Hide(() => {
 
-                    instance.Recycle();
+                    if (recycle == true) instance.Recycle();
 
                 });
                 this.currentSelectedObjects.Remove(obj);
