@@ -655,7 +655,7 @@ namespace BRINOLIO.Gameplay.Modules.Gameplay
 			smithyModule.Unload();
 			caveModule.Unload();
 			graveyardModule.Unload();
-			_modificators.Clear();
+			_modificators?.Clear();
 			
 			viewController = null;
 		}
