@@ -621,7 +621,6 @@ namespace BRINOLIO.Gameplay.Modules.Gameplay.PointModules
 			{
 				if (type != this.buildingInfo.parameters.type)
 				{
-					pointInfo.OnTypeChanged(type, this.buildingInfo.parameters.type);
 					type = this.buildingInfo.parameters.type;
 				}
 				if (level != this.buildingInfo.parameters.level)
