@@ -122,7 +122,7 @@ namespace BRINOLIO.Gameplay.Modules.Gameplay.PointModules
 				bool routeFlag;
 				return routes.FindUnlocked(this.pointInfo, x, out routeFlag) != null;
 			}).ToList();
-			for (int i = 0; i < count; i++)
+			for (int i = 0; i < count && targets.Count > 0; i++)
 			{
 				// GetInt here is used with an exclusive upper bound, as the maxPoints + 1 above
 				// shows; an empty target list would make this index fail.
