@@ -47,7 +47,7 @@ namespace BRINOLIO.Gameplay.Modules.Gameplay.PointModules
 				{
 					// Neutral houses stop at maxValueNeutral; other owners are capped by their
 					// total unit limit, never below zero.
-					num3 = Mathf.Min(num3, baseModule.values.maxValueNeutral - baseModule.value);
+					num3 = (baseModule.values.maxValueNeutral < 0) ? num3 : Mathf.Min(num3, baseModule.values.maxValueNeutral - baseModule.value);
 				}
 				else if ((float)owner.currentUnitsCount + num3 > (float)owner.GetUnitsMaxCount())
 				{
@@ -94,7 +94,7 @@ namespace BRINOLIO.Gameplay.Modules.Gameplay.PointModules
 					return baseModule.values.maxValueNeutral;
 				}
 				// Rounds up, e.g. maxValue 10 with multiplier 1.25 gives 13.
-				return Mathf.CeilToInt((float)baseModule.maxValue * battle.parameters.buildings.productionLimitMultiplier);
+				return Mathf.CeilToInt((float)baseModule.buildingInfo.parameters.maxValue * battle.parameters.buildings.productionLimitMultiplier);
 			}
 		}
 
