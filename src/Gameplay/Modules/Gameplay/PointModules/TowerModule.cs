@@ -67,7 +67,7 @@ namespace BRINOLIO.Gameplay.Modules.Gameplay.PointModules
 		/// </summary>
 		public bool IsPointInRange(Vector2 position, Vector2 towerShift = default(Vector2), float scale = 1f)
 		{
-			float num = this.GetOwner().towersRadiusCoefficient * scale;
+			float num = scale;
 			Vector2 vector = position - (this.towerPosition + towerShift);
 			if (Mathf.Abs(vector.x) > this.rangeX * num || Mathf.Abs(vector.y) > this.rangeY * num)
 			{
@@ -145,7 +145,7 @@ namespace BRINOLIO.Gameplay.Modules.Gameplay.PointModules
 		{
 			BaseModule baseModule = this.pointInfo.baseModule;
 			float fireMetersPerSecond = baseModule.buildingInfo.parameters.fireMetersPerSecond;
-			Vector2 firePosition = this.GetFirePosition();
+			Vector2 firePosition = this.GetFirePosition() + shiftPosition;
 			Vector2 v = objectPosition - firePosition;
 			float d = objectVelocity.sqrMagnitude - fireMetersPerSecond * fireMetersPerSecond;
 			float c = 2f * Vector2.Dot(v, objectVelocity);
@@ -400,6 +400,7 @@ namespace BRINOLIO.Gameplay.Modules.Gameplay.PointModules
 
 		public override void OnPositionChanged()
 		{
+			this.hasTowerPosition = false;
 			this.UpdateInfo();
 		}
 
