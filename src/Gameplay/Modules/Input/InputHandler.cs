@@ -350,13 +350,12 @@ namespace BRINOLIO.Gameplay.Modules.Input
 
             public void Update()
             {
-                // GetKeyDown is true only on the frame a key goes down. Step 2 therefore needs
-                // both keys pressed in the same frame, and the count returns to 0 on the next
-                // frame.
+                // GetKey is true for as long as a key is held. Step 2 is reached once both keys
+                // are held, and the count returns to 0 when both are released.
                 int index = 0;
-                if (key1 != KeyCode.None && UnityEngine.Input.GetKeyDown(key1))
+                if (key1 != KeyCode.None && UnityEngine.Input.GetKey(key1))
                     index += 1;
-                if (key2 != KeyCode.None && UnityEngine.Input.GetKeyDown(key2))
+                if (key2 != KeyCode.None && UnityEngine.Input.GetKey(key2))
                     index += 1;
                 if (index != matchedCombinationsCount)
                 {
