@@ -336,14 +336,14 @@ namespace BRINOLIO.Gameplay.Modules.Input
 				if (originPoint == null)
 					originPoint = GetNearestAvaliablePoint(originPoint);
 
-				if (targetPoint == null)
-					targetPoint = FindNearestPoint(originPointCandidate);
+				if (targetPoint == null && (originPoint ?? originPointCandidate) != null)
+					targetPoint = FindNearestPoint(originPoint ?? originPointCandidate);
 
 				if (originPoint != null)
 				{
 					//стоим в точке, нужно передвинуть курсор
 					if (originPoint == targetPoint)
-						targetPoint = FindNearestPoint(originPointCandidate);
+						targetPoint = FindNearestPoint(originPoint);
 					
 					OnDrag(originPoint, targetPoint);
 				}
