@@ -626,7 +626,7 @@ namespace BRINOLIO.Gameplay.Modules.Input
 			// Ctrl rectangle toggles membership. For a previous selection {A,B} and a rectangle
 			// over {B,C}, the result is {C,A}: newly covered points come first, then the old ones
 			// outside the rectangle.
-			if (selectedPointsBeforeDrag != null && selectedPointsBeforeDrag.Count > 0 && ctrlPreesed != false)
+			if (selectedPointsBeforeDrag != null && ctrlPreesed != false)
 			{
 				selectedPoints.Clear();
 				for (int i = 0; i < modifiedList.Count; i++)
