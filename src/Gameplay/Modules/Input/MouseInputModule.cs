@@ -24,6 +24,7 @@ namespace BRINOLIO.Gameplay.Modules.Input
         private bool processInput;
         
         private bool isRewiredInited;
+        private bool wasRewiredInited;
         private Rewired.Player rewiredPlayer;
         
         private bool isEditorFlagInited;
@@ -104,9 +105,21 @@ namespace BRINOLIO.Gameplay.Modules.Input
             }
         }
 
+        protected override void OnEnable()
+        {
+            base.OnEnable();
+            if (this.wasRewiredInited == true)
+            {
+                this.wasRewiredInited = false;
+                this.InitRewired();
+            }
+        }
+
         protected override void OnDisable()
         {
             base.OnDisable();
+            this.wasRewiredInited = this.isRewiredInited;
+            this.ClearDelegates();
             this.eventPool.Clear();
             this.eventsToExecute.Clear();
         }
@@ -122,6 +135,7 @@ namespace BRINOLIO.Gameplay.Modules.Input
             // Without this reset InitRewired returns at once and the delegates removed above are
             // never added back.
             this.isRewiredInited = false;
+            this.isEditorFlagInited = false;
 
             this.InitRewired();
             this.InitEventPool();
@@ -265,13 +279,6 @@ namespace BRINOLIO.Gameplay.Modules.Input
                 // Move is invoked directly rather than queued, so listeners get it before the
                 // queued events of this frame.
                 onMoveEvent.Invoke(this.mouseEventData);
-                
-                // While a button is held this queues a Drag, and the branch below can queue
-                // another, so one move can yield two Drag events.
-                if (this.mouseEventData.CheckAnyButton(MouseInputModule.MouseEventData.Button.Left | MouseInputModule.MouseEventData.Button.Right))
-                {
-                    AddEvent(this.mouseEventData, MouseEventData.MouseEventType.Drag);
-                }
                 
                 var leftButton = mouse.GetButton(0);
                 var rightButton = mouse.GetButton(1);
