@@ -53,7 +53,7 @@ namespace BRINOLIO.Gameplay.Modules.Mods.Impl
 						break;
 					}
 				}
-				if( isTeamDestroyed) {
+				if( isTeamDestroyed && System.Array.Exists( team, p => gameplayControl.values.playerStates[p.index])) {
 					// If several teams are destroyed in the same tick, only the last one found is
 					// defeated in that tick.
 					defeatedTeam = i;
