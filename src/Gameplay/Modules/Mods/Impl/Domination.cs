@@ -44,8 +44,11 @@ namespace BRINOLIO.Gameplay.Modules.Mods.Impl
 			Player player_neutral = battle.players.neutral;
 			Player[] players = battle.players.players;
 			// Everyone starts marked for defeat and is cleared by owning a point.
-			for( int i = 0; i < players.Length; i++) 
-				playersToDefeat[players[i]] = true;
+			Dictionary<Player, bool> toDefeat = new Dictionary<Player, bool>();
+			for( int i = 0; i < players.Length; i++) {
+				playersToDefeat[players[i]] = false;
+				toDefeat[players[i]] = true;
+			}
 
 			for( int i = 0; i < points.Count; i++) {
 				PointInfo point = points[i];
@@ -62,12 +65,13 @@ namespace BRINOLIO.Gameplay.Modules.Mods.Impl
 				if( owner == player_neutral)
 					return;
 				
-				playersToDefeat[owner] = false;
+				toDefeat[owner] = false;
 			}
 
 			// Players who own no domination point are defeated.
 			for( int i = 0; i < players.Length; i++) {
 				Player player = players[i];
+				playersToDefeat[player] = toDefeat[player];
 				if( player.dead) 
 					continue;
 				if( playersToDefeat[player])
