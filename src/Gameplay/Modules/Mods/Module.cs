@@ -416,10 +416,14 @@ namespace BRINOLIO.Gameplay.Modules.Mods {
                 this.playerStates[player.index] = false;
             }
 
+            if (this.isActive == false) {
+                return;
+            }
+
             this.CheckWinners();
 
             var localPlayer = players.FirstOrDefault(x => x == Battle.current.players.me);
-            if (localPlayer != null && Battle.current.parameters.common.mode == Mode.FFA) {
+            if (localPlayer != null && this.isActive == true && Battle.current.parameters.common.mode == Mode.FFA) {
                 this.onPlayerEndGame.Invoke(localPlayer);
             }
         }
@@ -432,12 +436,14 @@ namespace BRINOLIO.Gameplay.Modules.Mods {
             
             this.playerStates[player.index] = false;
 
+            var wasActive = this.isActive;
             this.CheckWinners();
+            var decidedNow = wasActive == true && this.isActive == false;
 
             if (Battle.current.parameters.common.mode == Mode.FFA) {
                 player.Defeat(reason);
 
-                if (player == Battle.current.players.me) {
+                if (decidedNow == false && player == Battle.current.players.me) {
                     this.onPlayerEndGame.Invoke(player);
                 }
                 
