@@ -67,6 +67,8 @@ namespace BRINOLIO.Gameplay.Modules.Network {
             // Replaces the whole history. Each package goes through Add, so tick bounds are
             // rebuilt.
             this.events.Clear();
+            this.oldestTick = INVALID_TICK;
+            this.newestTick = 0;
 
             foreach (var package in packageForPlayer.networkPackges) {
                 package.parameters = NetworkRPC.ExtractParametrs(package.parameters);
