@@ -90,9 +90,8 @@ namespace BRINOLIO.Gameplay.Modules {
 		}
 
 		public int GetInt(int min, int max) {
-			// max is exclusive. For min 0, max 3: t 0.2 gives 0.4, which rounds to 0. The end
-			// values get about half the share of the middle ones.
-			return Mathf.RoundToInt(Mathf.Lerp(min, max - 1, this.GetFloatValue()));
+			// max is exclusive; every value in [min, max) is equally likely.
+			return this.random.Next(min, max);
 		}
 
 		public float GetFloat(float min, float max) {
