@@ -72,6 +72,7 @@ namespace BRINOLIO.Gameplay.Modules.Routes {
             // GetZoneAttributes compares against.
             this.nodesLength = new float[ this.points.Length ];
             this.nodesLength[ 0 ] = 0;
+            this.aiLength = 0f;
 
             for ( int i = 1; i < this.points.Length; i++ ) {
 
@@ -93,8 +94,8 @@ namespace BRINOLIO.Gameplay.Modules.Routes {
                 }
 
                 // aiLength sums the segment lengths, each scaled by its slowdown, e.g. a 100 long
-                // segment with coefficient 1.5 adds 150. It is never reset here, so a second
-                // SetPoints adds to the old total.
+                // segment with coefficient 1.5 adds 150. It is reset before the loop, so a second
+                // SetPoints starts from zero.
                 this.aiLength += distance;
             }
         }
@@ -402,7 +403,7 @@ namespace BRINOLIO.Gameplay.Modules.Routes {
                 // inside that step. A distance past the end leaves the position at zero.
                 for ( int i = 1; i < this.nodes.Count; i++ ) {
 
-                    lastNodePos = this.nodes[ i - 1 ];
+                    lastNodePos = this.nodes[ i ];
 
                     curLen += this.nodesLength[ k ];
 
@@ -444,7 +445,7 @@ namespace BRINOLIO.Gameplay.Modules.Routes {
 
             public void GetAlpha( out float alpha, float currentDistance ) {
 
-                var alphaFadeThreshold = this.route == null ? 20 : Battle.current.parameters.units.alphaFadeThreshold;
+                var alphaFadeThreshold = this.route == null || Battle.current == null ? 20 : Battle.current.parameters.units.alphaFadeThreshold;
                 alpha = 1f;
                 // Alpha rises linearly over the first threshold units and falls over the last,
                 // e.g. threshold 20 at distance 5 gives 0.25.
