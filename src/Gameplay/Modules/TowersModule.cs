@@ -183,8 +183,10 @@ namespace BRINOLIO.Gameplay.Modules
                 {
                     var range = this.rangesList.FirstOrDefault(x => x.pointId == point.index);
                     range.position = position;
-                    range.rangeX = rangeX;
-                    range.rangeY = rangeY;
+                    if (range.rangeX != rangeX || range.rangeY != rangeY)
+                    {
+                        range.Init(point, position, rangeX, rangeY);
+                    }
                 }
                 else
                 {
