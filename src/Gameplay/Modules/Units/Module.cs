@@ -559,8 +559,8 @@ namespace BRINOLIO.Gameplay.Modules.Units
 				if (g.IsClosed() && g.HasTarget(target))
 				{
 					count += g.count;
-					// The source is taken from the first matching group's GetTarget value.
-					if (source == null) source = g.GetTarget();
+					// The source is taken from the first matching group's source point.
+					if (source == null) source = g.fromPoint;
 				}
 			}
 
