@@ -962,7 +962,7 @@ namespace BRINOLIO.Gameplay.Modules.Units
                 if (direction == group.direction && targetSpeedCoefficient > 0)
                 {
                     float distanceLeft = routeLength - currentDistance;
-                    float timeToUseSpeed = distanceLeft / unitSpeed * speed;
+                    float timeToUseSpeed = distanceLeft / (unitSpeed * speed);
 
                     group.minTimeToTarget = Mathf.Min(timeToUseSpeed, group.minTimeToTarget);
                     group.maxTimeToTarget = Mathf.Max(timeToUseSpeed, group.maxTimeToTarget);
@@ -1386,7 +1386,7 @@ namespace BRINOLIO.Gameplay.Modules.Units
                 }
                 else
                 {
-                    if(graveyardInfo == null || graveyardInfo.graveyardModule.RegisterBuildingSoul(position, owner, owner))
+                    if(graveyardInfo == null || !graveyardInfo.graveyardModule.RegisterBuildingSoul(position, owner, owner))
                         module.GetBattle().deaths.RegisterBuildingSoul(position, owner, position - prevPosition);
                 }
             }
