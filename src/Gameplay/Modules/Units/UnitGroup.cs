@@ -336,8 +336,8 @@ namespace BRINOLIO.Gameplay.Modules.Units
 
     public PointInfo GetTarget()
     {
-      // When direction is true the group travels back toward fromPoint, so the target is swapped.
-      return !direction ? toPoint : fromPoint;
+      // fromPoint and toPoint already account for direction, so the target is always toPoint.
+      return toPoint;
     }
 
     public bool HasTarget(PointInfo target)
@@ -402,8 +402,8 @@ namespace BRINOLIO.Gameplay.Modules.Units
             var modificators = fromPoint.modificators;
 
             // Rows hold at most 8 units; the last row takes only the remainder, e.g. needCount 20
-            // with count 16 spawns 4.
-            int addCount = count + 8 <= needCount ? 8 : needCount - count;
+            // with spawnedCount 16 spawns 4.
+            int addCount = spawnedCount + 8 <= needCount ? 8 : needCount - spawnedCount;
             // The point may hand out fewer units than asked, and the group spawns only what it
             // actually got; decoy groups pass false here.
             int allocate = fromPoint.Allocate(addCount, !isFake);
