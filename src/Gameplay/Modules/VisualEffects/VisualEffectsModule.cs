@@ -137,8 +137,7 @@ namespace BRINOLIO.Gameplay.Modules.VisualEffects
 
         public void StopVisualEffect(VisualEffectHolder holder)
         {
-            var effect = holder.effect;
-            effect.FadeOut(null);
+            holder.Fadeout();
         }
 
         public void StopVisualEffects(List<VisualEffectHolder> holders)
