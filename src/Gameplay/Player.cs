@@ -219,9 +219,8 @@ namespace BRINOLIO.Gameplay {
 				this.stats.playerInfo.color = (byte)this.info.color;
 				this.stats.playerInfo.team = (byte)team;
 
-				// Dereferences heroInfo right after only logging a failed lookup, so a missing
-				// hero throws here.
-				this.maxSkillEnergy = this.heroInfo.maxSkillEnergy.Get();
+				// A failed lookup is only logged, and maxSkillEnergy then stays 0.
+				if (this.heroInfo != null) this.maxSkillEnergy = this.heroInfo.maxSkillEnergy.Get();
 			}
 
 			this.unitsSpeed = battle.parameters.units.speed;
