@@ -21,9 +21,9 @@ namespace BRINOLIO.Gameplay.Scene.Animations
         {
             base.OnStateUpdate(animator, stateInfo, layerIndex);
             if (this.isClamped == true) return;
-            // The normalized time is divided again by the clip length, so the threshold depends on
-            // length. Example: length 2 with clampMoment 0.5 fires at normalizedTime 1.
-            if (stateInfo.normalizedTime / stateInfo.length < this.clampMoment) return;
+            // The normalized time is compared directly, so the threshold does not depend on
+            // length. Example: length 2 with clampMoment 0.5 fires at normalizedTime 0.5.
+            if (stateInfo.normalizedTime < this.clampMoment) return;
             this.isClamped = true;
             var pv = animator.GetComponent<PointView>();
             if (pv == null) return;
