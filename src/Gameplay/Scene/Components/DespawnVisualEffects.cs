@@ -23,12 +23,11 @@ namespace BRINOLIO.Gameplay.Scene.Components
                     continue;
                 }
 
-                // The counter is reset when each group actually starts. With several delayed
-                // groups of one level, a group that starts late overwrites the count left by an
-                // earlier group.
+                // The counter holds the effects of every group of this level, added up before
+                // any group starts, so the callback fires once after the last of them completes.
+                effectsCount += infos.effetcs.Length;
                 Action startEffect = () =>
                 {
-                    effectsCount = infos.effetcs.Length;
                     for (int j = 0; j < infos.effetcs.Length; j++)
                     {
                         var effect = infos.effetcs[j];
