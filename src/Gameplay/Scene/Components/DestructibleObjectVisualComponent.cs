@@ -27,13 +27,14 @@ namespace BRINOLIO.Gameplay.Scene.Components
                 this.currentView.ResetToDefault();
                 this.currentView.gameObject.SetActive(false);
                 this.currentView.Recycle();
+                this.currentView = null;
             }
 
             this.currentObject = destructibleObject.destructibleObjectInfo;
             var parameters = this.currentObject.destructionObjectBuildingInfo.parameters;
 
             var sceneVisualObject = parameters.tempView;
-            // With no tempView configured, currentView stays as before or null, and the hp and
+            // With no tempView configured, currentView stays null, and the hp and
             // effect calls would then fail.
             if (sceneVisualObject == null) return;
             this.currentView = sceneVisualObject.Spawn(sceneVisualObject.transform.position);
