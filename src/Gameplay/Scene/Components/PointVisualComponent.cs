@@ -290,16 +290,16 @@ namespace BRINOLIO.Gameplay.Scene.Components
         }
 
         /// <summary>
-        /// Pushes the new level to halo and glow before the view is changed. This assumes
-        /// currentView, halo and glow are all present.
+        /// Pushes the new level to halo and glow before the view is changed, skipping any that
+        /// are missing.
         /// </summary>
         private bool CheckLevel()
         {
             if (this.lastLevel == this.targetLevel) return false;
             
             lastLevel = targetLevel;
-            currentView.halo.SetLevel(lastLevel);
-            currentView.glow.SetLevel(lastLevel);
+            if (currentView != null && currentView.halo != null) currentView.halo.SetLevel(lastLevel);
+            if (currentView != null && currentView.glow != null) currentView.glow.SetLevel(lastLevel);
             
             return true;
         }
@@ -364,7 +364,7 @@ namespace BRINOLIO.Gameplay.Scene.Components
                 if (this.currentView != null && this.currentView.isSpawning == false && this.currentView.isDespawning == false)
                 {
                     var owner = currentPoint.baseModule.GetOwner();
-                    if (currentView.sourceView != currentPoint.baseModule.buildingInfo.parameters.GetView(owner.heroInfo, owner.skinIndex))
+                    if (currentView.sourceView != currentPoint.baseModule.buildingInfo.parameters.GetView(owner.heroInfo, owner.skinBuildingIndex))
                     {
                         ChangeView(true);
                         currentPoint.ShowHideValue(false);
@@ -429,8 +429,8 @@ namespace BRINOLIO.Gameplay.Scene.Components
             var needFullChange = oldOwner == null;
             if (needFullChange == false && (newOwner != null && (oldInfo != null && newInfo != null)))
             {
-                var oldView =oldInfo.parameters.GetView(oldOwner.heroInfo, oldOwner.skinIndex);
-                var newView = newInfo.parameters.GetView(newOwner.heroInfo, newOwner.skinIndex);
+                var oldView =oldInfo.parameters.GetView(oldOwner.heroInfo, oldOwner.skinBuildingIndex);
+                var newView = newInfo.parameters.GetView(newOwner.heroInfo, newOwner.skinBuildingIndex);
                 needFullChange = oldView != newView;
             }
             
@@ -523,7 +523,7 @@ namespace BRINOLIO.Gameplay.Scene.Components
             var newOwner = currentPoint.GetOwner();
             var newInfo = currentPoint.baseModule.buildingInfo;
             
-            // This uses skinBuildingIndex, while LateUpdate and Change compare against skinIndex.
+            // This uses skinBuildingIndex, the index the building views are loaded with.
             var sourceView = newInfo.parameters.GetView(newOwner.heroInfo, newOwner.skinBuildingIndex);
             
             this.currentView = sourceView.Spawn(sourceView.transform.position);
