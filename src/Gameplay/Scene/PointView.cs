@@ -926,9 +926,11 @@ namespace BRINOLIO.Gameplay.Scene {
 
             this.currentBottomsList.Clear();
             this.bottomSource.ClearPool();
-            this.catchParticlesInstance.Recycle();
+            if (this.catchParticlesInstance != null) this.catchParticlesInstance.Recycle();
+            this.catchParticlesInstance = null;
             if (this.surrenderParticlesInstance != null) {
                 this.surrenderParticlesInstance.Recycle();
+                this.surrenderParticlesInstance = null;
             }
 
             this.despawnCallback = null;
