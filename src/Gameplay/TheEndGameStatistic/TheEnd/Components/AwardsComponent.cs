@@ -7,8 +7,8 @@ using BRINOLIO.Database;
 
 namespace BRINOLIO.Gameplay.TheEndGameStatistic.TheEnd.Components {
 	/// <summary>
-	/// Shows how far the local profile's experience has come toward the highest experience of any
-	/// award, and marks the award complete once the bar fills.
+	/// Shows how far the local profile's experience has come toward the experience the shown
+	/// award requires, and marks the award complete once the bar fills.
 	/// </summary>
 	public class AwardsComponent : WindowComponent {
 
@@ -49,8 +49,8 @@ namespace BRINOLIO.Gameplay.TheEndGameStatistic.TheEnd.Components {
 			
 			var all = Managers.AwardsManager.GetAllAwardItems();
 			var myExperience = Managers.SocialUtils.GetActive().GetLocalProfile(index: 0).experience;
-			// Max throws on an empty sequence, so at least one award item must exist here.
-			var maxExperience = all.Max((x) => x.experience.Get());
+			// The bar and completion are measured against the threshold of the award being shown.
+			var maxExperience = info.experience.Get();
 			
 			this.icon.SetImage(info.award.GetIcon(IconSize.Normal));
 			
