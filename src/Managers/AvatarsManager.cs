@@ -55,15 +55,17 @@ public class AvatarsManager : BaseManager<AvatarsManager> {
             
             AvatarsManager.SaveIconCache(type, iconId, data);
 
-            // Each image component is tracked once, with the key it first asked for; later calls
-            // for the same component do not change that key, and the atlas rebuild reapplies the
+            // Each image component is tracked once, with the key it last asked for; a later call
+            // for the same component replaces that key, and the atlas rebuild reapplies the
             // tracked key.
-            if (AvatarsManager.instance.updater.ContainsKey(image) == false) {
+            if (AvatarsManager.instance.updater.ContainsKey(image) == true) {
 
-                var key = AvatarsManager.GetKey(type, iconId);
-                AvatarsManager.instance.updater.Add(image, key);
+                AvatarsManager.instance.updater.RemoveAll(x => x.Key == image);
 
             }
+
+            var key = AvatarsManager.GetKey(type, iconId);
+            AvatarsManager.instance.updater.Add(image, key);
 
             // Returns null until the atlas coroutine has run, because the sprite table is rebuilt
             // only after several frames.
@@ -183,9 +185,9 @@ public class AvatarsManager : BaseManager<AvatarsManager> {
         // object.
         if (atlas == null) atlas = new Texture2D(2048, 2048);
 
-        // Padding 1, max size 2048, and the atlas is made no longer readable. Rects come back
-        // normalised 0..1, in the same order as the textures array.
-        var rects = atlas.PackTextures(textures.ToArray(), 1, 2048, true);
+        // Padding 1, max size 2048, and the atlas stays readable so it can be repacked. Rects come
+        // back normalised 0..1, in the same order as the textures array.
+        var rects = atlas.PackTextures(textures.ToArray(), 1, 2048, false);
 
         // Relies on both loops walking the cache in the same order so rects[i] matches the i-th
         // cache entry.
