@@ -260,7 +260,7 @@ namespace BRINOLIO.Managers
 			var nextMap = CampaignManager.instance.campaignMapInfo.GetView().GetNextMapInfo(CampaignManager.instance.mapInfo, out complexityMax);
 			// A next map that exists but is still locked is returned as null, the same as having
 			// no next map; complexityMax is still assigned.
-			return CampaignManager.IsOpened(CampaignManager.instance.campaignMapInfo, nextMap) == true ? nextMap : null;
+			return nextMap != null && CampaignManager.IsOpened(CampaignManager.instance.campaignMapInfo, nextMap) == true ? nextMap : null;
 		}
 
 		public static bool IsNextOpened()
