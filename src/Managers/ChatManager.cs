@@ -100,9 +100,9 @@ namespace BRINOLIO.Managers {
 
 		private void OnOfflineModeChanged(Boolean offlineMode) {
 			this.needReconnect = !offlineMode;
-			// Going online reconnects only when something is waiting to be sent; otherwise the
-			// connection is left to the next SendMsg.
-			if (this.needReconnect == true && this.outQueue.Count > 0) {
+			// Going online starts a connect, unless one is under way, so that sends are accepted
+			// again.
+			if (this.needReconnect == true && this.connecting == false) {
 				this.ConnectInitial();
 			}
 		}
@@ -228,7 +228,9 @@ namespace BRINOLIO.Managers {
 
 			net.ReceiveMsg();
 
-			if (this.stateDirty == true) {
+			// The dirty flag is kept until the connection is up and authenticated, so the list is
+			// sent once connected.
+			if (this.stateDirty == true && this.authTO != null && net.Connected() == true) {
 				// Subscription set is the union of ids with per-user callbacks and the friends
 				// list, deduplicated, and sent as one full list that replaces the previous one;
 				// the dirty flag batches many registrations into one message per frame.
@@ -612,13 +614,13 @@ namespace BRINOLIO.Managers {
 		}
 
 		public void UnregisterOnStateListAll() {
-			// A null id list asks the server to clear all subscriptions; local callbacks and
-			// listeners are cleared regardless of whether the message was sent.
+			// A null id list asks the server to clear all subscriptions; local callbacks are
+			// cleared regardless of whether the message was sent. The managers' own state list
+			// listeners stay, so later registrations are still dispatched.
 			var cmd = new ServerApi.ChatRegisterOnStateList { senderIds = null };
             SendMsg(cmd);
 			
 			this.stateCallbacks.Clear();
-			this.onStateList.RemoveAllListeners();
 			this.steamStateCallbacks.Clear();
         }
 
