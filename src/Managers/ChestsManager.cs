@@ -71,8 +71,8 @@ namespace BRINOLIO.Managers
 
 		public static ChestInfo GetItemBySlotId(int slotId)
 		{
-			// Non-positive ids are used directly as chest client ids, with no profile slot lookup.
-			if (slotId <= 0)
+			// Negative ids are used directly as chest client ids, with no profile slot lookup.
+			if (slotId < 0)
 			{
 				return GetItem(slotId);
 			}
