@@ -193,7 +193,7 @@ namespace BRINOLIO.Managers
                         );
                     }, true);
                 }
-                else if (!result.data.isLike)
+                else if (!result.WithError() && !result.data.isLike)
                 {
                     if (onFailed != null) onFailed(new ResponseData<GameCheckResponseTO>()
                         {
@@ -948,7 +948,7 @@ namespace BRINOLIO.Managers
 
             /// <summary>
             /// Replaces local state with the server result. Slots beyond connectedPlayers are
-            /// dropped. The invite state comes from whether invitedUsername is null, and emulator
+            /// dropped. The invite state comes from whether invitedUsername is null or empty, and emulator
             /// is cleared because this is now a live room.
             /// </summary>
             public void Fill(MultiplayerManager.Matching.Result result)
@@ -979,9 +979,9 @@ namespace BRINOLIO.Managers
                             Debug.LogWarning("FILL " + i + ": " + user.id + " :: " + user.avatarIndex + " :: " + user.name + " ::  :: " + result.winMode);
                         }
                         slots[i].Fill(user);
-                        // Drop sets the name to an empty string, not null, so a server result is
-                        // what decides the invite state.
-                        slots[i].invited = (playerConnectionInfo.custom.invitedUsername != null);
+                        // Drop sets the name to an empty string, not null, so an empty name also
+                        // counts as not invited.
+                        slots[i].invited = !string.IsNullOrEmpty(playerConnectionInfo.custom.invitedUsername);
                         slots[i].invitedUserId = playerConnectionInfo.custom.invitedUserId;
                         slots[i].invitedUsername = playerConnectionInfo.custom.invitedUsername;
                         slots[i].invitedAvatarIndex = playerConnectionInfo.custom.invitedAvatarIndex;
