@@ -23,6 +23,7 @@ namespace BRINOLIO.Managers
 
         private List<IBotProfile> bots;
         private List<IProfile> friendsCache = new List<IProfile>();
+        private bool botsInFriendsList;
         /// <summary>
         /// Filled only from chat state messages; a user never reported here reads as Offline.
         /// </summary>
@@ -195,6 +196,7 @@ namespace BRINOLIO.Managers
                     result.Add(friend);
                 }
 
+                instance.botsInFriendsList = generateBots;
                 instance.UpdateFriendsList(result);
 
                 callback(result.ToArray());
@@ -317,7 +319,7 @@ namespace BRINOLIO.Managers
 
         /// <summary>
         /// Drops the user from the cache locally instead of fetching the list again, then pushes
-        /// the cache to the platform.
+        /// the cache to the platform, with bots when the last fetched list had them.
         /// </summary>
         public static void Remove(long userId, Action onSuccess = null, Action<IResponse> onFailed = null)
         {
@@ -326,7 +328,10 @@ namespace BRINOLIO.Managers
                 if (!resp.WithError())
                 {
                     instance.friendsCache.RemoveAll(x => x.serverUserId == userId);
-                    instance.UpdateFriendsList(instance.friendsCache);
+                    var friends = new List<IProfile>();
+                    if (instance.botsInFriendsList) friends.AddRange(GetBots());
+                    friends.AddRange(instance.friendsCache);
+                    instance.UpdateFriendsList(friends);
                     if (onSuccess != null) onSuccess();
                 }
                 else
