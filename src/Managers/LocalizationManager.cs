@@ -48,8 +48,8 @@ namespace BRINOLIO.Managers
             }
 
             this.targetSettings = Resources.Load<LocalizationSettings>("BRINOLIO.Modules/Localization/LocalizationSettings");
-            // Uses the selected entry's url, so it relies on one having been found above.
-            this.targetSettings.url = this.info.url;
+            // Uses the selected entry's url when one was found above.
+            if (this.info != null) this.targetSettings.url = this.info.url;
 
             // Starts only after the url is set. Loading waits one frame at a time until the system
             // is ready.
