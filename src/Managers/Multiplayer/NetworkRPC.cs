@@ -202,7 +202,7 @@ namespace BRINOLIO.Managers.Multiplayer
             {
                 return    onlyUnpackedMessages.ToArray();
             }
-            var t = firstOrDefault.GetType() ;
+            var t = onlyUnpackedMessages.All(x => x == null || x.GetType() == firstOrDefault.GetType()) ? firstOrDefault.GetType() : typeof(object);
             var typedArray = Array.CreateInstance(t, packArray.Length);
             for (int i = 0; i < onlyUnpackedMessages.Length; i++)
             {
@@ -223,7 +223,7 @@ namespace BRINOLIO.Managers.Multiplayer
                 return    onlyUnpackedMessages.ToList();
             }
             var genericTypedef = typeof(List<>);
-            var t = firstOrDefault.GetType() ;
+            var t = onlyUnpackedMessages.All(x => x == null || x.GetType() == firstOrDefault.GetType()) ? firstOrDefault.GetType() : typeof(object);
             var typedList = genericTypedef.MakeGenericType(t);
             var typedListInstance = (IList) Activator.CreateInstance(typedList);
             for (int i = 0; i < onlyUnpackedMessages.Length; i++)
