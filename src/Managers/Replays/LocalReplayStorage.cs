@@ -356,7 +356,7 @@ namespace BRINOLIO.Managers.Replays
       {
          lock(this.files)
          {
-            List<FileInfo> wrongFiles = this.files.Where(x => x.CheckExtention(REPLAY_ACTIONS_ITEM_EXTENTION) || x.CheckExtention(REPLAY_HISTORY_ITEM_EXTENTION) == true).ToList();
+            List<FileInfo> wrongFiles = this.files.Where(x => !x.CheckExtention(REPLAY_ACTIONS_ITEM_EXTENTION) && !x.CheckExtention(REPLAY_HISTORY_ITEM_EXTENTION)).ToList();
             this.files.RemoveAll(x => wrongFiles.Contains(x) == true);
 
             for(int i = 0; i < wrongFiles.Count; ++i)
