@@ -189,6 +189,10 @@ namespace BRINOLIO.Managers
 			for (int i = 0; i < tmpItems.Count; i++)
 			{
 				var item = tmpItems[i];
+				if (item == null || item.textures == null)
+				{
+					continue;
+				}
 				item.gameRects = new Rect[item.textures.Length];
 				for (int j = 0; j < item.textures.Length; j++)
 				{
