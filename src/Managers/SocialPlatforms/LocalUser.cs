@@ -554,6 +554,10 @@ namespace BRINOLIO.Managers.SocialPlatforms
 				energy = 0;
 				energySec = energyChargeTime;
 			}
+			else if (energySec <= 0 && energy < maxEnergy)
+			{
+				energySec = energyChargeTime;
+			}
 			RaiseCallback(CallbackEventType.EnergyChanged);
 		}
 
