@@ -57,7 +57,7 @@ namespace BRINOLIO.Managers.SocialPlatforms
                 if (lifetime > 0)
                 {
                     SlotChest item = slotChests[i];
-                    if (item.sec > 0f)
+                    if (item.started && (item.sec > 0f))
                     {
                         string keyHeader = Config.PushNotifications.CHESTS_SLOT_READY_HEADER;
                         string keyBody = Config.PushNotifications.CHESTS_SLOT_READY_BODY;
@@ -378,12 +378,12 @@ namespace BRINOLIO.Managers.SocialPlatforms
             }
 
             /// <summary>
-            /// Returns false once count reaches countMax. The timer keeps running while sec is
+            /// Returns false once the chest is ready. The timer keeps running while sec is
             /// above -secMax, so it can go negative.
             /// </summary>
             public override bool SubtractTime(float time)
             {
-                if ((this.sec <= 0.0) || (this.count >= this.countMax))
+                if (this.ready)
                 {
                     return false;
                 }
