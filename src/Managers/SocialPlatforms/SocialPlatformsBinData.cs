@@ -312,6 +312,9 @@ namespace BRINOLIO.Managers.SocialPlatforms {
 			}
 
 			public Campaign.Season GetSeason(int id) {
+				if(this.seasons == null) {
+					return null;
+				}
 				return this.seasons.FirstOrDefault(x => x.id == id);
 			}
 
