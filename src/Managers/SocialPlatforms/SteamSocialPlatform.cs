@@ -113,8 +113,8 @@ namespace BRINOLIO.Managers.SocialPlatforms
 					var lastTicket = PlayerPrefs.GetString("Social.Steam.LastTicket", string.Empty);
 					var hasLastTicket = !string.IsNullOrEmpty(lastTicket);
 					// Falls back to the saved ticket if there is one. With no saved ticket, only a
-					// rate-limit error schedules a retry; any other failure returns without
-					// calling the callback.
+					// rate-limit error schedules a retry; any other failure reports failure to
+					// the callback.
 					if (pCallback.m_eResult == EResult.k_EResultLimitExceeded || hasLastTicket == true)
 					{
 						if (hasLastTicket == false)
@@ -128,6 +128,7 @@ namespace BRINOLIO.Managers.SocialPlatforms
 					}
 					else
 					{
+						callback.Invoke(false);
 						return;
 					}
 				} else
@@ -288,6 +289,7 @@ namespace BRINOLIO.Managers.SocialPlatforms
 			UserProfile[] result = new UserProfile[userIDs.Length];
 			var count = userIDs.Length;
 			var nonNullCount = 0;
+			var total = userIDs.Count(x => x != null);
 			for (int i = 0; i < count; ++i)
 			{
 				// Null ids leave a null slot in the result array.
@@ -310,9 +312,9 @@ namespace BRINOLIO.Managers.SocialPlatforms
 						result[index].SetPlatformAvatar(this, avatar);
 
 						results += 1;
-						// Compares against the full array length, null ids included, so a null id
-						// among real ids means the callback never fires.
-						if (results == count && callback != null)
+						// Compares against the number of non-null ids, so the callback fires once
+						// every real id has its avatar.
+						if (results == total && callback != null)
 						{
 							callback.Invoke(result);
 						}
@@ -327,10 +329,12 @@ namespace BRINOLIO.Managers.SocialPlatforms
 				}
 				else
 				{
-					var callResult = CallResult<PersonaStateChange_t>.Create((pCallback, bIOFailure) =>
+					Callback<PersonaStateChange_t> personaStateChange = null;
+					personaStateChange = Callback<PersonaStateChange_t>.Create((pCallback) =>
 					{
 						if (pCallback.m_ulSteamID == (ulong)userID)
 						{
+							personaStateChange.Unregister();
 							getUserAction.Invoke();
 						}
 					});
@@ -361,15 +365,12 @@ namespace BRINOLIO.Managers.SocialPlatforms
 			// Minus one means the image is still downloading; the lookup is repeated once the load
 			// event arrives.
 			if (image == -1) {
-				CallResult<AvatarImageLoaded_t>.Create((pCallback, failed) =>
+				Callback<AvatarImageLoaded_t> avatarLoaded = null;
+				avatarLoaded = Callback<AvatarImageLoaded_t>.Create((pCallback) =>
 				{
-					if (failed == false)
-					{
-						GetAvatar_INTERNAL(id, callback);
-					} else
-					{
-						callback.Invoke(null);
-					}
+					if (pCallback.m_steamID != id) return;
+					avatarLoaded.Unregister();
+					GetAvatar_INTERNAL(id, callback);
 				});
 				return;
 			}
