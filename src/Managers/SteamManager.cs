@@ -173,8 +173,8 @@ namespace BRINOLIO.Managers
 		public static bool CanBeInvited(ulong friendId)
 		{
 			var state = SteamFriends.GetFriendPersonaState((Steamworks.CSteamID)friendId);
-			// Tested as a bit mask against the online value, not compared for equality.
-			return (state & Steamworks.EPersonaState.k_EPersonaStateOnline) != 0;
+			// Any state other than offline counts as online.
+			return state != Steamworks.EPersonaState.k_EPersonaStateOffline;
 		}
 	}
 }
