@@ -47,8 +47,6 @@ namespace BRINOLIO.Managers
 				{
 					Debug.Log(String.Format("Reinitialization store service complete: {0}", result));
 				});
-
-				initializing = false;
 			}
 		}
 
@@ -104,8 +102,9 @@ namespace BRINOLIO.Managers
 			catch (Exception ex)
 			{
 				Debug.LogError(string.Format("{0}, {1}", ex.Message, ex.StackTrace));
-				this.isReady = true;
-				onComplete(true);
+				this.initializing = false;
+				this.isReady = false;
+				onComplete(false);
 			}
 		}
 
