@@ -172,6 +172,8 @@ namespace BRINOLIO.Managers {
             thread.Start();
         }
         private void ConnectThread(string host, int port) {
+            TcpClient ownClient = client;
+            System.Timers.Timer ownTimer = timerConnecting;
             try {
                 // This is a blocking connect on the worker thread, so the main thread keeps
                 // running while it waits.
@@ -189,9 +191,15 @@ namespace BRINOLIO.Managers {
                     onResult = null;
                 });
             } catch (Exception e) {
-                timerConnecting.Dispose();
-                timerConnecting = null;
-                client = null;
+                if (ownTimer != null) {
+                    ownTimer.Dispose();
+                }
+                if (timerConnecting == ownTimer) {
+                    timerConnecting = null;
+                }
+                if (client == ownClient) {
+                    client = null;
+                }
                 ExecOnMainThread(() => {
                     Debug.LogError(e);
                     if (onResult != null) {
@@ -202,7 +210,9 @@ namespace BRINOLIO.Managers {
             }
             // The thread clears its own reference when it finishes, so Close and
             // BeginConnectThread do not try to abort a finished thread.
-            thread = null;
+            if (thread == Thread.CurrentThread) {
+                thread = null;
+            }
         }
 
         /// <summary>
