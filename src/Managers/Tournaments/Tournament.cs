@@ -169,8 +169,7 @@ namespace BRINOLIO.Managers.Tournaments
             this.countdown -= deltaTime;
             if (this.countdown < 0)
             {
-                // TEST
-                this.countdown = Tournament.TEST_CD_SEC;
+                this.countdown = 0;
             }
         }
 
@@ -188,6 +187,8 @@ namespace BRINOLIO.Managers.Tournaments
             NetworkManager.TournamentRegister((ResponseData<StateTO> response) => {
                 if (response.WithError())
                 {
+                    this.takePart = false;
+                    --this.members;
                     return;
                 }
                 StateTO stateTO = response.GetData();
@@ -207,6 +208,8 @@ namespace BRINOLIO.Managers.Tournaments
             NetworkManager.TournamentUnregister((ResponseData<StateTO> response) => {
                 if (response.WithError())
                 {
+                    this.takePart = true;
+                    ++this.members;
                     return;
                 }
                 StateTO stateTO = response.GetData();
