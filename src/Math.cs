@@ -391,7 +391,7 @@ namespace BRINOLIO {
                 float crossZ = direction.x * ray.direction.y - direction.y * ray.direction.x;
 
                 if (Mathf.Abs(crossZ) <= float.Epsilon) {
-                    return true;
+                    return false;
                 }
 
                 Vector2 diff = ray.origin - origin;
