@@ -36,8 +36,8 @@ namespace BRINOLIO.Menu.CampaignTab.Components.Map {
                 pos = new Vector3(pos.x - center.x, pos.y - center.y, 0f);
                 vertices[i] = pos;
                 
-                var x = (pos.x - mesh.bounds.min.x) / width;
-                var y = (pos.y - mesh.bounds.min.y) / height;
+                var x = (points3d[i].x - mesh.bounds.min.x) / width;
+                var y = (points3d[i].y - mesh.bounds.min.y) / height;
                 var uv = new Vector2(x, y);
                 // Every normal points along -Z.
                 normals[i] = Vector3.back;
