@@ -36,7 +36,7 @@ namespace BRINOLIO.Menu.CampaignTab.Components.Map {
             this.movieInfo = movieInfo;
             this.onSelect = onSelect;
             
-            if (this.movieInfo.locked == false) {
+            if (this.movieInfo.locked == true) {
                 this.playButton.RemoveAllCallbacks();
             } else {
                 this.playButton.SetCallback(() => {
