@@ -60,17 +60,18 @@ namespace BRINOLIO.Menu.Components.Leagues
 				this.containerSeparator.Show();
 			} else
 			{
-				// Position 0 is treated as unranked. The cell keeps whatever content it showed
-				// before.
-				if (item.position == 0) return;
-
+				// Position 0 is treated as unranked and shows no rank.
 				this.layoutElement.preferredHeight = this.contentHeight;
 				this.containerContent.Show();
 				this.containerSeparator.Hide();
 
 				// Positions 1 to placeIcons.Length get an icon, and position 1 uses placeIcons[0].
 				// Higher positions are shown as a number.
-				if (item.position <= this.placeIcons.Length)
+				if (item.position == 0)
+				{
+					this.number.Hide(isAnimated: true);
+					this.numberIcon.Hide(isAnimated: true);
+				} else if (item.position <= this.placeIcons.Length)
 				{
 					this.number.Hide(isAnimated: true);
 					this.numberIcon.Show(isAnimated: true);
