@@ -7,7 +7,7 @@ using UnityEngine.UI.Windows.Plugins.Localization;
 namespace BRINOLIO.Menu.MultiplayerCustomTab.Components
 {
     /// <summary>
-    /// Player count buttons; the chosen button is disabled and all the others are enabled.
+    /// Player count buttons; the chosen button is disabled and the others allowed by the minimum are enabled.
     /// </summary>
     public class PlayersChooserComponent : WindowComponent
     {
@@ -16,6 +16,7 @@ namespace BRINOLIO.Menu.MultiplayerCustomTab.Components
 
         private Action<int> onSelect;
         private ButtonComponent[] buttons;
+        private int minPlayers;
 
         public override void OnInit()
         {
@@ -44,6 +45,7 @@ namespace BRINOLIO.Menu.MultiplayerCustomTab.Components
         /// </summary>
         public void SetMinPlayers(int playersCount)
         {
+            this.minPlayers = playersCount;
             var fullTeam = false;
             if (playersCount == 4) fullTeam = true;
             for (int i = 0; i < this.buttons.Length; ++i)
@@ -52,7 +54,7 @@ namespace BRINOLIO.Menu.MultiplayerCustomTab.Components
 
         public void OnSelect(int index)
         {
-            for (int i = 0; i < this.buttons.Length; ++i) this.buttons[i].SetEnabledState(i != index);
+            for (int i = 0; i < this.buttons.Length; ++i) this.buttons[i].SetEnabledState(i != index && this.minPlayers != 4 && i >= this.minPlayers - 2);
             this.onSelect?.Invoke(index);
         }
     }
