@@ -17,6 +17,7 @@ namespace BRINOLIO.Menu.MultiplayerTournamentsGrid.Components
         /// </summary>
         public void SetItems(int sideIndex, List<Grid.Item> items, bool left)
         {
+            this.items.Clear();
             var count = 1 << sideIndex;
             for (int i = 0; i < count; ++i)
             {
