@@ -62,17 +62,16 @@ namespace BRINOLIO.Menu.ProfilePopup.Components {
         }
 
         /// <summary>
-        /// Max throws on an empty award list, unlike Init, which guards it; an empty list would
-        /// fail here.
+        /// Max is guarded as in Init, so an empty award list yields zero progress here.
         /// </summary>
         public override void OnShowEnd() {
             
             base.OnShowEnd();
 
             var myExperience = Managers.SocialUtils.GetActive().GetLocalProfile().experience;
-            var maxExperience = this.allAwardItems.Max(x => x.experience.Get());
+            var maxExperience = this.allAwardItems.Count <= 0 ? 0 : this.allAwardItems.Max(x => x.experience.Get());
             // Cast to float keeps the ratio fractional: 300 of 1200 experience gives 0.25, not 0.
-            this.progressValue = myExperience / (float)maxExperience;
+            this.progressValue = maxExperience <= 0 ? 0f : myExperience / (float)maxExperience;
             // Label is set to exact values once the animation ends, replacing the rounded values
             // OnProgressChanged wrote while animating.
             this.progress.SetValue(this.progressValue, false, () => {
@@ -130,7 +129,7 @@ namespace BRINOLIO.Menu.ProfilePopup.Components {
         /// </summary>
         private void OnProgressChanged(float value) {
 
-            var maxExperience = this.allAwardItems.Max(x => x.experience.Get());
+            var maxExperience = this.allAwardItems.Count <= 0 ? 0 : this.allAwardItems.Max(x => x.experience.Get());
 
             this.handleText.SetText(this.keyHandleText, (int)(maxExperience * value), (int)maxExperience);
 
