@@ -24,6 +24,11 @@ namespace BRINOLIO.Menu.ProfilePopup.Components
 				// filling the list then is skipped.
 				if (this == null || this.GetWindow() == null || this.GetWindow().GetState() == UnityEngine.UI.Windows.WindowObjectState.Hiding || this.GetWindow().GetState() == UnityEngine.UI.Windows.WindowObjectState.Hidden) return;
 
+				if (response == null || response.data == null || response.data.list == null) {
+					this.EndLoad();
+					return;
+				}
+
 				var items = response.data.list;
 				
 				this.list.BeginLoad();
