@@ -34,6 +34,10 @@ namespace BRINOLIO.Menu.ProfilePopup.Components
 		{
 			base.SetInfo(profile);
 			
+			if (userInfo != null)
+			{
+				userInfo.RemoveCallback(CallbackEventType.ThingChanged, OnThingChanged);
+			}
 			userInfo = profile;
 			
 			// Removing first keeps a repeated SetInfo with the same profile from subscribing
