@@ -70,6 +70,7 @@ namespace BRINOLIO.Menu.ProfilePopup.Components
 					if (thing.id == selected.id)
 					{
 						elem.SetEnabledState(false);
+						prevSelected = elem;
 					}
 					else
 					{
