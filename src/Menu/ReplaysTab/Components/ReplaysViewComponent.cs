@@ -156,9 +156,8 @@ namespace BRINOLIO.Menu.ReplaysTab.Components {
 
         public void Play(HistoryListTO.HistoryItem item) {
 
-            // Every player needs a non-null userInfo here; that differs from the cell, which skips
-            // null entries.
-            var users = item.players.Select(x => x.userInfo.platformId).ToArray();
+            // Players with a null userInfo are skipped here, as the cell does.
+            var users = item.players.Where(x => x.userInfo != null).Select(x => x.userInfo.platformId).ToArray();
 
             // Avatars are cached before the waiting screen opens so it can show player images.
             SocialUtils.GetActive().LoadUsers(users, profiles => {
