@@ -340,6 +340,9 @@ namespace BRINOLIO
         {
             var p1 = zone.First.Value;
             var p2 = zone.Last.Value;
+            var shift = (p2 - p1).normalized * pointRadius;
+            p1 += shift;
+            p2 -= shift;
 
             float s = (p1 - point).magnitude, r = (p2 - point).magnitude;
 
