@@ -325,7 +325,9 @@ namespace BRINOLIO.UI.BattlePreparing.Waiting {
         }
 
         public void HideLoaders() {
-            this.Clear();
+            for (int i = 0; i < this.layout.playersLink.Length; i++) {
+                this.layout.playersLink[i].Get<PlayerComponent>().HideLoader();
+            }
         }
 
         public void ShowReadyState() {
