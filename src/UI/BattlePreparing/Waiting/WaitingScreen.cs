@@ -139,7 +139,7 @@ namespace BRINOLIO.UI.BattlePreparing.Waiting
 
         /// <summary>
         /// Drops every reference so a reused window instance cannot see results from an earlier
-        /// match; groups becomes null, so it has to be rebuilt before the next show.
+        /// match; groups is replaced with a fresh empty list for the next show.
         /// </summary>
         public override void OnDeinit(Action callback)
         {
@@ -165,7 +165,7 @@ namespace BRINOLIO.UI.BattlePreparing.Waiting
             this.gameplay = null;
             
             this.groups.Clear();
-            this.groups = null;
+            this.groups = new List<PlayersGroup>();
         }
 
         public override void OnShowBegin()
