@@ -61,6 +61,7 @@ namespace BRINOLIO.UI.Character.Chooser
             this.cornerIndex = cornerIndex;
             this.heroInfo = heroInfo;
 
+            if (this.player != null) this.player.onKingPointsChanged.RemoveListener( this.OnKingPointsChanged );
             this.player = player;
 
             AvatarsManager.SetImage( this.imageBorder, AvatarsManager.Type.Border, player.userInfo.avatarBorderIndex );
