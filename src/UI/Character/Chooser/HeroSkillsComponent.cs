@@ -85,13 +85,12 @@ namespace BRINOLIO.UI.Character.Chooser
 
             if (this.heroInfo != null)
             {
-                // Null skills are skipped when counting the items, but the callback indexes
-                // owner.heroInfo.skills directly. The two match only when no null comes before a
-                // non-null entry.
+                // Null skills are skipped both when counting the items and when the callback
+                // indexes them.
                 var skillContent = this.heroInfo.skills.Where(x => x != null).ToArray();
                 this.SetItems<HeroSkillComponent>(skillContent.Length, (item, index) =>
                 {
-                    var skillData = owner.heroInfo.skills[index].GetSkill();
+                    var skillData = skillContent[index].GetSkill();
                     // The battle's SkillItem for this owner holds the cooldown state that the
                     // button reads.
                     var skillItem = Battle.current.skills.FindItem(owner, skillData.id);
