@@ -223,7 +223,7 @@ namespace BRINOLIO.UI.Components.Common {
         }
         
         void ICarouselItemSelectable.OnElementDeselected(int index) {
-            this.description.Hide();
+            if (this.description != null) this.description.Hide();
         }
 
         /// <summary>
