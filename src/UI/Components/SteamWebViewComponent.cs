@@ -161,11 +161,13 @@ namespace BRINOLIO.UI.Components
             if (this.scrollVertical != null)
             {
                 this.scrollVertical.gameObject.SetActive(false);
+                this.scrollVertical.onValueChanged.RemoveListener(this.OnVerticalScrollChanged);
                 this.scrollVertical.onValueChanged.AddListener(this.OnVerticalScrollChanged);
             }
             if (this.scrollHorizontal != null)
             {
                 this.scrollHorizontal.gameObject.SetActive(false);
+                this.scrollHorizontal.onValueChanged.RemoveListener(this.OnHorizontalScrollChanged);
                 this.scrollHorizontal.onValueChanged.AddListener(this.OnHorizontalScrollChanged);
             }
 
@@ -185,6 +187,17 @@ namespace BRINOLIO.UI.Components
             base.OnShowBegin();
             
             if (this.loaderLinker != null) this.loaderLinker.Hide(UnityEngine.UI.Windows.AppearanceParameters.Default().ReplaceForced(true).ReplaceImmediately(true));
+
+            if (this.scrollVertical != null)
+            {
+                this.scrollVertical.onValueChanged.RemoveListener(this.OnVerticalScrollChanged);
+                this.scrollVertical.onValueChanged.AddListener(this.OnVerticalScrollChanged);
+            }
+            if (this.scrollHorizontal != null)
+            {
+                this.scrollHorizontal.onValueChanged.RemoveListener(this.OnHorizontalScrollChanged);
+                this.scrollHorizontal.onValueChanged.AddListener(this.OnHorizontalScrollChanged);
+            }
         }
 
         public override void OnHideEnd()
@@ -361,14 +374,14 @@ namespace BRINOLIO.UI.Components
         {
             if (this.isActive == false) return;
 
-            Steamworks.SteamHTMLSurface.MouseDown(this.browser, eventData.button);
+            Steamworks.SteamHTMLSurface.MouseDown(this.browser, (Steamworks.EHTMLMouseButton)eventData.button);
         }
 
         public void OnPointerUp(PointerEventData eventData)
         {
             if (this.isActive == false) return;
 
-            Steamworks.SteamHTMLSurface.MouseUp(this.browser, eventData.button);
+            Steamworks.SteamHTMLSurface.MouseUp(this.browser, (Steamworks.EHTMLMouseButton)eventData.button);
         }
 
         public void OnBeginDrag(PointerEventData eventData)
@@ -378,7 +391,7 @@ namespace BRINOLIO.UI.Components
             this.pointerDown = true;
             // Drag start sets pointerDown so OnMove keeps sending moves outside the rect until the
             // drag ends.
-            Steamworks.SteamHTMLSurface.MouseDown(this.browser, eventData.button);
+            Steamworks.SteamHTMLSurface.MouseDown(this.browser, (Steamworks.EHTMLMouseButton)eventData.button);
         }
 
         public void OnDrag(PointerEventData eventData)
@@ -389,7 +402,7 @@ namespace BRINOLIO.UI.Components
         {
             if (this.isActive == false) return;
 
-            Steamworks.SteamHTMLSurface.MouseUp(this.browser, eventData.button);
+            Steamworks.SteamHTMLSurface.MouseUp(this.browser, (Steamworks.EHTMLMouseButton)eventData.button);
             this.pointerDown = false;
         }
 
