@@ -626,7 +626,7 @@ namespace BRINOLIO.UI.EditorTools.Components
 			{
 				var point = item.point.transform.localPosition;
 				var index = item.index;
-				var offset = this.spline.spline.offsets[index];
+				var offset = new Gameplay.Modules.Routes.Spline.Offset(this.spline.spline.offsets[index]);
 				var data = new CopyBuffer.PointData(point, offset);
 				
 				buffer.buffer.Add(data);
@@ -653,7 +653,7 @@ namespace BRINOLIO.UI.EditorTools.Components
 				// Writes through a ref so the array element itself is replaced.
 				ref Vector2 splinePoint = ref this.spline.spline.points[itemIndex];
 				splinePoint = data.bufferPosition;
-				this.spline.spline.offsets[itemIndex] = data.bufferOffset;
+				this.spline.spline.offsets[itemIndex] = new Gameplay.Modules.Routes.Spline.Offset(data.bufferOffset);
 
 				index++;
 			}
