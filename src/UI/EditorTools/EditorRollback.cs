@@ -11,6 +11,7 @@ namespace BRINOLIO.UI.EditorTools {
         private static List<Action> redoHistory = new List<Action>();
 
         public static void Register(Func<Action> action) {
+            redoHistory.Clear();
             undoHistory.Add(action);
         }
 
