@@ -110,9 +110,9 @@ namespace BRINOLIO.UI.Functions.AreYouSureFunction.AreYouSure
             {
                 this.buttonNo.ShowHide(!this.noText.IsNone());
                 this.buttonYes.ShowHide(!this.yesText.IsNone());
-                // The button row shows only when both labels exist; a single button alone keeps
-                // the row hidden.
-                this.buttons.ShowHide(!this.noText.IsNone() && !this.yesText.IsNone());
+                // The button row shows when at least one label exists, so a single button stays
+                // visible.
+                this.buttons.ShowHide(!this.noText.IsNone() || !this.yesText.IsNone());
             }
         }
 
