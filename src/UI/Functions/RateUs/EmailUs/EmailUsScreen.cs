@@ -36,13 +36,13 @@ namespace BRINOLIO.UI.Functions.RateUs.EmailUs
             Application.OpenURL(string.Format(
                 Config.Support.EMAIL_STRING , 
                 LocalizationSystem.Get( "Mail.support.mail"), 
-                LocalizationSystem.Get( "Mail.support.subject"), 
-                LocalizationSystem.Get(
+                System.Uri.EscapeDataString(LocalizationSystem.Get( "Mail.support.subject")), 
+                System.Uri.EscapeDataString(LocalizationSystem.Get(
                     Config.Support.EMAIL_BODY,
                     SocialUtils.GetActive().GetLocalProfile().serverUserId,
                     ProductInfo.VERSION.ToString(),
                     SystemInfo.deviceModel
-                    )));
+                    ))));
 
             // Yes and No both continue to the result screen.
             this.FlowHideResult();
