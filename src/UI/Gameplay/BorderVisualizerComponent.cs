@@ -64,11 +64,11 @@ namespace BRINOLIO.UI.Gameplay {
                 var line = new Line2D(currentPoint, nextPoint);
                 var distance = line.GetDistance();
                 // Each edge is split into equal steps no longer than borderSegmentLength; e.g. a
-                // 10-unit edge with length 3 gives 4 steps of 2.5, adding points at 2.5, 5 and
+                // 10-unit edge with length 3 gives 4 steps of 2.5, adding points at 0, 2.5, 5 and
                 // 7.5. The edge's end point is left to the next edge's loop.
                 var segments = Mathf.CeilToInt(distance / borderSegmentLength);
                 var step = distance / segments;
-                for (float segment = step; segment < distance; segment += step) {
+                for (float segment = 0f; segment < distance; segment += step) {
                     var point = line.GetPointByDistance(segment);
                     allPoints.Add(point);
                 }
