@@ -553,8 +553,15 @@ namespace BRINOLIO.UI.Gameplay.Gameplay {
 
                                                         });
 
+                                                        break;
                                                     }
                                                 }
+
+                                                this.QuitToMenu(true, MultiplayerCustomTab.ClientType.None, delegate () {
+
+                                                    WindowSystem.HideAsyncLoader();
+
+                                                });
 
                                             }
                                             break;
@@ -817,12 +824,12 @@ namespace BRINOLIO.UI.Gameplay.Gameplay {
 
         public void UnloadPre(System.Action callback) {
 
-            // Both scenery objects are recycled without a null check. A failed front or back load
+            // Each scenery object is recycled only if it exists. A failed front or back load
             // leaves that field null at this point.
             GameManager.CloseBattle(delegate () {
 
-                this.frontObject.Recycle();
-                this.backObject.Recycle();
+                if (this.frontObject != null) this.frontObject.Recycle();
+                if (this.backObject != null) this.backObject.Recycle();
 
                 this.frontObject = null;
                 this.backObject = null;
