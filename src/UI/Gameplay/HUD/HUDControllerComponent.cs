@@ -16,6 +16,7 @@ namespace BRINOLIO.UI.Gameplay.HUD
             layer.anchorMin = Vector2.zero;
             layer.anchorMax = Vector2.one;
             layer.sizeDelta = Vector2.zero;
+            layer.anchoredPosition = Vector2.zero;
         }
     }
 }
