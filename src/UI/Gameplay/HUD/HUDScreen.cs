@@ -647,9 +647,9 @@ namespace BRINOLIO.UI.Gameplay.HUD {
          if (pointInfo.HasAllowFlag(PointInfo.AllowType.ShowUpgradeMenu) == false) return;
 
          // A non-forced re-select of the point that is already selected does nothing while the
-         // menu is hidden. The upgrade begin and end handlers pass forced = true so that the menu
+         // menu is shown. The upgrade begin and end handlers pass forced = true so that the menu
          // is rebuilt anyway.
-         if (forced == false && this.selectedPoint == pointInfo && this.isMenuShown == false) return;
+         if (forced == false && this.selectedPoint == pointInfo && this.isMenuShown == true) return;
 
          if (pointInfo.isDominationPoint == true && Battle.current.HasWinMode(ModType.Domination) == true) {
 
