@@ -63,6 +63,12 @@ namespace BRINOLIO.UI.Gameplay.HUD
 
         public void SetPlayer(Player player, bool allyWithPrevious)
         {
+            if (this.player != null)
+            {
+                this.player.onMoraleChanged.RemoveListener(this.OnMoraleChanged);
+                this.player.onDeadChanged.RemoveListener(this.UpdateDeath);
+            }
+
             this.player = player;
             this.allyWithPreviousFlag = allyWithPrevious;
             this.label.SetColor(this.player.GetBackgroundColor());
@@ -70,7 +76,7 @@ namespace BRINOLIO.UI.Gameplay.HUD
             this.dead.SetColor(this.player.GetTextColor());
 
             // Removing before adding keeps morale from being added twice when the same player is
-            // set again. The death listener has no such guard.
+            // set again. The previous player's listeners are removed above.
             this.player.onMoraleChanged.RemoveListener(this.OnMoraleChanged);
             this.player.onMoraleChanged.AddListener(this.OnMoraleChanged);
             this.player.onDeadChanged.AddListener(this.UpdateDeath);
