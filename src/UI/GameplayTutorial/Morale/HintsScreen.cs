@@ -34,7 +34,11 @@ namespace BRINOLIO.UI.GameplayTutorial.Morale {
 
 			base.OnHideEnd();
 
-			Battle.current.Resume();
+			if (Battle.current != null) {
+
+				Battle.current.Resume();
+
+			}
 
 		}
 
