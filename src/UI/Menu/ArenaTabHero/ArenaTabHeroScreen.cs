@@ -152,7 +152,7 @@ namespace BRINOLIO.UI.Menu.ArenaTabHero {
             WindowSystem.SendManualEvent(heroInfo.race);
 
             hero.SetInfo(heroInfo);
-            heroBackground.SetMovieTexture(heroInfo.movieTextureResource, () => { heroBackground.Play(); });
+            if (heroBackground != null) heroBackground.SetMovieTexture(heroInfo.movieTextureResource, () => { heroBackground.Play(); });
 
             // The go button and the gold lock caption are shown exclusively: exactly one is
             // visible for a given hero state.
