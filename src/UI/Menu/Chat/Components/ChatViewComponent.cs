@@ -37,6 +37,7 @@ namespace BRINOLIO.UI.Menu.Chat.Components {
 
         private bool hasFocus = false;
         private bool lastState;
+        private Coroutine showHideCoroutine;
         public float offsetY = 200f;
         public float waitForHideShow = 0.2f;
         public float paddingHeight = 30f;
@@ -114,8 +115,8 @@ namespace BRINOLIO.UI.Menu.Chat.Components {
             this.inputField.SetOnFocusChangedCallback((focus) => {
                 
                 if (this.hasFocus != focus) {
-                    this.StopAllCoroutines();
-                    this.StartCoroutine(this.ShowHideBody_YIELD(this.waitForHideShow, focus));
+                    if (this.showHideCoroutine != null) this.StopCoroutine(this.showHideCoroutine);
+                    this.showHideCoroutine = this.StartCoroutine(this.ShowHideBody_YIELD(this.waitForHideShow, focus));
                 }
 
                 this.hasFocus = focus;
