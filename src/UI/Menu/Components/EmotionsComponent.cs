@@ -38,8 +38,8 @@ namespace BRINOLIO.UI.Menu.Components
 			base.OnShowBegin();
 
 			gridLayoutGroup.childAlignment = TextAnchor.MiddleLeft;
-			UpdateInfo();
 			opened = true;
+			UpdateInfo();
 
 			WindowSystemInput.onPointerUp.AddListener(this.OnPointerUp);
 		}
@@ -58,7 +58,13 @@ namespace BRINOLIO.UI.Menu.Components
 		{
 			// Ignore releases until UpdateInfo has built the list with a close action, and while
 			// the list is hidden.
-			if (this.closeable == false || this.opened == false) return;
+			if (this.closeable == false) return;
+			if (this.opened == false)
+			{
+				// The release that opened the popup is skipped; later releases may close it.
+				this.opened = true;
+				return;
+			}
 
 			var raycast = (EventSystem.current.currentInputModule as WindowSystemInputModule).GetCurrentRaycast(id);
 			var go = raycast.gameObject;
