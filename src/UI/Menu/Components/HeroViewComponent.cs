@@ -26,8 +26,8 @@ namespace BRINOLIO.UI.Menu.Components
 		{
 			if (heroInfo == null)
 			{
-					this.heroDissolve.dissolveAmount = 0f;
-					this.platformDissolve.dissolveAmount = 0f;
+					this.heroDissolve.dissolveAmount = 1f;
+					this.platformDissolve.dissolveAmount = 1f;
 			}
 			else
 			{
