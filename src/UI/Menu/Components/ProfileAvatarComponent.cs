@@ -46,6 +46,11 @@ namespace BRINOLIO.UI.Menu.Components
 
 		public void SetInfo(IProfile profile, bool editable = false)
 		{
+			if (this.profile != null)
+			{
+				this.profile.RemoveCallback(CallbackEventType.AvatarChanged, new System.Action<IProfile>(this.OnAvatarChanged));
+				this.profile.RemoveCallback(CallbackEventType.AvatarBorderChanged, new System.Action<IProfile>(this.OnAvatarBorderChanged));
+			}
 			this.profile = profile;
 			// Remove-then-add keeps repeated SetInfo calls on the same profile from stacking
 			// callbacks.
