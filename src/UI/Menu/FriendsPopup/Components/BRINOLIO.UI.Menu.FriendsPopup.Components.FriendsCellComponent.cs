@@ -83,7 +83,7 @@ namespace BRINOLIO.UI.Menu.FriendsPopup.Components {
             } else {
                 if (this.avatarLinker != null) {
                     this.avatarLinker.Get<ProfileAvatarComponent>(out this.avatar);
-                    this.avatar.SetInfo(item.info, false);
+                    if (item.info != null) this.avatar.SetInfo(item.info, false);
                 }
                 if (this.layoutElement != null) {
                     this.layoutElement.flexibleWidth = (0f);
@@ -93,10 +93,10 @@ namespace BRINOLIO.UI.Menu.FriendsPopup.Components {
                 this.onClick = onClick;
                 this.onAddClick = onAddClick;
                 this.onRemoveClick = onRemoveClick;
-                // A request row leaves info unset, so info keeps whatever an earlier SetInfo
-                // stored when the cell is reused.
+                // A request row has no profile, so info is cleared when the cell is reused.
+                ((IListViewHandler)(this)).OnItemBecomeInvisible();
+                this.info = item.info;
                 if (item.info != null) {
-                    this.info = item.info;
                     for (int i = 0; i < this.icons.Length; ++i) {
                         this.icons[i].SetState(this.info.listType);
                     }
@@ -107,7 +107,7 @@ namespace BRINOLIO.UI.Menu.FriendsPopup.Components {
                     }
                     this.username.SetText(item.request.GetSenderName());
                 }
-                // Every non-header row goes through UpdateButtons, which reads info.serverUserId.
+                // Every non-header row goes through UpdateButtons, which hides both buttons when info is unset.
                 this.SetCallback(this.onClick);
                 this.addButton.Hide(AppearanceParameters.Default().ReplaceImmediately(true));
                 this.addButton.SetCallback(OnAddClick);
@@ -165,6 +165,11 @@ namespace BRINOLIO.UI.Menu.FriendsPopup.Components {
         }
         
         private void UpdateButtons() {
+            if (this.info == null) {
+                if (this.addButton != null) this.addButton.Hide(AppearanceParameters.Default().ReplaceImmediately(true));
+                if (this.removeButton != null) this.removeButton.Hide(AppearanceParameters.Default().ReplaceImmediately(true));
+                return;
+            }
             var isFriend = BRINOLIO.Managers.FriendsManager.IsMyFriend(this.info.serverUserId);
             // Non-friends may show only the add button and friends only the remove button, each
             // further gated by its flag.
