@@ -40,6 +40,8 @@ namespace BRINOLIO.UI.Menu.FriendsPopup.Components {
         /// </summary>
         private List<long> ignoreList;
         
+        private Dictionary<FriendsCellComponent, float> rowHeights = new Dictionary<FriendsCellComponent, float>();
+        
         public FriendsViewComponent.Flags flags;
         
         public override void OnShowBegin() {
@@ -192,8 +194,9 @@ namespace BRINOLIO.UI.Menu.FriendsPopup.Components {
             // Cells are reused by index; each lambda reads items[index] at click time, so it
             // reflects the list as of the latest SetData.
             this.SetItems<FriendsCellComponent>(this.items.Count, (element, index) => {
-                // Non-header rows keep the height the element already had.
-                element.layoutElement.preferredHeight = this.items[index].header == true ? (this.headerHeight) : element.layoutElement.preferredHeight;
+                // Non-header rows get the height the element had when it was first used.
+                if (this.rowHeights.ContainsKey(element) == false) this.rowHeights[element] = element.layoutElement.preferredHeight;
+                element.layoutElement.preferredHeight = this.items[index].header == true ? (this.headerHeight) : this.rowHeights[element];
                 element.ResetTransform();
                 element.SetAsInvite(this.ignoreList != null);
                 element.SetInfo(this.items[index], onItemUpdate, () => { 
@@ -203,7 +206,7 @@ namespace BRINOLIO.UI.Menu.FriendsPopup.Components {
                 }, () => {
                     onRemoveClick(this.items[index].info);
                 }, this.flags);
-                if (this.items[index].header == false) {
+                if (this.items[index].header == false && this.items[index].info != null) {
                     // Runs after SetInfo, which also sets the enabled state through UpdateInfo.
                     element.SetEnabledState(this.ignoreList == null || this.ignoreList.Contains(this.items[index].info.serverUserId) == false);
                 }
