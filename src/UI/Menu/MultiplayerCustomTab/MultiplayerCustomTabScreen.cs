@@ -85,6 +85,7 @@ namespace BRINOLIO.UI.Menu.MultiplayerCustomTab
             // forces the map list to rebuild.
             lastPlayersCount = -1;
             updateCounter = 0;
+            modsInfoSet = false;
             closedByEvent = false;
 
             var module = this.GetModule<ConsoleKeys>();
@@ -299,6 +300,7 @@ namespace BRINOLIO.UI.Menu.MultiplayerCustomTab
         }
 
         private ModType lastModType;
+        private bool modsInfoSet;
         private void UpdateClientUI(int playersCount, Database.MapBaseInfo mapInfo, Database.Map.Mode mode, ModType modType)
         {
             // Guests rebuild the map filter only when the player count changes, since SetMaps
@@ -310,8 +312,9 @@ namespace BRINOLIO.UI.Menu.MultiplayerCustomTab
             }
             
             // The win mode is pushed to the mods view only on change, shown read-only to guests.
-            if (modsComponent != null && lastModType != modType)
+            if (modsComponent != null && (!modsInfoSet || lastModType != modType))
             {
+                modsInfoSet = true;
                 lastModType = modType;
                 modsComponent.SetInfo(false, mapInfo, OnMapModChanged);
                 modsComponent.SelectModType(modType);
