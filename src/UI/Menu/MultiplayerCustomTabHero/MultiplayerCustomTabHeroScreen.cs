@@ -321,7 +321,7 @@ namespace BRINOLIO.UI.Menu.MultiplayerCustomTabHero {
 
         /// <summary>
         /// Starts the match only if the hero can be played and energy is unlimited or above zero;
-        /// otherwise nothing happens, although closedByEvent stays set.
+        /// otherwise nothing happens and closedByEvent is cleared so a later update can retry.
         /// </summary>
         public void GoFight() {
 
@@ -330,6 +330,7 @@ namespace BRINOLIO.UI.Menu.MultiplayerCustomTabHero {
             var profile = SocialUtils.GetActive().GetLocalProfile();
             var isHeroUnlocked = profile.GetHeroItem().CanPlay();
             var resetOnly = profile.HasFlag(UserFlags.EnergyUnlim) || profile.energy > 0;
+            if (isHeroUnlocked == false || resetOnly == false) this.closedByEvent = false;
             if (isHeroUnlocked == true) {
 
                 if (resetOnly == true) {
