@@ -101,11 +101,13 @@ namespace BRINOLIO.UI.Menu.MultiplayerRatingTab {
         }
 
         /// <summary>
-        /// Keeps the match hero in step with the profile. Skin indices are not refreshed here.
+        /// Keeps the match hero and its skin indices in step with the profile.
         /// </summary>
         private void AfterUpdateHero() {
 
             this.matchParameters.heroClientId = SocialUtils.GetActive().GetLocalProfile().heroClientId;
+            this.matchParameters.heroSkinIndex = SocialUtils.GetActive().GetLocalProfile().GetSkinIndex(this.matchParameters.heroClientId);
+            this.matchParameters.heroSkinBuildingIndex = SocialUtils.GetActive().GetLocalProfile().GetSkinBuildingIndex(this.matchParameters.heroClientId);
 
         }
 
