@@ -59,10 +59,11 @@ namespace BRINOLIO.UI.Menu.NotificationsPopup.Components {
                 }, () => {
 
                 }, () => {
-                    // The item is dropped only after the hide animation, and the list is not
-                    // rebuilt here.
+                    // The item is dropped only after the hide animation, and the list is then
+                    // rebuilt.
                     element.Hide(() => {
                         this.items.Remove(notification);
+                        this.UpdateData();
                     });
                 });
             });
