@@ -240,6 +240,7 @@ namespace BRINOLIO.UI.Menu.NotificationsPopup {
             this.Hide(null, false, true);
             // Unloading the content frees the tab view, and the next open loads it again.
             this.contentContainer.Unload();
+            this.lastSelectedTab = TabView.None;
 
             this.OnManualEvent<IOnHidePanel>(new OnHidePanelEvent());
 
@@ -253,6 +254,7 @@ namespace BRINOLIO.UI.Menu.NotificationsPopup {
 
             // Selecting the current tab again does nothing.
             if (this.lastSelectedTab == selectedTab) return;
+            var previousTab = this.lastSelectedTab;
             this.lastSelectedTab = selectedTab;
 
             // Returns null when no Tab entry matches, and the next line then throws.
@@ -260,10 +262,10 @@ namespace BRINOLIO.UI.Menu.NotificationsPopup {
 
             this.header.SetText(tabInfo.keyLocalization);
             
-            // Before the next line changes it, lastSelectedTab already equals selectedTab, so the
-            // new tab's button ends up disabled; the enum value is the header index.
-            this.header.SetState((byte)this.lastSelectedTab, true);
-            this.header.SetState((byte)selectedTab, false);
+            // The previous tab's button is enabled again and the new tab's button is disabled; the
+            // header index is the enum value minus one.
+            if (previousTab != TabView.None) this.header.SetState((byte)((byte)previousTab - 1), true);
+            this.header.SetState((byte)((byte)selectedTab - 1), false);
 
             System.Action load = () => {
 
@@ -378,7 +380,7 @@ namespace BRINOLIO.UI.Menu.NotificationsPopup {
         }
 
         /// <summary>
-        /// Values 1 to 3 double as header button indexes, and None never matches a real tab.
+        /// Values 1 to 3 map to header button indexes 0 to 2, and None never matches a real tab.
         /// </summary>
         public enum TabView : byte {
             None,
