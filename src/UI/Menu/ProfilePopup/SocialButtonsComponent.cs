@@ -127,6 +127,10 @@ namespace BRINOLIO.UI.Menu.ProfilePopup
 
 		public void SetInfo(IProfile profile, bool editable = true)
 		{
+			if (this.profile != null && this.profile != profile)
+			{
+				this.profile.RemoveCallback(CallbackEventType.SocialsChanged, this.OnSocialsChanged);
+			}
 			this.profile = profile;
 			this.editable = editable;
 			
