@@ -373,6 +373,12 @@ namespace BRINOLIO.UI.Menu.TopMenu
                 }
                 WindowSystem.SetAsyncLoaderState(true);
 
+                if (this.lastTab == null)
+                {
+                    this.loaderContainer.Hide();
+                    return;
+                }
+
                 UnityAction action = null;
                 // The handler unregisters itself, so the loader hides and the callback runs once
                 // per open. Without this it would fire on every later show.
@@ -399,6 +405,8 @@ namespace BRINOLIO.UI.Menu.TopMenu
             if (this.lastTab != null)
             {
                 var last = this.lastTab;
+                var prevTabIndex = this.lastTabIndex;
+                var prevTabSubIndex = this.lastTabSubIndex;
                 // lastTab is cleared before hiding, so a nested select during the hide does not
                 // try to hide it again.
                 this.lastTab = null;
@@ -412,13 +420,13 @@ namespace BRINOLIO.UI.Menu.TopMenu
                     if (waitForClose == true) onCloseLast();
                 }
 
-                if (this.lastTabIndex != index)
+                if (prevTabIndex != index)
                 {
                     // The previous tab's buttons are restored now, before the new tab has finished
                     // loading.
-                    this.tabs.SetIndexState(this.lastTabIndex, -1, true, false);
+                    this.tabs.SetIndexState(prevTabIndex, -1, true, false);
                 }
-                this.tabs.SetIndexState(this.lastTabIndex, this.lastTabSubIndex, true, false);
+                this.tabs.SetIndexState(prevTabIndex, prevTabSubIndex, true, false);
             }
             else
             {
