@@ -99,10 +99,9 @@ namespace BRINOLIO.UI.Mobile.Craft.OpenChest.Components {
                 this.progressValue.SetText(string.Format("{0}/{1}", currentCardsCount - Mathf.RoundToInt(removeCardsCount * value), maxStr));
 
             });
-            // If max is zero the division gives infinity or NaN, and that value goes to the
-            // progress bar.
-            this.progress.SetValue((float)(currentCardsCount - removeCardsCount) / (float)max, immediately: true);
-            this.progress.SetValue((float)currentCardsCount / (float)max, immediately: false);
+            // If max is zero or less there is no target, and the progress bar is shown full.
+            this.progress.SetValue(max <= 0 ? 1f : (float)(currentCardsCount - removeCardsCount) / (float)max, immediately: true);
+            this.progress.SetValue(max <= 0 ? 1f : (float)currentCardsCount / (float)max, immediately: false);
             this.progress.Show();
             
         }
