@@ -121,6 +121,7 @@ namespace BRINOLIO.UI.Mobile.Craft.OpenChest.Components {
             WindowSystemInput.onAnyPointerDown.RemoveListener(this.DoFirstClick);
             WindowSystemInput.onAnyPointerDown.RemoveListener(this.DoSecondClick);
             WindowSystemInput.onAnyPointerDown.RemoveListener(this.DoThirdClick);
+            WindowSystemInput.onAnyPointerDown.RemoveListener(this.DoEndClick);
 
         }
 
@@ -222,6 +223,7 @@ namespace BRINOLIO.UI.Mobile.Craft.OpenChest.Components {
 
             // Click invokes each card's callback, and the last of these calls DoCardsCompleted.
             this.list.ForEach<CardComponent>((item, index) => item.Click());
+            if (this.cards.Length == 0) this.DoCardsCompleted();
 
             WindowSystemInput.onAnyPointerDown.RemoveListener(this.DoThirdClick);
 
