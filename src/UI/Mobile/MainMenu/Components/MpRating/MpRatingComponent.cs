@@ -53,7 +53,7 @@ namespace BRINOLIO.UI.Mobile.MainMenu.Components.MpRating
 
 		/// <summary>
 		/// This is rebuilt on every show by PrepareMatching. After that, DoHeroChanged only patches
-		/// the hero id.
+		/// the hero id and its skin indices.
 		/// </summary>
 		MultiplayerManager.Matching.Parameters matchParameters;
 
@@ -375,6 +375,8 @@ namespace BRINOLIO.UI.Mobile.MainMenu.Components.MpRating
 			{
 				DoCloseHeroesChooser();
 				matchParameters.heroClientId = heroItem.info.clientId;
+				matchParameters.heroSkinIndex = SocialUtils.GetActive().GetLocalProfile().GetSkinIndex(heroItem.info.clientId);
+				matchParameters.heroSkinBuildingIndex = SocialUtils.GetActive().GetLocalProfile().GetSkinBuildingIndex(heroItem.info.clientId);
 				profile.SetHeroClientId(heroItem.info.clientId);
 			}
 		}
