@@ -47,11 +47,12 @@ namespace BRINOLIO.UI.Mobile.MainMenu.Components.MpRating
 				readyContainer.Hide();
 				readyContainerFront.Hide();
 				hint.Hide();
+				prevSeconds = -1;
 				return;
 			}
 			int seconds = chestItem.GetSeconds();
 			// The UI is redrawn only when the remaining seconds change. A null chest skips this
-			// check and prevSeconds stays as it was.
+			// check and resets prevSeconds.
 			if (seconds == prevSeconds)
 			{
 				return;
