@@ -26,6 +26,7 @@ namespace BRINOLIO.UI.Mobile.Multiplayer.HeroChooser
 
         private float timer;
         private bool loadingMatch;
+        private bool forcedReady;
 
         public override void OnInit()
         {
@@ -51,6 +52,7 @@ namespace BRINOLIO.UI.Mobile.Multiplayer.HeroChooser
             // These are reset on every show so that a reopened screen counts down again and can
             // start loading a new match.
             this.loadingMatch = false;
+            this.forcedReady = false;
 
             this.timer = this.timeValue;
             this.heroesChooserComponent.Show();
@@ -174,7 +176,8 @@ namespace BRINOLIO.UI.Mobile.Multiplayer.HeroChooser
             {
 
                 this.heroesChooserComponent.UpdateHeroView(profile, slot.userInfo.hero.clientId);
-                this.heroesChooserComponent.Show();
+                if (this.forcedReady == false && this.loadingMatch == false) this.heroesChooserComponent.Show();
+                else this.heroesChooserComponent.Hide();
 
             } else
             {
@@ -201,6 +204,7 @@ namespace BRINOLIO.UI.Mobile.Multiplayer.HeroChooser
         {
 
             Debug.Log("DoForceReady");
+            this.forcedReady = true;
             this.heroesChooserComponent.Hide();
             CustomGameManager.SetReady(true);
 
