@@ -314,7 +314,7 @@ namespace BRINOLIO.UI.Mobile.Multiplayer.Roulette.Components
                 this.resultClientId = clientIdResult;
                 this.resultGold = gold;
                 this.angleTimer = 0f;
-                this.fromAngle = this.angle;
+                this.fromAngle = Mathf.Repeat(this.angle, 360f);
                 // Lands on a random angle inside the chosen slice plus the extra turns; for
                 // example, a slice of 30 to 60 with 3 turns gives a target between 1110 and 1140.
                 this.toAngle = UnityEngine.Random.Range(value.angleFrom, value.angleTo) + (360f * this.circleSpinVisualCount);
@@ -326,7 +326,7 @@ namespace BRINOLIO.UI.Mobile.Multiplayer.Roulette.Components
                 this.resultClientId = 0;
                 this.resultGold = 0;
                 this.angleTimer = 0f;
-                this.fromAngle = this.angle;
+                this.fromAngle = Mathf.Repeat(this.angle, 360f);
                 this.toAngle = UnityEngine.Random.Range(45f, 315f) + (360f * this.circleSpinVisualCount);
             }
 
