@@ -41,10 +41,10 @@ namespace BRINOLIO.UI.Mobile.Profile.Things.Components
         {
             this.BeginLoad();
 
-            // A negative maxCount shows every item; otherwise exactly maxCount, which must not
-            // exceed the item count.
+            // A negative maxCount shows every item; otherwise at most maxCount, capped by the
+            // item count.
             this.SetItemsAsync<LinkerComponent>(
-                maxCount < 0 ? things.Count() : maxCount,
+                maxCount < 0 ? things.Count() : Mathf.Min(maxCount, things.Count()),
                 () =>
                 {
                     this.EndLoad();
