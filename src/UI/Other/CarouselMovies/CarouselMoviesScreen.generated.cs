@@ -108,12 +108,12 @@ namespace BRINOLIO.UI.Other.CarouselMovies
         }
 
         /// <summary>
-        /// A fullscreen video opens only when the movie is valid and IsLocked returns true.
+        /// A fullscreen video opens only when the movie is valid and IsLocked returns false.
         /// skipOnPress lets any press close it.
         /// </summary>
         void OnClickPlay(MoviesItemComponent component)
         {
-            if (component.GetMovie().IsValid() && component.IsLocked())
+            if (component.GetMovie().IsValid() && !component.IsLocked())
             {
                 UnityEngine.UI.Windows.WindowSystem.Show<FullscreenVideoScreen>((w) => {
                     w.OnParametersPass(new Parameters() {
