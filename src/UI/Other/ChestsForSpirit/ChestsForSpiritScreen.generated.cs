@@ -29,6 +29,8 @@ namespace BRINOLIO.UI.Other.ChestsForSpirit
         {
             base.OnShowBegin();
 
+            RefreshSpirits();
+
             this.list.SetItems<ButtonComponent>(count, (item, index) => { 
                 item.SetCallback(() => { 
                     OnItemClick(index);
