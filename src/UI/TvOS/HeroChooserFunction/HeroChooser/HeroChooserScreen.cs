@@ -218,8 +218,12 @@ namespace BRINOLIO.UI.TvOS.HeroChooserFunction.HeroChooser {
             if (this.result.closedByEvent == true) return;
             if (this.customSlots.IsAllReady() == false) return;
 
-            // Set before GoFight so a re-entrant update returns early. It stays set even when
-            // GoFight declines for lack of energy or a locked hero.
+            // Without energy or with a locked hero, GoFight would decline, so the guard stays
+            // clear and a later update can try again.
+            var profile = SocialUtils.GetActive().GetLocalProfile();
+            if (profile.GetHeroItem().CanPlay() == false || profile.energy <= 0) return;
+
+            // Set before GoFight so a re-entrant update returns early.
             this.result.closedByEvent = true;
             this.GoFight();
         }
