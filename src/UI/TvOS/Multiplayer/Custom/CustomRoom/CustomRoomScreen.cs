@@ -245,8 +245,8 @@ namespace BRINOLIO.UI.TvOS.Multiplayer.Custom.CustomRoom
             bool immediately = false;
 
             // Only the first update after showing passes immediately=true, so the ready button and
-            // slots are shown once and the win mode starts as Conquest; later updates animate
-            // normally.
+            // slots are shown once and the host's win mode starts as Conquest; later updates
+            // animate normally.
             if (this.updateCounter == 1)
                 immediately = true;
 
@@ -258,7 +258,8 @@ namespace BRINOLIO.UI.TvOS.Multiplayer.Custom.CustomRoom
             {
                 readyButton.Show();
                 playerSlots.Show();
-                OnMapModChanged(ModType.Conquest);
+                if (clientType == ClientType.Host)
+                    OnMapModChanged(ModType.Conquest);
             }
 
             CustomGameManager.GetMap((mapInfo) =>
@@ -282,10 +283,10 @@ namespace BRINOLIO.UI.TvOS.Multiplayer.Custom.CustomRoom
 
                 this.CheckReadyStates();
 
-                // Each update fills at most one empty slot with a generated bot; the invite
+                // On the host, each update fills at most one empty slot with a generated bot; the invite
                 // triggers a further room update, which fills the next slot, until the slots are
                 // full.
-                if (playerSlots.IsFull() == false)
+                if (clientType == ClientType.Host && playerSlots.IsFull() == false)
                 {
                     int emptyIndex = playerSlots.GetFirstFreeIndex();
 
