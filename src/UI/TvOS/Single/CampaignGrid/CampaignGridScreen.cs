@@ -128,6 +128,13 @@ namespace BRINOLIO.UI.TvOS.Single.CampaignGrid {
 
         private void OnSelectGroup(CampaignMapInfo campaignMapInfo) {
             
+            if (campaignMapInfo == null) {
+
+                this.ShowGrid();
+                return;
+
+            }
+
             // The group is saved before the opened check, so a group that goes to the shop is also
             // reopened on the next show.
             PlayerPrefs.SetInt("CampaignTabScreen.Group", campaignMapInfo.groupId);
