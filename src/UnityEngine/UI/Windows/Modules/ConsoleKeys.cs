@@ -898,9 +898,8 @@ namespace UnityEngine.UI.Windows.Modules {
 
 		/// <summary>
 		/// Rewrite drops every handler for the event, reassigns the first list item whose key is
-		/// oldInputKey, and then re-subscribes. The item's own callback is set to null, so a press
-		/// on that button only fires its event if a handler is wired some other way. If no item has
-		/// oldInputKey, only the subscription changes.
+		/// oldInputKey, and then re-subscribes. A null callback leaves the item's own callback, which
+		/// raises the event, in place. If no item has oldInputKey, only the subscription changes.
 		/// </summary>
 		public void Rewrite(DefaultEvent @event, Manager.InputKey oldInputKey, InputPlayerIndex playerIndex, Manager.InputKey inputKey, LocalizationKey caption, Action<NavigationSide> callback) {
 
@@ -932,8 +931,8 @@ namespace UnityEngine.UI.Windows.Modules {
 
 			if (callback != null) {
 				
-				// Subscribe without Unsubscribe: if Back already has a handler, this new one is
-				// not stored.
+				// Subscribe without Unsubscribe: if Back already has a handler, this new one runs
+				// after it.
 				this.Subscribe(DefaultEvent.Back, (direction) => {
 					
 					callback();
@@ -1030,9 +1029,9 @@ namespace UnityEngine.UI.Windows.Modules {
 
 		/// <summary>
 		/// Each event keeps one combined delegate in eventsKeys. Because delegates are immutable,
-		/// "outValue += callback" makes a new delegate that is never written back, so a second
-		/// Subscribe on an existing key has no effect. Callers therefore call Unsubscribe(event)
-		/// first so that the else branch stores the new callback.
+		/// "outValue += callback" makes a new delegate, which is then written back to eventsKeys.
+		/// Callers call Unsubscribe(event) first when the new callback should replace the old
+		/// ones.
 		/// </summary>
 		public void Subscribe(DefaultEvent @event, Action<NavigationSide> callback) {
 
@@ -1040,6 +1039,7 @@ namespace UnityEngine.UI.Windows.Modules {
 			if (this.eventsKeys.TryGetValue(@event, out outValue) == true) {
 
 				outValue += callback;
+				this.eventsKeys[@event] = outValue;
 
 			} else {
 
