@@ -337,7 +337,7 @@ namespace BRINOLIO.Gameplay.Modules.AI.Impl.AI6 {
                     continue;
                 }
                 var dist = AI6Shared.GetDistanceBetweenPoints(point, otherPoint);
-                if (dist > searchRadius) {
+                if (dist < 0 || dist > searchRadius) {
                     continue;
                 }
                 var pointState = mapState.GetPointState(otherPoint);
@@ -361,7 +361,7 @@ namespace BRINOLIO.Gameplay.Modules.AI.Impl.AI6 {
                     continue;
                 }
                 var dist = AI6Shared.GetDistanceBetweenPoints(point, otherPoint);
-                if (dist > enemyPointScanRadius) {
+                if (dist < 0 || dist > enemyPointScanRadius) {
                     continue;
                 }
                 var otherPointState = mapState.GetPointState(otherPoint);
