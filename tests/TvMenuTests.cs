@@ -16,6 +16,7 @@ using BRINOLIO.UI.TvOS.Single.CampaignGrid;
 using UnityEngine;
 using UnityEngine.UI.Windows;
 using Xunit;
+using ServerState = ServerStandIn.State;
 
 namespace Game.Tests
 {
@@ -25,9 +26,19 @@ namespace Game.Tests
     [Collection(GameHarness.Collection)]
     public class TvMenuTests
     {
-        static GameHarness ToTvMain()
+        static GameHarness ToTvMain(Action<ServerStandIn.User> serverProfile = null)
         {
-            var game = ClientSession.NewRun("tv-" + Guid.NewGuid().ToString("N").Substring(0, 12));
+            var duid = "tv-" + Guid.NewGuid().ToString("N").Substring(0, 12);
+            var game = ClientSession.NewRun(duid);
+            if (serverProfile != null)
+            {
+                lock (ServerState.Gate)
+                {
+                    var user = ServerState.Create();
+                    user.duid = duid;
+                    serverProfile(user);
+                }
+            }
             EngineLoop.buildPlatform = RuntimePlatform.Android;
             game.ShowStart(GameHarness.GameStart);
             game.WaitShown<MainScreen>(60f);
@@ -69,6 +80,21 @@ namespace Game.Tests
             var listed = game.WaitShown<ShopScreen>().GetComponentsInChildren<ShopItemComponent>(true).Count(x => x.IsVisible());
             var data = MainMenuRun.Data.shop;
             Assert.Equal(data.gemsItems.Length + data.campaignItems.Length + data.avatarBorders.Length + data.starterPacks.Length, listed);
+            game.NoExceptions();
+        }
+
+        // Go without energy charges it (EnergyPanelComponent.Charge): the shop opens with the
+        // energy and dynamic offers, and its load ends with the products shown.
+        [Fact]
+        public void GoWithoutEnergyOpensTheShopWhoseLoadEnds()
+        {
+            var game = ToTvMain(u => u.energy = 0);
+            ClickItem(game, ToChooser(game), "Rating match");
+            var screen = game.WaitShown<HeroChooserScreen>();
+            game.Click(screen.GetComponentsInChildren<GoButtonComponent>(true).Single());
+            var shop = game.WaitShown<ShopScreen>().GetComponentsInChildren<ShopComponent>(true).Single();
+            game.Run(2f);
+            Assert.True(shop.container.IsVisible());
             game.NoExceptions();
         }
 
