@@ -342,12 +342,12 @@ namespace BRINOLIO.Gameplay.Modules.Units
 
     public bool HasTarget(PointInfo target)
     {
-      return (direction && fromPoint == target) || (!direction && toPoint == target);
+      return toPoint == target;
     }
 
     public bool HasSource(PointInfo source)
     {
-      return (!direction && fromPoint == source) || (direction && toPoint == source);
+      return fromPoint == source;
     }
 
     public bool HasRoute(Route route, bool direction)
