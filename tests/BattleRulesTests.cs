@@ -4,6 +4,7 @@ using BRINOLIO.Database.EnergySkills.Modificators;
 using BRINOLIO.Gameplay;
 using BRINOLIO.Gameplay.Modules;
 using BRINOLIO.Gameplay.Modules.Gameplay;
+using BRINOLIO.Gameplay.Modules.Input;
 using BRINOLIO.Managers;
 using BRINOLIO.UI.Character.Chooser;
 using UnityEngine;
@@ -66,6 +67,35 @@ namespace Game.Tests
             Assert.True(second > left, second + " against " + left);
             Assert.True(BattleRun.RunUntil(() => target.GetOwner() == me, 15), "the second wave did not take the house");
             Assert.InRange(target.GetValue(), 1, second);
+        }
+
+        /// <summary>
+        /// With Ctrl held and nothing selected, a rectangle dragged over the player's home
+        /// selects it.
+        /// </summary>
+        [Fact]
+        public void ACtrlRectangleOverHomeSelectsItWhenNothingIsSelected()
+        {
+            using var session = ClientSession.Boot();
+            var battle = StartBattle(1f);
+            var home = BattleRun.PointsOf(battle, battle.players.me).Single();
+            battle.input.ClearSelectedPoints();
+            Assert.Empty(battle.input.selectedPoints);
+
+            var at = BattleRun.ScreenOf(battle, home);
+            var corner = new Vector2(160f, 160f);
+            Input.SetKey(KeyCode.LeftControl, true);
+            try
+            {
+                BattleRun.Mouse(MouseInputModule.MouseEventData.MouseEventType.BeginDrag, PointerEventData.InputButton.Left, at - corner);
+                BattleRun.Mouse(MouseInputModule.MouseEventData.MouseEventType.Drag, PointerEventData.InputButton.Left, at + corner);
+                BattleRun.Mouse(MouseInputModule.MouseEventData.MouseEventType.EndDrag, PointerEventData.InputButton.Left, at + corner);
+            }
+            finally
+            {
+                Input.SetKey(KeyCode.LeftControl, false);
+            }
+            Assert.Contains(home.viewController, battle.input.selectedPoints);
         }
 
         /// <summary>
