@@ -90,5 +90,23 @@ namespace Game.Tests
                 Assert.Equal(client.Profile.userName, line.sender);
             }
         }
+
+        [Fact]
+        public void APresenceWatchedAfterTheChatViewClosedStillArrives()
+        {
+            using (var client = ClientSession.Boot())
+            using (var other = new Peer(client.ports))
+            {
+                other.ConnectChat();
+                Assert.True(ClientSession.RunUntil(() => ChatManager.instance.IsConnected()), "the chat did not connect");
+
+                // The chat view's close (ChatViewComponent.OnDeinit) drops the watches; a screen then watches the other player.
+                ChatManager.instance.UnregisterOnStateListAll();
+                ChatOnStateList.Item presence = null;
+                ChatManager.instance.RegisterOnStateChanged(other.userId, item => presence = item);
+                other.SendChat(new ChatSetState { whereIs = 2, state = 2 });
+                Assert.True(ClientSession.RunUntil(() => presence != null && presence.state == 2, 10f), "the other player's state did not arrive");
+            }
+        }
     }
 }
