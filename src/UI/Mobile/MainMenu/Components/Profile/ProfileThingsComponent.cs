@@ -30,10 +30,13 @@ namespace BRINOLIO.UI.Mobile.MainMenu.Components.Profile
 
 		public void SetInfo(IProfile profile)
 		{
+			if (userInfo != null)
+			{
+				userInfo.RemoveCallback(CallbackEventType.ThingChanged, this.OnThingChanged);
+			}
 			userInfo = profile;
 			// Removing before adding keeps repeated SetInfo calls on the same profile from
-			// stacking duplicate callbacks. A callback left on a previously set profile is not
-			// removed here.
+			// stacking duplicate callbacks.
 			this.userInfo.RemoveCallback(CallbackEventType.ThingChanged, this.OnThingChanged);
 			this.userInfo.AddCallback(CallbackEventType.ThingChanged, this.OnThingChanged);
 			OnThingChanged(profile);
