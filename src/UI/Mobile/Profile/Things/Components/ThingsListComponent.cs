@@ -72,6 +72,7 @@ namespace BRINOLIO.UI.Mobile.Profile.Things.Components
                     if (selected != null)
                     {
                         elem.SetEnabledState(thing.id != selected.id);
+                        if (thing.id == selected.id) this.prevSelected = elem;
                     }
                     else
                     {
