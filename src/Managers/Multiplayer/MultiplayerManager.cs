@@ -399,10 +399,12 @@ namespace BRINOLIO.Managers.Multiplayer {
                         }
 
                         public UserInfo(HistoryListTO.HistoryItem.Player player) {
-                            id = player.userInfo.userId;
-                            name = player.userInfo.name;
-                            avatarIndex = player.userInfo.avatarIndex;
-                            avatarBorderIndex = player.userInfo.avatarBorderIndex;
+                            if (player.userInfo != null) {
+                                id = player.userInfo.userId;
+                                name = player.userInfo.name;
+                                avatarIndex = player.userInfo.avatarIndex;
+                                avatarBorderIndex = player.userInfo.avatarBorderIndex;
+                            }
                             this.hero = new ProfileResponseTO.HeroClientTO() {
                                 clientId = player.heroClientId,
                                 skinIndex = player.skinIndex,
