@@ -746,8 +746,8 @@ namespace BRINOLIO.Menu.Settings.Components {
 					
 					UnityEngine.Application.OpenURL(string.Format(Config.Support.EMAIL_STRING,
 					                                             LocalizationSystem.Get("Mail.support.mail"),
-					                                             LocalizationSystem.Get("Mail.support.subject"),
-					                                             LocalizationSystem.Get(Config.Support.EMAIL_BODY, SocialUtils.GetActive().GetLocalProfile(0).serverUserId, ProductInfo.VERSION.ToString(), UnityEngine.SystemInfo.deviceModel)
+					                                             System.Uri.EscapeDataString(LocalizationSystem.Get("Mail.support.subject")),
+					                                             System.Uri.EscapeDataString(LocalizationSystem.Get(Config.Support.EMAIL_BODY, SocialUtils.GetActive().GetLocalProfile(0).serverUserId, ProductInfo.VERSION.ToString(), UnityEngine.SystemInfo.deviceModel))
 					));
 
 				});
