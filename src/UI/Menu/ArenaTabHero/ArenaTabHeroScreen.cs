@@ -42,6 +42,8 @@ namespace BRINOLIO.UI.Menu.ArenaTabHero {
         private void AfterUpdateHero() {
             matchParameters.FillHeroFromProfile(SocialUtils.GetActive().GetLocalProfile());
             matchParameters.heroClientId = SocialUtils.GetActive().GetLocalProfile().heroClientId;
+            matchParameters.heroSkinIndex = SocialUtils.GetActive().GetLocalProfile().GetSkinIndex(matchParameters.heroClientId);
+            matchParameters.heroSkinBuildingIndex = SocialUtils.GetActive().GetLocalProfile().GetSkinBuildingIndex(matchParameters.heroClientId);
         }
 
         private void GoFight_INTERNAL() { FlowWaiting(matchParameters); }
