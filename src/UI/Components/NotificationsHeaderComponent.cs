@@ -7,8 +7,8 @@ namespace BRINOLIO.UI.Components
 {
     /// <summary>
     /// Header of the notifications popup: the title of the open tab and one button per tab. The
-    /// button indexes are the popup's tab values: 1 notifications, 2 friends, 3 tasks; any other
-    /// index names no button.
+    /// button indexes are the popup's tab values less one: 0 notifications, 1 friends, 2 tasks; any
+    /// other index names no button.
     /// </summary>
     public class NotificationsHeaderComponent : WindowComponent
     {
@@ -45,9 +45,9 @@ namespace BRINOLIO.UI.Components
         {
             switch (index)
             {
-                case 1: return this.notificationsButton;
-                case 2: return this.friendsButton;
-                case 3: return this.tasksButton;
+                case 0: return this.notificationsButton;
+                case 1: return this.friendsButton;
+                case 2: return this.tasksButton;
             }
 
             return null;
