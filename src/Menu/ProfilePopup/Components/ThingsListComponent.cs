@@ -14,7 +14,7 @@ namespace BRINOLIO.Menu.ProfilePopup.Components
 	public class ThingsListComponent : ListComponent
 	{
 		/// <summary>
-		/// A negative value lists every item; otherwise exactly this many cells are built.
+		/// A negative value lists every item; otherwise at most this many cells are built.
 		/// </summary>
 		public int maxCount = -1;
 		
@@ -37,7 +37,7 @@ namespace BRINOLIO.Menu.ProfilePopup.Components
 		{
 			BeginLoad();
 			
-			this.SetItemsAsync<LinkerComponent>(this.maxCount < 0 ? things.Count() : this.maxCount, () => {
+			this.SetItemsAsync<LinkerComponent>(this.maxCount < 0 ? things.Count() : Mathf.Min(this.maxCount, things.Count()), () => {
 				this.EndLoad();
 			},
 			(item, index) => {
