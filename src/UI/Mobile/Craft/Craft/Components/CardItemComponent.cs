@@ -30,7 +30,7 @@ namespace BRINOLIO.UI.Mobile.Craft.Craft.Components {
             this.image.SetImage(profileHero.info.GetCardFront(skillSlotIndex));
             this.icon.SetImage(profileHero.info.skills[skillSlotIndex].GetSkill().GetIcon(IconSize.Normal));
             // With 3 cards and a cost of 10 the bar is at 0.3.
-            this.progress.SetValue(cardsCount / (float)cardsLevel);
+            this.progress.SetValue(cardsLevel <= 0 ? 1f : cardsCount / (float)cardsLevel);
             this.progressValue.SetText(string.Format("{0}/{1}", cardsCount, cardsValue));
 
             var cards = profile.shop.GetCards();

@@ -67,13 +67,13 @@ namespace BRINOLIO.UI.Mobile.MainMenu.Components.Shop
             }
             if (immediately)
             {
-                progress.SetValue((float)count / cardsCost, true);
+                progress.SetValue(cardsCost <= 0 ? 1f : (float)count / cardsCost, true);
             }
             else
             {
                 // The bar snaps to the old fill, then animates to the new one.
-                progress.SetValue((float)(count - newCardsCount) / cardsCost, true);
-                progress.SetValue((float)count / cardsCost, false);
+                progress.SetValue(cardsCost <= 0 ? 1f : (float)(count - newCardsCount) / cardsCost, true);
+                progress.SetValue(cardsCost <= 0 ? 1f : (float)count / cardsCost, false);
             }
         }
     }
