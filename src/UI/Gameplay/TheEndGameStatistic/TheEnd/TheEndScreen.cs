@@ -1,3 +1,0 @@
-namespace BRINOLIO.UI.Gameplay.TheEndGameStatistic.TheEnd
-{
-}
