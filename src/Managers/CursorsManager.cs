@@ -135,8 +135,6 @@ namespace BRINOLIO.Managers
 		/// </summary>
 		public void LateUpdate()
 		{
-			const bool ignore = true;
-
 			if ( drawer == null )
 				return;
 			// Stays 0 outside a live, non-replay battle, and when the battle turns the percent
@@ -198,9 +196,8 @@ namespace BRINOLIO.Managers
 				}
 				else
 				{
-					// With ignore fixed to true, an inactive interactable that asks for the
-					// default hover cursor still counts as usable.
-					hasOffUITest = interactable.IsInteractable() || interactable.IsHoverCursorDefaultOnInactive() == ignore;
+					// An inactive interactable that asks for the default hover cursor still counts as usable.
+					hasOffUITest = interactable.IsInteractable() || interactable.IsHoverCursorDefaultOnInactive() == true;
 					selectable = true;
 				}
 			}

@@ -153,8 +153,7 @@ namespace BRINOLIO.Database.EnergySkills.Modificators {
                 // relative to the skill owner; the source point itself can be picked.
                 var list = battle.gameplay.points.Where(x => {
 
-                    const bool condition = true;
-                    return (x.baseModule.type & this.info.exchangeType) != 0 && playersModule.CompareMyRelations(x.GetOwner(), this.owner, this.info.exchangeOwner) == condition;
+                    return (x.baseModule.type & this.info.exchangeType) != 0 && playersModule.CompareMyRelations(x.GetOwner(), this.owner, this.info.exchangeOwner) == true;
 
                 }).ToList();
                 // With no candidate, nothing is swapped and target stays unset.

@@ -115,7 +115,6 @@ namespace BRINOLIO.UI.Menu.MainTab
 
         public void OnOfflineModeChanged(bool offlineMode)
         {
-            const bool initialized = true;
             // Mobile always behaves as online, so the no-connection panel never shows there.
             if (this.mobile == true)
             {
@@ -137,7 +136,7 @@ namespace BRINOLIO.UI.Menu.MainTab
                 {
                     // The web view is shown only once the Steam auth manager reports initialized;
                     // the page loads after the web view's own Init completes.
-                    var canShow = AuthManager<SteamManager>.initialized == initialized;
+                    var canShow = AuthManager<SteamManager>.initialized == true;
                     this.webViewContainer.ShowHide(canShow);
                     if (canShow == true)
                     {
