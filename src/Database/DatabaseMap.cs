@@ -183,7 +183,7 @@ namespace BRINOLIO.Database {
                     
                     // Every header of the matching kind is loaded, even if it turns out to be
                     // another type.
-                    var item = (T)this.headers[i].Load<T>();
+                    var item = this.headers[i].Load<T>();
                     if (this.FilterItemPredicate_INTERNAL(item, predicate) == true) {
 
                         list.Add(item);
@@ -211,7 +211,7 @@ namespace BRINOLIO.Database {
 
                 {
                     
-                    var item = (T)this.headers[i].Load<T>();
+                    var item = this.headers[i].Load<T>();
                     if (this.FilterItemPredicate_INTERNAL(item, predicate) == true) {
 
                         return item;
@@ -238,7 +238,7 @@ namespace BRINOLIO.Database {
 
                 {
                     
-                    var item = (T)this.headers[i].Load<T>();
+                    var item = this.headers[i].Load<T>();
                     if (this.FilterItemPredicate_INTERNAL<T>(item, predicate) == true) {
 
                         list.Add(item);
@@ -266,7 +266,7 @@ namespace BRINOLIO.Database {
 
                 {
                     
-                    var item = (T)this.headers[i].Load<T>();
+                    var item = this.headers[i].Load<T>();
                     if (this.FilterItemPredicate_INTERNAL<T>(item, predicate) == true) {
 
                         return item;

@@ -335,7 +335,7 @@ namespace BRINOLIO.Gameplay
             modules.Add(effects = new EffectsModule(this, root));
             modules.Add(time = new TimeModule(this, root));
             modules.Add(ai = new global::BRINOLIO.Gameplay.Modules.AI.Module(this, root));
-            modules.Add(towers = (TowersModule)new TowersModule(this, root).SetAlpha(1f).SetSerializable(true));
+            modules.Add(towers = new TowersModule(this, root).SetAlpha(1f).SetSerializable(true));
             modules.Add(routes = new global::BRINOLIO.Gameplay.Modules.Routes.Module(this, root));
             modules.Add(shadows = new ShadowsModule(this, root));
             modules.Add(deaths = new DeathsModule(this, root));

@@ -38,7 +38,7 @@ namespace BRINOLIO.Gameplay.Modules.AI
             {
                 return;
             }
-            teleportData = teleportItem.modificators.OfType<PointsTeleport>().FirstOrDefault() as PointsTeleport;
+            teleportData = teleportItem.modificators.OfType<PointsTeleport>().FirstOrDefault();
             if (teleportData == null)
             {
                 return;

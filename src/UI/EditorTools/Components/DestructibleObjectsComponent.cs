@@ -170,7 +170,7 @@ namespace BRINOLIO.UI.EditorTools.Components {
             };
             battle.map.AddDestructibleObject(newObj);
             this.RefreshItems();
-            var destructibleObjects = battle.map.GetDestructibleObjects() as List<MapDestructibleObjectsModule.DestructibleObjectInfo>;
+            var destructibleObjects = battle.map.GetDestructibleObjects();
             // Runs after RefreshItems has reloaded the gameplay, so the new obstacle's gameplay
             // entity and its size exist.
             this.CheckClosedRoutes(destructibleObjects.Count - 1);
@@ -198,7 +198,7 @@ namespace BRINOLIO.UI.EditorTools.Components {
             
             this.showHidePaths.SetEnabled();
             
-            var destructibleObjects = battle.map.GetDestructibleObjects() as List< MapDestructibleObjectsModule.DestructibleObjectInfo>;
+            var destructibleObjects = battle.map.GetDestructibleObjects();
             this.list.Clear();
             this.list.SetItems<ControlPointComponent>(destructibleObjects.Count, (item, index) => {
                 item.index = index;
@@ -278,7 +278,7 @@ namespace BRINOLIO.UI.EditorTools.Components {
                 return;
             }
 
-            var destructibleObjects = battle.map.GetDestructibleObjects() as List<MapDestructibleObjectsModule.DestructibleObjectInfo>;
+            var destructibleObjects = battle.map.GetDestructibleObjects();
             if (selectedIdx >= destructibleObjects.Count) {
                 return;
             }

@@ -27,13 +27,13 @@ namespace BRINOLIO.Gameplay.Modules.Mods.Impl {
 			Mode mode = this.battle.parameters.common.mode;
 			switch( mode) {
 			case Mode.FFA: {
-				float score = (float) battle.map.preferences.kingOfTheHillFFAScore;
+				float score = battle.map.preferences.kingOfTheHillFFAScore;
 				for( int i = 0; i < players.Length; i++) 
 					players[i].kingOfTheHillScore = score;
 				break;
 			}
 			case Mode.COOP: {
-				float score = (float) battle.map.preferences.kingOfTheHillCoopScore;
+				float score = battle.map.preferences.kingOfTheHillCoopScore;
 				for( int i = 0; i < players.Length; i++) 
 					players[i].kingOfTheHillScore = score;
 				break;

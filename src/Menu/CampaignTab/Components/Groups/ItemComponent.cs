@@ -48,7 +48,7 @@ namespace BRINOLIO.Menu.CampaignTab.Components.Groups {
             this.stars.ShowHide(campaignMapProgress > 0f);
             
             if (campaignMapProgress > 0f) {
-                this.progressValue.SetValue((Int32)Mathf.RoundToInt(campaignMapProgress * 100));
+                this.progressValue.SetValue(Mathf.RoundToInt(campaignMapProgress * 100));
                 this.progressSlider.SetValue(campaignMapProgress);
                 
                 // Stars load asynchronously. Unity's null check stops the callback from touching a
