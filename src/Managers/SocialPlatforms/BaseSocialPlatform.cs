@@ -330,8 +330,7 @@ namespace BRINOLIO.Managers.SocialPlatforms
         public virtual bool CanBeInvited(IProfile profile)
         {
 
-            var p = profile as IProfile;
-            return p != null && p.state == UserState.Online;
+            return profile != null && profile.state == UserState.Online;
 
         }
 

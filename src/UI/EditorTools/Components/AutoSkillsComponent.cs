@@ -339,8 +339,7 @@ namespace BRINOLIO.UI.EditorTools.Components
                     element.editable = true;
                     // index is the spline's index, not the point's; the point index is kept in j1.
                     element.index = i;
-                    var pos = (Vector2)point;
-                    element.transform.localPosition = pos;
+                    element.transform.localPosition = point;
                     element.SetColor(Color.red);
                     var text = $"{i}:{j}";
                     element.SetText(text);
