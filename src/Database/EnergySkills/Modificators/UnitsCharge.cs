@@ -77,21 +77,21 @@ namespace BRINOLIO.Database.EnergySkills.Modificators
 		public Unit FindTarget(Unit shooter)
 		{
 			Vector2 position = shooter.position;
-			Vector2 vector = position - shooter.prevPosition;
+			Vector2 heading = position - shooter.prevPosition;
 			// A unit that has almost not moved since the last tick has no usable facing, so it
 			// cannot shoot.
-			if (vector.sqrMagnitude < 0.1f)
+			if (heading.sqrMagnitude < 0.1f)
 			{
 				return null;
 			}
-			vector.Normalize();
+			heading.Normalize();
 			Battle current = Battle.current;
 			IntrusiveList<UnitGroup> groups = current.units.groups;
 			PlayersModule players = current.players;
 			Player owner = shooter.owner;
-			float num = this.shootDistance;
+			float sqrShootDistance = this.shootDistance;
 			// Squared so the range test needs no square root. 80 becomes 6400.
-			num *= num;
+			sqrShootDistance *= sqrShootDistance;
 			for (UnitGroup unitGroup = groups.first; unitGroup != null; unitGroup = unitGroup.next)
 			{
 				Player owner2 = unitGroup.owner;
@@ -104,17 +104,17 @@ namespace BRINOLIO.Database.EnergySkills.Modificators
 						{
 							Vector2 position2 = unit.position;
 							Vector2 lhs = position2 - position;
-							if (lhs.sqrMagnitude <= num)
+							if (lhs.sqrMagnitude <= sqrShootDistance)
 							{
 								// Cheap rejection of targets behind the shooter before
 								// normalizing.
-								if (Vector2.Dot(vector, lhs) > 0f)
+								if (Vector2.Dot(heading, lhs) > 0f)
 								{
 									lhs.Normalize();
-									float num2 = Vector2.Dot(vector, lhs);
+									float cosAngle = Vector2.Dot(heading, lhs);
 									// A target is inside the cone when the cosine of its angle to
 									// the heading is at least halfAngleCos.
-									if (num2 >= this.halfAngleCos)
+									if (cosAngle >= this.halfAngleCos)
 									{
 										return unit;
 									}
