@@ -43,7 +43,7 @@ namespace BRINOLIO.Database.EnergySkills.Modificators
 			// Degrees to radians, then cosine of half the cone. With shootAngle 90 this is
 			// cos(45°) ≈ 0.707. It is cached only here, so shootAngle changes after Create are not
 			// seen.
-			this.halfAngleCos = Mathf.Cos(0.017453292f * this.shootAngle / 2f);
+			this.halfAngleCos = Mathf.Cos(Mathf.Deg2Rad * this.shootAngle / 2f);
 			return new UnitsCharge.Modificator(this);
 		}
 
