@@ -49,14 +49,14 @@ namespace BRINOLIO.Gameplay.Modules.Environment {
 		}
 		
 		public void RestoreState (BattleState.Environment environment) {
-			var thiz = environment.values;
-			if (thiz.mapAutoSkills == null) {
+			var savedValues = environment.values;
+			if (savedValues.mapAutoSkills == null) {
 				this.mapAutoSkills = null;
 			} else {
 				// Restoring creates the skill container from map data but takes its state from the
 				// snapshot instead of calling InitSkills.
 				this.mapAutoSkills = new MapAutoSkills (this, this.mapEnvironment.autoSkills);
-				this.mapAutoSkills.values = thiz.mapAutoSkills;
+				this.mapAutoSkills.values = savedValues.mapAutoSkills;
 				this.mapAutoSkills.RestoreState ();
 			}
 		}
