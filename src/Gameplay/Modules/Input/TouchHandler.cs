@@ -393,8 +393,8 @@ namespace BRINOLIO.Gameplay.Modules.Input {
 				return;
 			if( fingerId != 0)
 				return;
-			var vector2 = position - fingerDownPosition;
-			var sqrMagnitude = vector2.sqrMagnitude;
+			var fromFingerDown = position - fingerDownPosition;
+			var sqrMagnitude = fromFingerDown.sqrMagnitude;
 			maxSqrDistanceFromFingerDown = Mathf.Max( maxSqrDistanceFromFingerDown, sqrMagnitude);
 
 			BattleParametersInfo.Input input = Battle.current.parameters.input;
@@ -443,9 +443,9 @@ namespace BRINOLIO.Gameplay.Modules.Input {
 			float linearVelocity = Battle.current.parameters.input.moveArrowByDragVelocity;
 			float delta = (float) (linearVelocity * deltaTime);
 
-			var vector2 = (targetDragPosition - curentDragPosition);
+			var toTarget = (targetDragPosition - curentDragPosition);
 			// Within one step, the arrow end jumps to the target instead of overshooting.
-			if( vector2.sqrMagnitude <= (delta * delta)) {
+			if( toTarget.sqrMagnitude <= (delta * delta)) {
 				curentDragPosition = targetDragPosition;
 
 				if( arrowTarget == null) {
@@ -472,8 +472,8 @@ namespace BRINOLIO.Gameplay.Modules.Input {
 					Battle.current.gameplay.HideArrow( true);
 				}
 
-				vector2.Normalize();
-				curentDragPosition += vector2 * delta;
+				toTarget.Normalize();
+				curentDragPosition += toTarget * delta;
 				module.OnDrag( selectedPoints, curentDragPosition, DirectionVisualizerComponent.ArrowMode.ShowArrow, true);
 			}
 		}
