@@ -259,12 +259,12 @@ namespace BRINOLIO.Gameplay.Modules.AI.Impl {
             for (int index = 0; index < this.pointsCount; index++) {
                 var point = this.points[index];
                 if (point.GetOwner() == this.player) {
-                    PointInfo bursa = null;
+                    PointInfo source = null;
                     // When units already sent toward this point exceed what it needs, the surplus
                     // is added to its upgrade need.
-                    var delegatedCount = GetTargetCount(point, out bursa);
+                    var delegatedCount = GetTargetCount(point, out source);
                     if (delegatedCount > 0) {
-                        var needCount = GetNeedCount(bursa, point);
+                        var needCount = GetNeedCount(source, point);
                         if (delegatedCount >= needCount) {
                             var d = delegatedCount - needCount;
                             if (this.needUnitsToUpgrade.ContainsKey(point)) {
