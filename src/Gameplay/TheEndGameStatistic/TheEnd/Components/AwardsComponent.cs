@@ -47,7 +47,6 @@ namespace BRINOLIO.Gameplay.TheEndGameStatistic.TheEnd.Components {
 
 		public void SetInfo(AwardsInfo.Item info) {
 			
-			var all = Managers.AwardsManager.GetAllAwardItems();
 			var myExperience = Managers.SocialUtils.GetActive().GetLocalProfile(index: 0).experience;
 			// The bar and completion are measured against the threshold of the award being shown.
 			var maxExperience = info.experience.Get();
