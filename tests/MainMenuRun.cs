@@ -20,9 +20,9 @@ namespace Game.Tests
         /// <summary>The device id of the last Start (its local.xml duid).</summary>
         public static string Duid { get; private set; }
 
-        public static GameHarness Start(Action<ServerStandIn.User> serverProfile = null, params int[] firstMapsCompleted)
+        /// <summary>A new run folder for the device duid, with its server profile made first when given.</summary>
+        public static GameHarness NewRun(string duid, Action<ServerStandIn.User> serverProfile)
         {
-            var duid = Duid = "menu-" + Guid.NewGuid().ToString("N").Substring(0, 12);
             var game = ClientSession.NewRun(duid);
             if (serverProfile != null)
             {
@@ -33,6 +33,13 @@ namespace Game.Tests
                     serverProfile(user);
                 }
             }
+            return game;
+        }
+
+        public static GameHarness Start(Action<ServerStandIn.User> serverProfile = null, params int[] firstMapsCompleted)
+        {
+            var duid = Duid = "menu-" + Guid.NewGuid().ToString("N").Substring(0, 12);
+            var game = NewRun(duid, serverProfile);
             game.SaveFirstStartCompleted(firstMapsCompleted);
             game.ShowStart(GameHarness.GameStart);
             Assert.True(game.RunUntilShown<MainMenuScreen>(60f),

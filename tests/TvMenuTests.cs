@@ -29,16 +29,7 @@ namespace Game.Tests
         static GameHarness ToTvMain(Action<ServerStandIn.User> serverProfile = null)
         {
             var duid = "tv-" + Guid.NewGuid().ToString("N").Substring(0, 12);
-            var game = ClientSession.NewRun(duid);
-            if (serverProfile != null)
-            {
-                lock (ServerState.Gate)
-                {
-                    var user = ServerState.Create();
-                    user.duid = duid;
-                    serverProfile(user);
-                }
-            }
+            var game = MainMenuRun.NewRun(duid, serverProfile);
             EngineLoop.buildPlatform = RuntimePlatform.Android;
             game.ShowStart(GameHarness.GameStart);
             game.WaitShown<MainScreen>(60f);
