@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using BRINOLIO.Managers;
 using BRINOLIO.ServerApi;
 using Xunit;
@@ -41,6 +42,37 @@ namespace Game.Tests
                 Assert.True(game.RunUntil(() => Read().members == before.members, 10f), "still registered on the server");
                 Assert.True(game.RunUntil(() => tournament.members == before.members, 10f), "the client's count: " + tournament.members);
                 Assert.False(TournamentsManager.IsRegisteredPlayer());
+            }
+        }
+
+        /// <summary>
+        /// The other players have taken every place: the server refuses the registration, and the
+        /// client shows the player unregistered and the count it had.
+        /// </summary>
+        [Fact]
+        public void AFullTournamentRefusesTheRegistration()
+        {
+            var game = FriendsScreenTests.ToMainMenu();
+            var tournament = TournamentsManager.GetCurrentTournament();
+            var members = tournament.members;
+            var others = new List<Peer>();
+            try
+            {
+                while (others.Count + members < MainMenuRun.Data.tournament.members)
+                {
+                    others.Add(new Peer(game.Server));
+                    Assert.False(others[others.Count - 1].Post<StateTO>("v/tournament/reg", null).WithError());
+                }
+
+                TournamentsManager.RegisterPlayer();
+                Assert.True(game.RunUntil(() => !TournamentsManager.IsRegisteredPlayer(), 10f), "shown registered though the server refused");
+                Assert.Equal(members, tournament.members);
+                Assert.False(MainMenuRun.ServerUser.tournament);
+                game.NoExceptions();
+            }
+            finally
+            {
+                foreach (var other in others) { other.Post<StateTO>("v/tournament/unreg", null); other.Dispose(); }
             }
         }
     }
