@@ -1,17 +1,22 @@
 using System.Linq;
+using System.Reflection;
+using BRINOLIO.Gameplay;
 using BRINOLIO.Gameplay.Modules.Mods;
 using BRINOLIO.Managers;
 using BRINOLIO.ServerApi.Chat;
 using BRINOLIO.UI.BattlePreparing.Waiting;
 using BRINOLIO.UI.Menu.FriendsPopup.Components;
 using BRINOLIO.UI.Mobile.Common.Friends;
+using BRINOLIO.UI.Mobile.MainMenu;
 using BRINOLIO.UI.Mobile.MainMenu.Components.MpCustom;
 using BRINOLIO.UI.Mobile.Multiplayer.CustomPopup;
 using BRINOLIO.UI.Mobile.Multiplayer.CustomPopup.Components;
+using BRINOLIO.UI.Mobile.Multiplayer.EndMatch;
 using BRINOLIO.UI.Mobile.Multiplayer.HeroChooser;
 using BRINOLIO.UI.Mobile.Multiplayer.HeroChooser.Components;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.UI.Windows;
 using UnityEngine.UI.Windows.Components;
 using Xunit;
 using Matching = BRINOLIO.Managers.Multiplayer.MultiplayerManager.Matching;
@@ -25,7 +30,8 @@ namespace Game.Tests
     // screen; the friend joins; the host drags the friend's slot onto its own and they switch;
     // both get ready and the hero chooser opens. There the ready states start over: the host
     // picks its other hero, the friend sees it and is ready, and the chooser's countdown forces
-    // the host's ready, which loads the match with that hero.
+    // the host's ready, which loads the match with that hero. The host gives up; the end screen's
+    // rematch takes it back to the main menu.
     [Collection(GameHarness.Collection)]
     public class CustomRoomTests
     {
@@ -33,6 +39,7 @@ namespace Game.Tests
         public void ARoomFromTheCustomTabTakesAFriendTheySwitchSlotsAndGetReady()
         {
             var game = MainMenuRun.Start(u => u.heroes[2].level = 1);
+            var earlier = Battle.current;
             using (var friend = new Peer(game.Server))
             {
                 var me = MainMenuRun.Profile.serverUserId;
@@ -81,6 +88,17 @@ namespace Game.Tests
                 Assert.False(MainMenuRun.IsShown<WaitingScreen>(), "the match loads before the host is ready: " + GameHarness.Screen());
                 game.WaitShown<WaitingScreen>(35f);
                 Assert.Equal(2, room.GetSlot(1).userInfo.hero.clientId);
+
+                // The friend loads too; the host gives up and the friend reports its win. The end
+                // screen's rematch, with no earlier room kept, takes the host back to the main menu.
+                friend.Send("Match.SetProgress", "{\"value\":1.0,\"completed\":true}");
+                var battle = BattleRun.Started(earlier);
+                battle.players.me.Surrender();
+                Assert.True(BattleRun.RunUntil(() => battle.players.me.defeatStatus != Battle.Results.DefeatStatus.None, 30), "the host is not defeated");
+                friend.Send("BattleResults", new Battle.Results { localStatus = Battle.Results.LocalStatus.Victory });
+                Assert.True(BattleRun.RunUntil(() => MainMenuRun.IsShown<EndMatchScreen>(), 30), "no end screen: " + GameHarness.Screen());
+                game.Click((ButtonComponent)typeof(EndMatchScreen).GetField("repeatButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(WindowSystem.FindOpened<EndMatchScreen>()));
+                Assert.True(game.RunUntilShown<MainMenuScreen>(30f), "no main menu after the rematch: " + GameHarness.Screen());
                 game.NoExceptions();
             }
         }
