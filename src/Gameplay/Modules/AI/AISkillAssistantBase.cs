@@ -25,8 +25,7 @@ namespace BRINOLIO.Gameplay.Modules.AI
         {
             var activateElement = skillData.items.FirstOrDefault(x =>
             {
-                const bool c = true;
-                return x.modificators.Any(y => y is PlayersIncreaseMorale)==c;
+                return x.modificators.Any(y => y is PlayersIncreaseMorale)==true;
             });
             if (activateElement == null)
                 return;
