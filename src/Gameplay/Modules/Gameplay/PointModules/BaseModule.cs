@@ -903,7 +903,7 @@ namespace BRINOLIO.Gameplay.Modules.Gameplay.PointModules
 				// This assumes about 30 ticks per second. An attacker with no hit for roughly one
 				// second (about 31 ticks) is counted as a failed attack and as a successful
 				// defense.
-				if (val.isAttacking && (float)(tick - val.lastAttackTick) * 0.033f >= 1f)
+				if (val.isAttacking && (float)(tick - val.lastAttackTick) * Network.Module.ONE_TICK_TIME >= 1f)
 				{
 					val.isAttacking = false;
 					Player player = GetBattle().players.allPlayers[i];
