@@ -197,10 +197,10 @@ public class AvatarsManager : BaseManager<AvatarsManager> {
 
             // Converts normalised rects to pixels, e.g. x 0.25 on a 2048-wide atlas gives 512.
             var rect = new Rect(
-                (float)rects[i].x * (float)atlas.width,
-                (float)rects[i].y * (float)atlas.height,
-                (float)rects[i].width * (float)atlas.width,
-                (float)rects[i].height * (float)atlas.height);
+                rects[i].x * (float)atlas.width,
+                rects[i].y * (float)atlas.height,
+                rects[i].width * (float)atlas.width,
+                rects[i].height * (float)atlas.height);
 
             // Pivot is the centre of the sprite.
             var rectSprite = Sprite.Create(atlas, rect, Vector2.one * 0.5f);
@@ -220,7 +220,7 @@ public class AvatarsManager : BaseManager<AvatarsManager> {
             IImageComponent obj = item.Key;
             if (obj == null) continue;
 
-            var sprite = AvatarsManager.GetSprite((long)item.Value);
+            var sprite = AvatarsManager.GetSprite(item.Value);
             obj.SetImage(sprite);
 
         }

@@ -1446,10 +1446,10 @@ namespace BRINOLIO.Gameplay.Modules.Units
                 z,
                 1, 1, 1, alpha,
                 sizeX * scaleFactor, sizeY * scaleFactor,
-                (float)sprite.x,
-                (float)sprite.y,
-                (float)sprite.width,
-                (float)sprite.height,
+                sprite.x,
+                sprite.y,
+                sprite.width,
+                sprite.height,
                 angle,
                 layer
             );

@@ -49,9 +49,9 @@ namespace BRINOLIO.Gameplay.Modules.Gameplay.PointModules
 					// total unit limit, never below zero.
 					num3 = (baseModule.values.maxValueNeutral < 0) ? num3 : Mathf.Min(num3, baseModule.values.maxValueNeutral - baseModule.value);
 				}
-				else if ((float)owner.currentUnitsCount + num3 > (float)owner.GetUnitsMaxCount())
+				else if ((float)owner.currentUnitsCount + num3 > owner.GetUnitsMaxCount())
 				{
-					num3 = Mathf.Max((float)owner.GetUnitsMaxCount() - (float)owner.currentUnitsCount, 0f);
+					num3 = Mathf.Max(owner.GetUnitsMaxCount() - (float)owner.currentUnitsCount, 0f);
 				}
 				if (num3 > 0f)
 				{
