@@ -135,7 +135,7 @@ namespace BRINOLIO.Database {
                 var items = this.skillItems[skillItemIndex].flyItems1;
 				// When this skill item has no fly sprites, the unit effect rects are cached
 				// instead; the cache then serves every later skill index.
-				this.runtimeFlySprites1 = SkinsManager.GetRects(this, (SkinsManager.Type)(items != null && items.Length > 0 ? SkinsManager.Type.UnitFlyEffect1 : SkinsManager.Type.UnitEffect));
+				this.runtimeFlySprites1 = SkinsManager.GetRects(this, items != null && items.Length > 0 ? SkinsManager.Type.UnitFlyEffect1 : SkinsManager.Type.UnitEffect);
 
 			}
 
@@ -151,7 +151,7 @@ namespace BRINOLIO.Database {
 			if (this.runtimeFlySprites2 == null || this.runtimeFlySprites2.Length == 0) {
                 
                 var items = this.skillItems[skillItemIndex].flyItems2;
-				this.runtimeFlySprites2 = SkinsManager.GetRects(this, (SkinsManager.Type)(items != null && items.Length > 0 ? SkinsManager.Type.UnitFlyEffect2 : SkinsManager.Type.UnitEffect));
+				this.runtimeFlySprites2 = SkinsManager.GetRects(this, items != null && items.Length > 0 ? SkinsManager.Type.UnitFlyEffect2 : SkinsManager.Type.UnitEffect);
 
 			}
 

@@ -180,8 +180,8 @@ namespace BRINOLIO.Extensions
         /// </summary>
         public void Remove(IItem item)
         {
-            T next = (T)item.next;
-            T prev = (T)item.prev;
+            T next = item.next;
+            T prev = item.prev;
 
             item.next = default(T);
             item.prev = default(T);
@@ -216,7 +216,7 @@ namespace BRINOLIO.Extensions
 
                 // The next link is read after the yield, so removing the current node while
                 // iterating ends the loop early.
-                node = (T)node.next;
+                node = node.next;
             }
         }
 

@@ -650,8 +650,8 @@ namespace BRINOLIO.Gameplay.Modules.Gameplay {
                 var point = this.points[i];
                 if (predicate == null || predicate(point) == true) {
 
-                    value += (int)Mathf.FloorToInt(point.GetValue());
-                    maxValue += (int)point.GetMaxValue();
+                    value += Mathf.FloorToInt(point.GetValue());
+                    maxValue += point.GetMaxValue();
 
                 }
 
