@@ -978,7 +978,7 @@ namespace BRINOLIO.Managers.Multiplayer {
                 .ToList();
             // The fallback value applies when the requested modes and the map's game modes have no
             // flag in common.
-            lastResult.winMode = (ModType)(byte)(winModes.Count == 0 ? (byte)ModType.TowerDestroy : winModes[UnityEngine.Random.Range(0, winModes.Count)]);
+            lastResult.winMode = (ModType)(winModes.Count == 0 ? (byte)ModType.TowerDestroy : winModes[UnityEngine.Random.Range(0, winModes.Count)]);
 
             UnityEngine.Debug.Log($"Mode choosed: {lastResult.mode}");
             UnityEngine.Debug.Log($"WinMode choosed: {lastResult.winMode}");

@@ -316,7 +316,7 @@ namespace BRINOLIO.UI.Components
             uint delta = 100;
             if (Input.GetKeyDown(KeyCode.DownArrow) == true)
             {
-                this.veritcalScrollCurrent = (uint)System.Math.Min(this.veritcalScrollCurrent + delta, this.verticalScrollMax);
+                this.veritcalScrollCurrent = System.Math.Min(this.veritcalScrollCurrent + delta, this.verticalScrollMax);
                 Steamworks.SteamHTMLSurface.SetVerticalScroll(this.browser, this.veritcalScrollCurrent);
             }
             else if (Input.GetKeyDown(KeyCode.UpArrow) == true)
@@ -331,7 +331,7 @@ namespace BRINOLIO.UI.Components
 
             else if (Input.GetKeyDown(KeyCode.RightArrow) == true)
             {
-                this.horizontalScrollCurrent = (uint)System.Math.Min(this.horizontalScrollCurrent + delta, this.horizontalScrollMax);
+                this.horizontalScrollCurrent = System.Math.Min(this.horizontalScrollCurrent + delta, this.horizontalScrollMax);
                 Steamworks.SteamHTMLSurface.SetHorizontalScroll(this.browser, this.horizontalScrollCurrent);
             }
             else if (Input.GetKeyDown(KeyCode.LeftArrow) == true)

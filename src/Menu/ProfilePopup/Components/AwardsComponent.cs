@@ -131,7 +131,7 @@ namespace BRINOLIO.Menu.ProfilePopup.Components {
 
             var maxExperience = this.allAwardItems.Count <= 0 ? 0 : this.allAwardItems.Max(x => x.experience.Get());
 
-            this.handleText.SetText(this.keyHandleText, (int)(maxExperience * value), (int)maxExperience);
+            this.handleText.SetText(this.keyHandleText, (int)(maxExperience * value), maxExperience);
 
         }
 

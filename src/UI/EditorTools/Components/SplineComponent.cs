@@ -997,7 +997,7 @@ namespace BRINOLIO.UI.EditorTools.Components
 				controlInstance.index = i;
 
 				var point = selectedItems.buffer[i].bufferPosition;
-				var localPosition = (Vector3)WindowSystem.ConvertPoint(point, root, current);
+				var localPosition = WindowSystem.ConvertPoint(point, root, current);
 				controlInstance.transform.localPosition = localPosition;
 
 				controlInstance.SetColor(Color.red);

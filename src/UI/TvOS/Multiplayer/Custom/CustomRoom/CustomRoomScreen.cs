@@ -292,7 +292,7 @@ namespace BRINOLIO.UI.TvOS.Multiplayer.Custom.CustomRoom
 
                     var dummyBotProfile = DatabaseManager.GetFiltered<BotFriendInfo>().Shuffle().First();
 
-                    var botInfo = UsersManager.GetGeneratedBotInfo((BotFriendInfo)dummyBotProfile, 2);
+                    var botInfo = UsersManager.GetGeneratedBotInfo(dummyBotProfile, 2);
 
                     OnInvited(botInfo, emptyIndex);
                 }
