@@ -53,8 +53,8 @@ namespace BRINOLIO.Managers.SocialPlatforms
                 // The localized count is read again for each slot. int.Parse throws if the
                 // localized text is not a number, and a count of 0 or less turns slot reminders
                 // off.
-                int lifetime = int.Parse(LocalizationSystem.Get(Config.PushNotifications.CHESTS_SLOT_COUNT));
-                if (lifetime > 0)
+                int slotVariantsCount = int.Parse(LocalizationSystem.Get(Config.PushNotifications.CHESTS_SLOT_COUNT));
+                if (slotVariantsCount > 0)
                 {
                     SlotChest item = slotChests[i];
                     if (item.started && (item.sec > 0f))
@@ -64,7 +64,7 @@ namespace BRINOLIO.Managers.SocialPlatforms
                         // Random.Range with ints excludes the upper bound, so a count of 3 picks a
                         // variant 1, 2 or 3. That number is formatted into the header and body
                         // keys so the two stay a matching pair.
-                        int randomIndex = UnityEngine.Random.Range(1, lifetime + 1);
+                        int randomIndex = UnityEngine.Random.Range(1, slotVariantsCount + 1);
                         LocalizationKey header = new LocalizationKey {
                             key = string.Format(keyHeader, randomIndex)
                         };
@@ -79,42 +79,42 @@ namespace BRINOLIO.Managers.SocialPlatforms
             }
             // The free chest follows the same rule: a count of 0 or less means no reminder, and a
             // non-numeric count throws.
-            int num3 = int.Parse(LocalizationSystem.Get(Config.PushNotifications.CHESTS_FREE_COUNT));
-            if (num3 > 0)
+            int freeVariantsCount = int.Parse(LocalizationSystem.Get(Config.PushNotifications.CHESTS_FREE_COUNT));
+            if (freeVariantsCount > 0)
             {
-                FreeChest chest = ((IProfileChests) this).GetFreeChest();
-                if (chest.sec > 0f)
+                FreeChest freeChest = ((IProfileChests) this).GetFreeChest();
+                if (freeChest.sec > 0f)
                 {
-                    string str4 = Config.PushNotifications.CHESTS_FREE_READY_HEADER;
-                    string str5 = Config.PushNotifications.CHESTS_FREE_READY_BODY;
-                    int randomIndex = UnityEngine.Random.Range(1, num3 + 1);
-                    LocalizationKey key3 = new LocalizationKey {
-                        key = string.Format(str4, randomIndex)
+                    string keyHeader = Config.PushNotifications.CHESTS_FREE_READY_HEADER;
+                    string keyBody = Config.PushNotifications.CHESTS_FREE_READY_BODY;
+                    int randomIndex = UnityEngine.Random.Range(1, freeVariantsCount + 1);
+                    LocalizationKey header = new LocalizationKey {
+                        key = string.Format(keyHeader, randomIndex)
                     };
-                    LocalizationKey key4 = new LocalizationKey {
-                        key = string.Format(str5, randomIndex)
+                    LocalizationKey body = new LocalizationKey {
+                        key = string.Format(keyBody, randomIndex)
                     };
-                    SocialUtils.GetActive().RegisterLocalPushNotification(((int) chest.sec) + 30, key3, key4);
+                    SocialUtils.GetActive().RegisterLocalPushNotification(((int) freeChest.sec) + 30, header, body);
                 }
             }
             // The wins chest follows the same rule, and it is only scheduled while its sec is
             // positive.
-            int num5 = int.Parse(LocalizationSystem.Get(Config.PushNotifications.CHESTS_WINS_COUNT));
-            if (num5 > 0)
+            int winsVariantsCount = int.Parse(LocalizationSystem.Get(Config.PushNotifications.CHESTS_WINS_COUNT));
+            if (winsVariantsCount > 0)
             {
-                WinsChest chest2 = ((IProfileChests) this).GetWinsChest();
-                if (chest2.sec > 0f)
+                WinsChest winsChest = ((IProfileChests) this).GetWinsChest();
+                if (winsChest.sec > 0f)
                 {
-                    string str7 = Config.PushNotifications.CHESTS_WINS_READY_HEADER;
-                    string str8 = Config.PushNotifications.CHESTS_WINS_READY_BODY;
-                    int randomIndex = UnityEngine.Random.Range(1, num5 + 1);
-                    LocalizationKey key5 = new LocalizationKey {
-                        key = string.Format(str7, randomIndex)
+                    string keyHeader = Config.PushNotifications.CHESTS_WINS_READY_HEADER;
+                    string keyBody = Config.PushNotifications.CHESTS_WINS_READY_BODY;
+                    int randomIndex = UnityEngine.Random.Range(1, winsVariantsCount + 1);
+                    LocalizationKey header = new LocalizationKey {
+                        key = string.Format(keyHeader, randomIndex)
                     };
-                    LocalizationKey key6 = new LocalizationKey {
-                        key = string.Format(str8, randomIndex)
+                    LocalizationKey body = new LocalizationKey {
+                        key = string.Format(keyBody, randomIndex)
                     };
-                    SocialUtils.GetActive().RegisterLocalPushNotification(((int) chest2.sec) + 30, key5, key6);
+                    SocialUtils.GetActive().RegisterLocalPushNotification(((int) winsChest.sec) + 30, header, body);
                 }
             }
         }
@@ -147,16 +147,15 @@ namespace BRINOLIO.Managers.SocialPlatforms
         /// </summary>
         public bool SubtractTime(float time)
         {
-            bool flag = false;
+            bool changed = false;
             for (int i = 0; i < this.list.Count; i++)
             {
-                bool flag2 = this.list[i].SubtractTime(time);
-                if (flag2)
+                if (this.list[i].SubtractTime(time))
                 {
-                    flag = true;
+                    changed = true;
                 }
             }
-            return flag;
+            return changed;
         }
 
         /// <summary>
@@ -169,9 +168,9 @@ namespace BRINOLIO.Managers.SocialPlatforms
             {
                 if (this.list[i].id == id)
                 {
-                    bool flag = this.list[i].OnStart();
+                    bool started = this.list[i].OnStart();
                     this.RegisterPushNotifications();
-                    return flag;
+                    return started;
                 }
             }
             return false;
@@ -208,7 +207,7 @@ namespace BRINOLIO.Managers.SocialPlatforms
         /// </summary>
         bool IProfileChests.HasEmptySlots()
         {
-            int num = 0;
+            int filledSlots = 0;
             foreach (SlotChest chest in ((IProfileChests) this).GetSlotChests())
             {
                 if (chest != null)
@@ -216,12 +215,12 @@ namespace BRINOLIO.Managers.SocialPlatforms
                     ChestInfo itemBySlotId = ChestsManager.GetItemBySlotId(chest.slotId);
                     if (itemBySlotId != null)
                     {
-                        num++;
+                        filledSlots++;
                     }
                 }
             }
-            Debug.Log($"HasEmptySlots: {num} != {3}");
-            return (num != 3);
+            Debug.Log($"HasEmptySlots: {filledSlots} != {3}");
+            return (filledSlots != 3);
         }
 
         bool IProfileChests.IsAnySlotOpening() =>
@@ -346,10 +345,10 @@ namespace BRINOLIO.Managers.SocialPlatforms
             /// </summary>
             public override void OnOpen()
             {
-                bool flag = this.count == this.countMax;
+                bool wasFull = this.count == this.countMax;
                 this.count--;
                 this.ready = this.count > 0;
-                if (flag)
+                if (wasFull)
                 {
                     this.sec = this.secMax;
                 }
