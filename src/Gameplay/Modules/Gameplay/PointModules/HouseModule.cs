@@ -38,35 +38,34 @@ namespace BRINOLIO.Gameplay.Modules.Gameplay.PointModules
 			if (buildingInfo.parameters.increaseTime > 0f && this.CanIncreaseCount())
 			{
 				PointsPlague.Modificator firstOrDefaultModificator = this.pointInfo.GetFirstOrDefaultModificator<PointsPlague.Modificator>(null);
-				float num = (firstOrDefaultModificator != null) ? firstOrDefaultModificator.info.productionSpeedCoefficient : 1f;
-				float num2 = owner.GetIncreaseRate() * this.values.productionSpeedCoefficient * battle.parameters.buildings.productionSpeedMultiplier;
-				num2 *= num;
+				float plagueCoefficient = (firstOrDefaultModificator != null) ? firstOrDefaultModificator.info.productionSpeedCoefficient : 1f;
+				float productionRate = owner.GetIncreaseRate() * this.values.productionSpeedCoefficient * battle.parameters.buildings.productionSpeedMultiplier;
+				productionRate *= plagueCoefficient;
 				// Example: increaseTime 2, rate 1, deltaTime 0.5 adds 0.25 units.
-				float num3 = deltaTime / buildingInfo.parameters.increaseTime * num2;
+				float produced = deltaTime / buildingInfo.parameters.increaseTime * productionRate;
 				if (owner == this.GetBattle().players.neutral)
 				{
 					// Neutral houses stop at maxValueNeutral; other owners are capped by their
 					// total unit limit, never below zero.
-					num3 = (baseModule.values.maxValueNeutral < 0) ? num3 : Mathf.Min(num3, baseModule.values.maxValueNeutral - baseModule.value);
+					produced = (baseModule.values.maxValueNeutral < 0) ? produced : Mathf.Min(produced, baseModule.values.maxValueNeutral - baseModule.value);
 				}
-				else if ((float)owner.currentUnitsCount + num3 > owner.GetUnitsMaxCount())
+				else if ((float)owner.currentUnitsCount + produced > owner.GetUnitsMaxCount())
 				{
-					num3 = Mathf.Max(owner.GetUnitsMaxCount() - (float)owner.currentUnitsCount, 0f);
+					produced = Mathf.Max(owner.GetUnitsMaxCount() - (float)owner.currentUnitsCount, 0f);
 				}
-				if (num3 > 0f)
+				if (produced > 0f)
 				{
 					// Compares integer parts before and after so whole units produced this tick
 					// are reported, e.g. 3.8 to 4.1 reports one.
-					int value = (int)baseModule.value;
-					baseModule.value += num3;
-					int num4 = (int)baseModule.value;
-					int num5 = num4 - value;
-					if (num5 > 0)
+					int unitsBefore = (int)baseModule.value;
+					baseModule.value += produced;
+					int unitsAfter = (int)baseModule.value;
+					int newUnits = unitsAfter - unitsBefore;
+					if (newUnits > 0)
 					{
-						this.OnUnitsProduced(num5);
+						this.OnUnitsProduced(newUnits);
 					}
-					HouseModule.Values values = this.values;
-					values.producedUnits += num3;
+					this.values.producedUnits += produced;
 				}
 			}
 		}
@@ -116,10 +115,10 @@ namespace BRINOLIO.Gameplay.Modules.Gameplay.PointModules
 			this.pointInfo.GetModificators<PointsProductionLimit.Modificator>(this.productionLimitModificators, null);
 			// The smallest limit among production-limit modifiers wins; zero or less, or none,
 			// means no extra limit.
-			int num = (this.productionLimitModificators.Count <= 0) ? -1 : this.productionLimitModificators.Min((PointsProductionLimit.Modificator x) => x.info.maxUnitProductionLimit);
-			int num2 = this.maxProductionValue;
-			num2 = ((num <= 0) ? num2 : Mathf.Min(num, num2));
-            return baseModule.value < num2;
+			int modificatorsLimit = (this.productionLimitModificators.Count <= 0) ? -1 : this.productionLimitModificators.Min((PointsProductionLimit.Modificator x) => x.info.maxUnitProductionLimit);
+			int limit = this.maxProductionValue;
+			limit = ((modificatorsLimit <= 0) ? limit : Mathf.Min(modificatorsLimit, limit));
+            return baseModule.value < limit;
 		}
 
 		public override void OnOwnerChanged(Player oldOwner, Player newOwner)
