@@ -67,14 +67,13 @@ namespace BRINOLIO.Gameplay.Modules.Gameplay.PointModules
 		/// </summary>
 		public bool IsPointInRange(Vector2 position, Vector2 towerShift = default(Vector2), float scale = 1f)
 		{
-			float num = scale;
-			Vector2 vector = position - (this.towerPosition + towerShift);
-			if (Mathf.Abs(vector.x) > this.rangeX * num || Mathf.Abs(vector.y) > this.rangeY * num)
+			Vector2 offset = position - (this.towerPosition + towerShift);
+			if (Mathf.Abs(offset.x) > this.rangeX * scale || Mathf.Abs(offset.y) > this.rangeY * scale)
 			{
 				return false;
 			}
-			num *= num;
-			return vector.x * vector.x / (this.sqrRangeX * num) + vector.y * vector.y / (this.sqrRangeY * num) <= 1f;
+			scale *= scale;
+			return offset.x * offset.x / (this.sqrRangeX * scale) + offset.y * offset.y / (this.sqrRangeY * scale) <= 1f;
 		}
 
 		/// <summary>
@@ -86,23 +85,23 @@ namespace BRINOLIO.Gameplay.Modules.Gameplay.PointModules
 			x1 = (x2 = 0f);
 			if (Mathf.Abs(a) > 1E-05f)
 			{
-				float num = b * b - 4f * a * c;
-				if (num < 0f)
+				float discriminant = b * b - 4f * a * c;
+				if (discriminant < 0f)
 				{
 					return false;
 				}
-				num = Mathf.Sqrt(num);
+				discriminant = Mathf.Sqrt(discriminant);
 				a *= 2f;
-				float num2 = (-b + num) / a;
-				float num3 = (-b - num) / a;
-				if (num2 > num3)
+				float root1 = (-b + discriminant) / a;
+				float root2 = (-b - discriminant) / a;
+				if (root1 > root2)
 				{
-					float num4 = num2;
-					num2 = num3;
-					num3 = num4;
+					float swap = root1;
+					root1 = root2;
+					root2 = swap;
 				}
-				x1 = num2;
-				x2 = num3;
+				x1 = root1;
+				x2 = root2;
 				return true;
 			}
 			else
@@ -122,18 +121,18 @@ namespace BRINOLIO.Gameplay.Modules.Gameplay.PointModules
 		private static bool ResolveQuadricWithMinPositive(float a, float b, float c, out float x)
 		{
 			x = 0f;
-			float num2;
-			float num;
-			if (!TowerModule.ResolveQuadric(a, b, c, out num2, out num))
+			float x1;
+			float x2;
+			if (!TowerModule.ResolveQuadric(a, b, c, out x1, out x2))
 			{
 				return false;
 			}
-			if (num2 < 0f)
+			if (x1 < 0f)
 			{
-				x = num;
-				return num > 0f;
+				x = x2;
+				return x2 > 0f;
 			}
-			x = num2;
+			x = x1;
 			return true;
 		}
 
@@ -158,35 +157,35 @@ namespace BRINOLIO.Gameplay.Modules.Gameplay.PointModules
 			position = unit.position;
 			float fireMetersPerSecond = this.pointInfo.baseModule.buildingInfo.parameters.fireMetersPerSecond;
 			float speed = unit.GetSpeed();
-			Vector2 vector;
-			vector = new Vector2(unit.position.x - unit.prevPosition.x, unit.position.y - unit.prevPosition.y);
-			vector = vector.normalized * speed;
+			Vector2 velocity;
+			velocity = new Vector2(unit.position.x - unit.prevPosition.x, unit.position.y - unit.prevPosition.y);
+			velocity = velocity.normalized * speed;
 			// Only hits landing at least half a second before the unit reaches its point are
 			// accepted.
-			float num = unit.timeToPoint - 0.5f;
-			Vector2 vector2 = unit.position - this.towerPosition;
+			float maxTime = unit.timeToPoint - 0.5f;
+			Vector2 offset = unit.position - this.towerPosition;
 			float d = speed * speed - fireMetersPerSecond * fireMetersPerSecond;
-			float num2 = 2f * Vector2.Dot(vector2, vector);
-			float sqrMagnitude = vector2.sqrMagnitude;
+			float b = 2f * Vector2.Dot(offset, velocity);
+			float sqrMagnitude = offset.sqrMagnitude;
 			if (Mathf.Abs(d) > 1E-05f)
 			{
-				float num3 = num2 * num2 - 4f * d * sqrMagnitude;
-				if (num3 < 0f)
+				float discriminant = b * b - 4f * d * sqrMagnitude;
+				if (discriminant < 0f)
 				{
 					return false;
 				}
-				num3 = Mathf.Sqrt(num3);
+				discriminant = Mathf.Sqrt(discriminant);
 				d *= 2f;
-				float num4 = (-num2 + num3) / d;
-				float num5 = (-num2 - num3) / d;
+				float t1 = (-b + discriminant) / d;
+				float t2 = (-b - discriminant) / d;
 				ZoneType zoneType;
 				// Each root must be in the future, within that window, inside range and not over a
 				// void zone.
-				if (num4 > 0f && num4 <= num && this.IsPointInRange(unit.position + vector * num4, default(Vector2), 1f) && unit.GetPositionInTime(num4, out position, out zoneType) && (zoneType & ZoneType.Void) != ZoneType.Void)
+				if (t1 > 0f && t1 <= maxTime && this.IsPointInRange(unit.position + velocity * t1, default(Vector2), 1f) && unit.GetPositionInTime(t1, out position, out zoneType) && (zoneType & ZoneType.Void) != ZoneType.Void)
 				{
 					return true;
 				}
-				if (num5 > 0f && num5 <= num && this.IsPointInRange(unit.position + vector * num5, default(Vector2), 1f) && unit.GetPositionInTime(num5, out position, out zoneType) && (zoneType & ZoneType.Void) != ZoneType.Void)
+				if (t2 > 0f && t2 <= maxTime && this.IsPointInRange(unit.position + velocity * t2, default(Vector2), 1f) && unit.GetPositionInTime(t2, out position, out zoneType) && (zoneType & ZoneType.Void) != ZoneType.Void)
 				{
 					return true;
 				}
@@ -195,13 +194,13 @@ namespace BRINOLIO.Gameplay.Modules.Gameplay.PointModules
 			else
 			{
 				// Speed equal to projectile speed makes the equation linear.
-				if (Mathf.Abs(num2) < 1E-05f || Mathf.Abs(sqrMagnitude) < 1E-05f)
+				if (Mathf.Abs(b) < 1E-05f || Mathf.Abs(sqrMagnitude) < 1E-05f)
 				{
 					return false;
 				}
-				float num6 = -sqrMagnitude / num2;
+				float t = -sqrMagnitude / b;
 				ZoneType zoneType;
-				return num6 > 0f && num6 <= num && this.IsPointInRange(unit.position + vector * num6, default(Vector2), 1f) && unit.GetPositionInTime(num6, out position, out zoneType) && (zoneType & ZoneType.Void) != ZoneType.Void;
+				return t > 0f && t <= maxTime && this.IsPointInRange(unit.position + velocity * t, default(Vector2), 1f) && unit.GetPositionInTime(t, out position, out zoneType) && (zoneType & ZoneType.Void) != ZoneType.Void;
 			}
 		}
 
@@ -219,17 +218,17 @@ namespace BRINOLIO.Gameplay.Modules.Gameplay.PointModules
 			}
 			if (customTarget.isNeedInPrediction)
 			{
-				float num;
-				if (!this.GetObjectIntersectionTime(rangePosition, customTarget.velocity, customTarget.towerShift, out num))
+				float time;
+				if (!this.GetObjectIntersectionTime(rangePosition, customTarget.velocity, customTarget.towerShift, out time))
 				{
 					return false;
 				}
-				if (!customTarget.IsWillBeAbleInTime(num))
+				if (!customTarget.IsWillBeAbleInTime(time))
 				{
 					return false;
 				}
-				values.attackPosition = customTarget.GetPositionForTimeFromNow(num);
-				customTarget.SetCustomTimeToBullet(num);
+				values.attackPosition = customTarget.GetPositionForTimeFromNow(time);
+				customTarget.SetCustomTimeToBullet(time);
 			}
 			else
 			{
@@ -285,9 +284,8 @@ namespace BRINOLIO.Gameplay.Modules.Gameplay.PointModules
 		{
 			get
 			{
-				bool result = true;
 				// Blind when the blind counter is positive or a stop-tower modifier is present.
-				return this.values.blindCounter > 0 || this.pointInfo.ContainsModificator<BRINOLIO.Database.EnergySkills.Modificators.PointsStopTower.Modificator>() == result;
+				return this.values.blindCounter > 0 || this.pointInfo.ContainsModificator<BRINOLIO.Database.EnergySkills.Modificators.PointsStopTower.Modificator>() == true;
 			}
 		}
 
@@ -344,17 +342,16 @@ namespace BRINOLIO.Gameplay.Modules.Gameplay.PointModules
 			// Clears the targeting flag so other towers may aim at this unit.
 			unit.targeted = false;
             BRINOLIO.Database.EnergySkills.Modificators.PointsReaver.Modificator firstOrDefaultModificator = this.pointInfo.GetFirstOrDefaultModificator<BRINOLIO.Database.EnergySkills.Modificators.PointsReaver.Modificator>(null);
-			bool flag = false;
+			bool noSoul = false;
 			if (firstOrDefaultModificator != null)
 			{
 				firstOrDefaultModificator.OnUnitKilled(this.pointInfo, unit);
-				flag = true;
+				noSoul = true;
 			}
-			unit.Kill(PlayerStatistic.Key.UnitsDeadByTower, flag, false, false, BRINOLIO.Gameplay.Scene.UnitSoulDrawer.EffectType.None);
+			unit.Kill(PlayerStatistic.Key.UnitsDeadByTower, noSoul, false, false, BRINOLIO.Gameplay.Scene.UnitSoulDrawer.EffectType.None);
 			if (towerOwner != this.GetBattle().players.neutral)
 			{
-				TowerModule.Values values = this.values;
-				values.killCount++;
+				this.values.killCount++;
 				towerOwner.stats.Add(PlayerStatistic.Key.UnitsKilledByPlayerTower, 1f);
 			}
 			towerOwner.AddMoralePoints(this.GetBattle().parameters.morale.unitsToPointsCoefficient);
@@ -369,14 +366,14 @@ namespace BRINOLIO.Gameplay.Modules.Gameplay.PointModules
 			{
 				return 0;
 			}
-			float num = 1f / this.pointInfo.baseModule.buildingInfo.parameters.firePerSecond;
+			float fireInterval = 1f / this.pointInfo.baseModule.buildingInfo.parameters.firePerSecond;
 			// Each 8 units add one row of extra length, e.g. 17 units add two rows.
-			int num2 = Mathf.Max(0, (count - 1) / 8);
-			float num3 = (float)num2 * rowDistance;
-			towerCoverageDistance += num3;
-			float num4 = towerCoverageDistance / unitsSpeed;
+			int extraRows = Mathf.Max(0, (count - 1) / 8);
+			float extraLength = (float)extraRows * rowDistance;
+			towerCoverageDistance += extraLength;
+			float crossingTime = towerCoverageDistance / unitsSpeed;
 			// Shots fired while the column crosses coverage, rounded up.
-			return Mathf.CeilToInt(num4 / num);
+			return Mathf.CeilToInt(crossingTime / fireInterval);
 		}
 
 		public int GetDamageBySpline(BRINOLIO.Gameplay.Modules.Routes.Module.Route route, float waveLength, float unitsSpeed)
@@ -386,8 +383,8 @@ namespace BRINOLIO.Gameplay.Modules.Gameplay.PointModules
 			{
 				return 0;
 			}
-			float num = 1f / this.pointInfo.baseModule.buildingInfo.parameters.firePerSecond;
-			float num2 = waveLength * num / 8f;
+			float fireInterval = 1f / this.pointInfo.baseModule.buildingInfo.parameters.firePerSecond;
+			float num2 = waveLength * fireInterval / 8f;
 			float num3 = unitsSpeed - num2;
 			// When units cannot outrun the fire rate, a very large damage value stands for
 			// unbounded.
@@ -420,8 +417,7 @@ namespace BRINOLIO.Gameplay.Modules.Gameplay.PointModules
 
 		public override void UpdateInfo()
 		{
-			float num = this.rangeCoefficient;
-			this.rangeX = this.pointInfo.baseModule.buildingInfo.parameters.fireRange * this.GetOwner().towersRadiusCoefficient * num;
+			this.rangeX = this.pointInfo.baseModule.buildingInfo.parameters.fireRange * this.GetOwner().towersRadiusCoefficient * this.rangeCoefficient;
 			// Vertical radius follows the world aspect ratio, making range an ellipse.
 			this.rangeY = this.GetBattle().parameters.world.aspectRatio * this.rangeX;
 			this.sqrRangeX = this.rangeX * this.rangeX;
