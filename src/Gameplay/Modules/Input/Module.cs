@@ -865,8 +865,7 @@ namespace BRINOLIO.Gameplay.Modules.Input
 		{
 			get
 			{
-				bool checkCtrlPressed = true;
-				return ( UnityEngine.Input.GetKey( KeyCode.LeftControl ) || UnityEngine.Input.GetKey( KeyCode.RightControl ) == checkCtrlPressed );
+				return ( UnityEngine.Input.GetKey( KeyCode.LeftControl ) || UnityEngine.Input.GetKey( KeyCode.RightControl ) == true );
 			}
 		}
 

@@ -765,7 +765,6 @@ namespace BRINOLIO.Gameplay.Modules.Units
         #region Virtual
         public bool GetPositionInTime(float time, out Vector2 position, out BRINOLIO.Database.Map.ZoneType zone)
         {
-            bool inverse = true;
             //Проверяем, не заморожен ли юнит и можем ли мы ожидать достаточно - если меньше то возвращаем текущую позицию
 
             zone = this.zone;
@@ -784,9 +783,9 @@ namespace BRINOLIO.Gameplay.Modules.Units
             //Получаем периоды замедлений, общая скорость, среднюю скорость юнитов
             float speed = speedCoefficient / skillSlowdownCoefficient / zoneSlowdownCoefficient * blindSpotSpeedCoefficient * group.groupSpeedCoefficient;
 
-            // The parameter receives isDisarmed, since comparing with inverse (true) is the same
-            // as isDisarmed.
-            float averageSpeed = speed * owner.GetUnitsSpeed(isDisarmed == inverse);
+            // The parameter receives isDisarmed, since comparing with true is the same as
+            // isDisarmed.
+            float averageSpeed = speed * owner.GetUnitsSpeed(isDisarmed == true);
 
             float speedTime = averageSpeed * time;
             float predictedDistance = currentDistance + speedTime;

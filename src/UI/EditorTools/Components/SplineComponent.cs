@@ -269,7 +269,6 @@ namespace BRINOLIO.UI.EditorTools.Components
 				controlInstance.SetText(index.ToString());
 				controlInstance.SetCallback(new Action<ButtonComponent>(_ =>
 				{
-					bool flag = true;
 					// The clicked point's index comes from its position in the list, not from the
 					// captured loop value.
 					int num3 = Array.IndexOf(this.currentSplinePoints.ToArray(), _);
@@ -292,9 +291,7 @@ namespace BRINOLIO.UI.EditorTools.Components
 
 					currentSplinePoints[num3].SetDisabled();
 
-					// flag is always true here, so the comparison just tests whether an editable
-					// node is selected.
-					var pointedEditable = selectedIndexes.Any(x => x >= 1 && x < currentSplinePoints.Count - 1) == flag;
+					var pointedEditable = selectedIndexes.Any(x => x >= 1 && x < currentSplinePoints.Count - 1) == true;
 
 
 					this.copy.SetEnabledState(pointedEditable == true);
@@ -306,7 +303,7 @@ namespace BRINOLIO.UI.EditorTools.Components
 					this.removeCurrent.SetEnabledState(pointedEditable == true);
 					this.resetOffsets.SetEnabledState(pointedEditable);
 					this.setupAsPoint.SetEnabledState(pointedEditable);
-					this.reverse.SetEnabledState(selectedIndexes.Any() == flag);
+					this.reverse.SetEnabledState(selectedIndexes.Any() == true);
 					this.switchDrawStep.SetEnabled();
 					this.buildPath.SetEnabled();
 				}));

@@ -271,8 +271,6 @@ namespace BRINOLIO.UI.Menu.NotificationsPopup {
 
                 ((WindowLayoutBase)this.contentContainer).Load(tabInfo.resource, (component) => {
 
-                    bool enableFriends = true;
-
                     this.lastComponent = component;
                     this.lastComponent.Show(AppearanceParameters.Default().ReplaceForced(true).ReplaceResetAnimation());
 
@@ -280,7 +278,7 @@ namespace BRINOLIO.UI.Menu.NotificationsPopup {
                         this.friendsView = component as FriendsViewComponent;
                         // The invite button shows only in invite mode on platforms with their own
                         // invite UI.
-                        this.friendsView.SetSocialInviteButtonState(this.friendInvitable == true && Managers.SocialUtils.GetActive().showCustomInviteUI == enableFriends, () => {
+                        this.friendsView.SetSocialInviteButtonState(this.friendInvitable == true && Managers.SocialUtils.GetActive().showCustomInviteUI == true, () => {
                             BRINOLIO.UI.Functions.LoaderFunction.Loader.LoaderScreen loader = FlowFunctionLoaderFunction();
                             // The room id string must parse as a long, or Parse throws before the
                             // session begins.

@@ -35,8 +35,6 @@ namespace BRINOLIO.UI.Mobile.MainMenu.Components.MpRating
 
 		public void SetInfo(IProfileChests chests, ProfileChests.SlotChest chestItem)
 		{
-			// Stays true; it only serves as the comparison value for ready.
-			bool btrue = true;
 			if (chestItem == null)
 			{
 				icon.Hide();
@@ -64,9 +62,9 @@ namespace BRINOLIO.UI.Mobile.MainMenu.Components.MpRating
 			emptyContainer.Hide();
 			openingContainer.ShowHide(chestItem.started == true && chestItem.ready == false);
 			lockedContainer.ShowHide(chestItem.started == false && chestItem.ready == false);
-			readyContainer.ShowHide(chestItem.ready == btrue);
-			readyContainerFront.ShowHide(chestItem.ready == btrue);
-			back.ShowHide(chestItem.started == true || chestItem.ready == btrue);
+			readyContainer.ShowHide(chestItem.ready == true);
+			readyContainerFront.ShowHide(chestItem.ready == true);
+			back.ShowHide(chestItem.started == true || chestItem.ready == true);
 			openingTime.ShowHide(chestItem.started == true);
 			openingTime.SetValue(seconds);
 			// The start hint shows only on a locked chest and only while no other slot is opening.
@@ -78,7 +76,7 @@ namespace BRINOLIO.UI.Mobile.MainMenu.Components.MpRating
 			
 			Sprite spr = info.GetIcon(iconSize);
 			icon.SetImage(spr);
-			animationState = chestItem.ready == btrue;
+			animationState = chestItem.ready == true;
 			if (IsVisible() == true) UpdateStates();
 		}
 
