@@ -109,8 +109,8 @@ namespace BRINOLIO.UI.EditorTools.Components
 		{
 			if (p1 == null || p2 == null || p1 == p2) return;
 
-			bool flag = false;
-			Gameplay.Modules.Routes.Module.Route route = this.battle.routes.Find(p1, p2, out flag);
+			bool direction = false;
+			Gameplay.Modules.Routes.Module.Route route = this.battle.routes.Find(p1, p2, out direction);
 			if (route != null)
 			{
 				var spline = this.battle.editor.GetSplineVisualizer(route.spline);
@@ -271,25 +271,25 @@ namespace BRINOLIO.UI.EditorTools.Components
 				{
 					// The clicked point's index comes from its position in the list, not from the
 					// captured loop value.
-					int num3 = Array.IndexOf(this.currentSplinePoints.ToArray(), _);
+					int clickedIndex = Array.IndexOf(this.currentSplinePoints.ToArray(), _);
 
-					if (currentSplinePoints[num3].editable == false) return;
+					if (currentSplinePoints[clickedIndex].editable == false) return;
 
-					bool flag2 = Input.GetKey(KeyCode.LeftShift) || Input.GetKey(KeyCode.RightShift);
+					bool shiftPressed = Input.GetKey(KeyCode.LeftShift) || Input.GetKey(KeyCode.RightShift);
 
-					if (flag2 == false)
+					if (shiftPressed == false)
 					{
 						this.ResetSelectedPoints();
 					}
 					this.OnDeselectPoint();
 
-					if (!this.selectedIndexes.Contains(num3))
+					if (!this.selectedIndexes.Contains(clickedIndex))
 					{
-						this.selectedIndexes.Add(num3);
+						this.selectedIndexes.Add(clickedIndex);
 					}
 					this.OnSelectPoint();
 
-					currentSplinePoints[num3].SetDisabled();
+					currentSplinePoints[clickedIndex].SetDisabled();
 
 					var pointedEditable = selectedIndexes.Any(x => x >= 1 && x < currentSplinePoints.Count - 1) == true;
 
