@@ -1347,21 +1347,20 @@ namespace BRINOLIO.Gameplay.Modules.Gameplay.PointModules
 				return false;
 			}
 			bool checkInUpgradesList = true;
-			int num = toInfo.GetBuildingCost();
+			int cost = toInfo.GetBuildingCost();
 			// When the upgrade goes to another player it uses the gift cost and skips the check
 			// against the upgrade list.
 			if (newOwner != GetOwner())
 			{
-				num = toInfo.GetBuildingGiftCost();
+				cost = toInfo.GetBuildingGiftCost();
 				checkInUpgradesList = false;
 			}
-			if (!CanUpgradeTo(toInfo, num, checkInUpgradesList))
+			if (!CanUpgradeTo(toInfo, cost, checkInUpgradesList))
 			{
 				return false;
 			}
-			int needCount = num;
 			float buildingTime = toInfo.GetBuildingTime();
-			pointInfo.Upgrade(toInfo, newOwner, buildingTime, needCount, useRPC);
+			pointInfo.Upgrade(toInfo, newOwner, buildingTime, cost, useRPC);
 			return true;
 		}
 
@@ -1643,30 +1642,30 @@ namespace BRINOLIO.Gameplay.Modules.Gameplay.PointModules
 		{
 			// A neutral owner contributes a factor of 1, so only building-level shielding applies
 			// to it.
-			float num = (!owner.info.isNeutral) ? (owner.GetShieldCoefficient(sabotage) * owner.pointsDefenseCoefficient) : 1f;
-			float num2 = personalDefenceValue;
+			float ownerShield = (!owner.info.isNeutral) ? (owner.GetShieldCoefficient(sabotage) * owner.pointsDefenseCoefficient) : 1f;
+			float buildingShield = personalDefenceValue;
 			if (sabotage == null || !sabotage.ignoreBuildingShield)
 			{
-				num2 *= buildingInfo.parameters.shieldCoefficient;
+				buildingShield *= buildingInfo.parameters.shieldCoefficient;
 			}
-			float num3 = num * num2;
-			float num4 = suppressDefenseCoefficient;
-			num4 = Mathf.Clamp01(num4);
+			float defense = ownerShield * buildingShield;
+			float suppress = suppressDefenseCoefficient;
+			suppress = Mathf.Clamp01(suppress);
 			// suppressDefenseCoefficient is clamped to the range 0 to 1 and blends the defense
 			// toward 1. At 0.5 a defense of 3 becomes 2, and at 1 every shield is cancelled.
-			num3 = Mathf.Lerp(num3, 1f, num4);
-			return num3;
+			defense = Mathf.Lerp(defense, 1f, suppress);
+			return defense;
 		}
 
 		public float GetFullDefenseCoefficientForMorale(float morale)
 		{
-			float num = (!owner.info.isNeutral) ? (owner.GetShieldPercent(morale) * owner.pointsDefenseCoefficient) : 1f;
-			float num2 = buildingInfo.parameters.shieldCoefficient * personalDefenceValue;
-			float num3 = num * num2;
-			float num4 = suppressDefenseCoefficient;
-			num4 = Mathf.Clamp01(num4);
-			num3 = Mathf.Lerp(num3, 1f, num4);
-			return num3;
+			float ownerShield = (!owner.info.isNeutral) ? (owner.GetShieldPercent(morale) * owner.pointsDefenseCoefficient) : 1f;
+			float buildingShield = buildingInfo.parameters.shieldCoefficient * personalDefenceValue;
+			float defense = ownerShield * buildingShield;
+			float suppress = suppressDefenseCoefficient;
+			suppress = Mathf.Clamp01(suppress);
+			defense = Mathf.Lerp(defense, 1f, suppress);
+			return defense;
 		}
 
 		public bool Attack(float count, Player attacker, float unitAttackCoefficient, out float remCount, ModificatorBase sourceModificator, bool ignorePlayerDamage)
@@ -1675,57 +1674,56 @@ namespace BRINOLIO.Gameplay.Modules.Gameplay.PointModules
 			remCount = 0f;
 			attackTrigger = true;
 			Modificator modificator = sourceModificator as Modificator;
-			float num = (!ignorePlayerDamage) ? attacker.GetDamageCoefficient() : 1f;
-			float num2 = (modificator == null) ? (num * unitAttackCoefficient) : 1f;
+			float damageCoefficient = (!ignorePlayerDamage) ? attacker.GetDamageCoefficient() : 1f;
+			float attackCoefficient = (modificator == null) ? (damageCoefficient * unitAttackCoefficient) : 1f;
 			float fullDefenseCoefficient = GetFullDefenseCoefficient(modificator);
 			// Effective damage per attacking unit is the attacker multiplier divided by the
 			// defense. With a multiplier of 2 and a defense of 4 each attacker removes 0.5
 			// defenders, so a garrison of 10 needs more than 20 attackers to fall.
-			float num3 = num2 / fullDefenseCoefficient;
-			float num4 = count;
-			float num5 = 0f;
+			float damagePerUnit = attackCoefficient / fullDefenseCoefficient;
+			float attackerLost = count;
+			float defenderLost = 0f;
 			// Under invulnerability no defenders are lost and the attack timer is left alone.
 			// Attacker losses, statistics and effects are still applied below.
-			bool flag = pointInfo.ContainsModificator<BRINOLIO.Database.EnergySkills.Modificators.PointsInvulnerability.Modificator>();
-			if (!flag)
+			bool invulnerable = pointInfo.ContainsModificator<BRINOLIO.Database.EnergySkills.Modificators.PointsInvulnerability.Modificator>();
+			if (!invulnerable)
 			{
 				// This is the number of attackers needed to wipe out the garrison. Attackers
 				// beyond it survive as remCount and carry on into the newly caught point.
-				float num6 = value / num3;
-				if (count > num6)
+				float attackersToWipe = value / damagePerUnit;
+				if (count > attackersToWipe)
 				{
-					num5 = value;
-					remCount = count - num6;
+					defenderLost = value;
+					remCount = count - attackersToWipe;
 					value = 0f;
 					result = true;
 				}
 				else
 				{
-					num5 = count * num3;
-					value -= num5;
+					defenderLost = count * damagePerUnit;
+					value -= defenderLost;
 				}
 				// Defender losses keep adding up while the previous attack's one-second timer is
 				// still running, and restart from this hit once it has run out. RestoreLostUnits
 				// refunds a percentage of this total.
-				lostDefenders = ((!(attackTimer <= 0f)) ? (lostDefenders + num5) : num5);
+				lostDefenders = ((!(attackTimer <= 0f)) ? (lostDefenders + defenderLost) : defenderLost);
 				attackTimer = 1f;
 			}
 			if (attackLog)
 			{
-				Debug.Log(string.Format("Attackers={0}, AttackCoef={1}, UnitsRemained={2}, Defence={3}, Defenders lost={4}", count, num2, value, fullDefenseCoefficient, num5), pointInfo.viewController);
+				Debug.Log(string.Format("Attackers={0}, AttackCoef={1}, UnitsRemained={2}, Defence={3}, Defenders lost={4}", count, attackCoefficient, value, fullDefenseCoefficient, defenderLost), pointInfo.viewController);
 			}
 			if (sourceModificator != null)
 			{
 				// Damage from a modificator costs the attacker no units and does not count as a
 				// player attack in the attack and defense statistics.
-				num4 = 0f;
+				attackerLost = 0f;
 			}
 			else
 			{
 				AddAttacker(attacker);
 			}
-			float startAttackValue = this.startAttackValue;
-			AttackResult_INTERNAL(value, startAttackValue, GetOwner(), attacker, num4, num5, sourceModificator);
+			AttackResult_INTERNAL(value, this.startAttackValue, GetOwner(), attacker, attackerLost, defenderLost, sourceModificator);
 			return result;
 		}
 
