@@ -368,25 +368,25 @@ namespace BRINOLIO.Gameplay.Modules.Gameplay.PointModules
 			}
 			set
 			{
-				float num = 0.0f;
-				float num2 = 0.0f;
+				float oldValue = 0.0f;
+				float delta = 0.0f;
 				if (pointInfo.cave != null)
 				{
 					CaveGroup.Values values = pointInfo.cave.values;
-					num = values.value;
+					oldValue = values.value;
 					values.value = value;
-					num2 = values.value - num;
+					delta = values.value - oldValue;
 				}
 				else
 				{
 					Values values2 = values;
-					num = values2.value;
+					oldValue = values2.value;
 					values2.value = value;
-					num2 = values2.value - num;
+					delta = values2.value - oldValue;
 				}
 				// Notifications are sent only when the stored value really changed. Setting the
 				// same value marks nothing dirty.
-				if (!(num2 > 0f) && !(num2 < 0f))
+				if (!(delta > 0f) && !(delta < 0f))
 				{
 					return;
 				}
@@ -614,8 +614,8 @@ namespace BRINOLIO.Gameplay.Modules.Gameplay.PointModules
 			// In domination or king-of-the-hill battles, the mode building always replaces the
 			// requested building on marked points.
 			buildingInfo = ExchangeBuildingInfoByMode(buildingInfo);
-			bool num = buildingInfo != this.buildingInfo;
-			BuildingInfo arg = this.buildingInfo;
+			bool changed = buildingInfo != this.buildingInfo;
+			BuildingInfo oldInfo = this.buildingInfo;
 			this.buildingInfo = buildingInfo;
 			if (this.buildingInfo != null)
 			{
@@ -634,14 +634,14 @@ namespace BRINOLIO.Gameplay.Modules.Gameplay.PointModules
 				pointInfo.viewController.visual.currenBuildingInfo = buildingInfo;
 				// Owner activation hooks and modificator notifications run only when the building
 				// actually changes.
-				if (num)
+				if (changed)
 				{
-					GetOwner().OnPointDeactivated(arg, pointInfo.GetPosition());
+					GetOwner().OnPointDeactivated(oldInfo, pointInfo.GetPosition());
 					GetOwner().OnPointActivated(this.buildingInfo, pointInfo.GetPosition());
 					pointInfo.GetModificators(pointModificators);
 					for (int i = 0; i < pointModificators.Count; i++)
 					{
-						pointModificators[i].OnBuildingInfoChanged(pointInfo, arg, this.buildingInfo);
+						pointModificators[i].OnBuildingInfoChanged(pointInfo, oldInfo, this.buildingInfo);
 					}
 					pointModificators.Clear();
 				}
@@ -694,25 +694,25 @@ namespace BRINOLIO.Gameplay.Modules.Gameplay.PointModules
 			}
 			// Only whole units can be taken. When the request is larger than the garrison, it is
 			// cut down to the floored value.
-			int num = Mathf.FloorToInt(value);
-			int num2;
-			if (count >= num)
+			int available = Mathf.FloorToInt(value);
+			int allocated;
+			if (count >= available)
 			{
-				num2 = num;
+				allocated = available;
 			}
 			else
 			{
-				num2 = count;
+				allocated = count;
 			}
 			if (decreaseUnits)
 			{
-				value -= num2;
-				if (num2 > 0)
+				value -= allocated;
+				if (allocated > 0)
 				{
 					RecalcStartAttackValue();
 				}
 			}
-			return num2;
+			return allocated;
 		}
 
 		private void RecalcStartAttackValue()
@@ -739,12 +739,12 @@ namespace BRINOLIO.Gameplay.Modules.Gameplay.PointModules
 		{
 			Player owner = unit.owner;
 			int groupId = unit.GetGroupId();
-			float num = unit.attackCoefficient;
+			float attackCoefficient = unit.attackCoefficient;
 			if (unit.skills.ContainsType<BRINOLIO.Database.Skills.UnitsOnFieldIgnoreMoraleAndSmithyEffect.Modificator>())
 			{
-				num = 1f;
+				attackCoefficient = 1f;
 			}
-			Inside(owner, num, groupId, count, firstRow, lastRow, unit.plagueSkillItem, null, unit.isDisarmed);
+			Inside(owner, attackCoefficient, groupId, count, firstRow, lastRow, unit.plagueSkillItem, null, unit.isDisarmed);
 		}
 
 		public void ActivatePlague(SkillItem plague)
@@ -761,8 +761,8 @@ namespace BRINOLIO.Gameplay.Modules.Gameplay.PointModules
 					// point with no plague yet.
 					if (!(plagueInsideTimer < plagueInfo.waveTimeout))
 					{
-						float num = Battle.current.random.GetFloat(0f, 100f);
-						if (!(num > plagueInfo.infectionChancePercent))
+						float roll = Battle.current.random.GetFloat(0f, 100f);
+						if (!(roll > plagueInfo.infectionChancePercent))
 						{
 							plague.ActivateAt(pointInfo, true);
 						}
@@ -853,11 +853,11 @@ namespace BRINOLIO.Gameplay.Modules.Gameplay.PointModules
 			Battle battle = GetBattle();
 			if (checkCount)
 			{
-				float num = value;
+				float available = value;
 				// With checkCount, a request of zero sends one unit when at least one is present.
 				// The request is also capped at the whole units available. A request that still
 				// comes to zero counts as success without moving anything.
-				if (intValue == 0 && num >= 1f)
+				if (intValue == 0 && available >= 1f)
 				{
 					intValue = 1;
 				}
@@ -865,7 +865,7 @@ namespace BRINOLIO.Gameplay.Modules.Gameplay.PointModules
 				{
 					return true;
 				}
-				intValue = Mathf.Min(intValue, (int)num);
+				intValue = Mathf.Min(intValue, (int)available);
 			}
 			BRINOLIO.Database.EnergySkills.Modificators.PointsTeleport.Modificator firstOrDefaultModificator = pointInfo.GetFirstOrDefaultModificator((BRINOLIO.Database.EnergySkills.Modificators.PointsTeleport.Modificator x) => !x.used);
 			// An unused teleport that accepts the target handles the move. If none is available,
@@ -884,11 +884,11 @@ namespace BRINOLIO.Gameplay.Modules.Gameplay.PointModules
 		{
 			// The attackers array is indexed by player index, so it has to be allocated to the
 			// full player count, as Init does.
-			Values.AttackData obj = values.attackers[player.index];
-			obj.lastAttackTick = GetBattle().GetTick();
-			if (!obj.isAttacking)
+			Values.AttackData attackData = values.attackers[player.index];
+			attackData.lastAttackTick = GetBattle().GetTick();
+			if (!attackData.isAttacking)
 			{
-				obj.isAttacking = true;
+				attackData.isAttacking = true;
 				GetOwner().stats.Add(PlayerStatistic.Key.DefenseCount, 1f);
 				player.stats.Add(PlayerStatistic.Key.AttackCount, 1f);
 			}
@@ -953,9 +953,9 @@ namespace BRINOLIO.Gameplay.Modules.Gameplay.PointModules
 			// unit scan runs at most once per tick.
 			if (isTargetedForAttackCache == -1)
 			{
-				bool flag3 = CalculateIsTargetedForAttack();
-				isTargetedForAttackCache = flag3 ? ((sbyte)1) : ((sbyte)0);
-				return flag3;
+				bool targeted = CalculateIsTargetedForAttack();
+				isTargetedForAttackCache = targeted ? ((sbyte)1) : ((sbyte)0);
+				return targeted;
 			}
 			bool result = isTargetedForAttackCache != 0;
 			return result;
@@ -1036,12 +1036,12 @@ namespace BRINOLIO.Gameplay.Modules.Gameplay.PointModules
 			}
 			Player player = owner;
 			float kingOfTheHillScore = player.kingOfTheHillScore;
-			float num = kingOfTheHillScore;
+			float previousScore = kingOfTheHillScore;
 			kingOfTheHillScore -= deltaTime * common.kingOfTheHillScoreVelocity;
 			// The score counts down and never goes below 0. The 100-point sound plays only when
 			// the score crosses 100 going down.
 			player.kingOfTheHillScore = Mathf.Max(kingOfTheHillScore, 0f);
-			if (num > 100f && kingOfTheHillScore <= 100f)
+			if (previousScore > 100f && kingOfTheHillScore <= 100f)
 			{
 				AudioManager.Play(GetBattle().map.audio.kingOfTheHill100Points);
 			}
@@ -1052,22 +1052,22 @@ namespace BRINOLIO.Gameplay.Modules.Gameplay.PointModules
 				return;
 			}
 			Player[][] teams = GetBattle().players.teams;
-			foreach (Player[] array in teams)
+			foreach (Player[] team in teams)
 			{
-				bool flag = false;
-				for (int j = 0; j < array.Length; j++)
+				bool inTeam = false;
+				for (int j = 0; j < team.Length; j++)
 				{
-					if (array[j] == player)
+					if (team[j] == player)
 					{
-						flag = true;
+						inTeam = true;
 						break;
 					}
 				}
-				if (flag)
+				if (inTeam)
 				{
-					for (int k = 0; k < array.Length; k++)
+					for (int k = 0; k < team.Length; k++)
 					{
-						array[k].kingOfTheHillScore = kingOfTheHillScore;
+						team[k].kingOfTheHillScore = kingOfTheHillScore;
 					}
 				}
 			}
@@ -1133,9 +1133,9 @@ namespace BRINOLIO.Gameplay.Modules.Gameplay.PointModules
 			owner.SubtractMoralePoints(buildingInfo.parameters.moraleLostPoints);
 			// Capturing a point from a neutral owner and from an enemy uses different morale
 			// rewards. The old owner always loses moraleLostPoints.
-			float num = (owner != battle.players.neutral) ? buildingInfo.parameters.moraleCatchEnemyPoints : buildingInfo.parameters.moraleCatchNeutralPoints;
-			newOwner.AddMoralePoints(num);
-			newOwner.AddBattlePoints(num);
+			float catchPoints = (owner != battle.players.neutral) ? buildingInfo.parameters.moraleCatchEnemyPoints : buildingInfo.parameters.moraleCatchNeutralPoints;
+			newOwner.AddMoralePoints(catchPoints);
+			newOwner.AddBattlePoints(catchPoints);
 			newOwner.stats.Add(PlayerStatistic.Key.PointsCatched, 1f);
 			owner.stats.Add(PlayerStatistic.Key.PointsLost, 1f);
 			Values.AttackData attackData = values.attackers[newOwner.index];
@@ -1321,19 +1321,19 @@ namespace BRINOLIO.Gameplay.Modules.Gameplay.PointModules
 			{
 				return false;
 			}
-			int num = cost;
+			int upgradeCost = cost;
 			float buildingTime = toInfo.GetBuildingTime();
 			float upgradeTimeCoefficient = GetOwner().GetUpgradeTimeCoefficient();
 			// The build time is divided by the owner's upgrade speed. A negative cost or time is
 			// rejected.
 			buildingTime /= upgradeTimeCoefficient;
-			if (num < 0 || buildingTime < 0f)
+			if (upgradeCost < 0 || buildingTime < 0f)
 			{
 				return false;
 			}
 			// Cost is compared with the current garrison, so an upgrade needs at least that many
 			// units on the point.
-			if (num > value)
+			if (upgradeCost > value)
 			{
 				return false;
 			}
@@ -1367,14 +1367,14 @@ namespace BRINOLIO.Gameplay.Modules.Gameplay.PointModules
 		public void Upgrade_INTERNAL(BuildingInfo buildingInfo, Player newOwner, int needCount, float time, bool forced = false, bool ignoreMorale = false)
 		{
 			bool checkInUpgradesList = true;
-			int num = buildingInfo.GetBuildingCost();
+			int cost = buildingInfo.GetBuildingCost();
 			if (newOwner != GetOwner())
 			{
-				num = buildingInfo.GetBuildingGiftCost();
+				cost = buildingInfo.GetBuildingGiftCost();
 				checkInUpgradesList = false;
 			}
 			// A forced upgrade skips the validation but still removes needCount units.
-			if (!forced && !CanUpgradeTo(buildingInfo, num, checkInUpgradesList))
+			if (!forced && !CanUpgradeTo(buildingInfo, cost, checkInUpgradesList))
 			{
 				return;
 			}
@@ -1421,10 +1421,10 @@ namespace BRINOLIO.Gameplay.Modules.Gameplay.PointModules
 			}
 			if (values.isUpgradeEffectShown)
 			{
-				float num = values.upgradingTime * (1f - values.upgradingProgress);
+				float remainingTime = values.upgradingTime * (1f - values.upgradingProgress);
 				// The effect is stopped early, once the remaining time drops below half of
 				// pointUpgradeStopTime.
-				if (num <= GetBattle().parameters.effects.pointUpgradeStopTime / 2f)
+				if (remainingTime <= GetBattle().parameters.effects.pointUpgradeStopTime / 2f)
 				{
 					StopUpgradeEffect();
 				}
@@ -1572,21 +1572,21 @@ namespace BRINOLIO.Gameplay.Modules.Gameplay.PointModules
 			// stays positive on an emptied point.
 			value = Mathf.Max(value, 1f);
 			startAttackValue = Mathf.Max(startAttackValue, 1f);
-			float num = value / startAttackValue;
-			values.firePercent = num;
+			float firePercent = value / startAttackValue;
+			values.firePercent = firePercent;
 			BattleParametersInfo.Buildings buildings = Battle.current.parameters.buildings;
 			values.fireTimer = buildings.fireDuration;
 			float unitsToPointsCoefficient = GetBattle().parameters.morale.unitsToPointsCoefficient;
 			Battle battle = GetBattle();
-			float num3 = attackerLost * unitsToPointsCoefficient;
-			float num4 = num3;
+			float battlePoints = attackerLost * unitsToPointsCoefficient;
+			float moralePoints = battlePoints;
 			BRINOLIO.Database.Skills.PointsImpregnability.Modificator modificator = pointInfo.values.skills.FirstOrDefaultSkill<BRINOLIO.Database.Skills.PointsImpregnability.Modificator>();
 			if (modificator != null)
 			{
-				num4 += attackerLost * modificator.moralePoints;
+				moralePoints += attackerLost * modificator.moralePoints;
 			}
-			defender.AddMoralePoints(num4);
-			defender.AddBattlePoints(num3);
+			defender.AddMoralePoints(moralePoints);
+			defender.AddBattlePoints(battlePoints);
 			attacker.SubtractMoralePoints(attackerLost * unitsToPointsCoefficient);
 			float soulsRadius = GetSoulsRadius();
 			Vector2 normalized = GetPosition() + GetSoulsOffset();
