@@ -1511,9 +1511,9 @@ namespace BRINOLIO.Gameplay.Modules.Gameplay {
             for (i = 0; i < this.destructibleObjects.Count; ++i) {
 
                 o = this.destructibleObjects[i];
-                var obj = o.viewController;
-                this.root.UnregisterSubComponent(obj);
-                obj.Recycle();
+                var viewController = o.viewController;
+                this.root.UnregisterSubComponent(viewController);
+                viewController.Recycle();
 
             }
             this.destructibleObjects.Clear();
@@ -1650,11 +1650,11 @@ namespace BRINOLIO.Gameplay.Modules.Gameplay {
             for (int i = 0; i < count; i++) {
 
                 var info = points[i];
-                var unit = source.Spawn();
-                unit.SetParent(root, worldPositionStays: false, setAsFirstSibling: true);
-                unit.SetTransformAs();
+                var viewController = source.Spawn();
+                viewController.SetParent(root, worldPositionStays: false, setAsFirstSibling: true);
+                viewController.SetTransformAs();
 
-                var pointInfo = new PointInfo(i, unit, info, this.root.layers.hud);
+                var pointInfo = new PointInfo(i, viewController, info, this.root.layers.hud);
 
                 // Depends on the cave set built above. The type checked here is baseModule.type,
                 // not startType, so a cave group is attached only when both identify the point as
@@ -1707,7 +1707,7 @@ namespace BRINOLIO.Gameplay.Modules.Gameplay {
                     }
 
                 });
-                this.root.RegisterSubComponent(unit);
+                this.root.RegisterSubComponent(viewController);
 
                 // Points whose map index is at or past sourcePointsIndexFrom go to outmapPoints
                 // instead of points, except in the editor or when that index is negative. For
