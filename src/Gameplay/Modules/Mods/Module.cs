@@ -225,8 +225,7 @@ namespace BRINOLIO.Gameplay.Modules.Mods {
             if (totalSum <= 1) {
                 for (int i = 0; i < teams.Length; ++i) {
                     var team = teams[i];
-                    var players = team;
-                    foreach (var player in players) {
+                    foreach (var player in team) {
                         if (i == winnerTeamId) {
                             this.HandlePlayer(player, (p) => p.Victory(false, false));
                         } else {
