@@ -52,9 +52,9 @@ namespace BRINOLIO.Database.EnergySkills.Modificators
 			/// </summary>
 			public override bool OnActivate(IEnumerable<IModifiable> modifiable)
 			{
-				bool flag = base.OnActivate(modifiable);
+				bool activated = base.OnActivate(modifiable);
 				bool result;
-				if (flag)
+				if (activated)
 				{
 					this.DisarmUnits(modifiable);
 					result = true;
