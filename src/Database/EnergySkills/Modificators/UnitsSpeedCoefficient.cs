@@ -45,9 +45,9 @@ namespace BRINOLIO.Database.EnergySkills.Modificators
 
 			public override bool OnActivate(IEnumerable<IModifiable> modifiable)
 			{
-				bool flag = base.OnActivate(modifiable);
+				bool activated = base.OnActivate(modifiable);
 				bool result;
-				if (!flag)
+				if (!activated)
 				{
 					result = false;
 				}
