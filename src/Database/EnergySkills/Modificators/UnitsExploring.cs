@@ -26,9 +26,9 @@ namespace BRINOLIO.Database.EnergySkills.Modificators
 
 			protected override bool Use()
 			{
-				bool flag = base.Use();
+				bool used = base.Use();
 				bool result;
-				if (flag)
+				if (used)
 				{
 					this.ScanUnits();
 					result = true;

@@ -53,9 +53,9 @@ namespace BRINOLIO.Database.EnergySkills.Modificators
 
 			protected override bool Use()
 			{
-				bool flag = base.Use();
+				bool used = base.Use();
 				bool result;
-				if (flag)
+				if (used)
 				{
 					this.SlowdownUnits();
 					result = true;
