@@ -148,9 +148,9 @@ namespace BRINOLIO.Database.EnergySkills.Modificators
 
 			protected override bool Use()
 			{
-				bool flag = base.Use();
+				bool used = base.Use();
 				bool result;
-				if (flag)
+				if (used)
 				{
 					this.ChargeUnits();
 					result = true;

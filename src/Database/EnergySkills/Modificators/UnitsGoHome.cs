@@ -50,15 +50,15 @@ namespace BRINOLIO.Database.EnergySkills.Modificators
 						// The home point depends on the direction of travel: fromPoint when
 						// direction is set, toPoint otherwise.
 						PointInfo pointInfo = (!unit.direction) ? unit.route.toPoint : unit.route.fromPoint;
-						bool flag = false;
+						bool soulSpawned = false;
 						// A soul is made only at a point the unit's owner owns. The unit is killed
 						// either way.
 						if (pointInfo.GetOwner() == unit.owner)
 						{
 							units.SpawnSoul(unit, pointInfo, Vector2.zero);
-							flag = true;
+							soulSpawned = true;
 						}
-						unit.Kill(PlayerStatistic.Key.UnitsDeadBySkills, true, flag, false, UnitSoulDrawer.EffectType.None);
+						unit.Kill(PlayerStatistic.Key.UnitsDeadBySkills, true, soulSpawned, false, UnitSoulDrawer.EffectType.None);
 						Battle.current.skills.AddAffectedUnitsCount(1);
 					}
 				}
