@@ -98,9 +98,9 @@ namespace BRINOLIO.Database.EnergySkills.Modificators
 				{
 					if (this.unitsKillInfo.killEvery.Get() > 0f)
 					{
-						float num = this.killTimer;
+						float timerBefore = this.killTimer;
 						this.killTimer -= deltaTime;
-						if (num > 0f)
+						if (timerBefore > 0f)
 						{
 							return;
 						}
