@@ -97,7 +97,7 @@ namespace BRINOLIO.UI.Menu.CampaignMapInfo
             base.OnShowBegin();
             // The stored index is shared with OnSelectComplexity, which writes it back, so the
             // last difficulty picked carries over between maps.
-            int num = PlayerPrefs.GetInt("CampaignTabScreen.LastComplexity", 0);
+            int complexityIndex = PlayerPrefs.GetInt("CampaignTabScreen.LastComplexity", 0);
             this.goButton.SetGoButtonState(true);
             this.goButton.Show();
             this.goButton.SetEnergyState(false);
@@ -134,7 +134,7 @@ namespace BRINOLIO.UI.Menu.CampaignMapInfo
             this.complexityChooser.Init(new Action<int>(this.OnSelectComplexity), this.mapInfo.campaign.availableComplexity);
             // Select runs after Init so the OnSelectComplexity callback is set and complexity is
             // updated from the saved index.
-            this.complexityChooser.Select(num);
+            this.complexityChooser.Select(complexityIndex);
             // With only Easy or no difficulty supported there is nothing to choose, so the chooser
             // is hidden.
             this.complexityChooser.ShowHide(this.mapInfo.campaign.availableComplexity != BRINOLIO.Database.Map.AIComplexitySupport.Easy && this.mapInfo.campaign.availableComplexity != BRINOLIO.Database.Map.AIComplexitySupport.None);

@@ -52,9 +52,9 @@ namespace BRINOLIO.UI.Menu.Components
 
 		public void SetInfo(HeroInfo heroInfo, bool forced = false)
 		{
-			bool flag = this.heroInfo != heroInfo;
+			bool changed = this.heroInfo != heroInfo;
 			// Same hero without forced does nothing; forced reapplies the same hero.
-			if (!flag && !forced)
+			if (!changed && !forced)
 			{
 				return;
 			}
@@ -77,7 +77,7 @@ namespace BRINOLIO.UI.Menu.Components
 					}
 				}
 				// The argument is true only when the hero actually changed.
-				this.Show(flag);
+				this.Show(changed);
 			}
 			else
 			{
