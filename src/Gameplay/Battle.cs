@@ -608,11 +608,11 @@ namespace BRINOLIO.Gameplay
                     var module = modules[index];
                     // Copy the index so the progress callback keeps this module's value after
                     // index is incremented.
-                    int num = index;
+                    int moduleIndex = index;
 
                     module.LoadingRegisterCallback(() =>
                     {
-                        onProgressModuleChanged(num, module);
+                        onProgressModuleChanged(moduleIndex, module);
                     });
 
                     module.OnLoadBegin(() =>

@@ -313,9 +313,9 @@ namespace BRINOLIO.UI.Gameplay.Gameplay
 			// Point bubbles and points are rescaled only when the target preferences are valid.
 			if (this.targetPreferences.IsValid())
 			{
-				for (int num = 0; num < this.battle.gameplay.points.Count; num++)
+				for (int i = 0; i < this.battle.gameplay.points.Count; i++)
 				{
-					Point viewController = this.battle.gameplay.points[num].viewController;
+					Point viewController = this.battle.gameplay.points[i].viewController;
 					viewController.hud.SetScale(this.bublesScale);
 					viewController.rectTransform.localScale = Vector3.one * this.pointsScale;
 				}
