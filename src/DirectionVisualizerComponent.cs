@@ -578,9 +578,9 @@ public class DirectionVisualizerComponent : MonoBehaviour {
 			//arrowTip 과 normalPoints 구분하기
 			var reverceLine = new Line2D(this.directionVisualizerComponent.to, this.directionVisualizerComponent.from);
 			reverceLine.Normalize();
-			var vector = reverceLine.GetPoint(this.arrowLength + 5);
+			var tipBase = reverceLine.GetPoint(this.arrowLength + 5);
 			var line = new Line2D(this.directionVisualizerComponent.from, this.directionVisualizerComponent.to);
-			var length = line.GetProjectedPointValue(vector);
+			var length = line.GetProjectedPointValue(tipBase);
 
 			var vertices = mesh.vertices;
 			for (int i = 0; i < vertices.Length; i++) {
