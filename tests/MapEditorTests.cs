@@ -109,6 +109,22 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// The editor takes over isMeCheck at load; closing the battle (the menu's Quit to menu)
+        /// gives it back at unload, not whenever the collector gets to the module.
+        /// </summary>
+        [Fact]
+        public void ClosingTheEditorGivesBackIsMeCheck()
+        {
+            OpenEditor(out var game);
+            var battle = Battle.current;
+            Assert.NotNull(battle.players.isMeCheck);
+            var closed = false;
+            BRINOLIO.Managers.GameManager.CloseBattle(() => closed = true);
+            Assert.True(BattleRun.RunUntil(() => closed, 10));
+            Assert.Null(battle.players.isMeCheck);
+        }
+
+        /// <summary>
         /// A GameObject with MapLoader (the multiplayer map, Editor mode, a guest uid), as the player
         /// program builds it for --map-editor: it sets up the game, signs the guest in, loads the map
         /// and shows the gameplay screen in Editor mode, which opens the editor HUD.

@@ -27,13 +27,13 @@ namespace BRINOLIO.Gameplay.Modules
         }
 
         /// <summary>
-        /// The finalizer puts back the AI list and isMeCheck that were taken over in OnLoadBegin.
-        /// It runs only when the garbage collector gets to it, not at unload.
+        /// Puts back the AI list and isMeCheck that were taken over in OnLoadBegin, at unload.
         /// </summary>
-        ~EditorModule()
+        public override void OnUnload(System.Action callback)
         {
             this.battle.players.isMeCheck = null;
             this.battle.ai.list = this.aiList;
+            base.OnUnload(callback);
         }
 
         public BRINOLIO.MapEditor.SplineVisualizer GetSplineVisualizer(BRINOLIO.Gameplay.Modules.Routes.Spline spline)
