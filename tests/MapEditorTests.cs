@@ -109,19 +109,23 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// The editor takes over isMeCheck at load; closing the battle (the menu's Quit to menu)
-        /// gives it back at unload, not whenever the collector gets to the module.
+        /// The editor takes over isMeCheck and empties the AI list at load; closing the battle
+        /// (the menu's Quit to menu) gives both back at unload, not whenever the collector gets to
+        /// the module.
         /// </summary>
         [Fact]
-        public void ClosingTheEditorGivesBackIsMeCheck()
+        public void ClosingTheEditorGivesBackIsMeCheckAndTheAiList()
         {
             OpenEditor(out var game);
             var battle = Battle.current;
             Assert.NotNull(battle.players.isMeCheck);
+            Assert.Empty(battle.ai.list);
             var closed = false;
             BRINOLIO.Managers.GameManager.CloseBattle(() => closed = true);
             Assert.True(BattleRun.RunUntil(() => closed, 10));
             Assert.Null(battle.players.isMeCheck);
+            Assert.NotEmpty(battle.ai.bots);
+            Assert.Equal(battle.ai.bots.Count, battle.ai.list.Count);
         }
 
         /// <summary>

@@ -46,9 +46,9 @@ namespace BRINOLIO.Gameplay.Modules
         }
         public override void OnLoadBegin(System.Action callback)
         {
-            // The saved field refers to the same list that is cleared next, so the restore puts
-            // back an empty list, not its earlier contents.
-            this.aiList = this.battle.ai.list;
+            // A copy is saved, as the list is cleared next, so the restore puts back its earlier
+            // contents.
+            this.aiList = new List<BRINOLIO.Gameplay.Modules.AI.AIBase>(this.battle.ai.list);
             this.battle.ai.list.Clear();
 
             // In the editor, every player counts as the local player.
