@@ -128,6 +128,17 @@ namespace Game.Tests
             Assert.Equal(battle.ai.bots.Count, battle.ai.list.Count);
         }
 
+        /// <summary>InitSplines again gives the earlier route visualizers back to the pool and spawns no more of them.</summary>
+        [Fact]
+        public void InitSplinesAgainRecyclesTheEarlierVisualizers()
+        {
+            OpenEditor(out var game);
+            var count = UnityEngine.Object.FindObjectsOfType<SplineVisualizer>(true).Length;
+            Assert.NotEmpty(Battle.current.routes.GetList());
+            Battle.current.editor.InitSplines();
+            Assert.Equal(count, UnityEngine.Object.FindObjectsOfType<SplineVisualizer>(true).Length);
+        }
+
         /// <summary>
         /// A GameObject with MapLoader (the multiplayer map, Editor mode, a guest uid), as the player
         /// program builds it for --map-editor: it sets up the game, signs the guest in, loads the map

@@ -60,7 +60,7 @@ namespace BRINOLIO.Gameplay.Modules
         {
             for (int i = 0; i < this.list.Count; i++)
             {
-                this.list.Clear();
+                this.list[i].Recycle();
             }
             this.list.Clear();
         }
