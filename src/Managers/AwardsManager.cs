@@ -276,8 +276,7 @@ public class AwardsManager : BaseManager<AwardsManager> {
     }
 
     /// <summary>
-    /// Returns true when an owned award unlocks the map, which is the reverse of IsModLocked and
-    /// IsMenuLocked.
+    /// Returns false when an owned award unlocks the map, as IsModLocked and IsMenuLocked do.
     /// </summary>
     public static bool IsMapLocked(MapBaseInfo mapInfo) {
 
@@ -286,13 +285,13 @@ public class AwardsManager : BaseManager<AwardsManager> {
             
             if (list[i].HasMapUnlocked(mapInfo) == true) {
                 
-                return true;
+                return false;
                 
             }
             
         }
 
-        return false;
+        return true;
 
     }
 
