@@ -812,12 +812,12 @@ namespace BRINOLIO.Gameplay.Modules
                 if (isInTarget == true) continue;
 
                 // Only towers owned by the local player may target the fly bomb. Once one does,
-                // the break ends the pass over all remaining towers.
+                // the pass goes on with the next tower.
                 if (p.GetOwner() != redPlayer || flyBomb == null || flyBomb.isAbleForAttack == false) continue;
 
                 if (towerModule.SetTarget(flyBomb) == false) continue;
                 isInTarget = true;
-                break;
+                continue;
             }
 
         }
