@@ -256,8 +256,8 @@ namespace BRINOLIO.Managers.SocialPlatforms
         }
 
         /// <summary>
-        /// Friend ids are pushed to the server first, and the local list is updated only when the
-        /// push replies.
+        /// The loaded friends are stored locally first, then their ids are pushed to the server;
+        /// the callback runs when the push replies.
         /// </summary>
         public override void LoadFriends(ILocalUser user, Action<bool> callback)
         {
@@ -267,9 +267,9 @@ namespace BRINOLIO.Managers.SocialPlatforms
             {
                 if (result)
                 {
+                    userInfo.SetFriends(gameCenterPlatform.localUser.friends);
                     FriendsManager.Push(userInfo.GetFriendsArrayIDs(), FriendsListType.Apple, (resp) =>
                     {
-                        userInfo.SetFriends(gameCenterPlatform.localUser.friends);
                         if (callback != null) callback(result);
                     });
                 }
