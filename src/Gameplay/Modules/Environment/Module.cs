@@ -141,7 +141,10 @@ namespace BRINOLIO.Gameplay.Modules.Environment {
 				return;
 			}
 
-			this.mapAutoSkills = new MapAutoSkills (this, this.mapEnvironment.autoSkills);
+			// On restart the existing container is kept, so InitSkills removes its old skills.
+			if (this.mapAutoSkills == null) {
+				this.mapAutoSkills = new MapAutoSkills (this, this.mapEnvironment.autoSkills);
+			}
 			this.mapAutoSkills.InitSkills ();
 			this.values.mapAutoSkills = this.mapAutoSkills.values;
 		}
