@@ -74,13 +74,11 @@ namespace BRINOLIO.Database.Skills {
             }
 
             /// <summary>
-            /// Only timed modificators apply EvalReverse, so removing an untimed one leaves the
-            /// coefficient unchanged.
+            /// Timed or not, the modificator applies EvalReverse when it is removed (its timer runs
+            /// out or the skill ends), so the coefficient does not stay modified.
             /// </summary>
             public override void Revert(PointInfo point) {
-                if (timer) {
-                    point.houseModule.values.productionSpeedCoefficient = value.EvalReverse(point.houseModule.values.productionSpeedCoefficient);
-                }
+                point.houseModule.values.productionSpeedCoefficient = value.EvalReverse(point.houseModule.values.productionSpeedCoefficient);
             }
         }
     }
