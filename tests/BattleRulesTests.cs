@@ -179,6 +179,28 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// The halo of a unit on a flying route (Unit.AddHalo's fly rects): the races' skins have
+        /// no fly sprites, so each effect's unit effect rect stands in, the Rage halo's own and not
+        /// the Freeze halo's that comes first in the skin.
+        /// </summary>
+        [Fact]
+        public void AFlyingHaloWithoutFlySpritesIsItsOwnEffect()
+        {
+            using var session = ClientSession.Boot();
+            var battle = StartBattle(1f);
+            var info = battle.players.me.GetSkillEffectInfo();
+            for (int i = 0; i < info.skillItems.Length; ++i)
+            {
+                Assert.Empty(info.skillItems[i].flyItems1);
+                for (int s = 0; s < info.skillItems[i].items.Length; ++s)
+                {
+                    Assert.Equal(info.GetRect(i, s), info.GetFlyRect1(i, s));
+                    Assert.Equal(info.GetRect(i, s), info.GetFlyRect2(i, s));
+                }
+            }
+        }
+
+        /// <summary>
         /// Battle flags: a campaign map's flags are those of its preferences at the battle's
         /// complexity (none above Easy on the first-start map).
         /// </summary>

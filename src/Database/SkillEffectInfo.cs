@@ -130,32 +130,46 @@ namespace BRINOLIO.Database {
         
         public Rect GetFlyRect1(int skillItemIndex, int spriteIndex) {
 
-			if (this.runtimeFlySprites1 == null || this.runtimeFlySprites1.Length == 0) {
-                
-                var items = this.skillItems[skillItemIndex].flyItems1;
-				// When this skill item has no fly sprites, the unit effect rects are cached
-				// instead; the cache then serves every later skill index.
-				this.runtimeFlySprites1 = SkinsManager.GetRects(this, items != null && items.Length > 0 ? SkinsManager.Type.UnitFlyEffect1 : SkinsManager.Type.UnitEffect);
+            var items = this.skillItems[skillItemIndex].flyItems1;
+			// When this skill item has no fly sprites, its unit effect rect stands in; that is
+			// not cached, so later skill items with fly sprites still read the fly atlas.
+			if (items == null || items.Length == 0) {
+				
+				return this.GetRect(skillItemIndex, spriteIndex);
 
 			}
 
-			return this.runtimeFlySprites1[skillItemIndex * this.skillItems[skillItemIndex].flyItems1.Length + spriteIndex];
+			if (this.runtimeFlySprites1 == null || this.runtimeFlySprites1.Length == 0) {
+                
+				this.runtimeFlySprites1 = SkinsManager.GetRects(this, SkinsManager.Type.UnitFlyEffect1);
+
+			}
+
+			// The fly atlas holds only the items that exist, so the index counts the fly items of
+			// the preceding skill items, as GetchickenRect does.
+			return this.runtimeFlySprites1[this.skillItems.Take(skillItemIndex).Sum(x => x.flyItems1.Length) + spriteIndex];
 
 		}
 
 		/// <summary>
-		/// Same fallback and per-skill stride rule as GetFlyRect1, using flyItems2.
+		/// Same fallback and index rule as GetFlyRect1, using flyItems2.
 		/// </summary>
 		public Rect GetFlyRect2(int skillItemIndex, int spriteIndex) {
 
-			if (this.runtimeFlySprites2 == null || this.runtimeFlySprites2.Length == 0) {
-                
-                var items = this.skillItems[skillItemIndex].flyItems2;
-				this.runtimeFlySprites2 = SkinsManager.GetRects(this, items != null && items.Length > 0 ? SkinsManager.Type.UnitFlyEffect2 : SkinsManager.Type.UnitEffect);
+            var items = this.skillItems[skillItemIndex].flyItems2;
+			if (items == null || items.Length == 0) {
+				
+				return this.GetRect(skillItemIndex, spriteIndex);
 
 			}
 
-			return this.runtimeFlySprites2[skillItemIndex * this.skillItems[skillItemIndex].flyItems2.Length + spriteIndex];
+			if (this.runtimeFlySprites2 == null || this.runtimeFlySprites2.Length == 0) {
+                
+				this.runtimeFlySprites2 = SkinsManager.GetRects(this, SkinsManager.Type.UnitFlyEffect2);
+
+			}
+
+			return this.runtimeFlySprites2[this.skillItems.Take(skillItemIndex).Sum(x => x.flyItems2.Length) + spriteIndex];
 
 		}
 
