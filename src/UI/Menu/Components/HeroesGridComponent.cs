@@ -237,7 +237,7 @@ namespace BRINOLIO.UI.Menu.Components
 		public void OnClick(HeroInfo heroInfo, bool forced)
 		{
 			// Итоговый статус для "выбрано".
-			bool state = (this.selected != null && (heroInfo == null || this.selected.clientId != heroInfo.clientId)) || forced == true;
+			bool state = (this.selected != null && (heroInfo == null || this.selected.clientId != heroInfo.clientId)) || (this.selected == null && heroInfo != null) || forced == true;
 
 			// Сохраняем выбранного
 			this.selected = heroInfo;
