@@ -161,8 +161,9 @@ namespace BRINOLIO.UI.EditorTools.Components
             {
                 this.module = module;
                 this.info = info;
-                // Selecting a toggle may fire its callback; info is already assigned, so that
-                // callback rewrites the same bit with the same value.
+                // Selecting a toggle may fire its callback; info and the slowdown text are already
+                // this zone's, so that callback rewrites the same bit and slowdown value.
+                this.slowndownValue.SetText(info.slowdownValue.ToString());
                 this.blindChecker.Select(0, (((byte)info.zoneType & 1) != 0));
                 this.slowdownChecker.Select(0, (((byte)info.zoneType & 2) != 0));
                 this.toadChecker.Select(0, (((byte)info.zoneType & 4) != 0));
@@ -170,7 +171,6 @@ namespace BRINOLIO.UI.EditorTools.Components
                 this.skillChecker2.Select(0, (((byte)info.zoneType & 16) != 0));
                 this.skillChecker3.Select(0, (((byte)info.zoneType & 32) != 0));
                 this.skillChecker4.Select(0, (((byte)info.zoneType & 64) != 0));
-                this.slowndownValue.SetText(info.slowdownValue.ToString());
             }
             /// <summary>
             /// Adds the zone to the module only once, so repeated applies do not create duplicates.
