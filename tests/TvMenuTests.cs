@@ -5,6 +5,7 @@ using BRINOLIO.Menu.MultiplayerRatingTab.Components;
 using BRINOLIO.TvOS.Common;
 using BRINOLIO.TvOS.Main.Components;
 using BRINOLIO.UI.Functions.AreYouSureFunction.AreYouSure;
+using BRINOLIO.UI.Functions.InfoFunction.Info;
 using BRINOLIO.UI.Functions.ShopFunction.Shop;
 using BRINOLIO.UI.Menu.Components;
 using BRINOLIO.UI.Mobile.MainMenu;
@@ -15,6 +16,7 @@ using BRINOLIO.UI.TvOS.Multiplayer.MultiplayerTypeChooser;
 using BRINOLIO.UI.TvOS.Single.CampaignGrid;
 using UnityEngine;
 using UnityEngine.UI.Windows;
+using UnityEngine.UI.Windows.Plugins.Localization;
 using Xunit;
 using ServerState = ServerStandIn.State;
 
@@ -109,6 +111,19 @@ namespace Game.Tests
             }
             game.Run(1f);
             Assert.Single(GameHarness.Windows().OfType<MainScreen>());
+            game.NoExceptions();
+        }
+
+        // InfoScreen shown as not closeable: the console keys' select (the remote's Return) leaves it up.
+        [Fact]
+        public void ANotCloseableMessageStaysUpOnTheRemotesSelect()
+        {
+            var game = ToTvMain();
+            Rewired.Remote.Connect();
+            WindowSystem.Show<InfoScreen>(x => x.OnParametersPass(false, MessageType.Info, new LocalizationKey { key = "InfoScreen|OK" }));
+            var info = game.WaitShown<InfoScreen>();
+            Tap(game, KeyCode.Return);
+            Assert.True(info.IsVisible());
             game.NoExceptions();
         }
 

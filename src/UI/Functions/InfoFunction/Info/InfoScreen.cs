@@ -141,14 +141,16 @@ namespace BRINOLIO.UI.Functions.InfoFunction.Info
                 buttonComponent.GetLayoutRoot().Show();
             }
 
-            // On console the Cross key takes the OK role and the on-screen button is hidden.
+            // On console the Cross key takes the OK role (a non-closeable message gets none) and the
+            // on-screen button is hidden.
             var consoleKeys = this.GetModule<ConsoleKeys>();
             if (consoleKeys != null)
             {
                 consoleKeys.Clear();
 
-                consoleKeys.Add(BRINOLIO.Managers.Input.InputPlayerIndex.Any,
-                    BRINOLIO.Managers.Input.Manager.InputKey.A, this.keyOk, this.OnYes);
+                if (closeable == true)
+                    consoleKeys.Add(BRINOLIO.Managers.Input.InputPlayerIndex.Any,
+                        BRINOLIO.Managers.Input.Manager.InputKey.A, this.keyOk, this.OnYes);
                 this.buttonComponent.Hide();
             }
             else
