@@ -167,6 +167,19 @@ namespace Game.Tests
             game.NoExceptions();
         }
 
+        /// <summary>One free chest: the shown first chest plays its animation (its static back hidden), the hidden second does not.</summary>
+        [Fact]
+        public void OneFreeChestAnimatesTheShownChest()
+        {
+            var game = MainMenuRun.Start(u => u.freeCount = 1);
+            var free = MainMenuRun.Item<MpRatingComponent>().chests.freeChest;
+            Assert.True(free.chest1.IsVisible());
+            Assert.False(free.chest2.IsVisible());
+            Assert.False(free.chest1Back.IsVisibleSelf());
+            Assert.True(free.chest2Back.IsVisibleSelf());
+            game.NoExceptions();
+        }
+
         /// <summary>
         /// An upgrade the hero's cards don't cover: the craft button takes no click, and no
         /// gold is taken.

@@ -80,9 +80,8 @@ namespace BRINOLIO.UI.Mobile.MainMenu.Components.MpRating
 		
 		public void UpdateStates()
 		{
-			// The flags are crossed on purpose: chest1's animation needs two chests, while
-			// chest2's animation runs with just one.
-			if (animation2State == true)
+			// Each chest animates while it is shown: chest1 with one chest or more, chest2 with two.
+			if (animation1State == true)
 			{
 				ShowAnimation(chest1Back, animatorIcon1, animatorChest1Type);
 			}
@@ -90,7 +89,7 @@ namespace BRINOLIO.UI.Mobile.MainMenu.Components.MpRating
 			{
 				HideAnimation(chest1Back, animatorIcon1);
 			}
-			if (animation1State == true)
+			if (animation2State == true)
 			{
 				ShowAnimation(chest2Back, animatorIcon2, animatorChest2Type);
 			}
