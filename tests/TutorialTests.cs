@@ -12,6 +12,7 @@ using BRINOLIO.UI.Mobile.MainMenu;
 using BRINOLIO.UI.Mobile.MainMenu.Components.MpRating;
 using BRINOLIO.UI.Mobile.Multiplayer.EndMatch;
 using BRINOLIO.UI.Mobile.Multiplayer.Roulette;
+using BRINOLIO.UI.Other.FullscreenVideo;
 using UnityEngine.EventSystems;
 using UnityEngine.UI.Windows;
 using UnityEngine.UI.Windows.Components;
@@ -94,6 +95,21 @@ namespace Game.Tests
             Assert.Equal(1, UnityEngine.PlayerPrefs.GetInt("Temp.RateUs." + version + ".Answer", 0));
             Assert.True(Button(Shown<StoreScreen>()).TryClick());
             Assert.True(game.RunUntilShown<MainMenuScreen>(30f), "no main menu: " + GameHarness.Screen());
+        }
+
+        /// <summary>StoneBridge (2002) won: the fullscreen video shows the map's outro movie (movieOnEnd).</summary>
+        [Fact]
+        public void StoneBridgeWonShowsItsOutroMovie()
+        {
+            MainMenuRun.Start(u => { u.testVariant = 1; u.campaign[3001] = 1; u.campaign[2001] = 1; }, 3001, 2001);
+            var earlier = Battle.current;
+            MainMenuRun.Item<MpRatingComponent>().DoBattle();
+            var battle = BattleRun.Started(earlier);
+            battle.gameMod.DefeatEnemies(battle.players.me, Battle.Results.DefeatStatus.Surrender);
+
+            Assert.True(BattleRun.RunUntil(() => Shown<FullscreenVideoScreen>() != null, 20), "no outro movie: " + GameHarness.Screen());
+            var image = Shown<FullscreenVideoScreen>().GetComponentsForListing().OfType<ImageComponent>().Single();
+            Assert.Same(battle.map.preferences.movieOnEnd.movie.Load<UnityEngine.Sprite>(), image.GetSprite());
         }
 
         /// <summary>StoneBridge (2002) won from the main menu, through the roulette and the end screen to the rate-us prompt.</summary>

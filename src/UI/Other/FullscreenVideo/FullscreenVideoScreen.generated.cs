@@ -45,6 +45,10 @@ namespace BRINOLIO.UI.Other.FullscreenVideo
             base.OnShowBegin();
             this.closed = false;
 
+            this.image.SetMovieTexture(this.videoParameters.resource, () => this.image.Play(false));
+            WindowSystemInput.onAnyPointerDown.AddListener(OnKeyDown);
+            JoystickInputModule.onAnyKeyPressed.AddListener(OnKeyDown);
+
             // Close returns early unless the window state is Active.
             Close();
 
