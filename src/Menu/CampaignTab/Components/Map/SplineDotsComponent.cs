@@ -86,7 +86,7 @@ namespace BRINOLIO.Menu.CampaignTab.Components.Map {
                 for (int i = 0; i < this.items.Count; ++i) {
 
                     var item = this.items[i];
-                    item.StopBlink();
+                    item.StartBlink();
                     item.gameObject.SetActive(true);
 
                 }
