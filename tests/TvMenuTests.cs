@@ -114,15 +114,18 @@ namespace Game.Tests
             game.NoExceptions();
         }
 
-        // InfoScreen shown as not closeable: the console keys' select (the remote's Return) leaves it up.
+        // InfoScreen shown as not closeable: the console keys' select (the remote's Return) and the
+        // back key (Escape) leave it up.
         [Fact]
-        public void ANotCloseableMessageStaysUpOnTheRemotesSelect()
+        public void ANotCloseableMessageStaysUpOnTheRemotesSelectAndBack()
         {
             var game = ToTvMain();
             Rewired.Remote.Connect();
             WindowSystem.Show<InfoScreen>(x => x.OnParametersPass(false, MessageType.Info, new LocalizationKey { key = "InfoScreen|OK" }));
             var info = game.WaitShown<InfoScreen>();
             Tap(game, KeyCode.Return);
+            Assert.True(info.IsVisible());
+            Tap(game, KeyCode.Escape);
             Assert.True(info.IsVisible());
             game.NoExceptions();
         }

@@ -128,16 +128,18 @@ namespace BRINOLIO.UI.Functions.InfoFunction.Info
                 imageComponent.Show();
             }
 
-            // A non-closeable message disables background taps and hides the whole button root, so
-            // it stays up until code hides it.
+            // A non-closeable message disables background taps and the back key and hides the whole
+            // button root, so it stays up until code hides it.
             if (closeable == false)
             {
                 GetModule<BackgroundCloseable>().SetEnableState(false);
+                this.events.backButtonBehaviour.backAction = BackButtonBehaviour.BackAction.None;
                 buttonComponent.GetLayoutRoot().Hide();
             }
             else
             {
                 GetModule<BackgroundCloseable>().SetEnableState(true);
+                this.events.backButtonBehaviour.backAction = BackButtonBehaviour.BackAction.HideCurrentWindow;
                 buttonComponent.GetLayoutRoot().Show();
             }
 
