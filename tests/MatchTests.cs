@@ -149,5 +149,40 @@ namespace Game.Tests
                 game.NoExceptions();
             }
         }
+
+        [Fact]
+        public void APeersPackageCallsOnlyTheRpcMethodsOfItsPlayer()
+        {
+            var game = MainMenuRun.Start();
+            using (var peer = new Peer(game.Server))
+            {
+                var parameters = new Matching.Parameters().FillForRatingMatch();
+                parameters.heroClientId = SocialUtils.GetActive().GetLocalProfile().heroClientId;
+                var earlier = Battle.current;
+                WindowSystem.Show<WaitingScreen>(x => x.OnParametersPass(parameters));
+                peer.ConnectGame();
+                peer.Send("Match", parameters);
+                peer.Expect("Match.onReadyToCountdown");
+                peer.Send("Match.Ready", string.Empty);
+                peer.Expect("Match.onReady");
+                peer.Send("Match.SetProgress", "{\"value\":1.0,\"completed\":true}");
+                var battle = BattleRun.Started(earlier);
+                var other = battle.players.players.Single(p => p != battle.players.me && !p.info.isNeutral);
+
+                // The peer's package names its player's Surrender, the method its menu calls, not an RPC.
+                var tick = battle.GetTick() + 15;
+                var package = new NetworkPackage
+                {
+                    header = new RPCHeader(tick, (byte)other.index, 0),
+                    networkGroupIndex = (byte)other.networkGroup,
+                    networkId = other.networkId,
+                    methodName = "Surrender",
+                    parameters = new object[0],
+                };
+                peer.Send("NotifyGame", Message.ByteArrayToString(NetworkRPC.Serialize(package)));
+                Assert.True(BattleRun.RunUntil(() => battle.GetTick() > tick + 15, 30), "the battle's ticks do not run");
+                Assert.Equal(Battle.Results.DefeatStatus.None, other.defeatStatus);
+            }
+        }
     }
 }

@@ -519,6 +519,7 @@ namespace BRINOLIO.Gameplay {
 			this.RPC(SendEmotion_RPC, emotionIndex);
 		}
 		
+		[RPC]
 		private void SendEmotion_RPC(int emotionIndex) {
 			
 			var heroView = this.battle.GetRoot().hudScreen.activeHeroViews.FirstOrDefault(x => x.player == this);
@@ -528,10 +529,12 @@ namespace BRINOLIO.Gameplay {
 			
 		}
 
+		[RPC]
 		private void OnPlayerDisconnected_RPC() {
 			Debug.Log("<OnPlayerDisconnected_RPC");
 		}
 
+		[RPC]
 		private void OnPlayerSurrender_RPC() {
 			Debug.Log("<OnPlayerSurrender_RPC");
 			this.defeatStatus = Battle.Results.DefeatStatus.Surrender;
@@ -1423,6 +1426,7 @@ namespace BRINOLIO.Gameplay {
 			if (pointsIds.Count > 0) this.RPC(UpgradeBuildings_RPC, pointsIds, (byte)upgradeAction);
 		}
 
+		[RPC]
 		public void UpgradeBuildings_RPC(List<int> pointIdx, byte upgradeAction) {
 
 			if (this.enableUpgrades == false) return;
@@ -1547,6 +1551,7 @@ namespace BRINOLIO.Gameplay {
 		private readonly List<BRINOLIO.Database.EnergySkills.Modificators.PointsHypnosis.Modificator> tempHypnosisModificators = new List<BRINOLIO.Database.EnergySkills.Modificators.PointsHypnosis.Modificator>();
 		private readonly List<PointsAmulet.Modificator> tempAmuletModificators = new List<PointsAmulet.Modificator>();
 
+		[RPC]
 		public void MoveUnits_RPC(List<int> pointIndexes, List<int> pointValues, int toIndex) {
 
 			if (this.enableUnitsMoving == false) return;
@@ -1599,6 +1604,7 @@ namespace BRINOLIO.Gameplay {
 			this.RPC(ActivateSkillBySlot_RPC, (byte)skill.slotIndex, byTouch);
 		}
 
+		[RPC]
 		public void ActivateSkillBySlot_RPC(byte slot, bool byTouch) {
 
 			var skillItem = this.battle.skills.FindItemBySlotIndex(this, slot);
@@ -1607,6 +1613,7 @@ namespace BRINOLIO.Gameplay {
 
 		}
 
+		[RPC]
 		public void ActivateSkill_RPC(long id, bool byTouch) {
 			
 			var skillItem = this.battle.skills.FindItem(this, id);
@@ -1619,6 +1626,7 @@ namespace BRINOLIO.Gameplay {
 			this.RPC(CancelSkill_RPC, skill.skillData.id);
 		}
 
+		[RPC]
 		public void CancelSkill_RPC(long id) {
 
 			var skillItem = this.battle.skills.FindItem(this, id);
@@ -1631,6 +1639,7 @@ namespace BRINOLIO.Gameplay {
 			this.RPC(ActivateSkillElement_RPC, skillElement.skillItem.skillData.id, (byte)skillElement.index, position.x, position.y);
 		}
 
+		[RPC]
 		public void ActivateSkillElement_RPC(long skillId, byte elementIndex, float x, float y) {
 
 			var skillItem = this.battle.skills.FindItem(this, skillId);
@@ -1643,6 +1652,7 @@ namespace BRINOLIO.Gameplay {
 			this.RPC(DectivateSkillElement_RPC, skillElement.skillItem.skillData.id, (byte)skillElement.index, onlyForMe);
 		}
 
+		[RPC]
 		public void DectivateSkillElement_RPC(long skillId, byte elementIndex, bool onlyForMe) {
 			// With onlyForMe, only the local player's own client deactivates the element.
 			if (onlyForMe == true
@@ -1677,6 +1687,7 @@ namespace BRINOLIO.Gameplay {
 			this.RPC(SetSkillDraginig_RPC, isDraging);
 		}
 		
+		[RPC]
 		public void SetSkillDraginig_RPC(bool isDraging) {
 			this.isSkillDragging = isDraging;
 		}
@@ -1817,6 +1828,7 @@ namespace BRINOLIO.Gameplay {
 			this.RPC(SetSkillForeverState_RPC, value);
 		}
 
+		[RPC]
 		public void SetSkillForeverState_RPC(bool value) {
 			if (value == true) {
 				// Raising the minimum to the maximum keeps energy full through the clamp in

@@ -158,10 +158,10 @@ namespace BRINOLIO.Managers.Multiplayer
             MethodInfo method = networkObject.GetType().GetMethod(
                     methodName, (BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic));
 
-            if (method == null)
+            if (method == null || !method.IsDefined(typeof(RPCAttribute), true))
             {
                 Debug.LogErrorFormat(
-                    "NetworkObject has no method `{0}` with parameters {1}`",
+                    "NetworkObject has no RPC method `{0}` with parameters {1}`",
                     methodName,
                     parameters.Length
                 );

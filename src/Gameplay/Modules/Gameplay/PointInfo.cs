@@ -183,6 +183,7 @@ namespace BRINOLIO.Gameplay.Modules.Gameplay
 				baseModule.Upgrade_INTERNAL(buildingInfo, newOwner, unitsCost, time, false, false);
 		}
 		
+		[BRINOLIO.Managers.Multiplayer.RPC]
 		void Upgrade_RPC(byte byteType, int level, int newOwnerIndex, float time, int unitsCost)
 		{
 			var type = (PointInfo.Type) byteType;
