@@ -179,7 +179,7 @@ namespace BRINOLIO.Serialization {
                     Int32 enInt = BitConverter.ToInt32(this.buffer, this.counter);
                     this.counter += 4;
 
-                    value = (T)((object)enInt);
+                    value = typeof(T).IsEnum ? (T)Enum.ToObject(typeof(T), enInt) : (T)Convert.ChangeType(enInt, typeof(T));
 
                 }
 
